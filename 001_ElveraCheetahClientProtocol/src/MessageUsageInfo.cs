@@ -1,0 +1,21 @@
+using System.Text.Json.Serialization;
+
+namespace Elvera.CheetahClient.Protocol {
+
+    public class MessageUsageInfo : Message {
+
+        /// <summary>
+        /// Fixed action name, always written; it is never taken from incoming JSON.
+        /// </summary>
+        [JsonPropertyName("action")]
+        public string Action_ => "cheetah:usageInfo";
+
+        [JsonPropertyName("id")]
+        public int Id { get; set; }
+
+        [JsonPropertyName("usage")]
+        public Usage Usage { get; set; }
+
+    }
+
+}

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+using System;
+
+#nullable enable
+
+namespace Elvera.TouchTypist.Protocol
+{
+    /// <summary>
+    /// Reverts an earlier change identified by revertId, recording its ActionLocation source.
+    /// </summary>
+    public class MessageRevert : Message, ActionBaseMessage
+    {
+        // action
+        [JsonPropertyName("action")]
+        public string Action_ => "touch_typist:revert";
+
+        // id
+        [JsonPropertyName("id")]
+        public int Id { get; set; }
+
+        // touchTypistId
+        [JsonPropertyName("touchTypistId")]
+        public int TouchTypistId { get; set; }
+
+        // timings
+        [JsonPropertyName("timings")]
+        public IList<Timing>? Timings { get; set; }
+
+        // clientTimestamp
+        [JsonPropertyName("clientTimestamp")]
+        public DateTimeOffset ClientTimestamp { get; set; }
+
+        // revertId
+        [JsonPropertyName("revertId")]
+        public int RevertId { get; set; }
+
+        // location
+        [JsonPropertyName("location")]
+        public ActionLocation Location { get; set; }
+    }
+}

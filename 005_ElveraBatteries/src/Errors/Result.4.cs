@@ -1,0 +1,426 @@
+using System;
+using System.Diagnostics;
+using Elvera.Batteries.Errors;
+using Elvera.Batteries.Wrappers;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+
+namespace Elvera.Batteries.Errors
+{
+  public static partial class Result
+  {
+    internal sealed partial class cc<a, b, c, d> : OptimizedClosures.FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<a, Result<b, c>>, d, Result<b, c>>
+    {
+      public override Result<b, c> Invoke(FSharpFunc<d, Result<a, c>> f, FSharpFunc<a, Result<b, c>> g, d e)
+      {
+        Result<a, c> result = f.Invoke(e);
+        Result<a, c>.Error error;
+        if ((object)result is Result<a, c>.Error)
+        {
+          error = (Result<a, c>.Error)(object)result;
+          return Result<b, c>.NewError(error.item);
+        }
+        Result<a, c>.Ok ok = (Result<a, c>.Ok)(object)result;
+        return g.Invoke(ok.item);
+      }
+    }
+    [Serializable]
+    internal sealed class cd<a, b, c, d> : FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<d, Result<b, c>>>
+    {
+      public FSharpFunc<a, Result<b, c>> next;
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+      public FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<FSharpFunc<a, Result<b, c>>, FSharpFunc<d, Result<b, c>>>> compose;
+      [DebuggerNonUserCode]
+      internal cd(FSharpFunc<a, Result<b, c>> next, FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<FSharpFunc<a, Result<b, c>>, FSharpFunc<d, Result<b, c>>>> compose)
+      {
+        this.next = next;
+        this.compose = compose;
+      }
+      public override FSharpFunc<d, Result<b, c>> Invoke(FSharpFunc<d, Result<a, c>> first)
+      {
+        return FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<a, Result<b, c>>>.InvokeFast<FSharpFunc<d, Result<b, c>>>(compose, first, next);
+      }
+    }
+    [Serializable]
+    internal sealed class ce<a> : OptimizedClosures.FSharpFunc<a, FSharpList<a>, FSharpList<a>>
+    {
+      [DebuggerNonUserCode]
+      internal ce()
+      {
+      }
+      public override FSharpList<a> Invoke(a head, FSharpList<a> tail)
+      {
+        return FSharpList<a>.Cons(head, tail);
+      }
+    }
+    [Serializable]
+    internal sealed class cf<a, e> : OptimizedClosures.FSharpFunc<Result<a, e>, Result<FSharpList<a>, e>, Result<FSharpList<a>, e>>
+    {
+      [DebuggerNonUserCode]
+      internal cf()
+      {
+      }
+      public override Result<FSharpList<a>, e> Invoke(Result<a, e> head, Result<FSharpList<a>, e> tail)
+      {
+        FSharpFunc<a, FSharpFunc<FSharpList<a>, FSharpList<a>>> cons = new Result.ce<a>();
+        Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e> prepend;
+        Result<a, e>.Error headError;
+        Result<a, e>.Ok headOk;
+        a headValue;
+        Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e> mapped;
+        if ((object)head is Result<a, e>.Error)
+        {
+          headError = (Result<a, e>.Error)(object)head;
+          mapped = Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.NewError(headError.item);
+        }
+        else
+        {
+          headOk = (Result<a, e>.Ok)(object)head;
+          headValue = headOk.item;
+          mapped = Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.NewOk(cons.Invoke(headValue));
+        }
+        prepend = mapped;
+        e error;
+        if ((object)prepend is Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Error)
+        {
+          error = ((Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Error)(object)prepend).item;
+          return Result<FSharpList<a>, e>.NewError(error);
+        }
+        Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Ok prependOk = (Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Ok)(object)prepend;
+        if ((object)tail is Result<FSharpList<a>, e>.Error)
+        {
+          error = ((Result<FSharpList<a>, e>.Error)(object)tail).item;
+          return Result<FSharpList<a>, e>.NewError(error);
+        }
+        Result<FSharpList<a>, e>.Ok tailOk = (Result<FSharpList<a>, e>.Ok)(object)tail;
+        FSharpList<a> tailValue = tailOk.item;
+        FSharpFunc<FSharpList<a>, FSharpList<a>> prependFunc = prependOk.item;
+        return Result<FSharpList<a>, e>.NewOk(prependFunc.Invoke(tailValue));
+      }
+    }
+    [Serializable]
+    internal sealed class cg<b> : OptimizedClosures.FSharpFunc<b, FSharpList<b>, FSharpList<b>>
+    {
+      [DebuggerNonUserCode]
+      internal cg()
+      {
+      }
+      public override FSharpList<b> Invoke(b head, FSharpList<b> tail)
+      {
+        return FSharpList<b>.Cons(head, tail);
+      }
+    }
+    [Serializable]
+    internal sealed class ch<b, c> : OptimizedClosures.FSharpFunc<Result<b, c>, Result<FSharpList<b>, c>, Result<FSharpList<b>, c>>
+    {
+      [DebuggerNonUserCode]
+      internal ch()
+      {
+      }
+      public override Result<FSharpList<b>, c> Invoke(Result<b, c> head, Result<FSharpList<b>, c> tail)
+      {
+        FSharpFunc<b, FSharpFunc<FSharpList<b>, FSharpList<b>>> cons = new Result.cg<b>();
+        Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c> prepend;
+        Result<b, c>.Error headError;
+        Result<b, c>.Ok headOk;
+        b headValue;
+        Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c> mapped;
+        if ((object)head is Result<b, c>.Error)
+        {
+          headError = (Result<b, c>.Error)(object)head;
+          mapped = Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.NewError(headError.item);
+        }
+        else
+        {
+          headOk = (Result<b, c>.Ok)(object)head;
+          headValue = headOk.item;
+          mapped = Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.NewOk(cons.Invoke(headValue));
+        }
+        prepend = mapped;
+        c error;
+        if ((object)prepend is Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Error)
+        {
+          error = ((Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Error)(object)prepend).item;
+          return Result<FSharpList<b>, c>.NewError(error);
+        }
+        Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Ok prependOk = (Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Ok)(object)prepend;
+        if ((object)tail is Result<FSharpList<b>, c>.Error)
+        {
+          error = ((Result<FSharpList<b>, c>.Error)(object)tail).item;
+          return Result<FSharpList<b>, c>.NewError(error);
+        }
+        Result<FSharpList<b>, c>.Ok tailOk = (Result<FSharpList<b>, c>.Ok)(object)tail;
+        FSharpList<b> tailValue = tailOk.item;
+        FSharpFunc<FSharpList<b>, FSharpList<b>> prependFunc = prependOk.item;
+        return Result<FSharpList<b>, c>.NewOk(prependFunc.Invoke(tailValue));
+      }
+    }
+    [Serializable]
+    internal sealed class ci<a, c> : OptimizedClosures.FSharpFunc<a, c, Tuple<a, c>>
+    {
+      [DebuggerNonUserCode]
+      internal ci()
+      {
+      }
+      public override Tuple<a, c> Invoke(a first, c second)
+      {
+        return new Tuple<a, c>(first, second);
+      }
+    }
+    [Serializable]
+    internal sealed class cj<a, c, d> : OptimizedClosures.FSharpFunc<a, c, d, Tuple<a, c, d>>
+    {
+      [DebuggerNonUserCode]
+      internal cj()
+      {
+      }
+      public override Tuple<a, c, d> Invoke(a first, c second, d third)
+      {
+        return new Tuple<a, c, d>(first, second, third);
+      }
+    }
+    [Serializable]
+    internal sealed class ck<a, c, d, e> : OptimizedClosures.FSharpFunc<a, c, d, e, Tuple<a, c, d, e>>
+    {
+      [DebuggerNonUserCode]
+      internal ck()
+      {
+      }
+      public override Tuple<a, c, d, e> Invoke(a first, c second, d third, e fourth)
+      {
+        return new Tuple<a, c, d, e>(first, second, third, fourth);
+      }
+    }
+    [Serializable]
+    internal sealed class cl<a, c, d, e, f> : OptimizedClosures.FSharpFunc<a, c, d, e, f, Tuple<a, c, d, e, f>>
+    {
+      [DebuggerNonUserCode]
+      internal cl()
+      {
+      }
+      public override Tuple<a, c, d, e, f> Invoke(a first, c second, d third, e fourth, f fifth)
+      {
+        return new Tuple<a, c, d, e, f>(first, second, third, fourth, fifth);
+      }
+    }
+    [Serializable]
+    internal sealed class cm<a, c, d, e, f, g> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, Tuple<a, c, d, e, f, g>>>
+    {
+      [DebuggerNonUserCode]
+      internal cm()
+      {
+      }
+      [DebuggerNonUserCode]
+      public override FSharpFunc<g, Tuple<a, c, d, e, f, g>> Invoke(a first, c second, d third, e fourth, f fifth)
+      {
+        return new Result.cn<a, c, d, e, f, g>(this, first, second, third, fourth, fifth);
+      }
+    }
+    [Serializable]
+    internal sealed class cn<T0, T1, T2, T3, f, g> : FSharpFunc<g, Tuple<T0, T1, T2, T3, f, g>>
+    {
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+      public Result.cm<T0, T1, T2, T3, f, g> owner;
+      public T0 first;
+      public T1 second;
+      public T2 third;
+      public T3 fourth;
+      public f fifth;
+      [DebuggerNonUserCode]
+      internal cn(Result.cm<T0, T1, T2, T3, f, g> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
+      {
+        this.owner = owner;
+        this.first = first;
+        this.second = second;
+        this.third = third;
+        this.fourth = fourth;
+        this.fifth = fifth;
+      }
+      public override Tuple<T0, T1, T2, T3, f, g> Invoke(g sixth)
+      {
+        T0 a1 = first;
+        T1 a2 = second;
+        T2 a3 = third;
+        T3 a4 = fourth;
+        f a5 = fifth;
+        return new Tuple<T0, T1, T2, T3, f, g>(a1, a2, a3, a4, a5, sixth);
+      }
+    }
+    [Serializable]
+    internal sealed class co<a, c, d, e, f, g, h> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, Tuple<a, c, d, e, f, g, h>>>>
+    {
+      [DebuggerNonUserCode]
+      internal co()
+      {
+      }
+      [DebuggerNonUserCode]
+      public override FSharpFunc<g, FSharpFunc<h, Tuple<a, c, d, e, f, g, h>>> Invoke(a first, c second, d third, e fourth, f fifth)
+      {
+        return new Result.cp<a, c, d, e, f, g, h>(this, first, second, third, fourth, fifth);
+      }
+    }
+    [Serializable]
+    internal sealed class cp<T0, T1, T2, T3, f, g, h> : OptimizedClosures.FSharpFunc<g, h, Tuple<T0, T1, T2, T3, f, g, h>>
+    {
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+      public Result.co<T0, T1, T2, T3, f, g, h> owner;
+      public T0 first;
+      public T1 second;
+      public T2 third;
+      public T3 fourth;
+      public f fifth;
+      [DebuggerNonUserCode]
+      internal cp(Result.co<T0, T1, T2, T3, f, g, h> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
+      {
+        this.owner = owner;
+        this.first = first;
+        this.second = second;
+        this.third = third;
+        this.fourth = fourth;
+        this.fifth = fifth;
+      }
+      public override Tuple<T0, T1, T2, T3, f, g, h> Invoke(g sixth, h seventh)
+      {
+        T0 a1 = first;
+        T1 a2 = second;
+        T2 a3 = third;
+        T3 a4 = fourth;
+        f a5 = fifth;
+        return new Tuple<T0, T1, T2, T3, f, g, h>(a1, a2, a3, a4, a5, sixth, seventh);
+      }
+    }
+    [Serializable]
+    internal sealed class cq<a, c, d, e, f, g, h, i> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, Tuple<a, c, d, e, f, g, h, Tuple<i>>>>>>
+    {
+      [DebuggerNonUserCode]
+      internal cq()
+      {
+      }
+      [DebuggerNonUserCode]
+      public override FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, Tuple<a, c, d, e, f, g, h, Tuple<i>>>>> Invoke(a first, c second, d third, e fourth, f fifth)
+      {
+        return new Result.cr<a, c, d, e, f, g, h, i>(this, first, second, third, fourth, fifth);
+      }
+    }
+    [Serializable]
+    internal sealed class cr<T0, T1, T2, T3, f, g, h, i> : OptimizedClosures.FSharpFunc<g, h, i, Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>>>
+    {
+      [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+      public Result.cq<T0, T1, T2, T3, f, g, h, i> owner;
+      public T0 first;
+      public T1 second;
+      public T2 third;
+      public T3 fourth;
+      public f fifth;
+      [DebuggerNonUserCode]
+      internal cr(Result.cq<T0, T1, T2, T3, f, g, h, i> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
+      {
+        this.owner = owner;
+        this.first = first;
+        this.second = second;
+        this.third = third;
+        this.fourth = fourth;
+        this.fifth = fifth;
+      }
+      public override Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>> Invoke(g sixth, h seventh, i eighth)
+      {
+        T0 a1 = first;
+        T1 a2 = second;
+        T2 a3 = third;
+        T3 a4 = fourth;
+        f a5 = fifth;
+        return new Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>>(a1, a2, a3, a4, a5, sixth, seventh, new Tuple<i>(eighth));
+      }
+    }
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.ObjectType)]
+    public partial class ResultBuilder
+    {
+      public FSharpFunc<a, Result<b, e>> TryWith<a, b, e>(FSharpFunc<a, Result<b, e>> f, FSharpFunc<Exception, Result<b, e>> handler)
+      {
+        return new Result.cs<a, b, e>(f, handler);
+      }
+      public FSharpFunc<a, Result<b, e>> TryFinally<a, b, e>(FSharpFunc<a, Result<b, e>> f, FSharpFunc<Unit, Unit> handler)
+      {
+        return new Result.cu<a, b, e>(f, handler);
+      }
+      public Result<a, e> Combine<e, a>(Result<Unit, e> c, FSharpFunc<Unit, Result<a, e>> f)
+      {
+        Result<Unit, e>.Error error;
+        if ((object)c is Result<Unit, e>.Error)
+        {
+          error = (Result<Unit, e>.Error)(object)c;
+          return Result<a, e>.NewError(error.item);
+        }
+        Result<Unit, e>.Ok ok = (Result<Unit, e>.Ok)(object)c;
+        return f.Invoke(ok.item);
+      }
+      public Result<b, e> Bind<a, e, b>(Result<a, e> c, FSharpFunc<a, Result<b, e>> f)
+      {
+        Result<a, e>.Error error;
+        if ((object)c is Result<a, e>.Error)
+        {
+          error = (Result<a, e>.Error)(object)c;
+          return Result<b, e>.NewError(error.item);
+        }
+        Result<a, e>.Ok ok = (Result<a, e>.Ok)(object)c;
+        return f.Invoke(ok.item);
+      }
+      public Result<a29, a27> Bind<a26, a27, a28, a29>(Tuple<Result<a26, a27>, Result<a28, a27>> c, FSharpFunc<Tuple<a26, a28>, Result<a29, a27>> f)
+      {
+        Result<Tuple<a26, a28>, a27> zipped;
+        Result<a26, a27> first = c.Item1;
+        Result<a28, a27> second = c.Item2;
+        Result<FSharpFunc<a28, Tuple<a26, a28>>, a27> pairing;
+        FSharpFunc<a26, FSharpFunc<a28, Tuple<a26, a28>>> makePair = new Result.cx<a26, a28>();
+        Result<a26, a27>.Error firstError;
+        Result<a26, a27>.Ok firstOk;
+        a26 firstValue;
+        Result<FSharpFunc<a28, Tuple<a26, a28>>, a27> pairingResult;
+        if ((object)first is Result<a26, a27>.Error)
+        {
+          firstError = (Result<a26, a27>.Error)(object)first;
+          pairingResult = Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.NewError(firstError.item);
+        }
+        else
+        {
+          firstOk = (Result<a26, a27>.Ok)(object)first;
+          firstValue = firstOk.item;
+          pairingResult = Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.NewOk(makePair.Invoke(firstValue));
+        }
+        pairing = pairingResult;
+        a27 error;
+        if ((object)pairing is Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Error)
+        {
+          error = ((Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Error)(object)pairing).item;
+          zipped = Result<Tuple<a26, a28>, a27>.NewError(error);
+        }
+        else
+        {
+          Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Ok pairingOk = (Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Ok)(object)pairing;
+          if ((object)second is Result<a28, a27>.Error)
+          {
+            error = ((Result<a28, a27>.Error)(object)second).item;
+            zipped = Result<Tuple<a26, a28>, a27>.NewError(error);
+          }
+          else
+          {
+            Result<a28, a27>.Ok secondOk = (Result<a28, a27>.Ok)(object)second;
+            a28 secondValue = secondOk.item;
+            FSharpFunc<a28, Tuple<a26, a28>> pairFunc = pairingOk.item;
+            zipped = Result<Tuple<a26, a28>, a27>.NewOk(pairFunc.Invoke(secondValue));
+          }
+        }
+        Result<Tuple<a26, a28>, a27> combined = zipped;
+        Result<Tuple<a26, a28>, a27>.Error combinedError;
+        if ((object)combined is Result<Tuple<a26, a28>, a27>.Error)
+        {
+          combinedError = (Result<Tuple<a26, a28>, a27>.Error)(object)combined;
+          return Result<a29, a27>.NewError(combinedError.item);
+        }
+        Result<Tuple<a26, a28>, a27>.Ok combinedOk = (Result<Tuple<a26, a28>, a27>.Ok)(object)combined;
+        return f.Invoke(combinedOk.item);
+      }
+    }
+  }
+}

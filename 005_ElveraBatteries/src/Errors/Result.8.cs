@@ -1,0 +1,196 @@
+using System.Collections.Generic;
+namespace Elvera.Batteries.Errors
+{
+	using Microsoft.FSharp.Core;
+	using static Microsoft.FSharp.Core.OptimizedClosures;
+
+	/// <summary>
+	/// This module provides useful functions for working with explicit error handling
+	/// based on Result.
+	/// </summary>
+	public static partial class Result
+	{
+		internal sealed partial class cu<a,b,e> : FSharpFunc<a, Microsoft.FSharp.Core.FSharpResult<b, e>>
+		{
+			internal cu(FSharpFunc<a,Microsoft.FSharp.Core.FSharpResult<b, e>> f, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> handler)
+			{
+				this.f = f;
+				this.handler = handler;
+			}
+			public override Microsoft.FSharp.Core.FSharpResult<b, e> Invoke(a x)
+			{
+				Microsoft.FSharp.Core.FSharpResult<b, e> result;
+				try
+				{
+					result = this.f.Invoke(x);
+				}
+				finally
+				{
+					this.handler.Invoke(null);
+				}
+				return result;
+			}
+		}
+
+		internal sealed class cv<a> : FSharpFunc<Microsoft.FSharp.Core.Unit, bool>
+		{
+			public System.Collections.Generic.IEnumerator<a> @enum;
+
+			internal cv(System.Collections.Generic.IEnumerator<a> @enum)
+			{
+				this.@enum = @enum;
+			}
+			public override bool Invoke(Microsoft.FSharp.Core.Unit _arg71) => ((System.Collections.IEnumerator)this.@enum).MoveNext();
+		}
+
+		internal sealed partial class cw<b, e, a> : FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.FSharpResult<b, e>>
+		{
+			public FSharpFunc<a,Microsoft.FSharp.Core.FSharpResult<b, e>> f;
+
+			public System.Collections.Generic.IEnumerator<a> @enum;
+
+			internal cw(FSharpFunc<a,Microsoft.FSharp.Core.FSharpResult<b, e>> f, System.Collections.Generic.IEnumerator<a> @enum)
+			{
+				this.f = f;
+				this.@enum = @enum;
+			}
+		}
+
+		internal sealed class cx<a26, a28> : FSharpFunc<a26, a28, System.Tuple<a26, a28>>
+		{
+			internal cx()
+			{
+			}
+			public override System.Tuple<a26, a28> Invoke(a26 a, a28 b) => new System.Tuple<a26, a28>(a, b);
+		}
+
+		internal sealed class cy<a21, a23, a24> : FSharpFunc<a21, a23, a24, System.Tuple<a21, a23, a24>>
+		{
+			internal cy()
+			{
+			}
+			public override System.Tuple<a21, a23, a24> Invoke(a21 a, a23 b, a24 c) => new System.Tuple<a21, a23, a24>(a, b, c);
+		}
+
+		internal sealed class cz<a15, a17, a18, a19> : FSharpFunc<a15, a17, a18, a19, System.Tuple<a15, a17, a18, a19>>
+		{
+			internal cz()
+			{
+			}
+			public override System.Tuple<a15, a17, a18, a19> Invoke(a15 a, a17 b, a18 c, a19 d) => new System.Tuple<a15, a17, a18, a19>(a, b, c, d);
+		}
+
+		internal sealed class da<a8, a10, a11, a12, a13> : FSharpFunc<a8, a10, a11, a12, a13, System.Tuple<a8, a10, a11, a12, a13>>
+		{
+			internal da()
+			{
+			}
+			public override System.Tuple<a8, a10, a11, a12, a13> Invoke(a8 a, a10 b, a11 c, a12 d, a13 e) => new System.Tuple<a8, a10, a11, a12, a13>(a, b, c, d, e);
+		}
+
+		internal sealed class db<t, a2, a3, a4, a5, a6> : FSharpFunc<t, a2, a3, a4, a5, FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>>
+		{
+			internal db()
+			{
+			}
+			public override FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>> Invoke(t a, a2 b, a3 c, a4 d, a5 e) => new dc<t, a2, a3, a4, a5, a6>(this, a, b, c, d, e);
+		}
+
+		internal sealed class dc<t, a2, a3, a4, a5, a6> : FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>
+		{
+			public Result.db<t, a2, a3, a4, a5, a6> parent;
+
+			public t a;
+
+			public a2 b;
+
+			public a3 c;
+
+			public a4 d;
+
+			public a5 e;
+
+			internal dc(Result.db<t, a2, a3, a4, a5, a6> f, t a, a2 b, a3 c, a4 d, a5 e)
+			{
+				this.parent = f;
+				this.a = a;
+				this.b = b;
+				this.c = c;
+				this.d = d;
+				this.e = e;
+			}
+			public override System.Tuple<t, a2, a3, a4, a5, a6> Invoke(a6 f)
+			{
+				return new System.Tuple<t, a2, a3, a4, a5, a6>(this.a, this.b, this.c, this.d, this.e, f);
+			}
+		}
+
+		internal sealed class dd<k, m, n, o, p, q, r> : FSharpFunc<k, m, n, o, p, FSharpFunc<q, FSharpFunc<r, System.Tuple<k, m, n, o, p, q, r>>>>
+		{
+			internal dd()
+			{
+			}
+			public override FSharpFunc<q, FSharpFunc<r, System.Tuple<k, m, n, o, p, q, r>>> Invoke(k a, m b, n c, o d, p e) => new de<k, m, n, o, p, q, r>(this, a, b, c, d, e);
+		}
+
+		internal sealed class de<k, m, n, o, p, q, r> : FSharpFunc<q, r, System.Tuple<k, m, n, o, p, q, r>>
+		{
+			public Result.dd<k, m, n, o, p, q, r> parent;
+
+			public k a;
+
+			public m b;
+
+			public n c;
+
+			public o d;
+
+			public p e;
+
+			internal de(Result.dd<k, m, n, o, p, q, r> f, k a, m b, n c, o d, p e)
+			{
+				this.parent = f;
+				this.a = a;
+				this.b = b;
+				this.c = c;
+				this.d = d;
+				this.e = e;
+			}
+			public override System.Tuple<k, m, n, o, p, q, r> Invoke(q f, r g) => new System.Tuple<k, m, n, o, p, q, r>(this.a, this.b, this.c, this.d, this.e, f, g);
+		}
+
+		internal sealed class df<a, c, d, e, f, g, h, i> : FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, System.Tuple<a, c, d, e, f, g, h, System.Tuple<i>>>>>>
+		{
+			internal df()
+			{
+			}
+			public override FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, System.Tuple<a, c, d, e, f, g, h, System.Tuple<i>>>>> Invoke(a j, c b, d k, e m, f n) => new dg<a, c, d, e, f, g, h, i>(this, j, b, k, m, n);
+		}
+
+		internal sealed class dg<T0, T1, T2, T3, f, g, h, i> : FSharpFunc<g, h, i, System.Tuple<T0, T1, T2, T3, f, g, h, System.Tuple<i>>>
+		{
+			public Result.df<T0, T1, T2, T3, f, g, h, i> parent;
+
+			public T0 a;
+
+			public T1 b;
+
+			public T2 c;
+
+			public T3 d;
+
+			public f e;
+
+			internal dg(Result.df<T0, T1, T2, T3, f, g, h, i> j, T0 a, T1 b, T2 c, T3 d, f e)
+			{
+				this.parent = j;
+				this.a = a;
+				this.b = b;
+				this.c = c;
+				this.d = d;
+				this.e = e;
+			}
+			public override System.Tuple<T0, T1, T2, T3, f, g, h, System.Tuple<i>> Invoke(g j, h k, i m) => new System.Tuple<T0, T1, T2, T3, f, g, h, System.Tuple<i>>(this.a, this.b, this.c, this.d, this.e, j, k, new System.Tuple<i>(m));
+		}
+	}
+}

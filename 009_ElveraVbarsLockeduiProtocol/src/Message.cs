@@ -1,0 +1,14 @@
+using System.Text.Json.Serialization;
+
+namespace Elvera.VbarsLockedui.Protocol;
+
+/// <summary>
+/// Reading any Message goes through the converter, which picks the concrete type from the action
+/// property.
+/// </summary>
+[JsonConverter(typeof(MessageJsonConverter))]
+public abstract class Message : ProtocolMessage
+{
+    [JsonPropertyName("id")]
+    public int Id { get; }
+}

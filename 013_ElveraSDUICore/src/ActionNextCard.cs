@@ -1,0 +1,14 @@
+using System.Text.Json.Serialization;
+
+namespace Elvera.SDUI.Core
+{
+  /// <summary>
+  /// The only content of this action is its "nextCard" tag, which must match the case label in
+  /// Action_JsonConverter.
+  /// </summary>
+  public class ActionNextCard : Action_
+  {
+    [JsonPropertyName("type")]
+    public string Type_ => "nextCard";
+  }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace Elvera.SDUI.Core
+{
+    /// <summary>
+    /// Passes the same options through so that converters registered for Content and its members
+    /// still apply.
+    /// </summary>
+    public class RootJsonConverter : JsonConverter<Root>
+    {
+        public override Root Read(
+            ref Utf8JsonReader reader,
+            Type typeToConvert,
+            JsonSerializerOptions options)
+        {
+            // If the Content JSON is null, Value is null. Errors inside Content come up unchanged.
+            return new Root
+            {
+                Value = JsonSerializer.Deserialize<Content>(
+                    ref reader,
+                    options),
+            };
+        }
+
+        public override void Write(
+            Utf8JsonWriter writer,
+            Root value,
+            JsonSerializerOptions options)
+        {
+            // A null Value is written as JSON null.
+            JsonSerializer.Serialize(
+                writer,
+                value.Value,
+                options);
+        }
+    }
+}

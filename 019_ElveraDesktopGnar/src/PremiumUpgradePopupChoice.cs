@@ -1,0 +1,11 @@
+namespace Elvera.Desktop.Gnar
+{
+  /// <summary>
+  /// The user's answer to an upgrade popup, kept apart from card choices.
+  /// </summary>
+  public enum PremiumUpgradePopupChoice
+  {
+    UpgradeToPremium,
+    Dismiss
+  }
+}

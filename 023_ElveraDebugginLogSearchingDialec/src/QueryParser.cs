@@ -1,0 +1,229 @@
+using FParsec;
+using System;
+using System.CodeDom;
+using System.Diagnostics;
+using System.Linq.Expressions;
+using System.Text.RegularExpressions;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Collections;
+using Microsoft.FSharp.Core;
+
+namespace Elvera.Debuggin.LogSearchingDialect
+{
+    [CompilationMapping(SourceConstructFlags.Module)]
+    public static partial class QueryParser
+    {
+        [CompilationMapping(SourceConstructFlags.Value)]
+       internal static FSharpFunc<CharStream<Unit>, Reply<string>> stringBetweenQuotes => a.f.Debuggin.LogSearchingDialect.QueryParser.av;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Regex>> regexBetweenSlashes => a.f.Debuggin.LogSearchingDialect.QueryParser.aw;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        public static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pSearch => a.f.Debuggin.LogSearchingDialect.QueryParser.ax;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pFuzzy => a.f.Debuggin.LogSearchingDialect.QueryParser.ay;
+
+        /// <summary>
+        /// Forward reference for the recursive grammar. Parsers built before pConditionImpl exists
+        /// call through the ref, which is filled in later.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.Value)]
+       internal static Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> pConditionForward => a.f.Debuggin.LogSearchingDialect.QueryParser.az;
+
+        /// <summary>
+        /// This ref must be assigned before any parsing starts. Until then, calls through
+        /// pCondition reach no real parser.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.Value)]
+        public static FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> pConditionRef => a.f.Debuggin.LogSearchingDialect.QueryParser.ba;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pCondition => a.f.Debuggin.LogSearchingDialect.QueryParser.bb;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pNot => a.f.Debuggin.LogSearchingDialect.QueryParser.bc;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pParens => a.f.Debuggin.LogSearchingDialect.QueryParser.bd;
+
+        /// <summary>
+        /// Joins conditions with the :and and :or keywords. Each operator token is passed as text
+        /// to CombineConditions.
+        /// </summary>
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pAndOr => a.f.Debuggin.LogSearchingDialect.QueryParser.be;
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pConditionImpl => a.f.Debuggin.LogSearchingDialect.QueryParser.bf;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector => a.f.Debuggin.LogSearchingDialect.QueryParser.bg;
+
+        [CompilationMapping(SourceConstructFlags.Value)]
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.ac>> pQuery => a.f.Debuggin.LogSearchingDialect.QueryParser.bh;
+        [Serializable]
+        internal sealed partial class RegexParser : FSharpFunc<String, FSharpFunc<CharStream<Unit>, Reply<Regex>>>
+        {
+            [DebuggerNonUserCode]
+            internal RegexParser()
+            {
+            }
+
+            internal static readonly RegexParser Instance = new RegexParser();
+        }
+
+        [Serializable]
+        internal sealed class ToSearchPlain : FSharpFunc<string, Query.SearchType>
+        {
+            [DebuggerNonUserCode]
+            internal ToSearchPlain()
+            {
+            }
+            public override Query.SearchType Invoke(string Item)
+            {
+                return Query.SearchType.NewSearchPlain(Item);
+            }
+
+            internal static readonly ToSearchPlain Instance = new ToSearchPlain();
+        }
+        [Serializable]
+        internal sealed class ToSearchRegex : FSharpFunc<Regex, Query.SearchType>
+        {
+            [DebuggerNonUserCode]
+            internal ToSearchRegex()
+            {
+            }
+            public override Query.SearchType Invoke(Regex Item)
+            {
+                return Query.SearchType.NewSearchRegex(Item);
+            }
+
+            internal static readonly ToSearchRegex Instance = new ToSearchRegex();
+        }
+        [Serializable]
+        internal sealed class ToSearch : FSharpFunc<Query.SearchType, Query.Condition>
+        {
+            [DebuggerNonUserCode]
+            internal ToSearch()
+            {
+            }
+            public override Query.Condition Invoke(Query.SearchType Item)
+            {
+                return Query.Condition.NewSearch(Item);
+            }
+
+            internal static readonly ToSearch Instance = new ToSearch();
+        }
+        [Serializable]
+        internal sealed class ToFuzzy : FSharpFunc<string, Query.Condition>
+        {
+            [DebuggerNonUserCode]
+            internal ToFuzzy()
+            {
+            }
+            public override Query.Condition Invoke(string Item)
+            {
+                return Query.Condition.NewFuzzy(Item);
+            }
+
+            internal static readonly ToFuzzy Instance = new ToFuzzy();
+        }
+        [Serializable]
+        internal sealed class ToNot : FSharpFunc<Query.Condition, Query.Condition>
+        {
+            [DebuggerNonUserCode]
+            internal ToNot()
+            {
+            }
+            public override Query.Condition Invoke(Query.Condition Item)
+            {
+                return Query.Condition.NewNot(Item);
+            }
+
+            internal static readonly ToNot Instance = new ToNot();
+        }
+        [Serializable]
+        internal sealed class CombineConditions : OptimizedClosures.FSharpFunc<Query.Condition, string, Query.Condition, Query.Condition>
+        {
+            [DebuggerNonUserCode]
+            internal CombineConditions()
+            {
+            }
+            /// <summary>
+            /// Builds And or Or from the operator token. Only the exact strings ":and" and ":or"
+            /// are accepted, and matching is case-sensitive.
+            /// </summary>
+            public override Query.Condition Invoke(Query.Condition left, string op, Query.Condition right)
+            {
+                if (string.Equals(op, ":and"))
+                {
+                    return Query.Condition.NewAnd(left, right);
+                }
+
+                if (string.Equals(op, ":or"))
+                {
+                    return Query.Condition.NewOr(left, right);
+                }
+
+                // Reached only when the grammar hands over a token that is neither keyword.
+                // Parsing then aborts with an exception rather than a parser failure.
+                throw new Exception("Unexpected operator");
+            }
+
+            internal static readonly CombineConditions Instance = new CombineConditions();
+        }
+        /// <summary>
+        /// Wrapper that reads pConditionImpl only when invoked rather than when built, which breaks
+        /// the initialization cycle between the mutually recursive parsers.
+        /// </summary>
+        [Serializable]
+        internal sealed class InvokeConditionImpl : FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>
+        {
+            [DebuggerNonUserCode]
+            internal InvokeConditionImpl()
+            {
+            }
+            public override Reply<Query.Condition> Invoke(CharStream<Unit> arg10)
+            {
+                return pConditionImpl.Invoke(arg10);
+            }
+
+            internal static readonly InvokeConditionImpl Instance = new InvokeConditionImpl();
+        }
+
+        [Serializable]
+        internal sealed class ToRegexSelector : OptimizedClosures.FSharpFunc<Regex, string, Query.Selector>
+        {
+            [DebuggerNonUserCode]
+            internal ToRegexSelector()
+            {
+            }
+            public override Query.Selector Invoke(Regex pattern, string format)
+            {
+                return Query.Selector.NewRegexSelector(pattern, format);
+            }
+            internal static readonly ToRegexSelector Instance = new ToRegexSelector();
+        }
+
+        [Serializable]
+        internal sealed class ToQuery : OptimizedClosures.FSharpFunc<Query.Condition, FSharpOption<Query.Selector>, Query.ac>
+        {
+            [DebuggerNonUserCode]
+            internal ToQuery()
+            {
+            }
+            /// <summary>
+            /// A missing selector produces a SimpleQuery, which matchQuery returns unchanged. A
+            /// present selector is unwrapped into QueryWithSelector.
+            /// </summary>
+            public override Query.ac Invoke(Query.Condition condition, FSharpOption<Query.Selector> selectorOpt)
+            {
+                return selectorOpt == null
+                    ? Query.ac.NewSimpleQuery(condition)
+                    : Query.ac.NewQueryWithSelector(condition, selectorOpt.Value);
+            }
+            internal static readonly ToQuery Instance = new ToQuery();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace Elvera.WebUI.Capi;
+
+public interface ICapi
+{
+    /// <summary>
+    /// Sends one message outward. The task carries no reply payload.
+    /// </summary>
+    Task SendCapiMessage(SendCapiMessageRequest request);
+}

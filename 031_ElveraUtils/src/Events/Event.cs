@@ -1,0 +1,10 @@
+namespace Elvera.Utils.Events {
+	public delegate void Event();
+
+	/// <summary>
+	/// Contravariant, so a handler taking a base type fits derived-type events.
+	/// </summary>
+	public delegate void Event<in TArgs>(TArgs args);
+
+	public delegate void Event<in TArgOne, in TArgTwo>(TArgOne args, TArgTwo argTwo);
+}

@@ -1,0 +1,11 @@
+namespace Elvera.Utils
+{
+    /// <summary>
+    /// Implementers expose a string Id together with a Range.
+    /// </summary>
+    public interface IRangeObject
+    {
+        string Id { get; }
+        Range Range { get; }
+    }
+}

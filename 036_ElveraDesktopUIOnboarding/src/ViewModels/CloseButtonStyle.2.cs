@@ -1,0 +1,11 @@
+namespace Elvera.Desktop.UI.Onboarding.ViewModels
+{
+	/// <summary>
+	/// Choice of close button style.
+	/// </summary>
+	public enum CloseButtonStyle
+	{
+		Light,
+		Dark
+	}
+}

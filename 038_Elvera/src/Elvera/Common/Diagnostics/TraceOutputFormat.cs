@@ -1,0 +1,11 @@
+namespace Elvera.Common.Diagnostics
+{
+    /// <summary>
+    /// Csv and GoogleTraceEvent are the two output layouts.
+    /// </summary>
+    public enum TraceOutputFormat
+    {
+        Csv,
+        GoogleTraceEvent,
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Security.Cryptography;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+using System.Diagnostics;
+
+namespace Elvera.Tracking.Gnar
+{
+    /// <summary>
+    /// Class that provides methods to convert seeds to hashes
+    /// </summary>
+    public static partial class GnarHash
+    {
+        /**
+         * String allowed to appear in Gnar Hashes.
+         * */
+        [Literal]
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        public const string allowedChars = "0123456789abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ";
+
+        /// <summary>
+        /// Obtains crypto-grade hash of seed string.
+        /// </summary>
+        public static string hashString(int hashLength, string seed)
+        {
+            // Bad arguments are rejected before any hashing starts.
+            if (hashLength < 0) throw new ArgumentException("has to be non-negative", "hashLength");
+            if (object.ReferenceEquals((object)seed, (object)null)) throw new ArgumentNullException("seed");
+            int n = hashLength;
+            switch (n)
+            {
+                // A zero length returns an empty string without reading the seed.
+                case 0:
+                    return "";
+                default:
+                    // Lengths 1 to 20 go to cd, longer ones to cc.
+                    return n > 20 ? cc(hashLength, seed, null) : cd(hashLength, seed, null);
+            }
+        }
+
+        [Serializable]
+        internal sealed class BytesToCharsFunc : FSharpFunc<byte[], char[]>
+        {
+            [DebuggerNonUserCode]
+            internal BytesToCharsFunc()
+            {
+            }
+
+            public override char[] Invoke(byte[] array)
+            {
+                if (array == null)
+                    throw new ArgumentNullException("array");
+                char[] result = new char[array.Length];
+                for (int byteIndex = 0; byteIndex < result.Length; byteIndex++)
+                {
+                    // One char per byte, so the output length equals the input length.
+                    result[byteIndex] = ca(array[byteIndex]);
+                }
+                return result;
+            }
+        }
+
+        [Serializable]
+        internal sealed class EncryptBlockFunc : FSharpFunc<byte[], byte[]>
+        {
+            public ICryptoTransform encryptor;
+
+            [DebuggerNonUserCode]
+            internal EncryptBlockFunc(ICryptoTransform encryptor)
+            {
+                this.encryptor = encryptor;
+            }
+
+            public override byte[] Invoke(byte[] i)
+            {
+                // Zero-pads the input to one 16-byte block, e.g. 5 bytes gain 11 zeros. Inputs
+                // over 16 bytes make the pad count negative and fail.
+                byte[] fullBlock = ArrayModule.Append(i, ArrayModule.ZeroCreate<byte>(16 - i.Length));
+                byte[] result = ArrayModule.ZeroCreate<byte>(fullBlock.Length);
+                encryptor.TransformBlock(fullBlock, 0, fullBlock.Length, result, 0);
+                // Keeps only as many encrypted bytes as the input had, e.g. 5 of 16.
+                int count = Math.Max(Math.Min(i.Length, result.Length), 0);
+                byte[] truncated = new byte[count];
+                Array.Copy(result, truncated, count);
+                return truncated;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Elvera.Domain.Models.Transforms;
+using System;
+
+namespace Elvera.Domain.Cheetah
+{
+    public class CheetahFacade : ICheetahFacade
+    {
+        private readonly ICheetahService _cheetahService;
+
+        public CheetahFacade(ICheetahService cheetahService)
+        {
+            _cheetahService = cheetahService;
+        }
+
+        /// <summary>
+        /// The property forwards the service's observable as-is, so subscribers bind to the same
+        /// stream however often it is read.
+        /// </summary>
+        public IObservable<QuillDelta> GenerateTextResultReceived => _cheetahService.GenerateTextResultReceived;
+
+        public void SendGenerateRequest(string prompt)
+        {
+            // The prompt is passed on unchanged; results come back only through the observable.
+            _cheetahService.RequestGenerateText(prompt);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Connect.Configuration;
+
+public enum EnvironmentType
+{
+	Prod,
+	PP,
+	QA
+}

@@ -1,0 +1,11 @@
+using Elvera.AddIn.Interfaces;
+using NetOffice.WordApi;
+
+namespace Elvera.AddIn.Connect
+{
+    public class DocumentProofitStorageFactory : IDocumentProofitStorageFactory
+    {
+        public IDocumentProofitStorage CreateDocumentProofitStorage(Document document)
+            => new DocumentProofitStorage(document);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elvera.AddIn.Connect;
+
+public enum TourOpenSource
+{
+	FirstLaunch,
+	TourButton
+}

@@ -1,0 +1,10 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public enum AlertActionResult
+  {
+    Ok,
+    TextChanged,
+    AlertDeleted,
+    Failed,
+  }
+}

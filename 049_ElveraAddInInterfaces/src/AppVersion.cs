@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public struct AppVersion
+  {
+    public int Major;
+    public int Maintenance;
+    public int Bugfix;
+  }
+}

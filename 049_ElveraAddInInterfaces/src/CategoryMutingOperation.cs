@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public enum CategoryMutingOperation
+  {
+    Added,
+    Removed,
+  }
+}

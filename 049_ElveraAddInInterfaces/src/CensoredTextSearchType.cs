@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public enum CensoredTextSearchType
+  {
+    All,
+    OutlookEmailReplyPlainText,
+    HTMLDivider,
+  }
+}

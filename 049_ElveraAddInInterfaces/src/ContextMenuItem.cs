@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public class ContextMenuItem
+  {
+    public ContextMenuItem()
+    {
+    }
+  }
+}

@@ -1,0 +1,5 @@
+namespace Elvera.AddIn.Interfaces.Diagnostics {
+    public interface IAddinInfo {
+        string Name { get;  }
+    }
+}

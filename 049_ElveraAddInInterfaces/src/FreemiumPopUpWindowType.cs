@@ -1,0 +1,17 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public enum FreemiumPopUpWindowType
+  {
+    Plagiarism,
+    VocabularyEnhancement,
+    Genre,
+    AdvancedIssues,
+    ZeroAdvancedIssues,
+    ProfessionalProofreading,
+    Engagement,
+    Delivery,
+    StyleGuide,
+    DisabledSuggestions,
+    Unset,
+  }
+}

@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public class GenreLabel
+  {
+    public string Title;
+    public string Tooltip;
+  }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Elvera.AddIn.Interfaces
+{
+  public interface IAddInVersionProvider
+  {
+    string AddInProductVersion { get; }
+
+    Version AddInVersion { get; }
+  }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.Interfaces
+{
+    using System.Drawing;
+
+    public interface IDesktopDPIProvider
+    {
+        PointF DesktopDPI { get; }
+    }
+}

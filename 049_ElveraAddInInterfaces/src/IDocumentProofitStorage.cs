@@ -1,0 +1,10 @@
+namespace Elvera.AddIn.Interfaces
+{
+    using System;
+
+    public interface IDocumentProofitStorage
+    {
+        void SaveProofitSubmittedDate(DateTime submittedDate);
+        DateTime? GetProofitSubmittedDate();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.Interfaces
+{
+    using NetOffice.WordApi;
+
+    public interface IDocumentProvider
+    {
+        Document GetCurrentDocument();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.Interfaces
+{
+    using NetOffice.WordApi;
+
+    public interface IDocumentValidatorFactory
+    {
+        IDocumentValidator CreateDocumentValidator(Document document, OfficeApplicationType applicationType);
+    }
+}

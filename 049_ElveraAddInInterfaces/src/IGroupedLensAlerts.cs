@@ -1,0 +1,11 @@
+namespace Elvera.AddIn.Interfaces
+{
+    public interface IGroupedLensAlerts
+    {
+        string LensName { get; }
+        int Free { get; }
+        int Premium { get; }
+
+        string ToJsonString();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Interfaces
+{
+    public interface IListenRibbonPropertyChanged
+    {
+        void OnRibbonPropertyChanged(string propertyName, object newValue);
+        void OnRibbonInvalidated();
+    }
+}

@@ -1,0 +1,10 @@
+using Elvera.Api.Data;
+using Elvera.Batteries;
+
+namespace Elvera.AddIn.Interfaces
+{
+    public interface IRootViewModelFactory
+    {
+        IRootViewModel Create(IAddInApplication addInApp, IAlerts alerts, IObservableProperty<IDocumentProcessor> documentProcessor, IObservableProperty<ICheckingSettings> interactiveCheckingSettings, IOfficeWindow officeWindow, IAddInChildInstanceEvents events);
+    }
+}

@@ -1,0 +1,14 @@
+using ReactiveUI;
+using System.Windows;
+
+namespace Elvera.AddIn.Interfaces {
+    public interface ISideEffectViewModel : IViewModel {
+        Visibility Visibility { get; }
+
+        bool HasClosed { get; set; }
+
+        ReactiveCommand<object, System.Reactive.Unit> Close { get; }
+
+        bool DontDisplayNotification { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elvera.AddIn.Interfaces
+{
+  public interface ISingleMetric
+  {
+    IMeasurable Start();
+  }
+}

@@ -1,0 +1,5 @@
+namespace Elvera.AddIn.Interfaces {
+    public interface IStatusViewModel {
+        SpellcheckingModelState? ModelState { get; }
+    }
+}

@@ -1,0 +1,7 @@
+using LanguageExt;
+
+namespace Elvera.AddIn.Interfaces {
+    public interface ISystemOfficeAddinPolicies {
+        Option<string> ElveraEnrollmentToken { get; }
+    }
+}

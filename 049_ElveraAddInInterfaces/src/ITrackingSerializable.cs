@@ -1,0 +1,5 @@
+namespace Elvera.AddIn.Interfaces {
+    public interface ITrackingSerializable {
+        string TrackingName { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using ReactiveUI;
+
+namespace Elvera.AddIn.Interfaces
+{
+  public interface ITrialModeViewModel : IViewModel
+  {
+    ReactiveCommand<object, System.Reactive.Unit> NavigateToFreeReport { get; }
+
+    ReactiveCommand<object, System.Reactive.Unit> NavigateToUpgradePage { get; }
+    IUserProfile CurrentUserProfile { get; }
+  }
+}

@@ -1,0 +1,57 @@
+using System;
+using Elvera.Api.Data;
+using Elvera.Api.Interfaces;
+using Elvera.Batteries;
+using LanguageExt;
+using System.Runtime.CompilerServices;
+using Elvera.AddIn.Interfaces.ToneDetector;
+
+namespace Elvera.AddIn.Interfaces
+{
+  public enum OperationMode
+  {
+    Unknown,
+    NoDocument,
+    Connecting,
+    TrialUser,
+    PaidUser,
+    FreemiumUser,
+    CouldNotLogIn,
+    ClaimedUser
+  }
+
+  public interface IXChecker : IDisposable
+  {
+    bool IsChecking { get; }
+
+    bool PlagiarismEnabled { get; set; }
+
+    IObservable<Removed> AlertRemoved { get; }
+
+    IObservable<IToneEmotions> Emotions { get; }
+
+    IObservable<AlertChanges> AlertChanges { get; }
+
+    IObservable<(int, Alert, (Action HideCard, Action ShowCard))> AlertReceived { get; }
+
+    IObservable<(Finished submitResult, int submittedTextLength, TimeSpan roundtripTime, int alertProcessed, int alertSkipped)> FinishedRevision { get; }
+
+    IObservable<(int originalPlagiarismCount, int scoredPlagiarismCount)> FinishedPlagiarismRevision { get; }
+    IObservable<ITextDiff> TextChanged { get; }
+
+    ObservableProperty<ISpellcheckingSession> SpellcheckingSession { get; }
+
+    ObservableProperty<Option<OutcomeScores>> OutcomeScores { get; }
+
+    ObservableProperty<Option<int>> CheckingScore { get; }
+
+    void Start();
+
+    void SubmitIfNeeded();
+
+    void ForcedPlagiarismSubmit();
+
+    void ClearDiffsToSubmit();
+    void Stop();
+  }
+}

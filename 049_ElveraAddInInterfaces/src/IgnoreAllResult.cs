@@ -1,0 +1,13 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Elvera.AddIn.Interfaces
+{
+  public class IgnoreAllResult : DocumentActionResult
+  {
+    public IgnoreAllResult(IAlert alert, AlertActionResult result)
+      : base(alert, result, (Func<Task<AlertActionResult>>) null)
+    {
+    }
+  }
+}

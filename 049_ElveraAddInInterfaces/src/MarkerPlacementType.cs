@@ -1,0 +1,5 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum MarkerPlacementType {
+        Main, Focus, Both
+    }
+}

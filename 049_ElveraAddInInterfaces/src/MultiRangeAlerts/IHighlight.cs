@@ -1,0 +1,18 @@
+namespace Elvera.AddIn.Interfaces.MultiRangeAlerts
+{
+    
+    /// <summary>
+    /// The type defines whether highlight should be focused or not.
+    /// </summary>
+    public enum HighlightType
+    {
+        Main,
+        Focus,
+        Both
+    }
+    
+    public interface IHighlight: IAlertRange
+    {
+        HighlightType Type { get;}
+    }
+}

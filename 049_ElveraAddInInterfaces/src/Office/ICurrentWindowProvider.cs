@@ -1,0 +1,7 @@
+namespace Elvera.AddIn.Interfaces.Office
+{
+    public interface ICurrentWindowProvider
+    {
+        IOfficeWindow GetCurrentWindow();
+    }
+}

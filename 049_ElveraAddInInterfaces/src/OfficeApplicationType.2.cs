@@ -1,0 +1,5 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum OfficeApplicationType {
+        Word, Outlook, Unknown
+    }
+}

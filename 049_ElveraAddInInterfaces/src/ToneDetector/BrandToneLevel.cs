@@ -1,0 +1,10 @@
+namespace Elvera.AddIn.Interfaces.ToneDetector
+{
+    public enum BrandToneLevel
+    {
+        Neutral = 0,
+        OnBrand,
+        OffBrandLow,
+        OffBrandHigh
+    }
+}

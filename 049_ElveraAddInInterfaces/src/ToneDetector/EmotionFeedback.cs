@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Interfaces.ToneDetector
+{
+    public enum EmotionFeedback
+    {
+        Liked,
+        Disliked
+    }
+}

@@ -1,0 +1,6 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum UnderlineEngineType {
+        InDocument, 
+        OnTopWindow
+    }
+}

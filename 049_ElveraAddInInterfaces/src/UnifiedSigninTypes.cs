@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum UnifiedSigninTypes {
+        UnifiedWebView,
+        UnifiedWebViewPopup,
+        UnifiedOAuth,
+        Native
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum UpgradableFeatureState {
+        Enabled,
+        Disabled,
+        UpgradeIsNeeded
+    }
+}

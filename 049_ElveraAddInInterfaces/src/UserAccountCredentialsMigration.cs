@@ -1,0 +1,6 @@
+namespace Elvera.AddIn.Interfaces {
+    public class UserAccountCredentialsMigration {
+        public string Username { get; set; }
+        public string UserId { get; set; }
+    }
+}

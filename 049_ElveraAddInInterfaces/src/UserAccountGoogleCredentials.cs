@@ -1,0 +1,5 @@
+namespace Elvera.AddIn.Interfaces {
+    public class UserAccountGoogleCredentials {
+        public string AccessToken { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Elvera.AddIn.Interfaces.ViewModels
+{
+    public interface IMultipleDisplaysSettingsViewModel : IViewModel, INotifyPropertyChanged, ReactiveUI.INotifyPropertyChanging
+    {
+        MultipleDisplayOption CurrentOption { get; set; }
+        IList<MultipleDisplayOption> Options { get; }
+        string ApplicationName { get; }
+        bool IsMultipleDisplaySettingsVisible { get; }
+    }
+
+    public enum MultipleDisplayOption
+    {
+        OptimizeForCompatibility = 0,
+        OptimizeForBestAppearence = 1
+    }
+}

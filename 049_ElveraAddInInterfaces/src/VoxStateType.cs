@@ -1,0 +1,7 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum VoxStateType {
+        Hidden,
+        Visible,
+        UpgradeHook
+    }    
+}

@@ -1,0 +1,7 @@
+namespace Elvera.AddIn.Interfaces {
+    public enum ZeroState {
+        Empty,
+        NoIssueFound,
+        AllFixed
+    }
+}

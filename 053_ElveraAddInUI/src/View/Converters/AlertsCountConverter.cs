@@ -1,0 +1,9 @@
+namespace Elvera.AddIn.UI.View.Converters
+{
+    public class AlertsCountConverter: NumericConverter<string>
+    {
+        public AlertsCountConverter() : base(null, null)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Media;
+
+namespace Elvera.AddIn.UI.View.Converters
+{
+    public class CheckingSettingsToBrushConverter: CheckingSettingsConverter<Brush>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.UI.View.Ribbon
+{
+    public enum XmlRibbonButtonSize
+    {
+        Normal,
+        Large
+    }
+}

@@ -1,0 +1,11 @@
+namespace Elvera.AddIn.UI.ViewModel
+{
+    internal enum SideEffectType
+    {
+        MultipleDisplays,
+        DisabledChecks,
+        TrackChanges,
+        Undo,
+        BackgroundSave
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Bootstrapper.UI.ViewModels;
+
+public enum MSOfficeProductInstall
+{
+	Word,
+	Outlook,
+	Both,
+	NoParams
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using Elvera.Common.Batteries.Events;
+using Elvera.Domain.TextChecking.Cheetah;
+using Elvera.UI.Classic.Cheetah.InProductOnboarding;
+
+namespace Elvera.Desktop.Main.Controllers.InProductOnboarding;
+
+public interface IInProductOnboardingController
+{
+    InProductOnboardingViewModel InProductOnboardingViewModel { get; }
+
+    event Event OnCheetahTryOutClicked;
+
+    void InitCheetahOnboardingState(bool useCompletedState = false);
+    void SetCheetahStatus(bool isCheetahOn);
+
+    void SetCheetahUXInteractionTracker(ICheetahUXInteractionTracker uxInteractionTracker);
+
+    void ShowStep(InProductOnboardingStep step, FrameworkElement targetElement);
+    bool CanShowStep(InProductOnboardingStep step);
+    /// <summary>
+    /// The parameter sets the Kh feature status despite its name.
+    /// </summary>
+    void SetKhStatus(bool isCheetahOn);
+}

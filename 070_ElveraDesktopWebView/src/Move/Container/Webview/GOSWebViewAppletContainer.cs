@@ -1,0 +1,89 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using Elvera.Desktop.WebView.Move.Abstractions;
+using Elvera.Desktop.WebView.Move.Broker;
+using Elvera.Desktop.WebView.Move.Transport.Message;
+using Elvera.Desktop.WebView.Move.Transport.RPC;
+using Elvera.Desktop.WebView.Move.Utils;
+using Elvera.Gos.Sdk;
+using Microsoft.Web.WebView2.Wpf;
+using GOSAppletIdentifier = Elvera.Desktop.WebView.Move.Registry.GOSAppletIdentifier;
+
+namespace Elvera.Desktop.WebView.Move.Container.Webview
+{
+    /// <summary>
+    /// WebView based applet container
+    /// </summary>
+    [SuppressMessage("ReSharper", "InconsistentNaming")]
+    public class GOSWebViewAppletContainer : IDisposable
+    {
+        public event EventHandler AppletContainerDidStartNavigation;
+        public event EventHandler<Exception> AppletContainerDidFinishNavigation;
+        public event EventHandler<Exception> AppletContainerDidFail;
+
+        public IGOSEnvironment Environment { get; }
+        public IGOSLogger Logger { get; }
+        public GOSObjectBroker ObjectBroker { get; }
+        public GOSAppletHost AppletHost { get; }
+        public GOSAppletIdentifier AppletIdentifier { get; }
+        public Uri AppletURL { get; }
+        public GOSWebViewSecurityManager SecurityManager { get; }
+        public WebView2 WebView { get; }
+        public WebViewMessagingBridge MessagingBridge { get; }
+        public GOSWebViewMessageTransport MessageTransport { get; }
+        public GOSRPCTransport RPCTransport { get; }
+
+        public IGOSMessageHandler MessageHandler { get; }
+        public IGOSApplet Applet { get; }
+        public IGOSCheetah Cheetah { get; }
+        public IGOSCapiSocketEvents CapiSocketEvents { get; }
+        public IGOSEditSessionEvents EditSessionEvents { get; }
+
+        public GOSWebViewAppletContainer(IGOSEnvironment environment, IGOSWebViewFactory webViewFactory,
+            GOSObjectBroker objectBroker,
+            GOSAppletHost appletHost, GOSAppletIdentifier appletIdentifier, Uri appletURL)
+        {
+            Environment = environment;
+            Logger = environment.MakeLogger("GOSWebViewAppletContainer");
+
+            AppletHost = appletHost;
+            AppletIdentifier = appletIdentifier;
+            AppletURL = appletURL;
+            // Built before the transport, which takes it as a dependency.
+            SecurityManager = new GOSWebViewSecurityManager(environment, appletIdentifier, appletURL);
+
+            WebView = webViewFactory.MakeWebView();
+
+            // MessagingBridge is never assigned in this constructor, so the transport receives its
+            // default value.
+            MessageTransport = new GOSWebViewMessageTransport(environment, MessagingBridge, SecurityManager);
+            RPCTransport = new GOSRPCTransport(environment, MessageTransport);
+            // This broker chains to the shared broker passed in, so lookups can fall through to
+            // the parent.
+            ObjectBroker = new GOSObjectBroker(RPCTransport, objectBroker);
+
+            // The lifecycle service is registered on the shared broker passed in, not on the
+            // per-container one.
+            objectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
+
+            MessageHandler = new GOSRPCMessageHandler(RPCTransport);
+            Applet = new GOSAppletClient(MessageHandler);
+            Cheetah = new GOSCheetahClient(MessageHandler);
+            CapiSocketEvents = new GOSCapiSocketEventsClient(MessageHandler);
+            EditSessionEvents = new GOSEditSessionEventsClient(MessageHandler);
+        }
+
+        public void LoadApplet(TimeSpan contentLoadTimeout = default(TimeSpan))
+        {
+        }
+
+        /// <summary>
+        /// Null-conditional calls let disposal proceed when the bridge or transport was never set.
+        /// </summary>
+        public void Dispose()
+        {
+            MessagingBridge?.Dispose();
+            MessageTransport?.Dispose();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Elvera.Desktop.WebView.Move.Registry
+{
+  /// <summary>
+  /// UI applets show a panel; background applets have no view.
+  /// </summary>
+  public enum GOSAppletKind
+  {
+    UI,
+    Background,
+  }
+}

@@ -1,0 +1,42 @@
+namespace Elvera.DisposableCheetah.Protocol;
+
+using System.Text.Json.Serialization;
+
+/// <summary>
+/// Message with partial rewrite result.
+/// </summary>
+public class MessagePartialResult : Message, ServerMessage, ProtocolMessage
+{
+    /// <summary>
+    /// Gets the action. Will always be "disposable_cheetah:partialResult".
+    /// </summary>
+    [JsonPropertyName("action")]
+    public string Action_ => "disposable_cheetah:partialResult";
+
+    /// <summary>
+    /// Gets or sets the message ID.
+    /// Identifies a single request sent from the client and its result or a single unsolicited result sent from the server.
+    /// </summary>
+    [JsonPropertyName("id")]
+    public new int Id { get; set; }
+
+    /// <summary>
+    /// Gets or sets the correlation ID.
+    /// </summary>
+    [JsonPropertyName("correlationId")]
+    public new string CorrelationId { get; set; }
+
+    /// <summary>
+    /// Gets or sets the debug info JSON.
+    /// This field should not be interpreted by the clients in any way.
+    /// </summary>
+    [JsonPropertyName("debugInfoJson")]
+    [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
+    public new string DebugInfoJson { get; set; }
+
+    /// <summary>
+    /// Gets or sets the rewritten text. The text quills should be replaced entirely with this value.
+    /// </summary>
+    [JsonPropertyName("rewrittenText")]
+    public string RewrittenText { get; set; }
+}

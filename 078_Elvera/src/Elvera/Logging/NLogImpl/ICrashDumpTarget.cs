@@ -1,0 +1,7 @@
+namespace Elvera.Logging.NLogImpl
+{
+    public interface ICrashDumpTarget
+    {
+        string AsEncodedString();
+    }
+}

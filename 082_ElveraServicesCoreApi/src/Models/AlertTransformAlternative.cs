@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+
+namespace Elvera.Services.CoreApi.Models
+{
+    public struct AlertTransformAlternative
+    {
+        /// <summary>
+        /// Each alternative is its own sequence of operations, read through
+        /// QuillOperationConverter.
+        /// </summary>
+        [JsonProperty("ops")] public QuillOperation[] Operations;
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using Elvera.Utils.DiffUtils;
+using LanguageExt;
+
+namespace Elvera.Services.CoreApi.Session
+{
+    public abstract class TextCheckingQueueBase
+    {
+        public abstract List<TextOperation> GetTextOperations(int version);
+
+        /// <summary>
+        /// Carries no message or inner exception; callers tell this case only by type.
+        /// </summary>
+        public class RevisionNoLongerValidException : Exception
+        {
+            public RevisionNoLongerValidException()
+            {
+            }
+        }
+    }
+}

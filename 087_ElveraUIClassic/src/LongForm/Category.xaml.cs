@@ -1,0 +1,13 @@
+using System.Windows.Controls;
+
+namespace Elvera.UI.Classic.LongForm
+{
+    public partial class Category : UserControl
+    {
+        public Category()
+        {
+            // Only loads the XAML; this class adds no behavior of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Elvera.UI.Common
+{
+  /// <summary>
+  /// Footer content lets the hosting screen toggle its navigation controls.
+  /// </summary>
+  public interface IFooterContent
+  {
+    /// <summary>
+    /// Pass false to disable navigation, true to re-enable it.
+    /// </summary>
+    void SetNavigationEnabled(bool state);
+  }
+}
