@@ -7,6 +7,13 @@ namespace Elvera.Domain.Experimentation.Features.HighlightsChunkedRendering;
     private Ia2ChunkedRenderingExperiment ia2ChunkedRenderingExperiment;
     private UiaChunkedRenderingExperiment uiaChunkedRenderingExperiment;
 
+    public HighlightsChunkedRenderingFeature(Ia2ChunkedRenderingExperiment ia2ChunkedRenderingExperiment, UiaChunkedRenderingExperiment uiaChunkedRenderingExperiment)
+      : base(ia2ChunkedRenderingExperiment, uiaChunkedRenderingExperiment)
+    {
+      this.ia2ChunkedRenderingExperiment = ia2ChunkedRenderingExperiment;
+      this.uiaChunkedRenderingExperiment = uiaChunkedRenderingExperiment;
+    }
+
     /// <summary>
     /// Each flag reads its own experiment's group, so one interface can be enabled while the other
     /// is not.

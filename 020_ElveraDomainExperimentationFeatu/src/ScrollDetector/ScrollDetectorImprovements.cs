@@ -59,10 +59,12 @@ public class ScrollDetectorImprovementsExperiment : ExperimentBase<ScrollDetecto
 
 public class ScrollDetectorImprovementsFeature : FeatureBase, IScrollDetectorImprovementsFeature
 {
-    /// <summary>
-    /// Never assigned here, so Configuration throws unless this field is set elsewhere before it is
-    /// read.
-    /// </summary>
     private ScrollDetectorImprovementsExperiment experiment;
+
+    public ScrollDetectorImprovementsFeature(ScrollDetectorImprovementsExperiment experiment) : base(experiment)
+    {
+        this.experiment = experiment;
+    }
+
     public IScrollDetectorImprovementsConfig Configuration => experiment.Configuration;
 }

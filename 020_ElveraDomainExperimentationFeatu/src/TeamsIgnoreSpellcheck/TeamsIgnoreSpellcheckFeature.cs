@@ -9,6 +9,13 @@ namespace Elvera.Domain.Experimentation.Features.TeamsIgnoreSpellcheck
         private readonly TeamsIgnoreSpellcheckExperiment _teamsIgnoreSpellcheck;
         private readonly IgnoreFirstGeomChangeIA2Experiment _ignoreFirstGeomChangeIA2;
 
+        public TeamsIgnoreSpellcheckFeature(TeamsIgnoreSpellcheckExperiment teamsIgnoreSpellcheck, IgnoreFirstGeomChangeIA2Experiment ignoreFirstGeomChangeIA2)
+            : base(ignoreFirstGeomChangeIA2, teamsIgnoreSpellcheck)
+        {
+            _teamsIgnoreSpellcheck = teamsIgnoreSpellcheck;
+            _ignoreFirstGeomChangeIA2 = ignoreFirstGeomChangeIA2;
+        }
+
         /// <summary>
         /// Evaluates the prerequisite experiment first; if the user is not in its test group,
         /// returns false without ever evaluating this feature's own experiment.

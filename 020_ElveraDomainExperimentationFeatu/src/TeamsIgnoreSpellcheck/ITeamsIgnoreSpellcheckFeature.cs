@@ -1,0 +1,8 @@
+using Elvera.Domain.Experimentation.Base.Features;
+
+namespace Elvera.Domain.Experimentation.Features.TeamsIgnoreSpellcheck
+{
+    public interface ITeamsIgnoreSpellcheckFeature : IFeature
+    {
+    }
+}
