@@ -3,6 +3,7 @@ namespace Elvera.CheetahClient.Protocol
     using System;
     using System.Text.Json;
     using System.Text.Json.Serialization;
+    using ActionArgDef = Elvera.DisposableCheetah.Protocol.ActionArgDef;
 
     public class MessageFeedback : Message
     {

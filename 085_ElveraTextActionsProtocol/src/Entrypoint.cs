@@ -40,10 +40,6 @@ namespace Elvera.TextActions.Protocol {
     public class EntrypointG2 : Entrypoint {
         [JsonPropertyName("family")]
         public string Family {get { return "g2";}}
-        /// <summary>
-        /// This enum has no JsonConverter attribute here, so the snake_case mapping below only
-        /// applies if EntrypointG2NameJsonConverter is registered in the options.
-        /// </summary>
         [JsonPropertyName("name")]
         public EntrypointG2Name Name {get;set;}
         [JsonPropertyName("request_tag"), JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
@@ -69,10 +65,6 @@ namespace Elvera.TextActions.Protocol {
     #endregion
 
     #region EntrypointG2Name
-    public enum EntrypointG2Name {
-        VbarCard,
-        Assistant
-    }
     /// <summary>
     /// Maps "vbar_card" and "assistant" to the enum; any other string, or null, throws.
     /// </summary>
@@ -100,10 +92,6 @@ namespace Elvera.TextActions.Protocol {
     #endregion
 
     #region EntrypointGgoName
-    public enum EntrypointGgoName {
-        Rewrite,
-        Ideate
-    }
     /// <summary>
     /// Same scheme as the G2 converter: "rewrite" and "ideate" only, and unknown values throw on
     /// read.

@@ -61,10 +61,6 @@ namespace Elvera.TextActions.Protocol {
         public new string CorrelationId {get;set;}
         [JsonPropertyName("metadata")]
         public new IDictionary<string, JsonValue> Metadata {get;set;}
-        /// <summary>
-        /// ResultKind has no converter attribute, so "final" and "partial" only map correctly if
-        /// ResultKindJsonConverter is registered; otherwise the default enum handling applies.
-        /// </summary>
         [JsonPropertyName("kind")]
         public ResultKind Kind {get;set;}
         [JsonPropertyName("actionId")]
@@ -188,13 +184,6 @@ namespace Elvera.TextActions.Protocol {
     #endregion
 
     #region ResultKind
-    /// <summary>
-    /// Marks a streamed result as partial or final.
-    /// </summary>
-    public enum ResultKind {
-        Final,
-        Partial
-    }
     /// <summary>
     /// Reads and writes lowercase tags; an unknown string or null throws.
     /// </summary>

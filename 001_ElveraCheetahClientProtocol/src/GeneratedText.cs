@@ -5,7 +5,7 @@ namespace Elvera.CheetahClient.Protocol {
     /// <summary>
     /// Carries result text; Delta is an object, so its JSON shape is not fixed by this type.
     /// </summary>
-    public class MessageResultText {
+    public class GeneratedText : TextLike {
 
         [JsonPropertyName("plain")]
         public string Plain { get; set; }

@@ -1,0 +1,11 @@
+using System.Text.Json.Serialization;
+
+namespace Elvera.CheetahClient.Protocol
+{
+    [JsonConverter(typeof(NotificationKindJsonConverter))]
+    public enum NotificationKind
+    {
+        Generic,
+        Info,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.TextActions.Protocol
+{
+    /// <summary>
+    /// Marks a message sent by the client.
+    /// </summary>
+    public interface ClientMessage : ProtocolMessage
+    {
+    }
+}
