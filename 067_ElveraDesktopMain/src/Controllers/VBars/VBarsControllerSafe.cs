@@ -643,7 +643,7 @@ namespace Elvera.Desktop.Main.Controllers.VBars
             });
             // Show feedback is sent as a success even when PreloadedRewriteDetails is None and no
             // card was updated.
-            _capiFeedbackServiceProvider.FeedbackService.Iter(capiFeedback => capiFeedback.VBarCardRewriteShow(vBar, RewriteLoadResultKind.Success));
+            _capiFeedbackServiceProvider.FeedbackService.Iter(capiFeedback => capiFeedback.VBarCardRewriteShow(vBar, RewriteLoadResultKind.Loaded));
         }
 
         /// <summary>
@@ -987,14 +987,14 @@ namespace Elvera.Desktop.Main.Controllers.VBars
                 : VBarLoadingResult.Error;
             var rewriteLoadResult = error.ErrorType switch
             {
-                ErrorKindBackendError _ =>  RewriteLoadResultKind.BackendError,
-                ErrorKindBadRequest _ => RewriteLoadResultKind.BadRequest,
-                ErrorKindOther _ => RewriteLoadResultKind.Unknown,
-                ErrorKindSensitivity _ => RewriteLoadResultKind.Sensitivity,
-                ErrorKindServiceLimitExceeded _ => RewriteLoadResultKind.ServiceLimitExceeded,
-                ErrorKindUnsupportedLanguage _ => RewriteLoadResultKind.UnsupportedLanguage,
-                ErrorKindUpdateClient _ => RewriteLoadResultKind.UpdateClient,
-                _ => RewriteLoadResultKind.Unknown
+                ErrorKindBackendError _ =>  RewriteLoadResultKind.FailedBackendError,
+                ErrorKindBadRequest _ => RewriteLoadResultKind.FailedBadRequest,
+                ErrorKindOther _ => RewriteLoadResultKind.FailedOther,
+                ErrorKindSensitivity _ => RewriteLoadResultKind.FailedSensitivity,
+                ErrorKindServiceLimitExceeded _ => RewriteLoadResultKind.FailedServiceLimitExceeded,
+                ErrorKindUnsupportedLanguage _ => RewriteLoadResultKind.FailedUnsupportedLanguage,
+                ErrorKindUpdateClient _ => RewriteLoadResultKind.FailedUpdateClient,
+                _ => RewriteLoadResultKind.FailedOther
             };
             // The bar has no rewrite details when the error arrives for its first request, so this
             // is true on an initial failed load.
@@ -1054,7 +1054,7 @@ namespace Elvera.Desktop.Main.Controllers.VBars
                     {
                         (_, true) => (RewriteLoadResultKind.Uphook, VBarLoadingResult.Uphook),
                         (true, false) => (RewriteLoadResultKind.Cached, VBarLoadingResult.Cached),
-                        (false, false) => (RewriteLoadResultKind.Success, VBarLoadingResult.Success)
+                        (false, false) => (RewriteLoadResultKind.Loaded, VBarLoadingResult.Success)
                     };
 
                 try
