@@ -8,12 +8,12 @@ namespace Elvera.Batteries
 
   [Serializable]
   [CompilationMapping(SourceConstructFlags.ObjectType)]
-  public class ResultEx {
+  public static class ResultEx {
     /// <summary>
     /// Unwraps Ok. An Error payload that is an Exception is rethrown as is, which resets its stack
     /// trace. Any other payload throws through failwithf with the "Failure: %A" text.
     /// </summary>
-    public static TSuccess GetSuccess<TSuccess, TError>(Result<TSuccess, TError> result) {
+    public static TSuccess GetSuccess<TSuccess, TError>(this Result<TSuccess, TError> result) {
       if (result is Result<TSuccess, TError>.Error) {
         Result<TSuccess, TError>.Error error = (Result<TSuccess, TError>.Error)result;
         TError failure = error.item;

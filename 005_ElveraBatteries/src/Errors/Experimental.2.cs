@@ -10,7 +10,7 @@ namespace Elvera.Batteries.Errors
     public static partial class Experimental
     {
         [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Module)]
-        public static class Result
+        public static partial class Result
         {
             public static FSharpFunc<Result<a, d>, Result<b, c>> BindWithErrorConversion<a, b, c, d>(
               FSharpFunc<a, Result<b, c>> f)

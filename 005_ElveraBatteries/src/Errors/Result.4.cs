@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Elvera.Batteries.Errors;
-using Elvera.Batteries.Wrappers;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 

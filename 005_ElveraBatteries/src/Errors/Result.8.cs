@@ -10,16 +10,16 @@ namespace Elvera.Batteries.Errors
 	/// </summary>
 	public static partial class Result
 	{
-		internal sealed partial class cu<a,b,e> : FSharpFunc<a, Microsoft.FSharp.Core.FSharpResult<b, e>>
+		internal sealed partial class cu<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
 		{
-			internal cu(FSharpFunc<a,Microsoft.FSharp.Core.FSharpResult<b, e>> f, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> handler)
+			internal cu(FSharpFunc<TIn, Result<TOk, TError>> f, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> handler)
 			{
 				this.f = f;
 				this.handler = handler;
 			}
-			public override Microsoft.FSharp.Core.FSharpResult<b, e> Invoke(a x)
+			public override Result<TOk, TError> Invoke(TIn x)
 			{
-				Microsoft.FSharp.Core.FSharpResult<b, e> result;
+				Result<TOk, TError> result;
 				try
 				{
 					result = this.f.Invoke(x);
@@ -43,13 +43,13 @@ namespace Elvera.Batteries.Errors
 			public override bool Invoke(Microsoft.FSharp.Core.Unit _arg71) => ((System.Collections.IEnumerator)this.@enum).MoveNext();
 		}
 
-		internal sealed partial class cw<b, e, a> : FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.FSharpResult<b, e>>
+		internal sealed partial class cw<b, e, a> : FSharpFunc<Microsoft.FSharp.Core.Unit, Result<b, e>>
 		{
-			public FSharpFunc<a,Microsoft.FSharp.Core.FSharpResult<b, e>> f;
+			public FSharpFunc<a, Result<b, e>> f;
 
 			public System.Collections.Generic.IEnumerator<a> @enum;
 
-			internal cw(FSharpFunc<a,Microsoft.FSharp.Core.FSharpResult<b, e>> f, System.Collections.Generic.IEnumerator<a> @enum)
+			internal cw(FSharpFunc<a, Result<b, e>> f, System.Collections.Generic.IEnumerator<a> @enum)
 			{
 				this.f = f;
 				this.@enum = @enum;

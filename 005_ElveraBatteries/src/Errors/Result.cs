@@ -13,7 +13,7 @@ namespace Elvera.Batteries.Errors {
   [DebuggerDisplay("{__DebugDisplay(),nq}")]
   [CompilationMapping(SourceConstructFlags.SumType)]
   [Serializable]
-  public abstract class Result<TSuccess, TError> : IEquatable<Result<TSuccess, TError>>, IStructuralEquatable, IComparable<Result<TSuccess, TError>>, IComparable, IStructuralComparable {
+  public abstract partial class Result<TSuccess, TError> : IEquatable<Result<TSuccess, TError>>, IStructuralEquatable, IComparable<Result<TSuccess, TError>>, IComparable, IStructuralComparable {
     /// <summary>
     /// The internal constructor limits subclasses to this assembly, which keeps the two-case rule
     /// above intact.

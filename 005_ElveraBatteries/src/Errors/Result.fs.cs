@@ -12,34 +12,34 @@ namespace Elvera.Batteries.Errors
       /// Combines seven already-computed results, so all seven were evaluated before this runs;
       /// only f is skipped on failure.
       /// </summary>
-      public FSharpResult<S, L> Bind<K, L, M, N, O, P, Q, R, S>(Tuple<FSharpResult<K, L>, FSharpResult<M, L>, FSharpResult<N, L>, FSharpResult<O, L>, FSharpResult<P, L>, FSharpResult<Q, L>, FSharpResult<R, L>> c, FSharpFunc<Tuple<K, M, N, O, P, Q, R>, FSharpResult<S, L>> f)
+      public Result<S, L> Bind<K, L, M, N, O, P, Q, R, S>(Tuple<Result<K, L>, Result<M, L>, Result<N, L>, Result<O, L>, Result<P, L>, Result<Q, L>, Result<R, L>> c, FSharpFunc<Tuple<K, M, N, O, P, Q, R>, Result<S, L>> f)
       {
-        FSharpResult<K, L> first = c.Item1;
-        FSharpResult<M, L> second = c.Item2;
-        FSharpResult<N, L> third = c.Item3;
-        FSharpResult<O, L> fourth = c.Item4;
-        FSharpResult<P, L> fifth = c.Item5;
-        FSharpResult<Q, L> sixth = c.Item6;
-        FSharpResult<R, L> seventh = c.Item7;
+        Result<K, L> first = c.Item1;
+        Result<M, L> second = c.Item2;
+        Result<N, L> third = c.Item3;
+        Result<O, L> fourth = c.Item4;
+        Result<P, L> fifth = c.Item5;
+        Result<Q, L> sixth = c.Item6;
+        Result<R, L> seventh = c.Item7;
 
         // Check order decides which error is reported: the earliest failing item wins and later
         // errors are dropped.
         if (first.IsError)
-          return FSharpResult<S, L>.NewError(first.ErrorValue);
+          return Result<S, L>.NewError(((Result<K, L>.Error)first).Item);
         if (second.IsError)
-          return FSharpResult<S, L>.NewError(second.ErrorValue);
+          return Result<S, L>.NewError(((Result<M, L>.Error)second).Item);
         if (third.IsError)
-          return FSharpResult<S, L>.NewError(third.ErrorValue);
+          return Result<S, L>.NewError(((Result<N, L>.Error)third).Item);
         if (fourth.IsError)
-          return FSharpResult<S, L>.NewError(fourth.ErrorValue);
+          return Result<S, L>.NewError(((Result<O, L>.Error)fourth).Item);
         if (fifth.IsError)
-          return FSharpResult<S, L>.NewError(fifth.ErrorValue);
+          return Result<S, L>.NewError(((Result<P, L>.Error)fifth).Item);
         if (sixth.IsError)
-          return FSharpResult<S, L>.NewError(sixth.ErrorValue);
+          return Result<S, L>.NewError(((Result<Q, L>.Error)sixth).Item);
         if (seventh.IsError)
-          return FSharpResult<S, L>.NewError(seventh.ErrorValue);
+          return Result<S, L>.NewError(((Result<R, L>.Error)seventh).Item);
 
-        Tuple<K, M, N, O, P, Q, R> values = Tuple.Create(first.ResultValue, second.ResultValue, third.ResultValue, fourth.ResultValue, fifth.ResultValue, sixth.ResultValue, seventh.ResultValue);
+        Tuple<K, M, N, O, P, Q, R> values = Tuple.Create(((Result<K, L>.Ok)first).Item, ((Result<M, L>.Ok)second).Item, ((Result<N, L>.Ok)third).Item, ((Result<O, L>.Ok)fourth).Item, ((Result<P, L>.Ok)fifth).Item, ((Result<Q, L>.Ok)sixth).Item, ((Result<R, L>.Ok)seventh).Item);
         // Reached only when all seven succeeded; f's result is returned unchanged.
         return f.Invoke(values);
       }
