@@ -1,0 +1,15 @@
+namespace Elvera.Logging
+{
+    public interface ILogExtractor
+    {
+        LogsInfo GetCompressedLogs(string header = null);
+
+        string GetLogsDirectoryPath();
+
+        void EnableUserLogs();
+
+        void DisableUserLogs();
+
+        void RemoveLogs();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Elvera.Logging
+{
+    public interface ILogManager
+    {
+        ILoggerEx GetLogger(string name);
+    }
+}

@@ -1,0 +1,30 @@
+namespace Elvera.Logging
+{
+    using System;
+
+    /// <summary>
+    /// The add-in's logger. The T overloads log a value (an exception, a builder) as it is;
+    /// the string overloads format message with args as string.Format does.
+    /// </summary>
+    public interface ILoggerEx
+    {
+        void Trace<T>(T value);
+        void Trace(string message, params object[] args);
+        void TraceException(string message, Exception exception);
+
+        void Debug<T>(T value);
+        void Debug(string message, params object[] args);
+        void DebugException(string message, Exception exception);
+
+        void Info(string message, params object[] args);
+
+        void Warn(string message, params object[] args);
+        void WarnException(string message, Exception exception);
+
+        void Error<T>(T value);
+        void Error(string message, params object[] args);
+        void ErrorException(string message, Exception exception);
+
+        void FatalException(string message, Exception exception);
+    }
+}

@@ -1,0 +1,13 @@
+namespace Elvera.Logging
+{
+    public enum LogLevel
+    {
+        Trace,
+        Debug,
+        Info,
+        Warn,
+        Error,
+        Fatal,
+        Off
+    }
+}
