@@ -21,7 +21,7 @@ namespace Elvera.Logging.NLogImpl
             }
 
             var encryptedCompressedLog =
-                RSAAESEncryptionHelper.Base64FromEncryptRSA(CompressionUtils.CompressListOfFilesGZip(logFiles, header));
+                CrashDumpTarget.EncryptRSA(CompressionUtils.CompressListOfFilesGZip(logFiles, header));
             return new LogsInfo(logFiles.Count, encryptedCompressedLog);
         }
 
