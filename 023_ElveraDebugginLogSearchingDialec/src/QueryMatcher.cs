@@ -115,6 +115,43 @@ namespace Elvera.Debuggin.LogSearchingDialect
         ? FSharpOption<string>.Some(item)
         : null;
     }
+    /// <summary>
+    /// Shows a matched line as the selector's format, {0} being the whole match of its regex and
+    /// {1}, {2}... its groups. A line that the selector's regex does not match is shown as it is.
+    /// </summary>
+    [CompilationArgumentCounts(new int[] { 1, 1 })]
+    public static string applySelector(Query.Selector selector, string item)
+    {
+      var regexSelector = (Query.Selector.RegexSelector) selector;
+      var match = regexSelector.Item1.Match(item);
+      if (!match.Success)
+      {
+        return item;
+      }
+
+      var groups = SeqModule.ToArray(
+        SeqModule.Map(
+          GroupValue.Instance,
+          Microsoft.FSharp.Core.CompilerServices.RuntimeHelpers.EnumerateFromFunctions(
+            new QueryMatcher.GroupsEnumerator(match.Groups),
+            QueryMatcher.MoveNextGroup.Instance,
+            QueryMatcher.CurrentGroup.Instance)));
+      return string.Format(regexSelector.Item2, groups);
+    }
+    [Serializable]
+    internal sealed class GroupValue : FSharpFunc<Group, object>
+    {
+      [DebuggerNonUserCode]
+      internal GroupValue()
+      {
+      }
+      public override object Invoke(Group group)
+      {
+        return group.Value;
+      }
+
+      internal static readonly GroupValue Instance = new GroupValue();
+    }
     [Serializable]
     internal sealed class EscapeText : FSharpFunc<string, string>
     {
