@@ -147,6 +147,15 @@ namespace CooperativeScheduling
 
             public FSharpAsyncReplyChannel<WorkExecutionResult> chan;
 
+            [DebuggerNonUserCode]
+            internal ScheduledWorkRunner(CooperativeCOMScheduler @this, FSharpFunc<Unit, object> work, IScheduler sched, FSharpAsyncReplyChannel<WorkExecutionResult> chan)
+            {
+                this.@this = @this;
+                this.work = work;
+                this.sched = sched;
+                this.chan = chan;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
                 FSharpAsync<object> scheduled = FSharpAsync.AwaitTask<object>(this.@this.schedule<object>(sched, work));
@@ -162,6 +171,13 @@ namespace CooperativeScheduling
             public CooperativeCOMScheduler @this;
 
             public FSharpAsyncReplyChannel<WorkExecutionResult> chan;
+
+            [DebuggerNonUserCode]
+            internal ErrorReplyHandler(CooperativeCOMScheduler @this, FSharpAsyncReplyChannel<WorkExecutionResult> chan)
+            {
+                this.@this = @this;
+                this.chan = chan;
+            }
 
             public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception error)
             {
@@ -180,6 +196,14 @@ namespace CooperativeScheduling
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpAsync<Unit> computation;
 
+            [DebuggerNonUserCode]
+            internal TryWithExecution(CooperativeCOMScheduler @this, FSharpAsyncReplyChannel<WorkExecutionResult> chan, FSharpAsync<Unit> computation)
+            {
+                this.@this = @this;
+                this.chan = chan;
+                this.computation = computation;
+            }
+
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
                 return AsyncPrimitives.TryWith<Unit>(ctxt, computation, new SchedulerWorkflows.ErrorReplyHandler(this.@this, chan));
@@ -194,6 +218,13 @@ namespace CooperativeScheduling
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpMailboxProcessor<WorkerMessage> Mailbox;
+
+            [DebuggerNonUserCode]
+            internal WorkProcessorLoop(CooperativeCOMScheduler @this, FSharpMailboxProcessor<WorkerMessage> mailbox)
+            {
+                this.@this = @this;
+                this.Mailbox = mailbox;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
@@ -231,6 +262,13 @@ namespace CooperativeScheduling
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpMailboxProcessor<WorkerMessage> Mailbox;
+
+            [DebuggerNonUserCode]
+            internal ReceiveDelayLoop(CooperativeCOMScheduler @this, FSharpMailboxProcessor<WorkerMessage> mailbox)
+            {
+                this.@this = @this;
+                this.Mailbox = mailbox;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
@@ -292,6 +330,14 @@ namespace CooperativeScheduling
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CooperativeCOMScheduler owner;
 
+            [DebuggerNonUserCode]
+            internal WorkerMessageHandler(CooperativeCOMScheduler @this, FSharpMailboxProcessor<WorkerMessage> mailbox, CooperativeCOMScheduler owner)
+            {
+                this.@this = @this;
+                this.Mailbox = mailbox;
+                this.owner = owner;
+            }
+
             public override FSharpAsync<Unit> Invoke(WorkerMessage message)
             {
                 WorkerMessage.Shutdown shutdown;
@@ -351,6 +397,14 @@ namespace CooperativeScheduling
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CooperativeCOMScheduler owner;
 
+            [DebuggerNonUserCode]
+            internal ReceiveLoop(CooperativeCOMScheduler @this, FSharpMailboxProcessor<WorkerMessage> mailbox, CooperativeCOMScheduler owner)
+            {
+                this.@this = @this;
+                this.Mailbox = mailbox;
+                this.owner = owner;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
                 FSharpAsync<WorkerMessage> received = Mailbox.Receive((FSharpOption<int>) null);
@@ -366,7 +420,7 @@ namespace CooperativeScheduling
 
             internal Task<T> Invoke(Task<T> task)
             {
-                Interlocked.Decrement(ref @this.tasksInProgress.__n2098b98d10a868cb929947c5);
+                Interlocked.Decrement(ref @this.tasksInProgress);
                 return task;
             }
         }
@@ -378,7 +432,7 @@ namespace CooperativeScheduling
 
             internal Task<Unit> Invoke(Task<Unit> task)
             {
-                Interlocked.Decrement(ref @this.tasksInProgress.__n2098b98d10a868cb929947c5);
+                Interlocked.Decrement(ref @this.tasksInProgress);
                 return task;
             }
         }
@@ -476,6 +530,12 @@ namespace CooperativeScheduling
         internal sealed class PostShutdownAsync : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public CooperativeCOMScheduler @this;
+
+            [DebuggerNonUserCode]
+            internal PostShutdownAsync(CooperativeCOMScheduler @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
@@ -708,6 +768,13 @@ namespace CooperativeScheduling
 
             public Stopwatch Stopwatch;
 
+            [DebuggerNonUserCode]
+            internal TimedResultHandler(CooperativeCOMScheduler @this, Stopwatch stopwatch)
+            {
+                this.@this = @this;
+                this.Stopwatch = stopwatch;
+            }
+
             public override FSharpAsync<T> Invoke(WorkExecutionResult result)
             {
                 Stopwatch.Stop();
@@ -883,6 +950,15 @@ namespace CooperativeScheduling
 
             public FSharpFunc<Unit, bool> nextSlice;
 
+            [DebuggerNonUserCode]
+            internal CooperativeSliceStep(CooperativeCOMScheduler @this, IScheduler scheduler, FSharpRef<bool> hasNext, FSharpFunc<Unit, bool> nextSlice)
+            {
+                this.@this = @this;
+                this.scheduler = scheduler;
+                this.hasNext = hasNext;
+                this.nextSlice = nextSlice;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
                 FSharpAsync<bool> slice = this.@this.execute<bool>(nextSlice, scheduler);
@@ -900,6 +976,14 @@ namespace CooperativeScheduling
             public IScheduler scheduler;
 
             public long timeSliceMsec;
+
+            [DebuggerNonUserCode]
+            internal CooperativeEnumeratorLoop(CooperativeCOMScheduler @this, IScheduler scheduler, long timeSliceMsec)
+            {
+                this.@this = @this;
+                this.scheduler = scheduler;
+                this.timeSliceMsec = timeSliceMsec;
+            }
 
             public override FSharpAsync<Unit> Invoke(IEnumerator<ReactiveUnit> enumerator)
             {
@@ -919,6 +1003,14 @@ namespace CooperativeScheduling
             public IScheduler scheduler;
 
             public long timeSliceMsec;
+
+            [DebuggerNonUserCode]
+            internal CooperativeEnumerableUsing(CooperativeCOMScheduler @this, IScheduler scheduler, long timeSliceMsec)
+            {
+                this.@this = @this;
+                this.scheduler = scheduler;
+                this.timeSliceMsec = timeSliceMsec;
+            }
 
             public override FSharpAsync<Unit> Invoke(IEnumerable<ReactiveUnit> steps)
             {
@@ -1081,6 +1173,15 @@ namespace CooperativeScheduling
 
             public FSharpFunc<Unit, bool> nextSlice;
 
+            [DebuggerNonUserCode]
+            internal ScheduledSliceStep(CooperativeCOMScheduler @this, IScheduler scheduler, FSharpRef<bool> hasNext, FSharpFunc<Unit, bool> nextSlice)
+            {
+                this.@this = @this;
+                this.scheduler = scheduler;
+                this.hasNext = hasNext;
+                this.nextSlice = nextSlice;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
                 FSharpAsync<bool> slice = FSharpAsync.AwaitTask<bool>(this.@this.schedule<bool>(scheduler, nextSlice));
@@ -1098,6 +1199,14 @@ namespace CooperativeScheduling
             public IScheduler scheduler;
 
             public long timeSliceMsec;
+
+            [DebuggerNonUserCode]
+            internal ScheduledEnumeratorLoop(CooperativeCOMScheduler @this, IScheduler scheduler, long timeSliceMsec)
+            {
+                this.@this = @this;
+                this.scheduler = scheduler;
+                this.timeSliceMsec = timeSliceMsec;
+            }
 
             public override FSharpAsync<Unit> Invoke(IEnumerator<ReactiveUnit> enumerator)
             {
@@ -1117,6 +1226,14 @@ namespace CooperativeScheduling
             public IScheduler scheduler;
 
             public long timeSliceMsec;
+
+            [DebuggerNonUserCode]
+            internal ScheduledEnumerableUsing(CooperativeCOMScheduler @this, IScheduler scheduler, long timeSliceMsec)
+            {
+                this.@this = @this;
+                this.scheduler = scheduler;
+                this.timeSliceMsec = timeSliceMsec;
+            }
 
             public override FSharpAsync<Unit> Invoke(IEnumerable<ReactiveUnit> steps)
             {
@@ -1171,6 +1288,12 @@ namespace CooperativeScheduling
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CooperativeCOMScheduler @this;
+
+            [DebuggerNonUserCode]
+            internal PeriodicJobCancelLogger(CooperativeCOMScheduler @this)
+            {
+                this.@this = @this;
+            }
 
             public override Unit Invoke(Unit unit)
             {
@@ -1255,6 +1378,15 @@ namespace CooperativeScheduling
 
             public FSharpFunc<Unit, IEnumerable<ReactiveUnit>> action;
 
+            [DebuggerNonUserCode]
+            internal ExecuteCooperativeStep(CooperativeCOMScheduler @this, long timeSliceMsec, IScheduler sched, FSharpFunc<Unit, IEnumerable<ReactiveUnit>> action)
+            {
+                this.@this = @this;
+                this.timeSliceMsec = timeSliceMsec;
+                this.sched = sched;
+                this.action = action;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
                 FSharpAsync<Unit> execution = this.@this.executeCooperativeImmediate(action, sched, timeSliceMsec);
@@ -1268,6 +1400,12 @@ namespace CooperativeScheduling
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public CooperativeCOMScheduler @this;
+
+            [DebuggerNonUserCode]
+            internal PeriodicJobErrorHandler(CooperativeCOMScheduler @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpOption<FSharpAsync<Unit>> Invoke(Exception error)
             {
@@ -1284,6 +1422,13 @@ namespace CooperativeScheduling
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public FSharpAsync<Unit> computation;
 
+            [DebuggerNonUserCode]
+            internal TryWithPeriodic(CooperativeCOMScheduler @this, FSharpAsync<Unit> computation)
+            {
+                this.@this = @this;
+                this.computation = computation;
+            }
+
             public override AsyncReturn Invoke(AsyncActivation<Unit> ctxt)
             {
                 return AsyncPrimitives.TryWith<Unit>(ctxt, computation, new SchedulerWorkflows.PeriodicJobErrorHandler(this.@this));
@@ -1297,6 +1442,13 @@ namespace CooperativeScheduling
             public CooperativeCOMScheduler @this;
 
             public long timeSliceMsec;
+
+            [DebuggerNonUserCode]
+            internal JobTupleRunner(CooperativeCOMScheduler @this, long timeSliceMsec)
+            {
+                this.@this = @this;
+                this.timeSliceMsec = timeSliceMsec;
+            }
 
             public override FSharpAsync<Unit> Invoke(SchedulerJob job)
             {
@@ -1423,6 +1575,14 @@ namespace CooperativeScheduling
 
             public IEnumerable<SchedulerJob> jobs;
 
+            [DebuggerNonUserCode]
+            internal ForEachJob(CooperativeCOMScheduler @this, long timeSliceMsec, IEnumerable<SchedulerJob> jobs)
+            {
+                this.@this = @this;
+                this.timeSliceMsec = timeSliceMsec;
+                this.jobs = jobs;
+            }
+
             public override FSharpAsync<Unit> Invoke(Unit unit)
             {
                 FSharpAsync<Unit> runAll = ExtraTopLevelOperators.DefaultAsyncBuilder.For<SchedulerJob>(jobs, new SchedulerWorkflows.JobTupleRunner(this.@this, timeSliceMsec));
@@ -1442,6 +1602,14 @@ namespace CooperativeScheduling
 
             public IEnumerable<SchedulerJob> jobs;
 
+            [DebuggerNonUserCode]
+            internal WhileJobsDisposable(CooperativeCOMScheduler @this, long timeSliceMsec, IEnumerable<SchedulerJob> jobs)
+            {
+                this.@this = @this;
+                this.timeSliceMsec = timeSliceMsec;
+                this.jobs = jobs;
+            }
+
             public override FSharpAsync<Unit> Invoke(IDisposable registration)
             {
                 return ExtraTopLevelOperators.DefaultAsyncBuilder.While(new SchedulerWorkflows.AlwaysTrue(), ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Unit>(new SchedulerWorkflows.ForEachJob(this.@this, timeSliceMsec, jobs)));
@@ -1457,6 +1625,14 @@ namespace CooperativeScheduling
             public long timeSliceMsec;
 
             public IEnumerable<SchedulerJob> jobs;
+
+            [DebuggerNonUserCode]
+            internal UsingJobs(CooperativeCOMScheduler @this, long timeSliceMsec, IEnumerable<SchedulerJob> jobs)
+            {
+                this.@this = @this;
+                this.timeSliceMsec = timeSliceMsec;
+                this.jobs = jobs;
+            }
 
             public override FSharpAsync<Unit> Invoke(IDisposable registration)
             {

@@ -172,6 +172,10 @@ namespace CooperativeScheduling {
         internal sealed partial class TickForwarder {
             [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Multitasking.WinFormsTimerScheduler @this;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal TickForwarder(Elvera.Multitasking.WinFormsTimerScheduler @this) {
+                this.@this = @this;
+            }
             /// <summary>
             /// Passes each tick's EventArgs to the scheduler's tickHandler.
             /// </summary>
