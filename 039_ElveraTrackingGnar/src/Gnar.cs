@@ -511,6 +511,24 @@ namespace Elvera.Tracking.Gnar
                 return new GnarClientEnvironment(ContainerId.NewContainerId("test-hardwareid"), InstanceId.mkNew(), "officeAddin", "6.9.9.9999", true);
             }
         }
+
+        // Used when no container id can be had: events go nowhere and a flush is done at once.
+        void IGnarClient.Send(FSharpOption<UserId> userId, string eventName, FSharpOption<JsonObject> eventProps)
+        {
+        }
+
+        void IGnarClient.Send(FSharpOption<UserId> userId, string eventName, string action, FSharpOption<string> target, FSharpOption<string> objectId, FSharpOption<JsonObject> eventProps)
+        {
+        }
+
+        void IGnarClient.SendLite(FSharpOption<UserId> userId, string eventName, string action, FSharpOption<string> target, FSharpOption<string> objectId, FSharpOption<JsonObject> eventProps)
+        {
+        }
+
+        Task<bool> IGnarClient.Flush()
+        {
+            return Task.FromResult(true);
+        }
     }
 
     [Serializable]

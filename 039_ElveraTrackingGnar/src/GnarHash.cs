@@ -38,6 +38,35 @@ namespace Elvera.Tracking.Gnar
             }
         }
 
+        /// <summary>One hex digit (from allowedChars) per byte.</summary>
+        internal static char ca(byte b)
+        {
+            return allowedChars[b % 16];
+        }
+
+        /// <summary>
+        /// Up to 20 chars: one per byte of the SHA-1 digest of the seed (and of the round, for
+        /// the later parts of a longer hash).
+        /// </summary>
+        internal static string cd(int hashLength, string seed, FSharpOption<int> round)
+        {
+            string input = round == null ? seed : seed + "#" + round.Value;
+            byte[] digest;
+            using (var sha = SHA1.Create())
+            {
+                digest = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(input));
+            }
+            return new string(new BytesToCharsFunc().Invoke(digest), 0, hashLength);
+        }
+
+        /// <summary>More than 20 chars: 20 from this round, the rest from the next rounds.</summary>
+        internal static string cc(int hashLength, string seed, FSharpOption<int> round)
+        {
+            FSharpOption<int> next = FSharpOption<int>.Some(round == null ? 1 : round.Value + 1);
+            int rest = hashLength - 20;
+            return cd(20, seed, round) + (rest > 20 ? cc(rest, seed, next) : cd(rest, seed, next));
+        }
+
         [Serializable]
         internal sealed class BytesToCharsFunc : FSharpFunc<byte[], char[]>
         {

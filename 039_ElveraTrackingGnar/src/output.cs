@@ -218,6 +218,12 @@ namespace Elvera.Tracking.Gnar
             get { return this.item; }
         }
 
+        /// <summary>The wrapped string, as a function (e.g. for OptionModule.Map).</summary>
+        public static FSharpFunc<UserId, string> asStr
+        {
+            get { return FSharpFunc<UserId, string>.FromConverter(userId => userId.item); }
+        }
+
         /// <summary>
         /// Returns None (null in FSharpOption) for a null or empty item, and otherwise Some of the
         /// same instance. userId itself must not be null, since its field is read without a check.
