@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using NLog;
+using Elvera.Common.Logging;
 
 namespace Elvera.Utils
 {
@@ -77,6 +77,6 @@ namespace Elvera.Utils
             return !IsDisposed;
         }
         
-        private static readonly Logger _logger = LogManager.GetCurrentClassLogger ();
+        private static readonly ILogger _logger = LoggingManager.GetLogger<EventBatcher> ();
     }
 }

@@ -1,3 +1,5 @@
+using Elvera.Common.Data;
+
 namespace Elvera.Utils
 {
     /// <summary>

@@ -36,7 +36,7 @@ namespace Elvera.Utils
       try
       {
         await Task.Delay(timeout, cancellationToken);
-        return DelayResult.Completed;
+        return DelayResult.Elapsed;
       }
       catch (OperationCanceledException e)
       {
@@ -49,7 +49,7 @@ namespace Elvera.Utils
 
   public enum DelayResult
   {
-    Completed,
+    Elapsed,
     Cancelled,
   }
 }

@@ -59,7 +59,7 @@ namespace Elvera.Utils.CollectionUpdateTracking
 
         public CollectionUpdates<TValue> Where(Func<TValue, bool> predicate)
         {
-            return Partition(predicate).other;
+            return Partition(predicate).satisfies;
         }
     }
 }

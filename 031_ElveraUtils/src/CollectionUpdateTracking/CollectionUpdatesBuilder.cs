@@ -1,10 +1,10 @@
-using NLog;
+using Elvera.Common.Logging;
 
 namespace Elvera.Utils.CollectionUpdateTracking
 {
     public sealed class CollectionUpdatesBuilder<TValue>
     {
-        private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+        private static readonly ILogger _logger = LoggingManager.GetLogger<CollectionUpdatesBuilder<TValue>>();
 
         private CollectionUpdates<TValue>? _collectionUpdates;
 

@@ -1,5 +1,6 @@
 using System.Threading;
 using Elvera.Common.Parallel.Threading;
+using Elvera.Utils.NativeWorkerThread;
 
 namespace Elvera.Utils.Hooks
 {

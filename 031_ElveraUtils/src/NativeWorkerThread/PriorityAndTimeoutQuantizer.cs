@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
+using Elvera.Common.Parallel.Tasks;
+using Elvera.Common.Parallel.Threading;
 
 namespace Elvera.Utils.NativeWorkerThread
 {

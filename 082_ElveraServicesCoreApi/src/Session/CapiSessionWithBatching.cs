@@ -9,7 +9,7 @@ using Elvera.Utils;
 using Elvera.Utils.CollectionUpdateTracking;
 using Elvera.Utils.DiffUtils;
 using Elvera.Utils.Disposable;
-using Elvera.Utils.Events;
+using Elvera.Common.Batteries.Events;
 
 namespace Elvera.Services.CoreApi.Session
 {

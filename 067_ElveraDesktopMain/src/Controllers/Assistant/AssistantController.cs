@@ -37,7 +37,7 @@ using Elvera.Utils;
 using Elvera.Utils.Automation;
 using Elvera.Utils.Dispatching;
 using Elvera.Utils.Disposable;
-using Elvera.Utils.Events;
+using Elvera.Common.Batteries.Events;
 using Elvera.Utils.PInvoke;
 using Elvera.Utils.StateMachine;
 using NLog;

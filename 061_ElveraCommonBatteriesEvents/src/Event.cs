@@ -1,4 +1,4 @@
-namespace Elvera.Utils.Events {
+namespace Elvera.Common.Batteries.Events {
 	public delegate void Event();
 
 	/// <summary>
@@ -7,4 +7,6 @@ namespace Elvera.Utils.Events {
 	public delegate void Event<in TArgs>(TArgs args);
 
 	public delegate void Event<in TArgOne, in TArgTwo>(TArgOne args, TArgTwo argTwo);
+
+	public delegate void Event<in TArgOne, in TArgTwo, in TArgThree>(TArgOne args, TArgTwo argTwo, TArgThree argThree);
 }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reactive.Linq;
 
-namespace Elvera.Common.Abstractions.Reactive
+namespace Elvera.Common.Reactive.Wrappers
 {
     public static class ExtensionProxies
     {

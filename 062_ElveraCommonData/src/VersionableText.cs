@@ -1,0 +1,10 @@
+namespace Elvera.Common.Data {
+  /// <summary>
+  /// A text with its revision and the origin of the change that produced it.
+  /// </summary>
+  public sealed record VersionableText (string Value, TextRevision Revision, TextChangeOrigin CurrentOrigin) {
+    public bool IsUserChange () => CurrentOrigin is TextChangeOriginByUser;
+
+    public bool IsNotTouchTypistChange () => CurrentOrigin is not TextChangeOriginByTouchTypist;
+  }
+}
