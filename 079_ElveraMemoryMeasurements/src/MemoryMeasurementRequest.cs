@@ -1,4 +1,5 @@
 using System.Text.Json.Serialization;
+using Elvera.Utils.MemoryMeasurements;
 
 namespace Elvera.MemoryMeasurements
 {

@@ -1,4 +1,5 @@
 using System.Linq;
+using Elvera.Utils.MemoryMeasurements;
 
 namespace Elvera.MemoryMeasurements
 {

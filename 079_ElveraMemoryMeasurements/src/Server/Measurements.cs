@@ -1,4 +1,5 @@
 using Elvera.Common.Logging;
+using Elvera.Utils.MemoryMeasurements;
 using System;
 using System.Collections.Generic;
 using System.IO;

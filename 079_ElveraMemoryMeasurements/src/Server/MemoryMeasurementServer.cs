@@ -4,6 +4,7 @@ namespace Elvera.MemoryMeasurements.Server
     using System.Diagnostics;
     using System.Text.Json;
     using Elvera.Common.Logging;
+    using Elvera.Utils.MemoryMeasurements;
     using System.IO;
 
     /// <summary>
