@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using System.Runtime.Serialization;
-using Elvera.Services.CoreApi.Utils;
+using Elvera.Common.Serialization.Json;
 
 namespace Elvera.Services.CoreApi.Enums
 {

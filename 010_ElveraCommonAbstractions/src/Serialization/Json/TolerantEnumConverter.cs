@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 
 
-namespace Elvera.Services.CoreApi.Utils
+namespace Elvera.Common.Serialization.Json
 {
     /// <summary>
     /// Converts enum names into corresponding objects, taking into account attribute "EnumDefault", if enum value is not found.

@@ -1,7 +1,7 @@
 using System;
 
 
-namespace Elvera.Services.CoreApi.Utils
+namespace Elvera.Common.Serialization.Json
 {
     /// <summary>
     /// Marks the default value for the given enum when <see cref="TolerantEnumConverter"/> is used to parse it.
