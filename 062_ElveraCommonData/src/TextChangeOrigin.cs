@@ -1,4 +1,4 @@
-namespace Elvera.Common.Data {
+namespace Elvera.Domain.TextChecking.Editor {
   /// <summary>
   /// Who made a change of a text.
   /// </summary>

@@ -1,4 +1,6 @@
-namespace Elvera.Common.Data {
+using Elvera.Common.Data;
+
+namespace Elvera.Domain.TextChecking.Editor {
   /// <summary>
   /// A text with its revision and the origin of the change that produced it.
   /// </summary>
