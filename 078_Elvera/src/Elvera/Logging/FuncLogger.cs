@@ -24,6 +24,7 @@ namespace Elvera.Logging
         public void Debug<T>(T value) => write(Convert.ToString(value), LogLevel.Debug);
         public void Debug(string message, params object[] args) => Log(LogLevel.Debug, message, args);
         public void DebugException(string message, Exception exception) => Log(LogLevel.Debug, message, exception);
+        public void Debug<T>(string message, T argument) => Log(LogLevel.Debug, message, new object[] { argument });
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) => Log(LogLevel.Debug, message, new object[] { argument1, argument2 });
         public void Info(string message, params object[] args) => Log(LogLevel.Info, message, args);
         public void Warn(string message, params object[] args) => Log(LogLevel.Warn, message, args);

@@ -15,6 +15,7 @@ namespace Elvera.Logging
         void Debug<T>(T value);
         void Debug(string message, params object[] args);
         void DebugException(string message, Exception exception);
+        void Debug<T>(string message, T argument);
         void Debug<T1, T2>(string message, T1 argument1, T2 argument2);
 
         void Info(string message, params object[] args);

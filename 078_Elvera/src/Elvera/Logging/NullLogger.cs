@@ -10,6 +10,7 @@ namespace Elvera.Logging
         public void Debug<T>(T value) { }
         public void Debug(string message, params object[] args) { }
         public void DebugException(string message, Exception exception) { }
+        public void Debug<T>(string message, T argument) { }
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) { }
         public void Info(string message, params object[] args) { }
         public void Warn(string message, params object[] args) { }

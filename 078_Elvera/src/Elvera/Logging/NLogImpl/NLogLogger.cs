@@ -19,6 +19,7 @@ namespace Elvera.Logging.NLogImpl
         public void Debug<T>(T value) => logger.Debug(value);
         public void Debug(string message, params object[] args) => logger.Debug(message, args);
         public void DebugException(string message, Exception exception) => logger.Debug(exception, message);
+        public void Debug<T>(string message, T argument) => logger.Debug(message, argument);
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) => logger.Debug(message, argument1, argument2);
         public void Info(string message, params object[] args) => logger.Info(message, args);
         public void Warn(string message, params object[] args) => logger.Warn(message, args);
