@@ -87,7 +87,6 @@ namespace Elvera.Common.Data {
       // final section.
       if (isPreviousParagraphReadonly == false && firstReadOnlyRange != null) {
         fromRangeTillEnd = _cloneFn (firstReadOnlyRange);
-        _disposeFn (firstReadOnlyRange);
       } else if (isFirstParagraphEditable == true && firstReadOnlyRange == null && editableRanges.Count == 0) {
         // edit/edit/.../edit
         return EditableRangesSections<T>.CreateAllParagraphsAreEditable ();
