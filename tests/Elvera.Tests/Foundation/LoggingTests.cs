@@ -17,7 +17,7 @@ namespace Elvera.Tests.Foundation
         {
             var target = new MemoryTarget { Layout = "${level}|${logger}|${message}|${event-properties:tags}|${event-properties:area}|${exception:format=Message}" };
             var config = new LoggingConfiguration();
-            config.AddRuleForAllLevels(target);
+            config.AddRuleForAllLevels(target, typeof(LoggingTests).FullName);
             LogManager.Configuration = config;
             try
             {
