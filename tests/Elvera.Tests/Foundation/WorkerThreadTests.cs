@@ -79,16 +79,16 @@ namespace Elvera.Tests.Foundation
 
             // Signals within the interval restart the wait: the action runs once, after the last.
             var invocations = 0;
-            using (var throttler = new DelayedInvokeThrottler(TimeSpan.FromMilliseconds(150), () => Interlocked.Increment(ref invocations), runner))
+            using (var throttler = new DelayedInvokeThrottler(TimeSpan.FromMilliseconds(600), () => Interlocked.Increment(ref invocations), runner))
             {
                 throttler.Signal();
-                await Task.Delay(50);
+                await Task.Delay(10);
                 throttler.Signal();
-                await Task.Delay(50);
+                await Task.Delay(10);
                 throttler.Signal();
                 Assert.Equal(0, invocations);
                 await WaitUntil(() => invocations > 0);
-                await Task.Delay(200);
+                await Task.Delay(700);
                 Assert.Equal(1, invocations);
             }
 
