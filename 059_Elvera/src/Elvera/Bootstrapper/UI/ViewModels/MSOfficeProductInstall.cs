@@ -5,5 +5,9 @@ public enum MSOfficeProductInstall
 	Word,
 	Outlook,
 	Both,
-	NoParams
+	NoParams,
+	OnlyWord = Word,
+	OnlyOutlook = Outlook,
+	WordAndOutlook = Both,
+	NoOffice = NoParams
 }
