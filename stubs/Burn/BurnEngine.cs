@@ -1,7 +1,8 @@
 // Stand-in for the WiX installer engine (Burn), a host this machine lacks. It loads the bootstrapper
 // application named by the program's configuration through BootstrapperCore's factory, as Burn's
-// managed host does, and plays the engine's side of IBootstrapperEngine: Detect, Plan and Apply are
-// queued to the engine's thread and call the application back with the detect, plan and apply events.
+// managed host does (or takes one handed to it), and plays the engine's side of IBootstrapperEngine:
+// Detect, Plan and Apply are queued to the engine's thread and call the application back with the
+// detect, plan and apply events.
 // Packages are MSI-like: each one's registration (its installed features) is a registry key under the
 // Uninstall key; Apply creates the InstallFolder variable's folder and writes or removes that key.
 // Log lines, the application's and the engine's, go to the given writer.
@@ -21,6 +22,7 @@ namespace Burn
     {
         private const string RegistrationKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
         private const int ErrorCancelled = unchecked((int)0x800704C7);
+        private const int ErrorFail = unchecked((int)0x80004005);
 
         private readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
         private readonly ConcurrentDictionary<string, string> variables = new ConcurrentDictionary<string, string>();
@@ -48,10 +50,22 @@ namespace Burn
             return (Command)boxed;
         }
 
-        /// <summary>Loads and starts the application, runs the queued engine work until Quit, and returns the exit code.</summary>
-        public int Run()
+        /// <summary>Loads the application that the program's configuration names (BootstrapperCore's factory), runs it until it quits, and returns the exit code.</summary>
+        public int Run() => Run(new BootstrapperApplicationFactory().Create(this, ref command));
+
+        /// <summary>Hands this engine and its command to an application, as BootstrapperCore's factory does.</summary>
+        public T Load<T>(T application) where T : BootstrapperApplication
         {
-            ba = new BootstrapperApplicationFactory().Create(this, ref command);
+            var engine = Activator.CreateInstance(typeof(Engine), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { this }, null);
+            typeof(BootstrapperApplication).GetProperty("Engine").SetValue(application, engine);
+            typeof(BootstrapperApplication).GetProperty("Command").SetValue(application, command);
+            return application;
+        }
+
+        /// <summary>Starts the application, runs the queued engine work until Quit, and returns the exit code.</summary>
+        public int Run(IBootstrapperApplication application)
+        {
+            ba = application;
             ba.OnStartup();
             foreach (var work in queue.GetConsumingEnumerable())
             {
@@ -171,7 +185,8 @@ namespace Burn
             catch (Exception e)
             {
                 EngineLog($"{package.Id} failed: {e.Message}");
-                return Marshal.GetHRForException(e);
+                var status = Marshal.GetHRForException(e);
+                return status < 0 ? status : ErrorFail;
             }
         }
 
