@@ -3,8 +3,9 @@
 // managed host does (or takes one handed to it), and plays the engine's side of IBootstrapperEngine:
 // Detect, Plan and Apply are queued to the engine's thread and call the application back with the
 // detect, plan and apply events.
-// Packages are MSI-like: each one's registration (its installed features) is a registry key under the
-// Uninstall key; Apply creates the InstallFolder variable's folder and writes or removes that key.
+// Packages are MSI-like: each one's registration (its installed features) is the stand-in's own key
+// HKLM\SOFTWARE\Burn\Packages\<id>; Apply creates the InstallFolder variable's folder and writes or
+// removes that key.
 // Log lines, the application's and the engine's, go to the given writer.
 using System;
 using System.Collections.Concurrent;
@@ -20,7 +21,7 @@ namespace Burn
 {
     public class BurnEngine : IBootstrapperEngine
     {
-        private const string RegistrationKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
+        private const string RegistrationKey = @"SOFTWARE\Burn\Packages\";
         private const int ErrorCancelled = unchecked((int)0x800704C7);
         private const int ErrorFail = unchecked((int)0x80004005);
 
