@@ -93,7 +93,11 @@ namespace Elvera.Tests.Installer
             using (var process = Process.Start(start))
             {
                 var log = process.StandardOutput.ReadToEndAsync();
-                Assert.True(process.WaitForExit(60000), "the driver did not quit");
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                    Assert.Fail("the driver did not quit");
+                }
                 return log.Result;
             }
         }
