@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSAlertsEventsTypes;
+using static Elvera.Gos.Sdk.GOSAlertsEventsTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -19,7 +19,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSAlertsEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSAlertsEventsTypes
 {
     /// <summary>
     /// The wire text is lower camel case, so renaming a member in C# does not change what is
@@ -32,4 +32,4 @@ namespace Elvera.Gos.Sdk.GOSAlertsEventsTypes
         [EnumMember(Value = "remove")]
         Remove
     }
-}
+} }

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes;
+using static Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -17,7 +17,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSAuthorizedHttpClientTypes
 {
     /// <summary>
     /// The wire values are upper-case HTTP method names, so they differ from the C# member names
@@ -40,4 +40,4 @@ namespace Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes
         [EnumMember(Value = "OPTIONS")]
         Options
     }
-}
+} }

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSCheetahTypes;
+using static Elvera.Gos.Sdk.GOSCheetahTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -17,7 +17,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSCheetahTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSCheetahTypes
 {
     /// <summary>
     /// This enum sets which features are on: both generation and revision, or only one of them.
@@ -86,4 +86,4 @@ namespace Elvera.Gos.Sdk.GOSCheetahTypes
         [EnumMember(Value = "longForm")]
         LongForm
     }
-}
+} }

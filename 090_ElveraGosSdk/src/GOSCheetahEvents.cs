@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSCheetahEventsTypes;
+using static Elvera.Gos.Sdk.GOSCheetahEventsTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -17,7 +17,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSCheetahEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSCheetahEventsTypes
 {
     /// <summary>
     /// "attention" is a third state beyond plain shown and hidden.
@@ -31,4 +31,4 @@ namespace Elvera.Gos.Sdk.GOSCheetahEventsTypes
         [EnumMember(Value = "attention")]
         Attention
     }
-}
+} }

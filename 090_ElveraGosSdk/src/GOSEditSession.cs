@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSEditSessionTypes;
+using static Elvera.Gos.Sdk.GOSEditSessionTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -30,7 +30,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSEditSessionTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSEditSessionTypes
 {
     /// <summary>
     /// "unknown" is a third state kept apart from "no", for when support cannot be determined.
@@ -63,4 +63,4 @@ namespace Elvera.Gos.Sdk.GOSEditSessionTypes
         [EnumMember(Value = "bullet")]
         Bullet
     }
-}
+} }

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSHostTypes;
+using static Elvera.Gos.Sdk.GOSHostTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -34,7 +34,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSHostTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSHostTypes
 {
     /// <summary>
     /// "all" closes everything, and "selfOnly" closes only the caller.
@@ -86,7 +86,9 @@ namespace Elvera.Gos.Sdk.GOSHostTypes
         [EnumMember(Value = "extension")]
         Extension,
         [EnumMember(Value = "editor")]
-        Editor
+        Editor,
+        [EnumMember(Value = "unknown")]
+        Unknown
     }
     /// <summary>
     /// "both" and "none" are separate values rather than combinations of flags, so Horizontal and
@@ -101,6 +103,8 @@ namespace Elvera.Gos.Sdk.GOSHostTypes
         [EnumMember(Value = "both")]
         Both,
         [EnumMember(Value = "none")]
-        None
+        None,
+        [EnumMember(Value = "exact")]
+        Exact
     }
-}
+} }

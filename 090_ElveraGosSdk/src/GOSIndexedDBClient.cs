@@ -1,7 +1,7 @@
 namespace Elvera.Gos.Sdk;
 
 using System.Threading.Tasks;
-using GOSIndexedDBTypes;
+using static GOSIndexedDBTypes;
 
 /// <summary>
 /// Client side of the IndexedDB component: each method sends one request to the host under a fixed

@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 
-using Elvera.Gos.Sdk.GOSIndexedDBTypes;
+using static Elvera.Gos.Sdk.GOSIndexedDBTypes;
 
 namespace Elvera.Gos.Sdk
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Elvera.Desktop.WebView.Move.Broker;
 
 namespace Elvera.Gos.Sdk
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Threading.Tasks;
 
-using Elvera.Gos.Sdk.GOSSDUITypes;
-using Elvera.Gos.Sdk.GOSSDUIEventsTypes;
+using static Elvera.Gos.Sdk.GOSSDUITypes;
+using static Elvera.Gos.Sdk.GOSSDUIEventsTypes;
 
 namespace Elvera.Gos.Sdk
 {

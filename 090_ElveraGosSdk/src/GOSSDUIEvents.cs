@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSSDUIEventsTypes;
+using static Elvera.Gos.Sdk.GOSSDUIEventsTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -14,7 +14,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSSDUIEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSDUIEventsTypes
 {
     /// <summary>
     /// There are two Operation enums in different namespaces; this one adds "update".
@@ -43,4 +43,4 @@ namespace Elvera.Gos.Sdk.GOSSDUIEventsTypes
         [EnumMember(Value = "invalidateCollection")]
         InvalidateCollection
     }
-}
+} }

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 
-using Elvera.Gos.Sdk.GOSSDUIEventsTypes;
+using static Elvera.Gos.Sdk.GOSSDUIEventsTypes;
 
 namespace Elvera.Gos.Sdk
 {

@@ -91,6 +91,25 @@ namespace Elvera.Gos.Sdk
                 }
             }
 
+            /// <summary>
+            /// Wire names match without regard to case. A name no member carries reads as the
+            /// EnumDefault member where the enum marks one, and fails otherwise.
+            /// </summary>
+            public override T Read(ref Utf8JsonReader reader, Type typeToConvert,
+                JsonSerializerOptions options)
+            {
+                if (reader.TokenType == JsonTokenType.String
+                    && _values.TryGetValue(reader.GetString()!.ToLowerInvariant(), out T? value))
+                {
+                    return value!;
+                }
+                if (_defaultValue.IsSome)
+                {
+                    return (T)_defaultValue;
+                }
+                throw new JsonException($"Cannot deserialize {typeof(T).Name} from {reader.TokenType}");
+            }
+
             public override void Write(Utf8JsonWriter writer, T value,
                 JsonSerializerOptions options)
             {
@@ -165,7 +184,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSUserAccountEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSUserAccountEventsTypes
 {
     public class SignedOutUser
     {
@@ -184,9 +203,9 @@ namespace Elvera.Gos.Sdk.GOSUserAccountEventsTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<InstitutionType> InstitutionType { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSUserAccountEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSUserAccountEventsTypes
 {
     /// <summary>
     /// Describes the current user: LoggedInUser when signed in, SignedOutUser when not. The
@@ -206,9 +225,9 @@ namespace Elvera.Gos.Sdk.GOSUserAccountEventsTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<SignedOutUser> SignedOutUser { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSUserAccountTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSUserAccountTypes
 {
     public class InstitutionInfo
     {
@@ -238,9 +257,9 @@ namespace Elvera.Gos.Sdk.GOSUserAccountTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<bool> StyleGuideEnabled { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSUserAccountTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSUserAccountTypes
 {
     public class UserInfo
     {
@@ -271,9 +290,9 @@ namespace Elvera.Gos.Sdk.GOSUserAccountTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<InstitutionInfo> InstitutionInfo { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSUserAccountTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSUserAccountTypes
 {
     public class SetDialectRequest
     {
@@ -284,9 +303,9 @@ namespace Elvera.Gos.Sdk.GOSUserAccountTypes
 
         public string Dialect { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSqliteTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSqliteTypes
 {
     public class ConnectRequest
     {
@@ -297,9 +316,9 @@ namespace Elvera.Gos.Sdk.GOSSqliteTypes
 
         public string Domain { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSqliteTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSqliteTypes
 {
     /// <summary>
     /// Reads a flat JSON object into Bindings. Values may only be a string, an integer, a boolean
@@ -418,9 +437,9 @@ namespace Elvera.Gos.Sdk.GOSSqliteTypes
             return true;
         }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSqliteTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSqliteTypes
 {
     /// <summary>
     /// Reads one result row. It follows the same flat-object rules as BindingsConverter: only
@@ -532,9 +551,9 @@ namespace Elvera.Gos.Sdk.GOSSqliteTypes
             return true;
         }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSqliteTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSqliteTypes
 {
     public class ExecRequest
     {
@@ -552,9 +571,9 @@ namespace Elvera.Gos.Sdk.GOSSqliteTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<Bindings> Bindings { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSqliteTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSqliteTypes
 {
     public class QueryRequest
     {
@@ -572,9 +591,9 @@ namespace Elvera.Gos.Sdk.GOSSqliteTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<Bindings> Bindings { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSqliteTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSqliteTypes
 {
     public class QueryResult
     {
@@ -590,9 +609,9 @@ namespace Elvera.Gos.Sdk.GOSSqliteTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<Item[]?> Rows { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSharedTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSharedTypes
 {
     public class TextRange
     {
@@ -606,9 +625,9 @@ namespace Elvera.Gos.Sdk.GOSSharedTypes
 
         public int End { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSharedTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSharedTypes
 {
     public class Rect
     {
@@ -628,9 +647,9 @@ namespace Elvera.Gos.Sdk.GOSSharedTypes
 
         public int Height { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSDUIEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSDUIEventsTypes
 {
     /// <summary>
     /// One change in the server-driven item collection. ItemId and Dsl are omitted from the JSON
@@ -660,9 +679,9 @@ namespace Elvera.Gos.Sdk.GOSSDUIEventsTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<JsonNode?> Dsl { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSDUIEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSDUIEventsTypes
 {
     public class ItemCollectionChangedRequest
     {
@@ -680,9 +699,9 @@ namespace Elvera.Gos.Sdk.GOSSDUIEventsTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<int> PendingCount { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSSDUITypes
+namespace Elvera.Gos.Sdk { public static partial class GOSSDUITypes
 {
     public class SubscribeToItemCollectionRequest
     {
@@ -696,9 +715,9 @@ namespace Elvera.Gos.Sdk.GOSSDUITypes
         /// </summary>
         public bool ReplayState { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class VersionChangeRequest
     {
@@ -712,9 +731,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public int Version { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class VersionChangeResponse
     {
@@ -725,9 +744,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public string VersionChangeId { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     /// <summary>
     /// Ends the version change named by the id from VersionChangeResponse. Abort is omitted when
@@ -746,9 +765,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<bool> Abort { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class CreateObjectStoreRequest
     {
@@ -774,9 +793,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<bool> AutoIncrement { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class DeleteObjectStoreRequest
     {
@@ -790,9 +809,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public string Name { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class CreateIndexRequest
     {
@@ -823,9 +842,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<bool> MultiEntry { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class CreateFullTextIndexRequest
     {
@@ -842,9 +861,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public string[] KeyPaths { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class DeleteIndexRequest
     {
@@ -861,9 +880,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public string Name { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class ConnectRequest
     {
@@ -877,9 +896,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public int Version { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class ConnectResponse
     {
@@ -893,9 +912,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public int Version { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class DisconnectRequest
     {
@@ -906,9 +925,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public string ConnectionId { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     /// <summary>
     /// A key holds a string form, an integer form, or both. Each is omitted from the JSON when
@@ -928,9 +947,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<int> IntKey { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     /// <summary>
     /// Reads a stored record under the same flat-object rules as BindingsConverter. A nested object
@@ -1035,9 +1054,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
             return true;
         }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     /// <summary>
     /// A stored key with its record, as returned in GetResponse.Results. The name also matches the
@@ -1056,9 +1075,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public Value Value { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class SetRequest
     {
@@ -1087,9 +1106,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<string[]?> FullTextIndexKeyPaths { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class SetResponse
     {
@@ -1100,9 +1119,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public Key Key { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class FullTextSearch
     {
@@ -1113,9 +1132,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public string Query { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     /// <summary>
     /// Searches a named index between integer bounds. A bound left as None is omitted from the
@@ -1138,9 +1157,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<int> UpperBound { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     /// <summary>
     /// Lookup criteria. Every field is optional and omitted when None, and nothing here enforces
@@ -1175,9 +1194,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
         [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
         public Option<int> Limit { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class GetRequest
     {
@@ -1194,9 +1213,9 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public Query Query { get; private set; }
     }
-}
+} }
 
-namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSIndexedDBTypes
 {
     public class GetResponse
     {
@@ -1207,4 +1226,4 @@ namespace Elvera.Gos.Sdk.GOSIndexedDBTypes
 
         public KeyValuePair[] Results { get; private set; }
     }
-}
+} }

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSUserAccountEventsTypes;
+using static Elvera.Gos.Sdk.GOSUserAccountEventsTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk
@@ -17,7 +17,7 @@ namespace Elvera.Gos.Sdk
     }
 }
 
-namespace Elvera.Gos.Sdk.GOSUserAccountEventsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSUserAccountEventsTypes
 {
     /// <summary>
     /// "k12" and "edu" are separate institution types and must not be merged.
@@ -48,4 +48,4 @@ namespace Elvera.Gos.Sdk.GOSUserAccountEventsTypes
         [EnumMember(Value = "institution")]
         Institution
     }
-}
+} }

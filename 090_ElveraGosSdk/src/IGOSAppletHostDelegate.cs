@@ -1,4 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
+using Elvera.Desktop.WebView.Move.Utils;
+using Elvera.Desktop.WebView.Move.Container;
 
 namespace Elvera.Gos.Sdk
 {

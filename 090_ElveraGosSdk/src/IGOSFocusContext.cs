@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSFocusContextTypes;
+using static Elvera.Gos.Sdk.GOSFocusContextTypes;
 using Hash = System.UInt32;
 
 namespace Elvera.Gos.Sdk

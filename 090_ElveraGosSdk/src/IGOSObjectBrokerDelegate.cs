@@ -1,3 +1,5 @@
+using Elvera.Desktop.WebView.Move.Broker;
+
 namespace Elvera.Gos.Sdk
 {
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Elvera.Desktop.WebView.Move.Transport.RPC;
 
 namespace Elvera.Gos.Sdk
 {

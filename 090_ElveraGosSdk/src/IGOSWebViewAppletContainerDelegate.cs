@@ -1,3 +1,5 @@
+using Elvera.Desktop.WebView.Move.Container.Webview;
+
 namespace Elvera.Gos.Sdk
 {
     /// <summary>

@@ -1,3 +1,5 @@
+using Elvera.Desktop.WebView.Move.Transport.Message;
+
 namespace Elvera.Gos.Sdk
 {
     /// <summary>

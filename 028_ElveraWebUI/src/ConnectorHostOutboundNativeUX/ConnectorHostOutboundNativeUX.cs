@@ -1,4 +1,5 @@
 using System.Text.Json.Serialization;
+using CheetahEntryPoint = Elvera.Gos.Sdk.GOSCheetahTypes.CheetahEntryPoint;
 
 namespace Elvera.WebUI.ConnectorHostOutboundNativeUX;
 

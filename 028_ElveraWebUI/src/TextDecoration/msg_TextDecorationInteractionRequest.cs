@@ -4,10 +4,6 @@ using Elvera.WebUI.Connector;
 
 namespace Elvera.WebUI.TextDecoration;
 
-public readonly record struct WindowPoint(
-    [property: JsonPropertyName("x")] double X,
-    [property: JsonPropertyName("y")] double Y);
-
 /// <summary>
 /// Fields missing from the JSON take default values. DocumentId, AlertId and DecorationRects become
 /// null, not empty, and Position becomes (0, 0).

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Elvera.Gos.Sdk.GOSAlertsTypes;
+using static Elvera.Gos.Sdk.GOSAlertsTypes;
 
 namespace Elvera.Desktop.WebView.GosHandlers
 {

@@ -13,7 +13,7 @@ using Elvera.Common.Reactive.Wrappers;
 using Elvera.Desktop.WebView.Logging;
 using Elvera.Desktop.WebView.Move.Broker;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSHostTypes;
+using static Elvera.Gos.Sdk.GOSHostTypes;
 using Elvera.CheetahClient.Protocol;
 using Elvera.SDUI.Core;
 using Elvera.Services.Premium;

@@ -6,7 +6,7 @@ using Elvera.Common.Logging;
 using Elvera.Desktop.WebView.Move.Broker;
 using Elvera.Gos.Sdk;
 using LanguageExt.UnsafeValueAccess;
-using Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes;
+using static Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes;
 using Elvera.Services.Common.Interfaces;
 using Elvera.Utils.Disposable;
 using static Elvera.Common.Batteries.TaskUtils.TaskExtensions;

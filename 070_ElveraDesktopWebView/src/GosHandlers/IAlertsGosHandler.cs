@@ -4,7 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
 using Elvera.Domain.Models.Suggestions;
-using Elvera.Gos.Sdk.GOSAlertsTypes;
+using static Elvera.Gos.Sdk.GOSAlertsTypes;
 
 namespace Elvera.Desktop.WebView.GosHandlers
 {

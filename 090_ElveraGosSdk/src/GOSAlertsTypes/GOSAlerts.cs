@@ -2,10 +2,10 @@ using System;
 using System.Threading.Tasks;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSAlertsTypes;
+using static Elvera.Gos.Sdk.GOSAlertsTypes;
 using Hash = System.UInt32;
 
-namespace Elvera.Gos.Sdk.GOSAlertsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSAlertsTypes
 {
     /// <summary>
     /// Counts of free and premium alerts for one card layout group, as returned by
@@ -32,28 +32,4 @@ namespace Elvera.Gos.Sdk.GOSAlertsTypes
 
         public int PremiumAlerts { get; private set; }
     }
-}
-
-namespace Elvera.Gos.Sdk
-{
-    public interface IGOSAlerts
-    {
-        /// <summary>
-        /// Subscribe and unsubscribe calls come in pairs; the unsubscribe forms take GOSNothing and
-        /// so carry no subscription identity.
-        /// </summary>
-        Task<GOSNothing> SubscribeToAlertCollection(SubscribeToAlertCollectionRequest request);
-        Task<GOSNothing> UnsubscribeToAlertCollection(GOSNothing request);
-        Task<GOSNothing> SubscribeToSelectedAlert(SubscribeToSelectedAlertRequest request);
-        Task<GOSNothing> UnsubscribeToSelectedAlert(GOSNothing request);
-        Task<GOSNothing> ApplyAlerts(ApplyAlertsRequest request);
-        Task<GOSNothing> RemoveAlerts(RemoveAlertsRequest request);
-        Task<GOSNothing> SetAlertsVisibility(SetAlertsVisibilityRequest request);
-        Task<GOSNothing> UpdateAlertsVisibility(UpdateAlertsVisibilityRequest request);
-        Task<GOSNothing> ScrollAlertIntoView(ScrollAlertIntoViewRequest request);
-        /// <summary>
-        /// Returns one entry per card layout group inside a CardLayoutGroupCounts wrapper.
-        /// </summary>
-        Task<CardLayoutGroupCounts> GetCardLayoutGroupCounts(GOSNothing request);
-    }
-}
+} }

@@ -2,16 +2,16 @@ using System;
 using System.Runtime.Serialization;
 using Elvera;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.GOSAlertsTypes;
+using static Elvera.Gos.Sdk.GOSAlertsTypes;
 using Hash = System.UInt32;
 
-namespace Elvera.Gos.Sdk.GOSAlertsTypes
+namespace Elvera.Gos.Sdk { public static partial class GOSAlertsTypes
 {
     /// <summary>
     /// Wraps the array from the constructor without copying or checking it, so it may be null or
     /// empty.
     /// </summary>
-    public class CardLayoutGroupCounts
+    public partial class CardLayoutGroupCounts
     {
         public CardLayoutGroupCounts(CardLayoutGroupCount[] groupCounts)
         {
@@ -56,4 +56,4 @@ namespace Elvera.Gos.Sdk.GOSAlertsTypes
         [EnumMember(Value = "other")]
         Other
     }
-}
+} }

@@ -2,9 +2,9 @@ using System;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-namespace Elvera.Gos.Sdk.GOSAlertsTypes
+namespace Elvera.Gos.Sdk
 {
-	using Elvera.Gos.Sdk;
+	using Elvera.Gos.Sdk; public static partial class GOSAlertsTypes {
 	
 	/// <summary>
 	/// Represents an RGBA color with red, green, blue, and alpha components.
@@ -261,19 +261,19 @@ namespace Elvera.Gos.Sdk.GOSAlertsTypes
 		/// instead.
 		/// </summary>
 		[JsonPropertyName("grouped")]
-		public required System.Collections.Generic.List<AlertGroupsCounts> Grouped { get; set; }
+		public System.Collections.Generic.List<AlertGroupsCounts> Grouped { get; set; }
 	
 		/// <summary>
 		/// Alerts that belong to no group. For example, with groups of 3 and 2 and 4 loose alerts,
 		/// Grouped holds counts 3 and 2 and this holds 4.
 		/// </summary>
 		[JsonPropertyName("ungroupedAlertCount")]
-		public required int UngroupedAlertCount { get; set; }
+		public int UngroupedAlertCount { get; set; }
 	}
-}
+} }
 namespace Elvera.Gos.Sdk
 {
-	using Elvera.Gos.Sdk.GOSAlertsTypes;
+	using static Elvera.Gos.Sdk.GOSAlertsTypes;
 	
 	/// <summary>
 	/// Contains all communication with the Integrator interface, including callbacks
@@ -337,9 +337,9 @@ namespace Elvera.Gos.Sdk
 		Task<CardLayoutGroupCounts> GetCardLayoutGroupCounts(GOSNothing request);
 	}
 }
-namespace Elvera.Gos.Sdk.GOSAlertsTypes
+namespace Elvera.Gos.Sdk
 {
-	using Elvera.Gos.Sdk;
+	using Elvera.Gos.Sdk; public static partial class GOSAlertsTypes {
 	
 	public partial class SubscribeToSelectedAlertRequest
 	{
@@ -355,10 +355,10 @@ namespace Elvera.Gos.Sdk.GOSAlertsTypes
 		[JsonPropertyName("alertLocationDidChangeHandler")]
 		public System.Action<Alert, string, Alert.TextRange?>? AlertLocationDidChangeHandler { get; set; }
 	}
-}
+} }
 namespace Elvera.Gos.Sdk
 {
-	using Elvera.Gos.Sdk.GOSAlertsTypes;
+	using static Elvera.Gos.Sdk.GOSAlertsTypes;
 	
 	/// <summary>
 	/// Caller-side proxy for IGOSAlerts. Each method sends a "host.alerts.*" action through the

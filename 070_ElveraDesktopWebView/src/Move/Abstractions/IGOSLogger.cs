@@ -5,6 +5,6 @@ namespace Elvera.Desktop.WebView.Move.Abstractions
     /// <summary>
     /// File, line and function identify where the message was logged.
     /// </summary>
-    void Log(GOSLogLevel level, string message, object extra, string file, uint line, string function);
+    void Log(GOSLogLevel level, string message, object extra, string file = "", uint line = 0, string function = "");
   }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Elvera.Desktop.WebView.Move.Abstractions;
 using Elvera.Gos.Sdk;
+using Elvera.Gos.Sdk.Sqlite;
 using Microsoft.Data.Sqlite;
 
 namespace Elvera.Desktop.WebView.Move.Components{
@@ -47,6 +48,8 @@ namespace Elvera.Desktop.WebView.Move.Components{
         }
 
         public string ObjectName => "host.sqlite";
+
+        public IGOSMessageHandler GetMessageHandler() => new GOSSqliteService(this);
 
         public Task<GOSSqliteTypes.Connection> Connect(GOSSqliteTypes.ConnectRequest request)
         {

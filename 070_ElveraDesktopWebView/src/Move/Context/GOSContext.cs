@@ -53,7 +53,7 @@ namespace Elvera.Desktop.WebView.Move.Context
         }
 
         /// <summary>
-        /// Only Background manifests produce anything here; RemoteUI manifests are skipped, and
+        /// Only Background manifests produce anything here; UI manifests are skipped, and
         /// manifests whose script cannot be read are left out silently.
         /// </summary>
         public void LoadApplets(GOSAppletActivation activation)
@@ -70,7 +70,7 @@ namespace Elvera.Desktop.WebView.Move.Context
                         }
 
                         break;
-                    case GOSAppletKind.RemoteUI:
+                    case GOSAppletKind.UI:
                         break;
                 }
             }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using Elvera.Gos.Sdk.GOSSqliteTypes;
+using static Elvera.Gos.Sdk.GOSSqliteTypes;
 using Elvera.Gos.Sdk.Sqlite;
 using LanguageExt;
 using Microsoft.Data.Sqlite;

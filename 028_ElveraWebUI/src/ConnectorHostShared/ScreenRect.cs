@@ -1,0 +1,12 @@
+using System.Text.Json.Serialization;
+
+namespace Elvera.WebUI.ConnectorHostShared;
+
+/// <summary>
+/// A rectangle relative to the screen. Same "x"/"y" keys as WindowPoint.
+/// </summary>
+public readonly record struct ScreenRect(
+    [property: JsonPropertyName("x")] double X,
+    [property: JsonPropertyName("y")] double Y,
+    [property: JsonPropertyName("width")] double Width,
+    [property: JsonPropertyName("height")] double Height);
