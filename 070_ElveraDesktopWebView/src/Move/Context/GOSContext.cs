@@ -44,11 +44,12 @@ namespace Elvera.Desktop.WebView.Move.Context
         private Dictionary<string, IGOSWellKnownComponent> _wellKnownComponents = new Dictionary<string, IGOSWellKnownComponent>();
 
         /// <summary>
-        /// A later component with the same ObjectName replaces the earlier one rather than
-        /// throwing.
+        /// Keeps the component and routes its object name to it on the context's broker, so
+        /// applets reach it. Registering a second component under the same ObjectName throws.
         /// </summary>
         public void RegisterComponent(IGOSWellKnownComponent component)
         {
+            ObjectBroker.RegisterHandlerForTarget(component.ObjectName, component.GetMessageHandler());
             _wellKnownComponents[component.ObjectName] = component;
         }
 
@@ -86,7 +87,7 @@ namespace Elvera.Desktop.WebView.Move.Context
 
             try
             {
-                scriptSource = File.ReadAllText(manifest.EntryPoint.ToString());
+                scriptSource = File.ReadAllText(manifest.EntryPoint.LocalPath);
             }
             catch (Exception)
             {

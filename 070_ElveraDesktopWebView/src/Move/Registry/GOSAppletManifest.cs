@@ -1,14 +1,31 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using Elvera.Gos.Sdk;
 
 namespace Elvera.Desktop.WebView.Move.Registry
 {
     public class GOSAppletManifest {
+        /// <summary>
+        /// Reads an applet-manifest.json file. The entry point is resolved against the manifest's
+        /// folder; implementsObjects and implementsListeners may be left out and read as empty.
+        /// </summary>
         public GOSAppletManifest(string path) {
+            var options = GOSJsonSerializerOptions.SystemTextJsonSerializerOptions;
+            var json = JsonNode.Parse(File.ReadAllText(path))!;
+            var baseUrl = new Uri(Path.GetFullPath(path));
 
+            Id = new GOSAppletIdentifier((string)json["id"]!);
+            DisplayName = (string?)json["displayName"];
+            Version = (string?)json["version"];
+            Kind = json["kind"].Deserialize<GOSAppletKind>(options);
+            Activation = json["activation"]?.Deserialize<GOSAppletActivation>(options);
+            EntryPoint = new Uri(baseUrl, new RelativeURL(json["entryPoint"]!.ToJsonString()).WrappedValue);
+            ImplementsObjects = new OptionalCollection<List<string>>(json["implementsObjects"]?.ToJsonString() ?? "[]").WrappedValue;
+            ImplementsListeners = new OptionalCollection<List<string>>(json["implementsListeners"]?.ToJsonString() ?? "[]").WrappedValue;
         }
 
         /// <summary>
@@ -41,6 +58,7 @@ namespace Elvera.Desktop.WebView.Move.Registry
             }
 
             public RelativeURL(string json) {
+                WrappedValue = new Uri(JsonSerializer.Deserialize<string>(json)!, UriKind.RelativeOrAbsolute);
             }
 
             public Uri WrappedValue {get;set;}

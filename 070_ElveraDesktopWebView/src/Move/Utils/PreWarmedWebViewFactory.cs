@@ -26,8 +26,12 @@ namespace Elvera.Desktop.WebView.Move.Utils
             return result;
         }
 
+        /// <summary>
+        /// Starts loading the URL, so the page is warm when the web view is handed out.
+        /// </summary>
         private WebView2 PreWarmWithURL(WebView2 webView, Uri url)
         {
+            webView.Source = url;
             return webView;
         }
 

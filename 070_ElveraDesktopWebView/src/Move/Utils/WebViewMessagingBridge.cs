@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json;
 using Elvera.Gos.Sdk;
 using Elvera.Desktop.WebView.Move.Transport.Message;
 using Microsoft.Web.WebView2.Wpf;
@@ -25,8 +26,25 @@ namespace Elvera.Desktop.WebView.Move.Utils
 
         public event WebViewMessagingBridgeDidReceiveMessage? MessageFromWebViewReceived;
 
+        /// <summary>
+        /// Writes the message as JSON in the GOS wire format and posts it to the page on the web
+        /// view's thread; the completion reports whether the post went out.
+        /// </summary>
         public void PostMessageToWebView(object message, Action<GOSResult<object, Exception>> completionHandler)
         {
+            WebView.Dispatcher.InvokeAsync(() =>
+            {
+                try
+                {
+                    var json = JsonSerializer.Serialize(message, GOSJsonSerializerOptions.SystemTextJsonSerializerOptions);
+                    WebView.CoreWebView2.PostWebMessageAsJson(json);
+                    completionHandler(GOSResult<object, Exception>.Success(GOSNothing.Nothing));
+                }
+                catch (Exception exception)
+                {
+                    completionHandler(GOSResult<object, Exception>.Failure(exception));
+                }
+            });
         }
 
         public void Dispose()

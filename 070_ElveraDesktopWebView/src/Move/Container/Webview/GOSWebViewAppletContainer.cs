@@ -6,6 +6,7 @@ using Elvera.Desktop.WebView.Move.Transport.Message;
 using Elvera.Desktop.WebView.Move.Transport.RPC;
 using Elvera.Desktop.WebView.Move.Utils;
 using Elvera.Gos.Sdk;
+using Microsoft.Web.WebView2.Core;
 using Microsoft.Web.WebView2.Wpf;
 using GOSAppletIdentifier = Elvera.Desktop.WebView.Move.Registry.GOSAppletIdentifier;
 
@@ -54,8 +55,7 @@ namespace Elvera.Desktop.WebView.Move.Container.Webview
 
             WebView = webViewFactory.MakeWebView();
 
-            // MessagingBridge is never assigned in this constructor, so the transport receives its
-            // default value.
+            MessagingBridge = WebView.AddMessagingBridge("gos");
             MessageTransport = new GOSWebViewMessageTransport(environment, MessagingBridge, SecurityManager);
             RPCTransport = new GOSRPCTransport(environment, MessageTransport);
             // This broker chains to the shared broker passed in, so lookups can fall through to
@@ -73,8 +73,34 @@ namespace Elvera.Desktop.WebView.Move.Container.Webview
             EditSessionEvents = new GOSEditSessionEventsClient(MessageHandler);
         }
 
+        /// <summary>
+        /// Navigates the web view to the applet. Each navigation is checked by the security manager:
+        /// a blocked one is cancelled and reported as a failure.
+        /// </summary>
         public void LoadApplet(TimeSpan contentLoadTimeout = default(TimeSpan))
         {
+            WebView.NavigationStarting += OnNavigationStarting;
+            WebView.NavigationCompleted += OnNavigationCompleted;
+            WebView.Source = AppletURL;
+        }
+
+        private void OnNavigationStarting(object sender, CoreWebView2NavigationStartingEventArgs e)
+        {
+            var attempt = SecurityManager.CanNavigate(e.Uri);
+            if (!attempt.CanNavigate)
+            {
+                e.Cancel = true;
+                AppletContainerDidFail?.Invoke(this, new Exception(attempt.ErrorInfo.DebugMessage));
+                return;
+            }
+
+            AppletContainerDidStartNavigation?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnNavigationCompleted(object sender, CoreWebView2NavigationCompletedEventArgs e)
+        {
+            AppletContainerDidFinishNavigation?.Invoke(this,
+                e.IsSuccess ? null : new Exception("Navigation failed: " + e.WebErrorStatus));
         }
 
         /// <summary>
@@ -82,6 +108,8 @@ namespace Elvera.Desktop.WebView.Move.Container.Webview
         /// </summary>
         public void Dispose()
         {
+            WebView.NavigationStarting -= OnNavigationStarting;
+            WebView.NavigationCompleted -= OnNavigationCompleted;
             MessagingBridge?.Dispose();
             MessageTransport?.Dispose();
         }
