@@ -125,6 +125,7 @@ namespace Elvera.Desktop.WebView.Move.Container.JavaScriptCore
         /// </summary>
         public void LoadApplet()
         {
+            _context.EvaluateScript(_appletCode);
         }
 
         /// <summary>
@@ -147,7 +148,36 @@ namespace Elvera.Desktop.WebView.Move.Container.JavaScriptCore
     {
     }
 
+    /// <summary>
+    /// A script context for background applets, run by the Jint interpreter. Calls are serialized,
+    /// because the interpreter is not thread-safe and RPC calls arrive from pool threads.
+    /// </summary>
     public class JSContext
     {
+        private readonly Jint.Engine _engine = new Jint.Engine();
+
+        public void SetObject(string name, object value)
+        {
+            lock (_engine)
+            {
+                _engine.SetValue(name, value);
+            }
+        }
+
+        public void EvaluateScript(string script)
+        {
+            lock (_engine)
+            {
+                _engine.Execute(script);
+            }
+        }
+
+        public void CallFunction(string name, params object[] arguments)
+        {
+            lock (_engine)
+            {
+                _engine.Invoke(name, arguments);
+            }
+        }
     }
 }
