@@ -151,7 +151,7 @@ namespace Ninject
                     var argument = arguments.FirstOrDefault(a => a.Name == p.Name);
                     return argument != null
                         ? argument.GetValue(context)
-                        : Resolve(new Request(p.ParameterType, NameOf(p), new Target(constructor, p), null), resolution);
+                        : Resolve(new Request(p.ParameterType, NameOf(p), new Target(constructor), null), resolution);
                 })
                 .ToArray();
 

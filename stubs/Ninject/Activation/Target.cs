@@ -6,14 +6,11 @@ namespace Ninject.Activation
 {
     public class Target
     {
-        internal Target(MemberInfo member, ParameterInfo parameter)
+        internal Target(MemberInfo member)
         {
             Member = member;
-            Parameter = parameter;
         }
 
         public MemberInfo Member { get; }
-
-        internal ParameterInfo Parameter { get; }
     }
 }
