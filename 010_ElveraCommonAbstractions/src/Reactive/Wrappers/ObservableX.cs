@@ -1,6 +1,6 @@
 using System;
-using System.Reactive;
 using System.Reactive.Linq;
+using Elvera.Common.Logging;
 
 namespace Elvera.Common.Reactive.Wrappers
 {
@@ -9,11 +9,13 @@ namespace Elvera.Common.Reactive.Wrappers
     /// </summary>
     public static class ObservableX
     {
+        private static readonly ILogger _logger = LoggingManager.GetLogger(typeof(ObservableX).FullName);
+
         /// <summary>
-        /// An error from the source is dropped rather than rethrown on the producing thread.
+        /// An error from the source is logged rather than rethrown on the producing thread.
         /// </summary>
         public static IDisposable SubscribeX<T>(this IObservable<T> source, Action<T> onNext) =>
-            source.Subscribe(onNext, _ => { });
+            source.Subscribe(onNext, e => _logger.Error(e, "Observable subscription failed"));
 
         public static IDisposable SubscribeX<T>(this IObservable<T> source) => source.SubscribeX(_ => { });
 
