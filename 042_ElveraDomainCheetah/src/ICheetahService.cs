@@ -3,6 +3,9 @@ using Elvera.Domain.Models.Transforms;
 
 namespace Elvera.Domain.Cheetah
 {
+    // The type, not the namespace Elvera.Domain.QuillDelta that this namespace would find first.
+    using QuillDelta = Elvera.Domain.Models.Transforms.QuillDelta;
+
     public interface ICheetahService
     {
         /// <summary>

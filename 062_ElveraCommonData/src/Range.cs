@@ -9,6 +9,8 @@ namespace Elvera.Common.Data {
 
     public bool IsEmpty => Length == 0;
 
+    public Range Shift (int offset) => new Range (Start + offset, End + offset);
+
     /// <summary>
     /// The overlap of the two spans; spans that only touch give an empty range, e.g. (2,5) and
     /// (5,8) give (5,5), while (2,5) and (6,8) give None.

@@ -3,6 +3,9 @@ using Elvera.Domain.Models.Transforms;
 using LanguageExt;
 
 namespace Elvera.Domain.Models.Suggestions.TouchTypist {
+    // The type, not the namespace Elvera.Domain.QuillDelta that this namespace would find first.
+    using QuillDelta = Elvera.Domain.Models.Transforms.QuillDelta;
+
     /// <summary>
     /// One replacement preview over Begin..End, with optional highlight and revert entry.
     /// </summary>

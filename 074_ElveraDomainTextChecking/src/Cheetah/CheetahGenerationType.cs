@@ -1,4 +1,3 @@
-using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.Models.Transforms;
 

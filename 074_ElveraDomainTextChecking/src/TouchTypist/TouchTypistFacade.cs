@@ -18,7 +18,7 @@ using Elvera.Common.Logging;
 using Elvera.Common.Parallel;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Common.Reactive;
-using Elvera.Domain.Common.EditingContext;
+using Elvera.Domain.Application.Attachment;
 using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.Models.Suggestions.TouchTypist;
 using Elvera.Domain.Models.Transforms;
@@ -26,11 +26,15 @@ using Elvera.Domain.QuillDelta;
 using Elvera.Domain.TextChecking.Editor;
 using Elvera.Domain.TextChecking.Storage;
 using Elvera.Domain.TextChecking.Suggestions.Feedback;
+using Elvera.Utils;
 using LanguageExt;
 using LanguageExt.ClassInstances;
 using static Elvera.Common.Parallel.SchedulerSets;
 using static LanguageExt.Prelude;
 using Range = Elvera.Common.Data.Range;
+using Unit = LanguageExt.Unit;
+using ApplyChangesStatus = Elvera.Utils.TextReplacementStatus;
+using Array = System.Array;
 
 namespace Elvera.Domain.TextChecking.TouchTypist
 {
@@ -115,7 +119,7 @@ namespace Elvera.Domain.TextChecking.TouchTypist
 
         public IObservableProperty<VersionableText> EditingTextChanges { get; }
 
-        public IObservableProperty<uint> PreviewCount => _previews.CountChanged.Select(x => (uint)x).AsDisposableProperty(0);
+        public IObservableProperty<uint> PreviewCount => _previews.CountChanged.Select(x => (uint)x).AsDisposableProperty(0u);
 
         public bool IsEnabled { get; private set; }
 
@@ -295,7 +299,7 @@ namespace Elvera.Domain.TextChecking.TouchTypist
 
         public async Task<Either<string, Unit>> ApplyPreview(TouchTypistPreview preview)
         {
-            var applyPreview = await _previews.Items.Find(h => h.Preview.Id == preview.Id)
+            var applyPreview = _previews.Items.Find(h => h.Preview.Id == preview.Id)
                             .MapAsync(async latestRevisionedPreview =>
                                       {
                                           var originalPreview = latestRevisionedPreview.Preview;
@@ -326,7 +330,7 @@ namespace Elvera.Domain.TextChecking.TouchTypist
 
         public async Task<Either<string, Unit>> ApplyReversion(TouchTypistRevert reversion)
         {
-            var applyreversionRevert = await _activeReverts.Items.Find(rh => rh.Reversion.Id == reversion.Id)
+            var applyreversionRevert = _activeReverts.Items.Find(rh => rh.Reversion.Id == reversion.Id)
                             .MapAsync(async latestRevisionedReversion =>
                                       {
                                           var originalReversion = latestRevisionedReversion.Reversion;
@@ -780,6 +784,7 @@ namespace Elvera.Domain.TextChecking.TouchTypist
                                                                                                            .Substring(originalRange.Start,
                                                                                                                       originalRange.Length)
                                                                                                            .ToCharArray()
+                                                                                                           .AsEnumerable()
                                                                                                            .Reverse()
                                                                                                            .TakeWhile(character => !character.IsWordEnd()).Count();
 

@@ -35,6 +35,16 @@ namespace Elvera.Domain.TextChecking.Cheetah.Models {
         public BackendBlob BackendBlobOptional { get; }
         public string Rewrite { get; }
         public string Explanation { get; }
+
+        /// <summary>
+        /// True when the server answered from its cache rather than generating anew.
+        /// </summary>
+        public bool IsCached { get; init; }
+
+        /// <summary>
+        /// The name of the action that produced the rewrite.
+        /// </summary>
+        public string Action { get; init; }
         
     }
 }

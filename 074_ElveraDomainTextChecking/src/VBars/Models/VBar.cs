@@ -5,6 +5,7 @@ using Elvera.Common.Batteries.Text;
 using Elvera.Common.Data;
 using Elvera.Common.Logging;
 using Elvera.Domain.QuillDelta;
+using Elvera.Domain.TextChecking.Cheetah.Models;
 using Elvera.TextActions.Protocol;
 using LanguageExt;
 using LanguageExt.Common;
@@ -15,7 +16,7 @@ namespace Elvera.Domain.TextChecking.VBars.Models
     public class VBar
     {
         private readonly object _syncObject = new ();
-        private readonly HashSet<string> _streamingStartedSet = new();
+        private readonly System.Collections.Generic.HashSet<string> _streamingStartedSet = new();
         
         public bool IsInitialLoad { get; private set; } = true;
 

@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+
 namespace Elvera.Domain.Models.Transforms;
 
 /// <summary>
-/// A Quill delta: the change to a text that a generator or an edit hands on as one value. The parts
-/// in the build pass it along whole; its operations come with the parts that read them.
+/// A Quill delta: the change to a text that a generator or an edit hands on as one value, as its
+/// operations in order.
 /// </summary>
 public sealed class QuillDelta
 {
+    public List<QuillOperation> Operations { get; set; } = new List<QuillOperation>();
 }

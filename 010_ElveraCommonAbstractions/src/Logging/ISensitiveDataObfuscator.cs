@@ -1,0 +1,7 @@
+namespace Elvera.Common.Logging
+{
+    public interface ISensitiveDataObfuscator
+    {
+        string Obfuscate(string sensitiveText);
+    }
+}

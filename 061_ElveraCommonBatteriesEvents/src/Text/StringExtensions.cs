@@ -1,0 +1,26 @@
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Elvera.Common.Batteries.Text
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The SHA-256 of the text's UTF-8 bytes, as lowercase hex.
+        /// </summary>
+        public static string CreateSHA256(string text)
+        {
+            using (var sha = SHA256.Create())
+            {
+                var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty));
+                var builder = new StringBuilder(hash.Length * 2);
+                foreach (var b in hash)
+                {
+                    builder.Append(b.ToString("x2"));
+                }
+
+                return builder.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Elvera.Domain.Models.Transforms;
+
+public enum QuillOperationType
+{
+    Insert,
+    Delete,
+    Retain
+}

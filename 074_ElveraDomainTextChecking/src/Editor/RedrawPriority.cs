@@ -1,0 +1,7 @@
+namespace Elvera.Domain.TextChecking.Editor
+{
+    public enum RedrawPriority
+    {
+        Regular
+    }
+}

@@ -1,0 +1,14 @@
+namespace Elvera.Domain.TextChecking.TouchTypist.Enums
+{
+    public enum TouchTypistActionType
+    {
+        Impression,
+        Applied,
+        Skipped,
+        LookedPreview,
+        AppliedPreview,
+        RejectedPreview,
+        LookedRevert,
+        AppliedRevert
+    }
+}
