@@ -1,4 +1,4 @@
-using Elvera.Desktop.Core;
+using Elvera.Desktop.Features;
 using Elvera.Utils.Disposable;
 
 namespace Elvera.Services.Premium.ShowUpgradeCardStrategies
