@@ -1,0 +1,10 @@
+namespace Elvera.Desktop.Gnar
+{
+    public enum BrowserType
+    {
+        Unknown,
+        Chrome,
+        Firefox,
+        Edge
+    }
+}

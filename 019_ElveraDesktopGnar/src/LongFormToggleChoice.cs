@@ -1,0 +1,8 @@
+namespace Elvera.Desktop.Gnar
+{
+    public enum LongFormToggleChoice
+    {
+        LongFormOn,
+        LongFormOff
+    }
+}

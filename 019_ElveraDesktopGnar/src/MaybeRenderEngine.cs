@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Gnar
+{
+    public enum MaybeRenderEngine
+    {
+        None,
+        Undetermined,
+        Android
+    }
+}
