@@ -15,8 +15,9 @@ namespace IAccessible2Lib {
 		/// <summary>
 		/// Returns the attribute string for the text run holding offset, plus that run's bounds.
 		/// </summary>
-		[IndexerName("attributes")]
 		[DispId(0x60010001)]
-		string this[[In] int offset, out int startOffset, out int endOffset] { [return: MarshalAs(UnmanagedType.BStr)][MethodImpl(MethodImplOptions.InternalCall)] get; }
+		[MethodImpl(MethodImplOptions.InternalCall)]
+		[return: MarshalAs(UnmanagedType.BStr)]
+		string attributes([In] int offset, out int startOffset, out int endOffset);
 	}
 }

@@ -4,7 +4,7 @@ using Elvera.Client.WebUI;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Diagnostics;
-using Elvera.Desktop.Attachment.UIAutomation;
+using Elvera.Utils.Automation.UIAutomation;
 using Elvera.Env.Utils.ComObject;
 using Elvera.Utils;
 using Elvera.WebUI.ConnectorHostShared;

@@ -1,6 +1,6 @@
 using Elvera.Client.WebUI;
 using Elvera.Common.Logging;
-using Elvera.Desktop.Attachment.UIAutomation;
+using Elvera.Utils.Automation.UIAutomation;
 using Elvera.Desktop.Attachment.UIAutomation.Factories;
 using UIAutomationClient;
 using System;

@@ -1,5 +1,5 @@
 using Elvera.Client.WebUI;
-using Elvera.Desktop.Attachment.UIAutomation;
+using Elvera.Utils.Automation.UIAutomation;
 using Elvera.Env.Utils.ComObject;
 using Elvera.Utils;
 using Elvera.WebUI.ConnectorHostShared;

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using Elvera.Common.Logging;
-using Elvera.Desktop.Attachment.UIAutomation;
-using Elvera.Desktop.Attachment.UIAutomation.Extensions;
+using Elvera.Utils.Automation.UIAutomation;
+using Elvera.Utils.Automation.UIAutomation.Extensions;
 using UIAutomationClient;
 
 namespace Elvera.Desktop.Services.ApplicationContextExtraction;

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Input;
 using Elvera.Common.Logging;
-using Elvera.Desktop.Attachment.Accessible2;
-using Elvera.Desktop.Attachment.UIAutomation;
+using Elvera.Utils.Automation.Accessible2;
+using Elvera.Utils.Automation.UIAutomation;
 using Elvera.Desktop.Attachment.UIAutomation.Hooks;
 using Elvera.Env.PInvoke;
 using Elvera.Env.WinEvents.Hooks;

@@ -1,0 +1,46 @@
+// Stand-in for the Windows host API: User32 as the PInvoke package declares it, which this machine
+// lacks; the calls the desktop app makes, over the windows of PInvoke.StandIn.
+using System;
+
+namespace PInvoke
+{
+    public static partial class User32
+    {
+        public enum WindowsEventHookType : uint
+        {
+            EVENT_SYSTEM_ALERT = 0x0002,
+            EVENT_OBJECT_FOCUS = 0x8005,
+        }
+
+        [Flags]
+        public enum WindowsEventHookFlags : uint
+        {
+            WINEVENT_OUTOFCONTEXT = 0x0000,
+        }
+
+        public enum WindowMessage : uint
+        {
+            WM_GETOBJECT = 0x003D,
+        }
+
+        public enum WindowLongIndexFlags
+        {
+            GWL_EXSTYLE = -20,
+            GWL_STYLE = -16,
+        }
+
+        [Flags]
+        public enum WindowStyles : uint
+        {
+            WS_POPUP = 0x80000000,
+        }
+
+        [Flags]
+        public enum WindowStylesEx : uint
+        {
+            WS_EX_TOOLWINDOW = 0x00000080,
+            WS_EX_APPWINDOW = 0x00040000,
+            WS_EX_NOACTIVATE = 0x08000000,
+        }
+    }
+}

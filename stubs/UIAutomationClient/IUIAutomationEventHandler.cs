@@ -1,0 +1,9 @@
+// Stand-in for the Windows host API: UI Automation's COM interop (UIAutomationClient), which this
+// machine lacks; the members the desktop app calls, served by UIAutomationClient.StandIn.
+namespace UIAutomationClient
+{
+    public interface IUIAutomationEventHandler
+    {
+        void HandleAutomationEvent(IUIAutomationElement sender, int eventId);
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Windows host API: UI Automation's COM interop (UIAutomationClient), which this
+// machine lacks; the members the desktop app calls, served by UIAutomationClient.StandIn.
+namespace UIAutomationClient
+{
+    /// <summary>
+    /// The element's MSAA view.
+    /// </summary>
+    public interface IUIAutomationLegacyIAccessiblePattern
+    {
+        IAccessible GetIAccessible();
+    }
+}
