@@ -12,6 +12,8 @@ namespace UIAutomationClient
     /// </summary>
     public class CUIAutomationClass : CUIAutomation
     {
+        public IUIAutomationElement GetRootElement() => new Element(UiDesktop.Root, null);
+
         public IUIAutomationTreeWalker RawViewWalker => new TreeWalker(Condition.True());
 
         /// <summary>Every node of the stand-in is a control element.</summary>

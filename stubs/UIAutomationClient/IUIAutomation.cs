@@ -7,6 +7,8 @@ namespace UIAutomationClient
     /// </summary>
     public interface IUIAutomation
     {
+        IUIAutomationElement GetRootElement();
+
         IUIAutomationTreeWalker RawViewWalker { get; }
 
         IUIAutomationTreeWalker ControlViewWalker { get; }

@@ -8,7 +8,6 @@ namespace IAccessible2Lib
     /// Minimal IAccessible declaration holding only the members this code uses.
     /// </summary>
     [ComImport]
-    [TypeIdentifier]
     [Guid("618736E0-3C3D-11CF-810C-00AA00389B71")]
     public interface IAccessible
     {

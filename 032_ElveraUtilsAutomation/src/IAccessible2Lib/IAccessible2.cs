@@ -9,7 +9,6 @@ namespace IAccessible2Lib
     /// </summary>
     [ComImport]
     [Guid("E89F726E-C4F4-4C19-BB19-B647D7FA8478")]
-    [TypeIdentifier]
     public interface IAccessible2: IAccessible
     {
         /// <summary>

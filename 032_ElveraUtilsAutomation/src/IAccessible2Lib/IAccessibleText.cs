@@ -9,7 +9,7 @@ namespace IAccessible2Lib {
 	/// The GUID must match the IAccessible2 IAccessibleText interface, or the COM cast of the
 	/// application's object fails.
 	/// </summary>
-	[ComImport, Guid("24FD2FFB-3AAD-4a08-8335-A3AD89C0FB4B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+	[ComImport, Guid("24FD2FFB-3AAD-4a08-8335-A3AD89C0FB4B"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 	public interface IAccessibleText
 	{
 		/// <summary>

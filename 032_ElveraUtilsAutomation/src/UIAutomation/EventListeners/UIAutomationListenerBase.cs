@@ -1,4 +1,5 @@
 using System;
+using Elvera.Common.Parallel.Tasks;
 using Elvera.Utils.NativeWorkerThread;
 using JetBrains.Annotations;
 using NLog;
