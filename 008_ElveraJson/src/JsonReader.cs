@@ -127,6 +127,11 @@ namespace Elvera.Json
             {
                 this.x = x;
             }
+
+            public override Result<a, JsonError> Invoke(JsonValue json)
+            {
+                return Result<a, JsonError>.NewOk(this.x);
+            }
         }
 
         [Serializable]
@@ -138,6 +143,11 @@ namespace Elvera.Json
             internal FailClosure(JsonError e)
             {
                 this.e = e;
+            }
+
+            public override Result<a, JsonError> Invoke(JsonValue json)
+            {
+                return Result<a, JsonError>.NewError(this.e);
             }
         }
 
@@ -151,6 +161,11 @@ namespace Elvera.Json
             internal ErrorClosure(JsonError e)
             {
                 this.e = e;
+            }
+
+            public override Result<a, JsonError> Invoke(JsonValue json)
+            {
+                return Result<a, JsonError>.NewError(this.e);
             }
         }
 
@@ -457,6 +472,11 @@ namespace Elvera.Json
             {
                 this.x = x;
             }
+
+            public override Result<f, JsonError> Invoke(JsonValue json)
+            {
+                return Result<f, JsonError>.NewOk(this.x);
+            }
         }
 
         [Serializable]
@@ -465,6 +485,11 @@ namespace Elvera.Json
             [DebuggerNonUserCode]
             internal ZeroClosure()
             {
+            }
+
+            public override Result<Unit, JsonError> Invoke(JsonValue json)
+            {
+                return Result<Unit, JsonError>.NewOk(null);
             }
         }
 
