@@ -7,7 +7,7 @@ namespace Elvera.Batteries
 
   [Serializable]
   [CompilationMapping(SourceConstructFlags.ObjectType)]
-  public class FSharpOptionEx {
+  public static class FSharpOptionEx {
     /// <summary>
     /// Both null and "" give None, which F# represents as null. Whitespace-only strings become
     /// Some.
@@ -16,6 +16,20 @@ namespace Elvera.Batteries
       if (string.IsNullOrEmpty(x))
         return null;
       return FSharpOption<string>.Some(x);
+    }
+
+    /// <summary>
+    /// The Some value, or none() for None (null).
+    /// </summary>
+    public static T TryGetSome<T>(this FSharpOption<T> option, Func<T> none) {
+      return option != null ? option.Value : none();
+    }
+
+    /// <summary>
+    /// Some for a value, None for null.
+    /// </summary>
+    public static FSharpOption<T> ToFSharpOption<T>(this T x) where T : class {
+      return x != null ? FSharpOption<T>.Some(x) : null;
     }
   }
 }

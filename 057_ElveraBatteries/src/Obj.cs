@@ -5,7 +5,7 @@ namespace Elvera.Batteries
     public static class Obj
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        public static bool IsNotNull<T>(T target) where T : class => !IsNull(target);
+        public static bool IsNotNull<T>(this T target) where T : class => !IsNull(target);
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool IsNull<T>(T target) where T : class => ReferenceEquals(target, default(T));

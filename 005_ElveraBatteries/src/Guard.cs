@@ -1,0 +1,26 @@
+using System;
+
+namespace Elvera.Batteries
+{
+    /// <summary>
+    /// Argument checks for constructors and services.
+    /// </summary>
+    public static class Guard
+    {
+        /// <summary>
+        /// Returns value; a null value throws ArgumentNullException naming the argument.
+        /// </summary>
+        public static T CheckIfNull<T>(T value, string name)
+        {
+            if (value == null)
+                throw new ArgumentNullException(name);
+            return value;
+        }
+
+        public static void ArgumentNotNull(object value, string name)
+        {
+            if (value == null)
+                throw new ArgumentNullException(name);
+        }
+    }
+}
