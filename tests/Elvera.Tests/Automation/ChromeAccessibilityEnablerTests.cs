@@ -39,7 +39,8 @@ namespace Elvera.Tests.Automation
             var editor = WindowManager.CreateWindow("Notepad", "notes");
             var otherRenderer = WindowManager.CreateWindow("Chrome_RenderWidgetHostHWND", "", editor);
 
-            var enabler = new ChromeAccessibilityEnabler(new NamedWorkerThreadFactory(), new WinEventHookFactory());
+            var workerThreadFactory = new NamedWorkerThreadFactory();
+            var enabler = new ChromeAccessibilityEnabler(workerThreadFactory, new WinEventHookFactory(workerThreadFactory));
             Assert.Equal(new[] { ScreenReaderProbe }, WindowManager.ReceivedMessages(openRenderer));
             Assert.Empty(WindowManager.ReceivedMessages(otherRenderer));
 
