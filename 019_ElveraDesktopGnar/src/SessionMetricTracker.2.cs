@@ -1,9 +1,7 @@
 using System.Windows;
 
-using Elvera.Desktop.Utils;
 using Elvera.Services.Felog.Femetrics;
 using Elvera.Services.Felog.Metrics;
-using Elvera.Tracking.GnarClient;
 using Elvera.Utils;
 
 using JetBrains.Annotations;
@@ -56,7 +54,7 @@ namespace Elvera.Desktop.Gnar
 		BrowserType BrowserType { get; }
 		LocationType LocationType { get; }
 		UiTypeWithInline PrimaryUIType { get; }
-		(int Width, int Height) FieldSize { get; }
+		(int height, int width) FieldSize { get; }
 		bool BrandToneShown { get; set; }
 		bool BrandToneClicked { get; set; }
 		int SessionDuration { get; }

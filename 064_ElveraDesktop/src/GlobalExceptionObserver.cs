@@ -40,14 +40,14 @@ namespace Elvera.Desktop
             bool isSduiFeed = _businessMetricTracker?.IsSduiFeed ?? false;
             bool isGButtonAnchoringEnabled = _businessMetricTracker?.IsGButtonAnchoringEnabled ?? false;
             bool isAnchoringAnimationEnabled = _businessMetricTracker?.IsAnchoringAnimationEnabled ?? false;
-            string installerType = (_businessMetricTracker?.CurrentInstallerType ?? InstallerType.Undefined).ToString();
+            string installerType = (_businessMetricTracker?.CurrentInstallerType ?? InstallerType.Unknown).ToString();
 
             var properties = new
             {
                 Hash = hash,
                 CrashId = crashId,
                 ExceptionType = exceptionType,
-                CanRestart = _recoveryRestartService?.IsRestartPossible,
+                CanRestart = _recoveryRestartService?.IsRestartAfterErrorPossible,
                 OSVersion = Environment.OSVersion.Version.ToString(),
                 UiType = currentUiType,
                 IsSduiFeed = isSduiFeed,
@@ -62,7 +62,7 @@ namespace Elvera.Desktop
             // Flush before restarting so the fatal entry is written out before the process is
             // replaced.
             LogManager.Flush();
-            _recoveryRestartService?.RestartApplicationAfterExceptionIfNeeded(crashId, exceptionType);
+            _recoveryRestartService?.RestartApplicationAfterException(crashId, exceptionType);
         }
 
         private static void UnhandledExceptionHandler(object sender, UnhandledExceptionEventArgs args)

@@ -4,6 +4,7 @@ using System.Linq;
 using Elvera.Common.Batteries;
 using Elvera.Common.Batteries.Enumerables;
 using Elvera.Desktop.Gnar.SessionMetrics;
+using Elvera.Services.Felog.Femetrics;
 using Elvera.Tracking;
 using Elvera.Utils.Disposable;
 using LanguageExt;

@@ -22,8 +22,8 @@ namespace Elvera.Desktop.ServiceUI
             _webHelper = webHelper;
             // The commands are set in the constructor because these properties raise no change
             // notification, so a later assignment would not reach existing bindings.
-            OkCommand = new Microsoft.Expression.Interactivity.Core.ActionCommand(OpenInstructionsCommandExecute);
-            CancelCommand = new Microsoft.Expression.Interactivity.Core.ActionCommand(ClosePopupCommandExecute);
+            OkCommand = new Elvera.UI.Common.Utils.Commands.ActionCommand(OpenInstructionsCommandExecute);
+            CancelCommand = new Elvera.UI.Common.Utils.Commands.ActionCommand(ClosePopupCommandExecute);
         }
 
         #region Popup Commands

@@ -1,5 +1,4 @@
 using Elvera.Common.Logging;
-using Elvera.Desktop.Attachment.EditField.Controller;
 using Elvera.Desktop.Gnar;
 using LanguageExt;
 using static Elvera.Utils.TextReplacementStatus;

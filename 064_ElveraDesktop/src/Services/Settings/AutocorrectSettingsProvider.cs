@@ -1,5 +1,5 @@
 using Elvera.Desktop.Attachment.MSpell;
-using Elvera.Desktop.Core;
+using Elvera.Desktop.Features;
 using Elvera.Env.Storage.Settings;
 using Elvera.Services.Common.Interfaces;
 

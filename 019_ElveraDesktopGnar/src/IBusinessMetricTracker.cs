@@ -1,0 +1,28 @@
+namespace Elvera.Desktop.Gnar
+{
+    /// <summary>
+    /// The desktop app's business metrics: the session's counters and the user's and app's events,
+    /// with the UI state they are labelled with.
+    /// </summary>
+    public interface IBusinessMetricTracker
+    {
+        ISessionMetricTracker SessionMetrics { get; }
+
+        MaybeUiType CurrentUiType { get; }
+
+        InstallerType CurrentInstallerType { get; }
+
+        bool IsSduiFeed { get; }
+
+        bool IsGButtonAnchoringEnabled { get; }
+
+        bool IsAnchoringAnimationEnabled { get; }
+
+        /// <summary>
+        /// The app crashed; crashId names this crash in the log and in the restart that follows.
+        /// </summary>
+        void TrackFatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed);
+
+        void AutocorrectSettingsToggleClick(EnabledChoice choice);
+    }
+}
