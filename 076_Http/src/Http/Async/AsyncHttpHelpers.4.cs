@@ -123,6 +123,15 @@ namespace Http.Async {
       public FSharpFunc<HttpWebRequest, FSharpAsync<HttpWebResponse>>                                      getResponse;
       public FSharpFunc<HttpWebResponse, FSharpAsync<HttpResp>>                                            fromWebResponse;
 
+      internal SendRequestFunc(DefaultHttpClient client, FSharpFunc<HttpReq, FSharpFunc<FSharpOption<TimeSpan>, HttpWebRequest>> createHttpWebRequest, FSharpFunc<HttpWebRequest, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody, FSharpFunc<HttpWebRequest, FSharpFunc<FSharpFunc<Stream, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream, FSharpFunc<HttpWebRequest, FSharpAsync<HttpWebResponse>> getResponse, FSharpFunc<HttpWebResponse, FSharpAsync<HttpResp>> fromWebResponse) {
+        this.client = client;
+        this.createHttpWebRequest = createHttpWebRequest;
+        this.writeBody = writeBody;
+        this.writeBodyStream = writeBodyStream;
+        this.getResponse = getResponse;
+        this.fromWebResponse = fromWebResponse;
+      }
+
       public override FSharpAsync<Result<HttpResp, Exception>> Invoke(HttpReq req, FSharpOption<TimeSpan> timeout) {
         return client.send<FSharpOption<TimeSpan>, HttpWebRequest, Stream, HttpWebResponse, HttpResp>(
                  createHttpWebRequest, writeBody, writeBodyStream, getResponse, fromWebResponse, req, timeout);
@@ -168,9 +177,9 @@ namespace Http.Async {
                              HttpReq.CreateXApplicationHeader(appVersion),
                              HttpReq.CreateOriginShortHeader(appVersion, origin, elveraEnrollmentToken)
                            );
-        var enrichedRequest = new HttpReq(req.url, req.method, req.body,
-                                          SeqModule.Append<Tuple<string, string>>(req.headers, extraHeaders),
-                                          req.queryParams, req.options);
+        var enrichedRequest = new HttpReq(req.fj, req.fk, req.fl,
+                                          SeqModule.Append<Tuple<string, string>>(req.fm, extraHeaders),
+                                          req.fn, req.fo);
         return http.Send(enrichedRequest, timeout);
       }
     }
@@ -307,10 +316,10 @@ namespace Http.Async {
       }
     }
 
-    internal sealed partial class ResponseResultMapper<TInput, TResult> 
-      : FSharpFunc<TInput, FSharpAsync<Result<TResult, Exception>>>
+    internal sealed partial class ResponseResultMapper<TResponse, TResult> 
+      : FSharpFunc<TResponse, FSharpAsync<Result<TResult, Exception>>>
     {
-      public FSharpFunc<TInput, FSharpAsync<TResult>> fromWebResponse;
+      public FSharpFunc<TResponse, FSharpAsync<TResult>> fromWebResponse;
     }
 
   }

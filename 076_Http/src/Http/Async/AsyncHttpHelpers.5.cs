@@ -281,6 +281,16 @@ namespace Http.Async
             [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public FSharpFunc<HttpWebResponse, FSharpAsync<HttpResp>> fromWebResponse;
 
+            internal ApiSendFunction(ApiHttpClient @this, FSharpFunc<HttpReq, FSharpFunc<FSharpOption<TimeSpan>, HttpWebRequest>> createHttpWebRequest, FSharpFunc<HttpWebRequest, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody, FSharpFunc<HttpWebRequest, FSharpFunc<FSharpFunc<Stream, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream, FSharpFunc<HttpWebRequest, FSharpAsync<HttpWebResponse>> getResponse, FSharpFunc<HttpWebResponse, FSharpAsync<HttpResp>> fromWebResponse)
+            {
+                this.@this = @this;
+                this.createHttpWebRequest = createHttpWebRequest;
+                this.writeBody = writeBody;
+                this.writeBodyStream = writeBodyStream;
+                this.getResponse = getResponse;
+                this.fromWebResponse = fromWebResponse;
+            }
+
             public override FSharpAsync<Elvera.Batteries.Errors.Result<HttpResp, Exception>> Invoke(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 return this.@this.send<FSharpOption<TimeSpan>, HttpWebRequest, Stream, HttpWebResponse>(createHttpWebRequest, writeBody, writeBodyStream, getResponse, fromWebResponse, req, timeout);

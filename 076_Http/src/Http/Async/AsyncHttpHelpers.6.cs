@@ -42,7 +42,7 @@ namespace Http.Async
             public IHttpClient http;
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
-                return this.http.Send(new HttpReq(req.uri, req.verb, req.body, SeqModule.Append<Tuple<string, string>>(req.headers, SeqModule.Singleton<Tuple<string, string>>(HttpReq.CreateXApplicationHeader(this.appVersion))), req.contentType, req.cancellationToken), timeout);
+                return this.http.Send(new HttpReq(req.fj, req.fk, req.fl, SeqModule.Append<Tuple<string, string>>(req.fm, SeqModule.Singleton<Tuple<string, string>>(HttpReq.CreateXApplicationHeader(this.appVersion))), req.fn, req.fo), timeout);
             }
 
         }
@@ -60,12 +60,12 @@ namespace Http.Async
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 IHttpClient client = this.http;
-                Uri uri = req.uri;
-                string verb = req.verb;
-                string body = req.body;
-                IEnumerable<Tuple<string, string>> a = req.headers;
+                Uri uri = req.fj;
+                string verb = req.fk;
+                string body = req.fl;
+                IEnumerable<Tuple<string, string>> a = req.fm;
                 FSharpList<Tuple<string, string>> b = HttpReq.CreateWithHeaders<string>(this.clientType, this.userAgent, this.origin, this.appVersion);
-                return client.Send(new HttpReq(uri, verb, body, SeqModule.Append<Tuple<string, string>>(a, (IEnumerable<Tuple<string, string>>)b), req.contentType, req.cancellationToken), timeout);
+                return client.Send(new HttpReq(uri, verb, body, SeqModule.Append<Tuple<string, string>>(a, (IEnumerable<Tuple<string, string>>)b), req.fn, req.fo), timeout);
             }
 
         }
@@ -325,15 +325,15 @@ namespace Http.Async
         }
 
         [Serializable]
-        internal sealed partial class SendRequestClosure<a, b, c, d> : FSharpFunc<Unit, FSharpAsync<Result<HttpResp, Exception>>> where c : Stream
+        internal sealed partial class SendRequestClosure<TTimeout, TRequest, TStream, TResponse> : FSharpFunc<Unit, FSharpAsync<Result<HttpResp, Exception>>> where TStream : Stream
         {
-            public FSharpFunc<HttpReq, FSharpFunc<a, b>> createHttpWebRequest;
-            public FSharpFunc<b, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody;
-            public FSharpFunc<b, FSharpFunc<FSharpFunc<c, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream;
-            public FSharpFunc<b, FSharpAsync<d>> getResponse;
-            public FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse;
+            public FSharpFunc<HttpReq, FSharpFunc<TTimeout, TRequest>> createHttpWebRequest;
+            public FSharpFunc<TRequest, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody;
+            public FSharpFunc<TRequest, FSharpFunc<FSharpFunc<TStream, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream;
+            public FSharpFunc<TRequest, FSharpAsync<TResponse>> getResponse;
+            public FSharpFunc<TResponse, FSharpAsync<HttpResp>> fromWebResponse;
             public HttpReq req;
-            public a timeout;
+            public TTimeout timeout;
         }
     }
 }

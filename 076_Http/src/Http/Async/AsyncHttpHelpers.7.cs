@@ -81,6 +81,11 @@ namespace Http.Async
         {
             public ApiHttpClient client;
 
+            internal HttpExceptionFallback(ApiHttpClient client)
+            {
+                this.client = client;
+            }
+
             public override FSharpOption<FSharpAsync<Result<HttpResp, Exception>>> Invoke(Exception exception)
             {
                 return FSharpOption<FSharpAsync<Result<HttpResp, Exception>>>.Some(ConvertWebException(client, exception));
@@ -96,6 +101,12 @@ namespace Http.Async
             public ApiHttpClient client;
 
             public FSharpAsync<Result<HttpResp, Exception>> computation;
+
+            internal TryWithFallbackAsync(ApiHttpClient client, FSharpAsync<Result<HttpResp, Exception>> computation)
+            {
+                this.client = client;
+                this.computation = computation;
+            }
 
             public override AsyncReturn Invoke(AsyncActivation<Result<HttpResp, Exception>> ctxt)
             {

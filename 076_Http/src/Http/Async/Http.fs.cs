@@ -140,6 +140,12 @@ namespace Http.Async
 
             public string token;
 
+            internal CsrfTokenHttpClient(IHttpClient httpClient, string token)
+            {
+                this.httpClient = httpClient;
+                this.token = token;
+            }
+
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 return httpClient.Send(

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+using Elvera.Batteries.Errors;
+using Http.Async;
+using Microsoft.FSharp.Control;
+using Microsoft.FSharp.Core;
+
+namespace Elvera.Http
+{
+    /// <summary>
+    /// A client for the APIs: an answer with an error status is still an answer (Ok, read by
+    /// fromWebException); only a request that gets no answer is the Error of the result.
+    /// </summary>
+    [CompilationMapping(SourceConstructFlags.ObjectType)]
+    [Serializable]
+    public class ApiHttpClient : BaseHttpClient
+    {
+        public static IHttpClient WithHeaders(string clientType, string userAgent, string origin, string appVersion)
+        {
+            return new AsyncHttpHelpers.ClientHeadersHttpClient
+            {
+                clientType = clientType,
+                userAgent = userAgent,
+                origin = origin,
+                appVersion = appVersion,
+                http = new ApiHttpClient()
+            };
+        }
+
+        /// <summary>The answer that a WebException of status ProtocolError carries.</summary>
+        public HttpResp fromWebException(WebException webException)
+        {
+            var webResp = (HttpWebResponse)webException.Response;
+            using (var reader = new StreamReader(webResp.GetResponseStream(), Encoding.UTF8))
+            {
+                return new HttpResp(reader.ReadToEnd(), webResp.StatusCode, webResp);
+            }
+        }
+
+        public FSharpAsync<Result<HttpResp, Exception>> send<a, b, c, d>(
+            FSharpFunc<HttpReq, FSharpFunc<a, b>> createHttpWebRequest,
+            FSharpFunc<b, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody,
+            FSharpFunc<b, FSharpFunc<FSharpFunc<c, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream,
+            FSharpFunc<b, FSharpAsync<d>> getResponse,
+            FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse,
+            HttpReq req,
+            a timeout) where c : Stream
+        {
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new AsyncHttpHelpers.SendRequestAsync<a, b, c, d>
+            {
+                client = this,
+                createHttpWebRequest = createHttpWebRequest,
+                writeBody = writeBody,
+                writeBodyStream = writeBodyStream,
+                getResponse = getResponse,
+                fromWebResponse = fromWebResponse,
+                req = req,
+                timeout = timeout
+            });
+        }
+
+        public override FSharpAsync<Result<HttpResp, Exception>> Send(HttpReq req, FSharpOption<TimeSpan> timeout)
+        {
+            var sendFn = new AsyncHttpHelpers.ApiSendTupleFunction { @this = this }.Invoke(this.steps());
+            return FSharpFunc<HttpReq, FSharpOption<TimeSpan>>.InvokeFast(sendFn, req, timeout);
+        }
+    }
+}
