@@ -22,7 +22,7 @@ namespace Elvera.Logging.NLogImpl
         private static LoggingRule asyncFileLoggingRules;
         public static bool LoggingRulesAdded { get; private set; }
 
-        public static void ConfigureLogging(Logging.LogLevel logLevel, bool enableLogs = false, string logsPath = null)
+        public static void ConfigureLogging(Elvera.Logging.LogLevel logLevel, bool enableLogs = false, string logsPath = null)
         {
             try
             {
@@ -61,7 +61,7 @@ namespace Elvera.Logging.NLogImpl
             config.LoggingRules.Add(new LoggingRule("Elvera.*", LogLevel.Trace, asyncTraceTarget));
         }
 
-        private static LoggingRule InitFileLoggingRules(string logsPath, LoggingConfiguration config, Logging.LogLevel logLevel)
+        private static LoggingRule InitFileLoggingRules(string logsPath, LoggingConfiguration config, Elvera.Logging.LogLevel logLevel)
         {
             var fileTarget = new FileTarget
             {
