@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Elvera.Common.Abstractions;
-using Elvera.Desktop.Features;
 using Elvera.Desktop.Gnar.ApplicationRecovery;
 using Elvera.Desktop.Services.ApplicationRecovery;
 using Xunit;
@@ -120,9 +119,10 @@ namespace Elvera.Tests.Desktop
         private sealed class World : IDateTimeProvider, IRestartApplicationHandler, IApplicationRecoveryMetricTracker
         {
             public TimeSpan Uptime { get; set; }
-            public bool IsRestartAfterExceptionEnabled { get; set; }
-            public bool IsForceShutdownAfterExceptionEnabled { get; set; }
-            public bool IsControlledRestartEnabled { get; set; }
+            public FeatureSwitches Features { get; } = new FeatureSwitches();
+            public bool IsRestartAfterExceptionEnabled { set => Features.IsRestartAfterExceptionEnabled = value; }
+            public bool IsForceShutdownAfterExceptionEnabled { set => Features.IsForceShutdownAfterExceptionEnabled = value; }
+            public bool IsControlledRestartEnabled { set => Features.IsControlledRestartEnabled = value; }
             public bool FailStart { get; set; }
             public List<(string FileName, string Arguments)> Started { get; } = new();
             public List<(string, bool)> Initiated { get; } = new();
@@ -132,7 +132,7 @@ namespace Elvera.Tests.Desktop
             public ApplicationRecoveryService CreateService(TimeSpan checkInterval = default)
             {
                 var service = new ApplicationRecoveryService(this, this, default, checkInterval);
-                service.SetFeatureAvailabilityProvider(new Features(this));
+                service.SetFeatureAvailabilityProvider(Features);
                 service.SetApplicationRecoveryMetricTracker(this);
                 return service;
             }
@@ -155,52 +155,6 @@ namespace Elvera.Tests.Desktop
             public void TrackRestartInitiated(string error, bool isControlled) => Initiated.Add((error, isControlled));
             public void TrackScheduleRestart(bool isSameReasonScheduled, bool isAnyRestartScheduled) => Scheduled.Add((isSameReasonScheduled, isAnyRestartScheduled));
             public void TrackCancelScheduledRestart(bool isSameReasonScheduled, bool isAnyRestartScheduled) { }
-        }
-
-        private sealed class Features : IFeatureAvailabilityProvider
-        {
-            private readonly World _world;
-            public Features(World world) => _world = world;
-
-            public event Action FeatureChanged;
-            public bool IsRestartAfterExceptionEnabled => _world.IsRestartAfterExceptionEnabled;
-            public bool IsForceShutdownAfterExceptionEnabled => _world.IsForceShutdownAfterExceptionEnabled;
-            public bool IsControlledRestartEnabled => _world.IsControlledRestartEnabled;
-
-            public bool ArePerformanceMetricsLabelsEnabled { get; }
-            public bool AreSignalingVBarsEnabled { get; }
-            public bool ForceInProductOnboarding { get; }
-            public bool IsAnyTouchTypistExperimentEnabled { get; }
-            public bool IsAnyTouchTypistGateEnabled { get; }
-            public bool IsAutocorrectEnabled { get; }
-            public bool IsCheetahExampleAssetOnboardingPopupEnabled { get; }
-            public bool IsCheetahInlinePinVisible { get; }
-            public bool IsCheetahSmallOnboardingPopupEnabled { get; }
-            public bool IsExtraAccessibilityKeyboardShortcutsEnabled { get; }
-            public bool IsG2VBarsInternalEnabled { get; }
-            public bool IsGButtonMergedEnabled { get; }
-            public bool IsGgoInsertThroughApplyPipelineEnabled { get; }
-            public bool IsGhostProtocolEnabled { get; }
-            public bool IsKhInGgoEnabled { get; }
-            public bool IsNewUpgradeCardsEnabled { get; }
-            public bool IsOnboardingSurveyExperimentEnabled { get; }
-            public bool IsSduiFeedEnabled { get; }
-            public bool IsSelectionVBarsOnboardingEnabled { get; }
-            public bool IsTouchTypistAccessibilityExperienceEnabled { get; }
-            public bool IsUpdateFailoverEnabled { get; }
-            public bool IsUpgradeLinkWithOneTimeTokenEnabled { get; }
-            public bool IsVBarFeedbackEnabled { get; }
-            public bool IsVBarsAccessibilityEnabled { get; }
-            public bool IsVBarsInlineActionLayoutEnabled { get; }
-            public bool IsVBarsMonetizationFairLockedUI { get; }
-            public bool IsVBarsOnboardingFixEnabled { get; }
-            public bool IsWebOnboardingEnabled { get; }
-            public bool IsWebViewEditSessionEnabled { get; }
-            public bool IsWebViewElveraGoEnabled { get; }
-            public bool IsWebViewScalingEnabled { get; }
-            public bool PeekIsUnifiedUpgradeCard { get; }
-            public IExperimentTreatmentDetails G2VBarsTreatment { get; }
-            public IExperimentTreatmentDetails G2VBarsInternalTreatment { get; }
         }
     }
 }

@@ -35,23 +35,13 @@ namespace Elvera.Tests.Domain
         public async Task ParagraphChangeYieldsPreviewThatAppliesAndReverts()
         {
             var world = new World("I has an apple");
-            var facade = world.CreateFacade();
-            facade.Start();
-            Thread.Sleep(300);
-
-            world.Editor.Type("I has an apple.");
-            var trigger = WaitFor(() => world.Service.Triggers.FirstOrDefault());
-            Assert.Equal(Some(new TextRevision(2)), trigger.Revision);
-
             var revert = new TouchTypistRevert(new TouchTypistRevertId(1), 2, 6, "has");
-            var preview = new TouchTypistPreview(1, 2, 5, "have", new QuillDelta(),
-                Some(new TouchTypistHighlight { Start = 2, End = 5 }), Some(revert));
-            world.Service.Suggestions.OnNext(new TouchTypistSuggestion(new TouchTypistCorrelationId(trigger.CorrelationId),
-                new TouchTypistId(7), new TouchTypistTextScope(Some("I have an apple."), None, new Range(0, 15)), Seq1(preview)));
+            var facade = TypeAndSuggest(world, Some(revert));
+            Assert.Equal(Some(new TextRevision(2)), world.Service.Triggers.Single().Revision);
 
             Assert.IsType<TouchTypistSuggestedState>(facade.TouchTypistState.Value);
             Assert.Equal(1u, facade.PreviewCount.Value);
-            Assert.Contains(world.Editor.Ranges.Values, r => r.ContextualRange.Source is TouchTypistPreviewSource s && s.Preview.Id == 1);
+            Assert.Contains(world.Editor.Ranges.Values, r => r.ContextualRange.Source is TouchTypistPreviewSource s && s.Preview == world.Preview);
 
             Assert.True(await facade.ApplyText());
             Assert.Equal("I have an apple.", world.Editor.Text.Value.Value);
@@ -70,14 +60,8 @@ namespace Elvera.Tests.Domain
         public async Task PreviewThatTheEditorRefusesStaysShown()
         {
             var world = new World("I has an apple");
-            var facade = world.CreateFacade();
-            facade.Start();
-            Thread.Sleep(300);
-            world.Editor.Type("I has an apple.");
-            var trigger = WaitFor(() => world.Service.Triggers.FirstOrDefault());
-            var preview = new TouchTypistPreview(1, 2, 5, "have", new QuillDelta(), Some(new TouchTypistHighlight { Start = 2, End = 5 }), None);
-            world.Service.Suggestions.OnNext(new TouchTypistSuggestion(new TouchTypistCorrelationId(trigger.CorrelationId),
-                new TouchTypistId(7), new TouchTypistTextScope(Some("I have an apple."), None, new Range(0, 15)), Seq1(preview)));
+            var facade = TypeAndSuggest(world, None);
+            var preview = world.Preview;
 
             world.Editor.Refuse = true;
             Assert.Equal("editor busy", (await facade.ApplyPreview(preview)).LeftToSeq().Single());
@@ -117,6 +101,23 @@ namespace Elvera.Tests.Domain
             Assert.Equal(2, world.Service.Starts);
         }
 
+        /// <summary>
+        /// The user ends the paragraph with a full stop; once the facade asks, the service suggests
+        /// "have" for "has" (at 2..5), with the given revert.
+        /// </summary>
+        private static ITouchTypistFacade TypeAndSuggest(World world, Option<TouchTypistRevert> revert)
+        {
+            var facade = world.CreateFacade();
+            facade.Start();
+            Thread.Sleep(300);
+            world.Editor.Type("I has an apple.");
+            var trigger = WaitFor(() => world.Service.Triggers.FirstOrDefault());
+            world.Preview = new TouchTypistPreview(1, 2, 5, "have", new QuillDelta(), Some(new TouchTypistHighlight { Start = 2, End = 5 }), revert);
+            world.Service.Suggestions.OnNext(new TouchTypistSuggestion(new TouchTypistCorrelationId(trigger.CorrelationId),
+                new TouchTypistId(7), new TouchTypistTextScope(Some("I have an apple."), None, new Range(0, 15)), Seq1(world.Preview)));
+            return facade;
+        }
+
         private static T WaitFor<T>(Func<T> probe)
         {
             var deadline = DateTime.UtcNow.AddSeconds(10);
@@ -146,6 +147,7 @@ namespace Elvera.Tests.Domain
             public Editor Editor { get; }
             public Service Service { get; } = new Service();
             public Clock Clock { get; } = new Clock();
+            public TouchTypistPreview Preview { get; set; }
 
             public ITouchTypistFacade CreateFacade() =>
                 new TouchTypistFacade(Editor, this, Service, this, Editor.Text, this, this, Clock, new TaskRunner(), this);
