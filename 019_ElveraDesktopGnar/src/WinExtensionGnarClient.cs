@@ -7,25 +7,15 @@ namespace Elvera.Desktop.Gnar
     using Microsoft.FSharp.Core;
 
     /// <summary>
-    /// The desktop app's Gnar events, each with its properties, over a Gnar client. Events are sent
-    /// without a user until one is identified.
+    /// The desktop app's Gnar events, each with its properties, over a Gnar client.
     /// </summary>
     public class WinExtensionGnarClient
     {
         private readonly IGnarClient _client;
-        private FSharpOption<UserId> _userId = FSharpOption<UserId>.None;
 
         public WinExtensionGnarClient(IGnarClient client)
         {
             _client = client;
-        }
-
-        /// <summary>
-        /// The user later events are sent for; null sends them without one.
-        /// </summary>
-        public void Identify(string userId)
-        {
-            _userId = userId == null ? FSharpOption<UserId>.None : FSharpOption<UserId>.Some(UserId.ofString(userId));
         }
 
         public Task<bool> Flush() => _client.Flush();
@@ -53,7 +43,7 @@ namespace Elvera.Desktop.Gnar
                 pairs.Add(new KeyValuePair<string, JsonValue>(name, value));
             }
 
-            _client.Send(_userId, eventName, FSharpOption<JsonObject>.Some(JsonObject.ofPairs(pairs)));
+            _client.Send(FSharpOption<UserId>.None, eventName, FSharpOption<JsonObject>.Some(JsonObject.ofPairs(pairs)));
         }
     }
 }
