@@ -5,6 +5,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reactive.Concurrency;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using Elvera.Json;
@@ -550,6 +552,33 @@ namespace Elvera.Tracking.Gnar
         internal Subject<Unit> flushSubject;
 
         internal IDisposable processRequests;
+
+        /// <summary>
+        /// Queued events are cut into a buffer every BufferTime, or at once by Flush; each buffer
+        /// that holds anything becomes one numbered pair of batches (full and lite), sent in order
+        /// off the caller's thread.
+        /// </summary>
+        public GnarClient(GnarClientEnvironment environment, GnarConfig config, global::Elvera.Http.IHttpClient httpClient)
+        {
+            this.log = global::Elvera.Logging.Logging.GetLogger<GnarClient>();
+            this.httpClient = httpClient;
+            this.gnarConfig = config;
+            this.clientEnv = environment;
+            this.httpTimeout = config.HttpTimeout;
+            this.queueSubject = new Subject<EnqueueGnarEvent>();
+            this.flushSubject = new Subject<Unit>();
+            this.processRequests = this.queueSubject
+                .Buffer(() => Observable.Merge(Observable.Timer(config.BufferTime).Select(_ => (Unit)null), this.flushSubject))
+                .Where(events => events.Count > 0)
+                .Select((events, batchId) => this.createBatches(batchId, events))
+                .ObserveOn(TaskPoolScheduler.Default)
+                .Subscribe(batches => FSharpAsync.RunSynchronously(this.sendList(batches.Item1, batches.Item2), null, null));
+        }
+
+        public GnarClient(GnarClientEnvironment environment, GnarConfig config)
+            : this(environment, config, new global::Elvera.Http.DefaultHttpClient())
+        {
+        }
 
         public void Dispose()
         {
