@@ -10,7 +10,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Threading.Tasks;
 using Elvera.Json;
-using FSharp = Microsoft.FSharp.Core;
 
 namespace Elvera.Tracking.Gnar
 {
@@ -72,7 +71,7 @@ namespace Elvera.Tracking.Gnar
 
         public override string ToString()
         {
-            return FSharp.ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GnarBatch, string>>(new FSharp.PrintfFormat<FSharpFunc<GnarBatch, string>, Unit, string, string, GnarBatch>("%+A")).Invoke(this);
+            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GnarBatch, string>>(new PrintfFormat<FSharpFunc<GnarBatch, string>, Unit, string, string, GnarBatch>("%+A")).Invoke(this);
         }
 
         /// <summary>
@@ -401,7 +400,7 @@ namespace Elvera.Tracking.Gnar
 
         public override string ToString()
         {
-            return FSharp.ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GnarConfig, string>>(new FSharp.PrintfFormat<FSharpFunc<GnarConfig, string>, Unit, string, string, GnarConfig>("%+A")).Invoke(this);
+            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<GnarConfig, string>>(new PrintfFormat<FSharpFunc<GnarConfig, string>, Unit, string, string, GnarConfig>("%+A")).Invoke(this);
         }
 
         /// <summary>
