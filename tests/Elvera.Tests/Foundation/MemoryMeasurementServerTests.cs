@@ -50,9 +50,17 @@ namespace Elvera.Tests.Foundation
                     var created = Directory.GetFiles(directory, MemoryMeasurementConstants.SnapshotFilePattern).Except(existing).ToArray();
                     if (created.Length > 0)
                     {
-                        Thread.Sleep(100);
+                        // Mono's watcher may raise Created twice for one trigger: the repeat
+                        // snapshot is dropped with the first so that the next request reads its own.
+                        Thread.Sleep(500);
+                        created = Directory.GetFiles(directory, MemoryMeasurementConstants.SnapshotFilePattern).Except(existing)
+                            .OrderBy(File.GetCreationTimeUtc).ToArray();
                         var json = File.ReadAllText(created[0]);
-                        File.Delete(created[0]);
+                        foreach (var file in created)
+                        {
+                            File.Delete(file);
+                        }
+
                         return JsonDocument.Parse(json);
                     }
 
