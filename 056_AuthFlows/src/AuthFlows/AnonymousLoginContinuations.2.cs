@@ -312,6 +312,11 @@ namespace AuthFlows
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public AuthClient @this;
 
+            internal LimitedLoginKeyResponseHandler(AuthClient @this)
+            {
+                this.@this = @this;
+            }
+
             public override FSharpAsync<FSharpOption<string>> Invoke(Result<HttpResp, Exception> _arg4)
             {
                 // The only success path is Ok with status exactly 200. Every other outcome yields

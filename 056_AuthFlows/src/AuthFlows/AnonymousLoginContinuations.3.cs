@@ -60,9 +60,9 @@ namespace AuthFlows
             public override FSharpAsync<FSharpOption<string>> Invoke(Unit unitVar)
             {
                 this.@this.log.Trace<string>("Getting limited login key...");
-                // Both the CSRF header and the cookie set use hi. The cookies are built from hh,
-                // hi and hj of the signed-in details and posted to config.ic.
-                FSharpAsync<Elvera.Batteries.Errors.Result<HttpResp, Exception>> computation = IHttpClientEx.PostWithCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.hi), new Uri(this.@this.config.ic), (IEnumerable<Tuple<string, string>>)I.AuthDetails.converToCookies(this.auth.hh, this.auth.hi, this.auth.hj));
+                // Both the CSRF header and the cookie set use csrfToken. The cookies are built from authToken,
+                // csrfToken and tdiToken of the signed-in details and posted to config.limitedLoginKeyUrl.
+                FSharpAsync<Elvera.Batteries.Errors.Result<HttpResp, Exception>> computation = IHttpClientEx.PostWithCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.csrfToken), new Uri(this.@this.config.limitedLoginKeyUrl), (IEnumerable<Tuple<string, string>>)I.AuthDetails.converToCookies(this.auth.authToken, this.auth.csrfToken, this.auth.tdiToken));
                 // The response handler gets the client so it can log and read its settings while
                 // it turns the reply into the optional key.
                 FSharpFunc<Elvera.Batteries.Errors.Result<HttpResp, Exception>, FSharpAsync<FSharpOption<string>>> binder = new LimitedLoginKeyResponseHandler(this.@this);
@@ -110,25 +110,36 @@ namespace AuthFlows
             public FSharpOption<string> tdiTokenCookie;
             public FSharpOption<string> authPolicy;
 
+            internal ParseUserDataStep(Elvera.Auth.AuthApi.AuthClient @this, I.AnonymousAuthDetails auth, HttpResp result, FSharpOption<string> bramemexCookie, FSharpOption<string> csrfTokenCookie, FSharpOption<string> tdiTokenCookie, FSharpOption<string> authPolicy)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.result = result;
+                this.bramemexCookie = bramemexCookie;
+                this.csrfTokenCookie = csrfTokenCookie;
+                this.tdiTokenCookie = tdiTokenCookie;
+                this.authPolicy = authPolicy;
+            }
+
             public override FSharpAsync<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>> Invoke(Unit unitVar)
             {
                 this.@this.log.Trace<string>("User data http result successfully parsed.");
                 string token;
                 string tokenValue;
-                // A bramemex cookie in the reply takes precedence over the stored hl token. token is
+                // A bramemex cookie in the reply takes precedence over the stored authToken. token is
                 // a plain string, so one of the two values is always used.
                 if (this.bramemexCookie == null)
                 {
-                    tokenValue = this.auth.hl;
+                    tokenValue = this.auth.authToken;
                 }
                 else
                     tokenValue = this.bramemexCookie.Value;
                 token = tokenValue;
-                string anonymousUserId = this.auth.hm;
+                string anonymousUserId = this.auth.csrfToken;
                 FSharpOption<string> csrfToken;
-                // When the reply sets no CSRF cookie, the stored anonymous user id (hm) stands in,
+                // When the reply sets no CSRF cookie, the stored anonymous CSRF token stands in,
                 // so csrfToken is always Some after this step. The request in
-                // GetUserOrAnonymousRequest sends the same hm value as its CSRF header.
+                // GetUserOrAnonymousRequest sends the same csrfToken value as its CSRF header.
                 FSharpOption<string> anonymousCsrfToken = FSharpOption<string>.Some(anonymousUserId);
                 FSharpOption<string> csrfTokenValue;
                 if (this.csrfTokenCookie == null)
@@ -138,17 +149,17 @@ namespace AuthFlows
                 else
                     csrfTokenValue = this.csrfTokenCookie;
                 csrfToken = csrfTokenValue;
-                FSharpOption<string> storedTdiToken = this.auth.hn;
+                FSharpOption<string> storedTdiToken = this.auth.tdiToken;
                 FSharpOption<string> tdiToken;
                 // Unlike csrfToken, tdiToken has no default. It stays None when neither the reply
-                // cookie nor the stored hn holds a value.
+                // cookie nor the stored tdiToken holds a value.
                 if (this.tdiTokenCookie == null)
                 {
                     tdiToken = storedTdiToken;
                 }
                 else
                     tdiToken = this.tdiTokenCookie;
-                FSharpOption<string> storedAuthPolicy = this.auth.ho;
+                FSharpOption<string> storedAuthPolicy = this.auth.elveraAuthPolicy;
                 FSharpOption<string> authPolicyValue;
                 // The auth policy follows the same rule. It is not passed to the JSON reader; it
                 // only reaches CreateAuthStatus.
@@ -211,6 +222,12 @@ namespace AuthFlows
             public Elvera.Auth.AuthApi.AuthClient @this;
             public I.AnonymousAuthDetails auth;
 
+            internal UserDataResponseHandler(Elvera.Auth.AuthApi.AuthClient @this, I.AnonymousAuthDetails auth)
+            {
+                this.@this = @this;
+                this.auth = auth;
+            }
+
             public override FSharpAsync<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>> Invoke(HttpResp result, Tuple<FSharpOption<string>, FSharpOption<string>, FSharpOption<string>, FSharpOption<string>> tupledArg)
             {
                 Tuple<FSharpOption<string>, FSharpOption<string>, FSharpOption<string>, FSharpOption<string>> tuple = tupledArg;
@@ -261,6 +278,12 @@ namespace AuthFlows
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Auth.AuthApi.AuthClient @this;
             public I.AnonymousAuthDetails auth;
+
+            internal UserOrAnonymousResponseHandler(Elvera.Auth.AuthApi.AuthClient @this, I.AnonymousAuthDetails auth)
+            {
+                this.@this = @this;
+                this.auth = auth;
+            }
 
             public override FSharpAsync<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>> Invoke(Elvera.Batteries.Errors.Result<HttpResp, Exception> response)
             {
@@ -323,12 +346,12 @@ namespace AuthFlows
             public override FSharpAsync<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>> Invoke(Unit unitVar)
             {
                 this.@this.log.Trace<string>("getUserOrAnonymous...");
-                // The query list starts with ("app", config.ig), and the container id arguments
+                // The query list starts with ("app", config.app), and the container id arguments
                 // from getContaierIdArgs(false) are appended after it.
-                FSharpList<Tuple<string, string>> queryTail = Operators.op_Append<Tuple<string, string>>(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("app", this.@this.config.ig), FSharpList<Tuple<string, string>>.Empty), this.@this.getContaierIdArgs(false));
-                // The CSRF header and the cookies both come from the anonymous session, and hm
-                // doubles as the CSRF header value. The request is a GET to config.hv.
-                FSharpAsync<Elvera.Batteries.Errors.Result<HttpResp, Exception>> computation = IHttpClientEx.GetWithCookiesAndQuery(IHttpClientEx.WithCsrfHeader(this.@this.http, FSharpOption<string>.Some(this.auth.hm)), new Uri(this.@this.config.hv), (IEnumerable<Tuple<string, string>>)this.auth.toCookies(), (IEnumerable<Tuple<string, string>>)queryTail);
+                FSharpList<Tuple<string, string>> queryTail = Operators.op_Append<Tuple<string, string>>(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("app", this.@this.config.app), FSharpList<Tuple<string, string>>.Empty), this.@this.getContaierIdArgs(false));
+                // The CSRF header and the cookies both come from the anonymous session, and csrfToken
+                // doubles as the CSRF header value. The request is a GET to config.anonymousUrl.
+                FSharpAsync<Elvera.Batteries.Errors.Result<HttpResp, Exception>> computation = IHttpClientEx.GetWithCookiesAndQuery(IHttpClientEx.WithCsrfHeader(this.@this.http, FSharpOption<string>.Some(this.auth.csrfToken)), new Uri(this.@this.config.anonymousUrl), (IEnumerable<Tuple<string, string>>)this.auth.toCookies(), (IEnumerable<Tuple<string, string>>)queryTail);
                 FSharpFunc<Elvera.Batteries.Errors.Result<HttpResp, Exception>, FSharpAsync<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>>> binder = new UserOrAnonymousResponseHandler(this.@this, this.auth);
                 // The GET and its handler run only when the returned async is started.
                 return AsyncPrimitives.MakeAsync<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>>((FSharpFunc<AsyncActivation<Elvera.Batteries.Errors.Result<I.AuthStatusInternal<Tuple<I.AuthDetails, D.AuthUserData>>, Exception>>, AsyncReturn>)new ResponseBindStep(computation, binder));

@@ -48,13 +48,24 @@ namespace AuthFlows
 
             public FSharpOption<string> authPolicy;
 
+            internal UserDataComputation(AuthApi.AuthClient client, AuthDetails auth, HttpResp result, FSharpOption<string> bramemexCookie, FSharpOption<string> csrfTokenCookie, FSharpOption<string> tdiTokenCookie, FSharpOption<string> authPolicy)
+            {
+                this.client = client;
+                this.auth = auth;
+                this.result = result;
+                this.bramemexCookie = bramemexCookie;
+                this.csrfTokenCookie = csrfTokenCookie;
+                this.tdiTokenCookie = tdiTokenCookie;
+                this.authPolicy = authPolicy;
+            }
+
             public override FSharpAsync<UserDataResult> Invoke(Unit unitVar)
             {
                 this.client.log.Trace<string>("User data http result successfully parsed.");
-                string bramemexCookieAlt = bramemexCookie == null ? auth.hh : bramemexCookie.Value;
-                FSharpOption<string> csrfTokenCookieAlt = csrfTokenCookie == null ? auth.hi : csrfTokenCookie;
-                FSharpOption<string> tdiTokenCookieAlt = tdiTokenCookie == null ? auth.hj : tdiTokenCookie;
-                FSharpOption<string> authPolicyAlt = authPolicy == null ? auth.hk : authPolicy;
+                string bramemexCookieAlt = bramemexCookie == null ? auth.authToken : bramemexCookie.Value;
+                FSharpOption<string> csrfTokenCookieAlt = csrfTokenCookie == null ? auth.csrfToken : csrfTokenCookie;
+                FSharpOption<string> tdiTokenCookieAlt = tdiTokenCookie == null ? auth.tdiToken : tdiTokenCookie;
+                FSharpOption<string> authPolicyAlt = authPolicy == null ? auth.elveraAuthPolicy : authPolicy;
                 JsonReader<AuthUserData> reader = AuthUserData.jsonReader(this.client.specialGroups, bramemexCookieAlt, csrfTokenCookieAlt, tdiTokenCookieAlt);
                 this.client.log.Trace<string>("Parsing response body...");
                 ParsedUserData userData = JsonR.readString<AuthUserData>(reader, result.ResponseBody);
@@ -72,7 +83,7 @@ namespace AuthFlows
                 if (parsed is ParsedAuthStatus.Error parseError)
                 {
                     JsonError je = parseError.Item;
-                    l = UserDataResult.NewError(jsonErrorToException(this.client, je));
+                    l = UserDataResult.NewError(ConvertJsonError(this.client, je));
                 }
                 else
                 {
@@ -87,6 +98,12 @@ namespace AuthFlows
             public AuthApi.AuthClient client;
 
             public AuthDetails auth;
+
+            internal ResponseHandler(AuthApi.AuthClient client, AuthDetails auth)
+            {
+                this.client = client;
+                this.auth = auth;
+            }
 
             public override FSharpAsync<UserDataResult> Invoke(HttpResp result, Tuple<FSharpOption<string>, FSharpOption<string>, FSharpOption<string>, FSharpOption<string>> resp)
             {
@@ -118,6 +135,12 @@ namespace AuthFlows
             public AuthApi.AuthClient client;
 
             public AuthDetails auth;
+
+            internal UserDataResponseHandler2(AuthApi.AuthClient client, AuthDetails auth)
+            {
+                this.client = client;
+                this.auth = auth;
+            }
 
             public override FSharpAsync<UserDataResult> Invoke(HttpResult response)
             {
@@ -163,11 +186,11 @@ namespace AuthFlows
             {
                 this.client.log.Trace<string>("Getting user data...");
                 FSharpList<Tuple<string, string>> args = ListModule.Append<Tuple<string, string>>(
-                    FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("app", this.client.config.appName), FSharpList<Tuple<string, string>>.Empty), this.client.getContaierIdArgs(false));
+                    FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("app", this.client.config.app), FSharpList<Tuple<string, string>>.Empty), this.client.getContaierIdArgs(false));
                 FSharpAsync<HttpResult> computation = IHttpClientEx.GetWithCookiesAndQuery(
-                    IHttpClientEx.WithCsrfHeader(this.client.http, auth.hi),
-                    new Uri(this.client.config.userDataUrl),
-                    AuthDetails.converToCookies(auth.hh, auth.hi, auth.hj),
+                    IHttpClientEx.WithCsrfHeader(this.client.http, auth.csrfToken),
+                    new Uri(this.client.config.getUserUrl),
+                    AuthDetails.converToCookies(auth.authToken, auth.csrfToken, auth.tdiToken),
                     args);
                 FSharpFunc<HttpResult, FSharpAsync<UserDataResult>> binder = new UserDataResponseHandler2(this.client, auth);
                 return AsyncPrimitives.MakeAsync<UserDataResult>(new BindResponse(computation, binder));

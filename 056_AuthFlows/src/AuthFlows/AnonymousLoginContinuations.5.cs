@@ -50,6 +50,11 @@ namespace AuthFlows
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Auth.AuthApi.AuthClient @this;
 
+            internal LogUserDataResult(Elvera.Auth.AuthApi.AuthClient @this)
+            {
+                this.@this = @this;
+            }
+
             public override Microsoft.FSharp.Control.FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Auth.Interfaces.AuthStatusInternal<System.Tuple<Elvera.Auth.Interfaces.AuthDetails, Elvera.Auth.Data.AuthUserData>>, System.Exception>> Invoke(Elvera.Batteries.Errors.Result<Elvera.Auth.Interfaces.AuthStatusInternal<System.Tuple<Elvera.Auth.Interfaces.AuthDetails, Elvera.Auth.Data.AuthUserData>>, System.Exception> userDataResult)
             {
                 Microsoft.FSharp.Control.FSharpAsync<Microsoft.FSharp.Core.Unit> logStep;
@@ -131,6 +136,16 @@ namespace AuthFlows
 
             public Microsoft.FSharp.Core.FSharpOption<string> authPolicy;
 
+            internal GetUserDataWorkflow(Elvera.Auth.AuthApi.AuthClient @this, Elvera.Auth.Interfaces.AnonymousAuthDetails auth, Microsoft.FSharp.Core.FSharpOption<string> bramemexCookie, Microsoft.FSharp.Core.FSharpOption<string> csrfTokenCookie, Microsoft.FSharp.Core.FSharpOption<string> tdiTokenCookie, Microsoft.FSharp.Core.FSharpOption<string> authPolicy)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.bramemexCookie = bramemexCookie;
+                this.csrfTokenCookie = csrfTokenCookie;
+                this.tdiTokenCookie = tdiTokenCookie;
+                this.authPolicy = authPolicy;
+            }
+
             public override Microsoft.FSharp.Control.FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Auth.Interfaces.AuthStatusInternal<System.Tuple<Elvera.Auth.Interfaces.AuthDetails, Elvera.Auth.Data.AuthUserData> >,System.Exception> > Invoke(Microsoft.FSharp.Core.Unit unitVar)
             {
                 Microsoft.FSharp.Core.FSharpOption<string> cookie;
@@ -147,7 +162,7 @@ namespace AuthFlows
                     string token = "";
                     string bramemex = bramemexValue;
                     Microsoft.FSharp.Core.FSharpOption<string> csrfToken = this.csrfTokenCookie;
-                    fallback = this.auth.hn;
+                    fallback = this.auth.tdiToken;
                     Microsoft.FSharp.Core.FSharpOption<string> tdiToken;
                     if (this.tdiTokenCookie == null)
                     {
@@ -157,7 +172,7 @@ namespace AuthFlows
                     {
                         tdiToken = this.tdiTokenCookie;
                     }
-                    fallback = this.auth.ho;
+                    fallback = this.auth.elveraAuthPolicy;
                     Microsoft.FSharp.Core.FSharpOption<string> policy;
                     if (this.authPolicy == null)
                     {
@@ -183,6 +198,12 @@ namespace AuthFlows
             public Elvera.Auth.AuthApi.AuthClient @this;
 
             public Elvera.Auth.Interfaces.AnonymousAuthDetails auth;
+
+            internal LoginCookieContinuation(Elvera.Auth.AuthApi.AuthClient @this, Elvera.Auth.Interfaces.AnonymousAuthDetails auth)
+            {
+                this.@this = @this;
+                this.auth = auth;
+            }
 
             public override Microsoft.FSharp.Control.FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Auth.Interfaces.AuthStatusInternal<System.Tuple<Elvera.Auth.Interfaces.AuthDetails, Elvera.Auth.Data.AuthUserData>>, System.Exception>> Invoke(Elvera.Http.HttpResp response, System.Tuple<Microsoft.FSharp.Core.FSharpOption<string>, Microsoft.FSharp.Core.FSharpOption<string>, Microsoft.FSharp.Core.FSharpOption<string>, Microsoft.FSharp.Core.FSharpOption<string>> tupledArg)
             {
@@ -219,6 +240,12 @@ namespace AuthFlows
             public Elvera.Auth.AuthApi.AuthClient @this;
 
             public Elvera.Auth.Interfaces.AnonymousAuthDetails auth;
+
+            internal HandleLoginResponse(Elvera.Auth.AuthApi.AuthClient @this, Elvera.Auth.Interfaces.AnonymousAuthDetails auth)
+            {
+                this.@this = @this;
+                this.auth = auth;
+            }
 
             public override Microsoft.FSharp.Control.FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Auth.Interfaces.AuthStatusInternal<System.Tuple<Elvera.Auth.Interfaces.AuthDetails, Elvera.Auth.Data.AuthUserData>>, System.Exception>> Invoke(Elvera.Batteries.Errors.Result<Elvera.Http.HttpResp, System.Exception> httpResult)
             {

@@ -42,14 +42,14 @@ namespace AuthFlows
 
       public override FSharpAsync<LoginResult> Invoke(Unit unitVar)
       {
-        string str1 = @this.config.AppName;
+        string str1 = @this.config.app;
         // A null AppName is sent as JSON null rather than dropped, so the "app" key is always
         // present. The same holds for the next four fields.
         KeyValuePair<string, JsonValue> keyValuePair1 = new KeyValuePair<string, JsonValue>("app", !object.ReferenceEquals((object) str1, (object) null) ? JsonValue.NewString(str1) : JsonValue.Null);
         KeyValuePair<string, JsonValue> keyValuePair2 = new KeyValuePair<string, JsonValue>("app_version", !object.ReferenceEquals((object) clientVersionString, (object) null) ? JsonValue.NewString(clientVersionString) : JsonValue.Null);
         KeyValuePair<string, JsonValue> keyValuePair3 = new KeyValuePair<string, JsonValue>("code_verifier", !object.ReferenceEquals((object) creds.CodeVerifier, (object) null) ? JsonValue.NewString(creds.CodeVerifier) : JsonValue.Null);
         KeyValuePair<string, JsonValue> keyValuePair4 = new KeyValuePair<string, JsonValue>("code", !object.ReferenceEquals((object) creds.Code, (object) null) ? JsonValue.NewString(creds.Code) : JsonValue.Null);
-        string str2 = @this.config.ClientId;
+        string str2 = @this.config.clientId;
         KeyValuePair<string, JsonValue> keyValuePair5 = new KeyValuePair<string, JsonValue>("client_id", !object.ReferenceEquals((object) str2, (object) null) ? JsonValue.NewString(str2) : JsonValue.Null);
         // The five fixed fields come first, then the entries from getContaierIdArgs(true) are
         // appended after them, so the container fields always follow client_id in the body.
@@ -61,8 +61,8 @@ namespace AuthFlows
         // POST runs only when the returned async is started.
         FSharpAsync<HttpResult> computation =
             IHttpClientEx.PostJson(
-                IHttpClientEx.WithCsrfHeader(@this.http, FSharpOption<string>.Some(auth.AidInternalHeader)),
-                new Uri(@this.config.LoginUrl),
+                IHttpClientEx.WithCsrfHeader(@this.http, FSharpOption<string>.Some(auth.CsrfToken)),
+                new Uri(@this.config.codeExchangeLogInUrl),
                 (IEnumerable<Tuple<string, string>>) FSharpList<Tuple<string, string>>.Empty,
                 (IEnumerable<Tuple<string, string>>) auth.toCookies(), s);
         // The reply is handled by HandleLoginResponse with the same auth, once the POST completes.
@@ -119,6 +119,16 @@ namespace AuthFlows
       public FSharpOption<string> tdiTokenCookie;
       public FSharpOption<string> authPolicy;
 
+      internal CookieLoginRequest(AuthClient @this, FSharpRef<string> userName, FSharpOption<string> bramemexCookie, FSharpOption<string> csrfTokenCookie, FSharpOption<string> tdiTokenCookie, FSharpOption<string> authPolicy)
+      {
+          this.@this = @this;
+          this.userName = userName;
+          this.bramemexCookie = bramemexCookie;
+          this.csrfTokenCookie = csrfTokenCookie;
+          this.tdiTokenCookie = tdiTokenCookie;
+          this.authPolicy = authPolicy;
+      }
+
       public override FSharpAsync<LoginResult> Invoke(Unit unitVar)
       {
         // An F# None option is a null reference, so this test means "bramemex cookie present".
@@ -148,6 +158,12 @@ namespace AuthFlows
       /// The tuple order is bramemex, CSRF token, tdi token, auth policy, and it must match the
       /// positional reads below.
       /// </summary>
+      internal ParseLoginResponse(AuthClient @this, FSharpRef<string> userName)
+      {
+          this.@this = @this;
+          this.userName = userName;
+      }
+
       public override FSharpAsync<LoginResult> Invoke(HttpResp response, Tuple<FSharpOption<string>, FSharpOption<string>, FSharpOption<string>, FSharpOption<string>> tupledArg)
       {
         FSharpOption<string> bramemexCookie = tupledArg.Item1;
@@ -182,6 +198,12 @@ namespace AuthFlows
     {
       public AuthClient @this;
       public FSharpRef<string> userName;
+
+      internal HandleLoginHttpResponse(AuthClient @this, FSharpRef<string> userName)
+      {
+          this.@this = @this;
+          this.userName = userName;
+      }
 
       public override FSharpAsync<LoginResult> Invoke(HttpResult response)
       {

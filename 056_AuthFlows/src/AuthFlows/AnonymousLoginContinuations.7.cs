@@ -64,7 +64,7 @@ namespace AuthFlows {
           authStepData = FSharpList<KeyValuePair<string, JsonValue>>.Cons(new KeyValuePair<string, JsonValue>("email_login", JsonValue.ofPairs(emailPairs)), FSharpList<KeyValuePair<string, JsonValue>>.Empty);
         }
 
-        string appName = this.@this.config.AppName;
+        string appName = this.@this.config.app;
         JsonValue appValue;
         if (object.ReferenceEquals(appName, null)) {
           appValue = JsonValue.Null;
@@ -79,8 +79,8 @@ namespace AuthFlows {
         FSharpList<KeyValuePair<string, JsonValue>> requestPairs = Operators.op_Append(appPairs, Operators.op_Append(authStepData, containerPairs));
         string body = JsonValue.serialize(JsonValue.ofPairs(requestPairs));
         this.@this.log.Trace<string>("Logging in...");
-        IHttpClientEx client = IHttpClientEx.WithCsrfHeader(this.@this.http, FSharpOption<string>.Some(auth.CsrfToken));
-        Uri requestUri = new Uri(this.@this.config.LoginUrl);
+        IHttpClient client = IHttpClientEx.WithCsrfHeader(this.@this.http, FSharpOption<string>.Some(auth.CsrfToken));
+        Uri requestUri = new Uri(this.@this.config.newLogInUrl);
         FSharpList<Tuple<string, string>> headers = FSharpList<Tuple<string, string>>.Empty;
         FSharpAsync<Result<HttpResp, Exception>> request = IHttpClientEx.PostJson(client, requestUri, headers, auth.toCookies(), body);
         FSharpFunc<Result<HttpResp, Exception>, FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>>> handler = new HandleLoginHttpResponse(this.@this, FSharpRef_username_);
@@ -186,6 +186,11 @@ namespace AuthFlows {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public AuthClient @this;
 
+      internal EdcResponseHandler(AuthClient @this)
+      {
+          this.@this = @this;
+      }
+
       public override FSharpAsync<Result<AuthEDC, Exception>> Invoke(Result<HttpResp, Exception> response) {
         Result<AuthEDC, Exception> result;
         if (response is Result<HttpResp, Exception>.Ok ok) {
@@ -248,7 +253,7 @@ namespace AuthFlows {
       public FSharpOption<string> tdiToken;
 
       public override FSharpAsync<Result<AuthEDC, Exception>> Invoke(Unit unitVar) {
-        FSharpList<Tuple<string, string>> queryArgs = Operators.op_Append(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("app", this.@this.config.AppName), FSharpList<Tuple<string, string>>.Empty), this.@this.getContaierIdArgs(false));
+        FSharpList<Tuple<string, string>> queryArgs = Operators.op_Append(FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("app", this.@this.config.app), FSharpList<Tuple<string, string>>.Empty), this.@this.getContaierIdArgs(false));
         FSharpOption<FSharpList<Tuple<string, string>>> tdiArgs = OptionModule.Map<string, FSharpList<Tuple<string, string>>>(new TdiQueryMapper(), tdiToken);
         FSharpList<Tuple<string, string>> cookies;
         if (tdiArgs == null) {
@@ -257,7 +262,7 @@ namespace AuthFlows {
         else {
           cookies = tdiArgs.Value;
         }
-        FSharpAsync<Result<HttpResp, Exception>> computation = IHttpClientEx.GetWithCookiesAndQuery(this.@this.http, new Uri(this.@this.config.UserOrAnonymousUrl), cookies, queryArgs);
+        FSharpAsync<Result<HttpResp, Exception>> computation = IHttpClientEx.GetWithCookiesAndQuery(this.@this.http, new Uri(this.@this.config.anonymousUrl), cookies, queryArgs);
         FSharpFunc<Result<HttpResp, Exception>, FSharpAsync<Result<AuthEDC, Exception>>> binder = new EdcResponseHandler(this.@this);
         return AsyncPrimitives.MakeAsync<Result<AuthEDC, Exception>>(new EdcBindAsync(computation, binder));
       }

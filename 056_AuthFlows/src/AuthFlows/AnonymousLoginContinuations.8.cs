@@ -52,6 +52,18 @@ namespace AuthFlows
             public FSharpOption<string> tdiTokenCookie;
             public FSharpOption<string> authPolicy;
 
+            internal CookieLoginAsync(AuthClient @this, AuthCredentialType creds, string clientVersionString, FSharpOption<string> tdiInitial, FSharpOption<string> bramemexCookie, FSharpOption<string> csrfTokenCookie, FSharpOption<string> tdiTokenCookie, FSharpOption<string> authPolicy)
+            {
+                this.@this = @this;
+                this.creds = creds;
+                this.clientVersionString = clientVersionString;
+                this.tdiInitial = tdiInitial;
+                this.bramemexCookie = bramemexCookie;
+                this.csrfTokenCookie = csrfTokenCookie;
+                this.tdiTokenCookie = tdiTokenCookie;
+                this.authPolicy = authPolicy;
+            }
+
             public override FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>> Invoke(Unit unitVar)
             {
                 Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception> error;
@@ -101,6 +113,14 @@ namespace AuthFlows
             public string clientVersionString;
             public FSharpOption<string> tdiInitial;
 
+            internal CookieLoginResponseHandler(AuthClient @this, AuthCredentialType creds, string clientVersionString, FSharpOption<string> tdiInitial)
+            {
+                this.@this = @this;
+                this.creds = creds;
+                this.clientVersionString = clientVersionString;
+                this.tdiInitial = tdiInitial;
+            }
+
             public override FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>> Invoke(HttpResp _arg4, Tuple<FSharpOption<string>, FSharpOption<string>, FSharpOption<string>, FSharpOption<string>> tupledArg)
             {
                 var bramemexCookie = tupledArg.Item1;
@@ -137,6 +157,14 @@ namespace AuthFlows
             public AuthCredentialType creds;
             public string clientVersionString;
             public FSharpOption<string> tdiInitial;
+
+            internal AnonymousUserResponseHandler(AuthClient @this, AuthCredentialType creds, string clientVersionString, FSharpOption<string> tdiInitial)
+            {
+                this.@this = @this;
+                this.creds = creds;
+                this.clientVersionString = clientVersionString;
+                this.tdiInitial = tdiInitial;
+            }
 
             public override FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>> Invoke(Result<HttpResp, Exception> _arg17)
             {
@@ -185,16 +213,16 @@ namespace AuthFlows
 
             public override FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>> Invoke(Unit unitVar)
             {
-                var queryArgs = Operators.op_Append<Tuple<string, string>>(FSharpList<Tuple<string, string>>.Cons(Tuple.Create("app", this.@this.config.ig), FSharpList<Tuple<string, string>>.Empty), this.@this.getContaierIdArgs(false));
+                var queryArgs = Operators.op_Append<Tuple<string, string>>(FSharpList<Tuple<string, string>>.Cons(Tuple.Create("app", this.@this.config.app), FSharpList<Tuple<string, string>>.Empty), this.@this.getContaierIdArgs(false));
                 this.@this.log.Trace("Logging in...");
                 FSharpOption<string> tdiToken;
                 switch (this.creds)
                 {
                     case AuthCredentialType.OAuthDetails oauth:
-                        tdiToken = oauth.item.hs;
+                        tdiToken = oauth.item.tdiToken;
                         break;
                     case AuthCredentialType.AuthLoginPassword login:
-                        tdiToken = login.item.hf;
+                        tdiToken = login.item.tdiToken;
                         break;
                     default:
                         tdiToken = null;
@@ -203,7 +231,7 @@ namespace AuthFlows
 
                 var cookieArgsMaybe = OptionModule.Map<string, FSharpList<Tuple<string, string>>>(new TdiTokenArgs(), tdiToken);
                 var cookieArgs = Operators.DefaultArg<FSharpList<Tuple<string, string>>>(cookieArgsMaybe, FSharpList<Tuple<string, string>>.Empty);
-                var request = Elvera.Http.IHttpClientEx.GetWithCookiesAndQuery(this.@this.http, new Uri(this.@this.config.hv), cookieArgs, queryArgs);
+                var request = Elvera.Http.IHttpClientEx.GetWithCookiesAndQuery(this.@this.http, new Uri(this.@this.config.anonymousUrl), cookieArgs, queryArgs);
                 var handler = new AnonymousUserResponseHandler(this.@this, this.creds, this.clientVersionString, tdiToken);
                 return AsyncPrimitives.MakeAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>>(new BindResponseAsync(request, handler));
             }

@@ -31,12 +31,19 @@ namespace AuthFlows
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthApi.AuthClient @this;
             public string traceMessage;
+            internal ResultLogger(AuthApi.AuthClient @this, string traceMessage)
+            {
+                this.@this = @this;
+                this.traceMessage = traceMessage;
+            }
+
             public override FSharpAsync<Unit> Invoke(Result<HttpResp, TError> result)
             {
                 FSharpAsync<Unit> logStep = null;
                 Result<HttpResp, TError>.Ok ok = result as Result<HttpResp, TError>.Ok;
                 if (ok != null) {
-                    FSharpOption<string> body = Patterns.__n2787ccc5917bc976f40182a8(ok.Item);
+                    Result<string, Exception> okBody = IHttpClientEx.TryGetOk200(ok.Item);
+                    FSharpOption<string> body = okBody is Result<string, Exception>.Ok okText ? FSharpOption<string>.Some(okText.Item) : null;
                     if (body != null) {
                         this.@this.log.Trace<string, string>("{0} OK: {1}", this.traceMessage, body.Value);
                         logStep = ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
@@ -96,7 +103,7 @@ namespace AuthFlows
             public FSharpOption<string> tdiToken;
             public override FSharpAsync<Result<HttpResp, Exception>> Invoke(Unit unitVar0)
             {
-                return IHttpClientEx.PostFormWithCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, csrfToken), new Uri(this.@this.config.authUrl), AuthDetails.converToCookies(token, csrfToken, tdiToken), FSharpList<Tuple<string, string>>.Empty);
+                return IHttpClientEx.PostFormWithCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, csrfToken), new Uri(this.@this.config.logOutUrl), AuthDetails.converToCookies(token, csrfToken, tdiToken), FSharpList<Tuple<string, string>>.Empty);
             }
         }
     }

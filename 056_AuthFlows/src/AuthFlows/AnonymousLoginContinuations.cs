@@ -15,7 +15,7 @@ namespace AuthFlows {
           errorCase = (global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Error)userResult;
           err = errorCase.Item;
           authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewFailure(err);
-          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.am(authResult));
+          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep1(authResult));
         }
         else {
           global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Ok okCase = (global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Ok)userResult;
@@ -26,14 +26,14 @@ namespace AuthFlows {
             statusErrorCase = (global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthStatusError)authStatus;
             status = statusErrorCase.item;
             authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewSuccess(global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>.NewAuthStatusError(status));
-            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.an(authResult));
+            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep2(authResult));
           }
           else {
             global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthLoggedIn loggedInCase = (global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthLoggedIn)authStatus;
             global::Elvera.Auth.Data.AuthUserData userData = loggedInCase.item.Item2;
             global::Elvera.Auth.Interfaces.AuthDetails auth = loggedInCase.item.Item1;
             authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewSuccess(global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>.NewAuthLoggedIn(new global::Elvera.Auth.Interfaces.AuthDetailsEx(auth, userData)));
-            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ao(authResult));
+            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep3(authResult));
           }
         }
       }

@@ -12,14 +12,14 @@ namespace AuthFlows
         internal static int CompareDetails(AuthDetails @this, AuthDetails   obj, Unit unitVar)
         {
             int i;
-            i = string.CompareOrdinal(@this.token, obj.token);
+            i = string.CompareOrdinal(@this.username, obj.username);
             if (i < 0) {
                 return i;
             }
             else if (i > 0) {
                 return i;
             }
-            i = string.CompareOrdinal(@this.traceId, obj.traceId);
+            i = string.CompareOrdinal(@this.authToken, obj.authToken);
             if (i < 0) {
                 return i;
             }
@@ -40,19 +40,19 @@ namespace AuthFlows
             else if (i > 0) {
                 return i;
             }
-            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.returnToParam, obj.returnToParam);
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(LanguagePrimitives.GenericComparer, @this.elveraAuthPolicy, obj.elveraAuthPolicy);
         }
         internal static int CompareDetailsWithComparer(IComparer comp, AuthDetails @this, AuthDetails   objTemp, Unit unitVar)
         {
             int i;
-            i = string.CompareOrdinal(@this.token, objTemp.token);
+            i = string.CompareOrdinal(@this.username, objTemp.username);
             if (i < 0) {
                 return i;
             }
             else if (i > 0) {
                 return i;
             }
-            i = string.CompareOrdinal(@this.traceId, objTemp.traceId);
+            i = string.CompareOrdinal(@this.authToken, objTemp.authToken);
             if (i < 0) {
                 return i;
             }
@@ -73,7 +73,7 @@ namespace AuthFlows
             else if (i > 0) {
                 return i;
             }
-            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.returnToParam, objTemp.returnToParam);
+            return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.elveraAuthPolicy, objTemp.elveraAuthPolicy);
         }
 
         [Serializable]
