@@ -1,4 +1,3 @@
-using Elvera.Batteries.Collections;
 using Elvera.Batteries.Errors;
 using Elvera.Http;
 using Elvera.Json;

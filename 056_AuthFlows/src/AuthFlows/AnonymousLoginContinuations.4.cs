@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Elvera.Auth;
+using AuthApi = Elvera.Auth.AuthApi;
 using Elvera.Auth.Data;
 using Elvera.Auth.Interfaces;
 using Elvera.Batteries.Errors;

@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using Elvera.Auth;
+using AuthApi = Elvera.Auth.AuthApi;
 using Elvera.Auth.Interfaces;
 using Elvera.Batteries.Errors;
 using Elvera.Http;
