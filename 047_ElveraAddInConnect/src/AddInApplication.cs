@@ -353,7 +353,7 @@ namespace Elvera.AddIn.Connect
                                 authToken: tokenCred.AuthToken,
                                 csrfToken: tokenCred.CSRFToken.FromString(),
                                 tdiToken: tokenCred.TDIToken.FromString(),
-                                googleAccessToken: null));
+                                policy: null));
                     }
 
                     if (EqualityComparer<UserAccountCredentials>.Default.Equals(cred.Item3, null) == false)

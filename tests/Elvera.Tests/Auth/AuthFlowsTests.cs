@@ -1,5 +1,6 @@
 using System;
 using System.Net;
+using System.Threading.Tasks;
 using Elvera.Auth;
 using Elvera.Auth.AuthApi;
 using Elvera.Auth.Data;
@@ -79,10 +80,10 @@ namespace Elvera.Tests.Auth
         }
 
         [Fact]
-        public void AnonymousSessionThenBrowserSignInRenewalAndSignOut()
+        public async Task AnonymousSessionThenBrowserSignInRenewalAndSignOut()
         {
             // Anonymous session: no tokens yet, the service opens one.
-            var anonymous = ((IAuthApiClientEx) client).GetUserOrAnonymousEx(new AnonymousAuthDetails("", "", null, null)).Result;
+            var anonymous = await ((IAuthApiClientEx) client).GetUserOrAnonymousEx(new AnonymousAuthDetails("", "", null, null));
             var anonymousUser = ((AuthStatusInternal<AuthDetailsEx>.AuthLoggedIn) ((AuthResult<AuthStatusInternal<AuthDetailsEx>>.Success) anonymous).Item).Item;
             Assert.True(anonymousUser.AuthUserData.Anonymous);
             Assert.False(string.IsNullOrEmpty(anonymousUser.AuthDetails.AuthToken));
@@ -106,29 +107,29 @@ namespace Elvera.Tests.Auth
             Assert.True(AuthStatusInternal<AuthDetailsEx>.NewAuthStatusError(refused).ShouldLogout());
 
             // Sign-out: the renewed token is refused too, and a new anonymous session follows.
-            client.FlatLogOut(renewed.AuthToken, renewed.CsrfToken.Value, renewed.TDIToken.Value).Wait();
+            await client.FlatLogOut(renewed.AuthToken, renewed.CsrfToken.Value, renewed.TDIToken.Value);
             Assert.Same(AuthUserNotAuthorized.Unknown, ((AuthStatusError.AuthUserNotAuthorized) Refused(Run(((IAuthApiClient) client).GetUserData(renewed)))).Item);
-            var afterSignOut = ((IAuthApiClientEx) client).GetUserOrAnonymousEx(new AnonymousAuthDetails(renewed.AuthToken, renewed.CsrfToken.Value, renewed.TDIToken, null)).Result;
+            var afterSignOut = await ((IAuthApiClientEx) client).GetUserOrAnonymousEx(new AnonymousAuthDetails(renewed.AuthToken, renewed.CsrfToken.Value, renewed.TDIToken, null));
             Assert.True(((AuthStatusInternal<AuthDetailsEx>.AuthLoggedIn) ((AuthResult<AuthStatusInternal<AuthDetailsEx>>.Success) afterSignOut).Item).Item.AuthUserData.Anonymous);
         }
 
         [Fact]
-        public void RefusedSignInsGiveTheStatusesTheCodeNames()
+        public async Task RefusedSignInsGiveTheStatusesTheCodeNames()
         {
             SignInInBrowser("bob@elvera.test", "right");
             var password = new AuthCredential("bob@elvera.test", "wrong", null);
 
             // An unknown user (404) and a wrong password (401 with its reason) sign the user out.
-            var unknown = Refused(client.FlatLogIn(new AuthCredential("nobody@elvera.test", "x", null)).Result);
+            var unknown = Refused(await client.FlatLogIn(new AuthCredential("nobody@elvera.test", "x", null)));
             Assert.True(unknown.IsAuthUserNotFound);
-            var wrong = Refused(client.FlatLogIn(password).Result);
+            var wrong = Refused(await client.FlatLogIn(password));
             Assert.Same(AuthUserNotAuthorized.FAILURE, ((AuthStatusError.AuthUserNotAuthorized) wrong).Item);
             Assert.True(AuthStatusInternal<AuthDetailsEx>.NewAuthStatusError(wrong).ShouldLogout());
 
             // Too many attempts (429) keeps the session.
             for (var i = 1; i < server.Store.MaxFailedLogins; i++)
-                client.FlatLogIn(password).Wait();
-            var tooMany = Refused(client.FlatLogIn(new AuthCredential("bob@elvera.test", "right", null)).Result);
+                await client.FlatLogIn(password);
+            var tooMany = Refused(await client.FlatLogIn(new AuthCredential("bob@elvera.test", "right", null)));
             Assert.True(tooMany.IsAuthTooManyAttempts);
             Assert.False(AuthStatusInternal<AuthDetailsEx>.NewAuthStatusError(tooMany).ShouldLogout());
 
@@ -145,11 +146,11 @@ namespace Elvera.Tests.Auth
 
             // A password sign-in keeps the name it was made with.
             server.Store.FindByEmail("bob@elvera.test").FailedLogins = 0;
-            Assert.Equal("bob@elvera.test", SignedIn(client.FlatLogIn(new AuthCredential("bob@elvera.test", "right", null)).Result).Item1.Username);
+            Assert.Equal("bob@elvera.test", SignedIn(await client.FlatLogIn(new AuthCredential("bob@elvera.test", "right", null))).Item1.Username);
         }
 
         [Fact]
-        public void UserPropertiesThroughTheDataApi()
+        public async Task UserPropertiesThroughTheDataApi()
         {
             var details = SignInInBrowser("cat@elvera.test", "secret").Item1;
             var config = DapiApiConfig.CreateFromBaseUrl(server.DapiUrl, "https://addin.elvera.test");
@@ -171,7 +172,7 @@ namespace Elvera.Tests.Auth
             Assert.Equal(0, Run(dapi.GetUserExperimentalSettings(details)).Value.Groups.Length);
 
             // A session that is gone gives no properties.
-            client.FlatLogOut(details.AuthToken, details.CsrfToken.Value, details.TDIToken.Value).Wait();
+            await client.FlatLogOut(details.AuthToken, details.CsrfToken.Value, details.TDIToken.Value);
             Assert.Null(Run(dapi.GetUserProps(details)));
         }
     }

@@ -10,11 +10,17 @@ namespace Elvera.Auth.Data
     [Serializable]
     public sealed class AuthUserType : IEquatable<AuthUserType>, IStructuralEquatable, IComparable<AuthUserType>, IComparable, IStructuralComparable
     {
+        public static class Tags
+        {
+            public const int Free = 0;
+            public const int Premium = 1;
+        }
+
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
-        private static readonly AuthUserType _unique_Free = new AuthUserType(0);
-        private static readonly AuthUserType _unique_Premium = new AuthUserType(1);
+        private static readonly AuthUserType _unique_Free = new AuthUserType(Tags.Free);
+        private static readonly AuthUserType _unique_Premium = new AuthUserType(Tags.Premium);
 
         [DebuggerNonUserCode]
         internal AuthUserType(int tag)

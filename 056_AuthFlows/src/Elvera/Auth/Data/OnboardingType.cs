@@ -9,11 +9,17 @@ namespace Elvera.Auth.Data
     [Serializable]
     public sealed class OnboardingType : IComparable
     {
+        public static class Tags
+        {
+            public const int Managed = 0;
+            public const int SelfServe = 1;
+        }
+
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
-        private static readonly OnboardingType _unique_Managed = new OnboardingType(0);
-        private static readonly OnboardingType _unique_SelfServe = new OnboardingType(1);
+        private static readonly OnboardingType _unique_Managed = new OnboardingType(Tags.Managed);
+        private static readonly OnboardingType _unique_SelfServe = new OnboardingType(Tags.SelfServe);
 
         [DebuggerNonUserCode]
         internal OnboardingType(int tag)

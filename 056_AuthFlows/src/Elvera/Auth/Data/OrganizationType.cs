@@ -9,14 +9,23 @@ namespace Elvera.Auth.Data
     [Serializable]
     public sealed class OrganizationType : IComparable
     {
+        public static class Tags
+        {
+            public const int Business = 0;
+            public const int K12 = 1;
+            public const int Educational = 2;
+            public const int Government = 3;
+            public const int Ngo = 4;
+        }
+
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
-        private static readonly OrganizationType _unique_Business = new OrganizationType(0);
-        private static readonly OrganizationType _unique_K12 = new OrganizationType(1);
-        private static readonly OrganizationType _unique_Educational = new OrganizationType(2);
-        private static readonly OrganizationType _unique_Government = new OrganizationType(3);
-        private static readonly OrganizationType _unique_Ngo = new OrganizationType(4);
+        private static readonly OrganizationType _unique_Business = new OrganizationType(Tags.Business);
+        private static readonly OrganizationType _unique_K12 = new OrganizationType(Tags.K12);
+        private static readonly OrganizationType _unique_Educational = new OrganizationType(Tags.Educational);
+        private static readonly OrganizationType _unique_Government = new OrganizationType(Tags.Government);
+        private static readonly OrganizationType _unique_Ngo = new OrganizationType(Tags.Ngo);
 
         [DebuggerNonUserCode]
         internal OrganizationType(int tag)

@@ -19,6 +19,15 @@ namespace Elvera.Auth.Interfaces
         {
         }
 
+        public static class Tags
+        {
+            public const int AuthLoginPassword = 0;
+            public const int AuthGoogleDetails = 1;
+            public const int OAuthDetails = 2;
+        }
+
+        public int Tag => this is OAuthDetails ? Tags.OAuthDetails : this is AuthGoogleDetails ? Tags.AuthGoogleDetails : Tags.AuthLoginPassword;
+
         [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
         public static AuthCredentialType NewAuthLoginPassword(AuthCredential item) => new AuthLoginPassword(item);
 

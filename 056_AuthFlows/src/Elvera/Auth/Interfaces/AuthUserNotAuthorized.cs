@@ -13,17 +13,29 @@ namespace Elvera.Auth.Interfaces
     [Serializable]
     public sealed class AuthUserNotAuthorized
     {
+        public static class Tags
+        {
+            public const int FAILURE = 0;
+            public const int FB_LOGIN_REQUIRE_EMAIL = 1;
+            public const int USE_GOOGLE_LOGIN = 2;
+            public const int USE_FB_LOGIN = 3;
+            public const int USE_EMAIL_LOGIN = 4;
+            public const int NOT_CONFIRMED = 5;
+            public const int INSTITUTION_LICENCE_FAILURE = 6;
+            public const int Unknown = 7;
+        }
+
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly int _tag;
 
-        private static readonly AuthUserNotAuthorized _unique_FAILURE = new AuthUserNotAuthorized(0);
-        private static readonly AuthUserNotAuthorized _unique_FB_LOGIN_REQUIRE_EMAIL = new AuthUserNotAuthorized(1);
-        private static readonly AuthUserNotAuthorized _unique_USE_GOOGLE_LOGIN = new AuthUserNotAuthorized(2);
-        private static readonly AuthUserNotAuthorized _unique_USE_FB_LOGIN = new AuthUserNotAuthorized(3);
-        private static readonly AuthUserNotAuthorized _unique_USE_EMAIL_LOGIN = new AuthUserNotAuthorized(4);
-        private static readonly AuthUserNotAuthorized _unique_NOT_CONFIRMED = new AuthUserNotAuthorized(5);
-        private static readonly AuthUserNotAuthorized _unique_INSTITUTION_LICENCE_FAILURE = new AuthUserNotAuthorized(6);
-        private static readonly AuthUserNotAuthorized _unique_Unknown = new AuthUserNotAuthorized(7);
+        private static readonly AuthUserNotAuthorized _unique_FAILURE = new AuthUserNotAuthorized(Tags.FAILURE);
+        private static readonly AuthUserNotAuthorized _unique_FB_LOGIN_REQUIRE_EMAIL = new AuthUserNotAuthorized(Tags.FB_LOGIN_REQUIRE_EMAIL);
+        private static readonly AuthUserNotAuthorized _unique_USE_GOOGLE_LOGIN = new AuthUserNotAuthorized(Tags.USE_GOOGLE_LOGIN);
+        private static readonly AuthUserNotAuthorized _unique_USE_FB_LOGIN = new AuthUserNotAuthorized(Tags.USE_FB_LOGIN);
+        private static readonly AuthUserNotAuthorized _unique_USE_EMAIL_LOGIN = new AuthUserNotAuthorized(Tags.USE_EMAIL_LOGIN);
+        private static readonly AuthUserNotAuthorized _unique_NOT_CONFIRMED = new AuthUserNotAuthorized(Tags.NOT_CONFIRMED);
+        private static readonly AuthUserNotAuthorized _unique_INSTITUTION_LICENCE_FAILURE = new AuthUserNotAuthorized(Tags.INSTITUTION_LICENCE_FAILURE);
+        private static readonly AuthUserNotAuthorized _unique_Unknown = new AuthUserNotAuthorized(Tags.Unknown);
 
         [DebuggerNonUserCode]
         internal AuthUserNotAuthorized(int tag)
