@@ -62,6 +62,8 @@ namespace Elvera.Auth.Interfaces
             return FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("bramemex", token), ListModule.Append(csrf, tdi));
         }
 
+        public FSharpList<Tuple<string, string>> toCookies() => converToCookies(this.authToken, this.csrfToken, this.tdiToken);
+
         public int CompareTo(AuthDetails obj)
         {
             if (this == null)
