@@ -58,13 +58,14 @@ namespace AuthFlows
 
         internal static int HashFields(AuthApiConfig @this, Unit unitVar)
         {
-            string[] fields = RemainingFields(@this);
+            string[] remaining = RemainingFields(@this);
+            string[] fields = new string[remaining.Length + 2];
+            fields[0] = @this.anonymousUrl;
+            fields[1] = @this.newLogInUrl;
+            remaining.CopyTo(fields, 2);
             int num = 0;
-            for (int i = fields.Length - 1; i >= -2; i--)
-            {
-                string field = i >= 0 ? fields[i] : i == -1 ? @this.newLogInUrl : @this.anonymousUrl;
-                num = -1640531527 + ((field == null ? 0 : field.GetHashCode()) + ((num << 6) + (num >> 2)));
-            }
+            for (int i = fields.Length - 1; i >= 0; i--)
+                num = -1640531527 + ((fields[i] == null ? 0 : fields[i].GetHashCode()) + ((num << 6) + (num >> 2)));
             return num;
         }
 
