@@ -1,4 +1,3 @@
-using Elvera.Batteries.Collections;
 using Elvera.Batteries.Errors;
 using Elvera.Http;
 using Elvera.Json;
@@ -311,6 +310,11 @@ namespace AuthFlows
         {
             [global::System.Diagnostics.DebuggerBrowsableAttribute(global::System.Diagnostics.DebuggerBrowsableState.Never)]
             public AuthClient @this;
+
+            internal LimitedLoginKeyResponseHandler(AuthClient @this)
+            {
+                this.@this = @this;
+            }
 
             public override FSharpAsync<FSharpOption<string>> Invoke(Result<HttpResp, Exception> _arg4)
             {
