@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+
+namespace Elvera.Api.Interfaces
+{
+    /// <summary>Where a session stands: not started, starting, or active with its state.</summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.SumType)]
+    public abstract class SessionStatus<T>
+    {
+        public static class Tags
+        {
+            public const int Inactive = 0;
+            public const int Requesting = 1;
+            public const int Active = 2;
+        }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly SessionStatus<T> _unique_Inactive = new _Inactive();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly SessionStatus<T> _unique_Requesting = new _Requesting();
+
+        [DebuggerNonUserCode]
+        internal SessionStatus()
+        {
+        }
+
+        public abstract int Tag { get; }
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
+        public static SessionStatus<T> Inactive => _unique_Inactive;
+
+        public bool IsInactive => this.Tag == 0;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
+        public static SessionStatus<T> Requesting => _unique_Requesting;
+
+        public bool IsRequesting => this.Tag == 1;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
+        public static SessionStatus<T> NewActive(T item) => new Active(item);
+
+        public bool IsActive => this is Active;
+
+        [Serializable]
+        internal sealed class _Inactive : SessionStatus<T>
+        {
+            public override int Tag => 0;
+        }
+
+        [Serializable]
+        internal sealed class _Requesting : SessionStatus<T>
+        {
+            public override int Tag => 1;
+        }
+
+        [Serializable]
+        public sealed class Active : SessionStatus<T>
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal readonly T item;
+
+            internal Active(T item)
+            {
+                this.item = item;
+            }
+
+            public override int Tag => 2;
+
+            [CompilationMapping(SourceConstructFlags.Field, 2, 0)]
+            public T Item => this.item;
+        }
+    }
+}
