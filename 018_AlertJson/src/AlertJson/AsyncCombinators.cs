@@ -2,7 +2,7 @@ using Elvera.Api.Data;
 using Elvera.Api.DoxApi;
 using Elvera.Api.Interfaces;
 using Elvera.Auth.Interfaces;
-using Elvera.Batteries.Async;
+using static Elvera.Batteries.Async;
 using Elvera.Batteries.Errors;
 using Elvera.Http;
 using Elvera.Json;

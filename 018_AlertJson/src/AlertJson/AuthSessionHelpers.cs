@@ -10,7 +10,7 @@ namespace AlertJson
     using Elvera.Api.SessionManagement;
     using Elvera.Auth.Data;
     using Elvera.Auth.Interfaces;
-    using Elvera.Batteries.Async;
+    using static Elvera.Batteries.Async;
     using Elvera.Batteries.Errors;
     using Microsoft.FSharp.Collections;
     using Microsoft.FSharp.Control;

@@ -325,6 +325,17 @@ namespace AlertJson {
       [DebuggerNonUserCode]
       internal DiffToTextActionFunc() {
       }
+
+      public override TextTransformAction Invoke(Diff diff) {
+        switch (diff.operation) {
+          case Operation.DELETE:
+            return TextTransformAction.NewDelete(diff.text);
+          case Operation.EQUAL:
+            return TextTransformAction.NewEqual(diff.text);
+          default:
+            return TextTransformAction.NewInsert(diff.text);
+        }
+      }
     }
   }
 }

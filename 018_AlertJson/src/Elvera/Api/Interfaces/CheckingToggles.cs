@@ -11,6 +11,12 @@ namespace Elvera.Api.Interfaces
     public sealed class CheckingToggles
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal bool aef;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal bool aeg;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal bool aeh;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal bool aei;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal bool aej;
@@ -20,47 +26,41 @@ namespace Elvera.Api.Interfaces
         internal bool ael;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal bool aem;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aen;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aeo;
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aep;
 
         public CheckingToggles(bool contextualSpeller, bool toneDetector, bool clarityChecks, bool capiLatencyMeasurements, bool politenessChecks, bool requesting, bool autoOpen, bool clarityAI)
         {
-            this.aei = contextualSpeller;
-            this.aej = toneDetector;
-            this.aek = clarityChecks;
-            this.ael = capiLatencyMeasurements;
-            this.aem = politenessChecks;
-            this.aen = requesting;
-            this.aeo = autoOpen;
-            this.aep = clarityAI;
+            this.aef = contextualSpeller;
+            this.aeg = toneDetector;
+            this.aeh = clarityChecks;
+            this.aei = capiLatencyMeasurements;
+            this.aej = politenessChecks;
+            this.aek = requesting;
+            this.ael = autoOpen;
+            this.aem = clarityAI;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public bool ContextualSpeller => this.aei;
+        public bool ContextualSpeller => this.aef;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public bool ToneDetector => this.aej;
+        public bool ToneDetector => this.aeg;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public bool ClarityChecks => this.aek;
+        public bool ClarityChecks => this.aeh;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public bool CapiLatencyMeasurements => this.ael;
+        public bool CapiLatencyMeasurements => this.aei;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public bool PolitenessChecks => this.aem;
+        public bool PolitenessChecks => this.aej;
 
         [CompilationMapping(SourceConstructFlags.Field, 5)]
-        public bool Requesting => this.aen;
+        public bool Requesting => this.aek;
 
         [CompilationMapping(SourceConstructFlags.Field, 6)]
-        public bool AutoOpen => this.aeo;
+        public bool AutoOpen => this.ael;
 
         [CompilationMapping(SourceConstructFlags.Field, 7)]
-        public bool ClarityAI => this.aep;
+        public bool ClarityAI => this.aem;
     }
 }

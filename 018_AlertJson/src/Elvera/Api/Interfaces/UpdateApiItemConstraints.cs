@@ -11,26 +11,26 @@ namespace Elvera.Api.Interfaces
     public sealed class UpdateApiItemConstraints
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<int> _releaseNumber;
+        internal FSharpOption<int> _dotnet;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<Version> _windowsVersion;
+        internal FSharpOption<Version> _windows;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<Version> _officeVersion;
+        internal FSharpOption<Version> _office;
 
-        public UpdateApiItemConstraints(FSharpOption<int> releaseNumber, FSharpOption<Version> windowsVersion, FSharpOption<Version> officeVersion)
+        public UpdateApiItemConstraints(FSharpOption<int> dotnet, FSharpOption<Version> windows, FSharpOption<Version> office)
         {
-            this._releaseNumber = releaseNumber;
-            this._windowsVersion = windowsVersion;
-            this._officeVersion = officeVersion;
+            this._dotnet = dotnet;
+            this._windows = windows;
+            this._office = office;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public FSharpOption<int> ReleaseNumber => this._releaseNumber;
+        public FSharpOption<int> Dotnet => this._dotnet;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public FSharpOption<Version> WindowsVersion => this._windowsVersion;
+        public FSharpOption<Version> Windows => this._windows;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public FSharpOption<Version> OfficeVersion => this._officeVersion;
+        public FSharpOption<Version> Office => this._office;
     }
 }

@@ -17,6 +17,17 @@ namespace Elvera.Api.SubscriptionApi
     internal SubscriptionApiConfig config;
     internal ILoggerEx log;
 
+    public SubscriptionClient(SubscriptionApiConfig config, IHttpClient http) {
+      this.config = config;
+      this.http = http;
+      this.log = Logging.Logging.GetLogger("Elvera.Api.SubscriptionApi");
+    }
+
+    /// <summary>The user's subscription, or None when it cannot be read.</summary>
+    FSharpAsync<FSharpOption<Data.SubscriptionUserData>> ISubscriptionApiClient.GetUserSubscriptionSettings(AuthDetails auth) {
+      return getByUrl(auth, config.age, Data.SubscriptionUserData.jsonReader);
+    }
+
     internal FSharpAsync<FSharpOption<T>> getByUrl<T>(AuthDetails auth, string url, JsonReader<T> jsonReader) {
       return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<FSharpOption<T>>(
           new SubscriptionHelpers.FetchSubscriptionFunc<T>(this, auth, url, jsonReader));

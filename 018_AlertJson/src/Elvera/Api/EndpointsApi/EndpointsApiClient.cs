@@ -1,0 +1,36 @@
+using System;
+using Elvera.Api.Interfaces;
+using Microsoft.FSharp.Core;
+
+namespace Elvera.Api.EndpointsApi
+{
+    /// <summary>The addresses of the web pages the add-in opens: the upgrade page and the profile pages, through the redirect service.</summary>
+    [CompilationMapping(SourceConstructFlags.ObjectType)]
+    [Serializable]
+    public class EndpointsApiClient : IEndpointsApiClient
+    {
+        internal EndpointsApiConfig config;
+
+        public EndpointsApiClient(EndpointsApiConfig config)
+        {
+            this.config = config;
+        }
+
+        private Uri redirect(string page, string query)
+        {
+            return new Uri(this.config.RedirectUrl.TrimEnd('/') + "/" + page + "?" + query + "&client_version=" + Uri.EscapeDataString(this.config.ClientVersion ?? ""));
+        }
+
+        Uri IEndpointsApiClient.GetUpgradeUrl(string userId, FSharpOption<string> limitedAuthKey, string extraPreEscaped, string lensedAlerts)
+        {
+            string query = "user_id=" + Uri.EscapeDataString(userId ?? "") + (limitedAuthKey == null ? "" : "&key=" + Uri.EscapeDataString(limitedAuthKey.Value))
+                + (string.IsNullOrEmpty(lensedAlerts) ? "" : "&alerts=" + Uri.EscapeDataString(lensedAlerts)) + (extraPreEscaped ?? "");
+            return redirect("upgrade", query);
+        }
+
+        Uri IEndpointsApiClient.GetProfileUrl(EditorRedirectParams redirectTo, string userId)
+        {
+            return redirect("profile", "page=" + Elvera.Batteries.Union.UnionExt.toString(redirectTo) + "&user_id=" + Uri.EscapeDataString(userId ?? ""));
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Diagnostics;
+using Microsoft.FSharp.Core;
+using Microsoft.FSharp.Collections;
+
+namespace Elvera.Api.SubscriptionApi
+{
+    /// <summary>Where the subscription service is.</summary>
+    [Serializable]
+    [CompilationMapping(SourceConstructFlags.RecordType)]
+    public sealed class SubscriptionApiConfig
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal string age;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal string agf;
+
+        public SubscriptionApiConfig(string subscriptionUrl, string originHeader)
+        {
+            this.age = subscriptionUrl;
+            this.agf = originHeader;
+        }
+
+        [CompilationMapping(SourceConstructFlags.Field, 0)]
+        public string SubscriptionUrl => this.age;
+
+        [CompilationMapping(SourceConstructFlags.Field, 1)]
+        public string OriginHeader => this.agf;
+
+        /// <summary>The config for a subscription service at baseUrl.</summary>
+        public static SubscriptionApiConfig CreateFromBaseUrl(string baseUrl, string originUrl) =>
+            new SubscriptionApiConfig(baseUrl.TrimEnd('/') + "/subscription", originUrl);
+    }
+}
