@@ -10,8 +10,7 @@ namespace AlertJson
 {
     internal static partial class AlertFeedbackFactory
     {
-        [global::System.Serializable]
-        internal sealed class ResultToEnhancementAsync : FSharpFunc<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, FSharpAsync<Elvera.Api.Data.EnhancementResult>>
+        internal sealed partial class ResultToEnhancementAsync : FSharpFunc<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, FSharpAsync<Elvera.Api.Data.EnhancementResult>>
         {
             public override FSharpAsync<Elvera.Api.Data.EnhancementResult> Invoke(Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>> response)
             {

@@ -297,6 +297,12 @@ namespace AlertJson
         {
             [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
+
+            public override FSharpAsync<FSharpOption<Elvera.Api.Data.FeedbackAlertAck>> Invoke(Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue, Tuple<Tuple<string, Elvera.Json.JsonValue>[], Elvera.Json.JsonValue>> reply)
+            {
+                FSharpOption<Elvera.Api.Data.FeedbackAlertAck> value = this.@this.parseFeedbackCapiReply<Elvera.Api.Data.FeedbackAlertAck, Elvera.Json.JsonError>(this.@this.readFeedbackAlertAck, reply);
+                return AsyncPrimitives.MakeAsync<FSharpOption<Elvera.Api.Data.FeedbackAlertAck>>(new FeedbackAckOptionAsync(value));
+            }
         }
     }
 

@@ -1,7 +1,7 @@
 using System;
 using Elvera.Api.Data;
 using Elvera.Batteries.Errors;
-using Elvera.Batteries.Union;
+using static Elvera.Batteries.Union;
 using Elvera.Json;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;

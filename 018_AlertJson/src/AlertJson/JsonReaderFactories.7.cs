@@ -1,6 +1,6 @@
 using System;
 using Elvera.Api.Data;
-using Elvera.Batteries.Union;
+using static Elvera.Batteries.Union;
 using Elvera.Json;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;

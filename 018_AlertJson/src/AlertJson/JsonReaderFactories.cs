@@ -4,7 +4,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 
 namespace AlertJson {
-  static class JsonReaderFactories {
+  static partial class JsonReaderFactories {
     private const int HashSeed = -1640531527;
 
     private static int CompareInts(int left, int right) {

@@ -11,6 +11,7 @@ using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using WebSocketSharp;
+using CommonApi = Elvera.Api.CommonApi;
 
 
 namespace AlertJson {
@@ -363,6 +364,24 @@ namespace AlertJson {
     internal class SendPayloadClosure : FSharpFunc<Microsoft.FSharp.Core.Unit,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
         public CommonApi.CapiClient @this;
         public Elvera.Json.JsonValue data;
+
+        /// <summary>
+        /// Gives the request a new "id", listens for its reply, for an error message and for the socket
+        /// closing (replayed, so that an answer that comes before the wait starts is kept), then sends it.
+        /// </summary>
+        public override FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>> Invoke( Microsoft.FSharp.Core.Unit unitVar ) {
+          string msgId = this.@this.nextMessageId();
+          Elvera.Json.JsonObject fields = this.data is Elvera.Json.JsonValue.Object obj ? obj.Item : Elvera.Json.JsonObject.NewJsonObject(MapModule.Empty<string,Elvera.Json.JsonValue>());
+          string msg = Elvera.Json.JsonValue.serialize(Elvera.Json.JsonValue.NewObject(Elvera.Json.JsonObject.NewJsonObject(fields.Item.Add("id", Elvera.Json.JsonValue.NewString(msgId)))));
+          IObservable<Elvera.Json.JsonValue> replies = this.@this.messages.Where(new MessageHelpers.ReplyMatchChecker(msgId).Invoke);
+          IConnectableObservable<CommonApi.CapiConfirmation> confirmation = Observable.Merge(
+              replies.Select(MessageHelpers.ToConfirmed.Invoke),
+              this.@this.errors.Select(MessageHelpers.ToConfirmationError.Invoke),
+              this.@this.webSocket.ConnectionStatus.Where(MessageHelpers.IsClosedStatus.Invoke).Select(MessageHelpers.ToConnectionBreak.Invoke))
+            .Take(1).Replay(1);
+          System.IDisposable logging = replies.Subscribe(new MessageHelpers.ReplyLogger { @this = this.@this, msgId = msgId }.Invoke);
+          return ExtraTopLevelOperators.DefaultAsyncBuilder.Using<System.IDisposable,Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>(logging, new MessageHelpers.SendMessageWithConfirmation { @this = this.@this, msgId = msgId, msg = msg, confirmation = confirmation });
+        }
     }
   }
 }

@@ -9,6 +9,8 @@ using WebSocketSharp;
 
 namespace Elvera.Api
 {
+  using WebSocket = WebSocketSharp.WebSocket;
+
   public static partial class Metrics
   {
     internal static ILoggerEx metricsLogger => k.y.Api.Metrics.logger;

@@ -9,6 +9,8 @@ using WebSocketSharp;
 
 namespace Elvera.Api.Interfaces
 {
+    using WebSocket = WebSocketSharp.WebSocket;
+
     public interface ICapiClient : IDisposable
     {
         FSharpAsync<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>> Call(JsonValue request);
