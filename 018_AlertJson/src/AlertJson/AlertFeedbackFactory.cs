@@ -103,7 +103,7 @@ namespace AlertJson
         internal static Task<Finished> WhenAllThenDispose(IDisposable sub, Task<SubmitResult[]> rs)
         {
             SubmitResult[] results = rs.Result;
-            Task<Finished>[] tasks = Array.ConvertAll<SubmitResult, Task<Finished>>(results, r => r.FinishedTask);
+            Task<Finished>[] tasks = Array.ConvertAll<SubmitResult, Task<Finished>>(results, r => r.Finished);
             return Task.Factory.ContinueWhenAll<Finished, Finished>(tasks, new Func<Task<Finished>[], Finished>(new DisposeOnFinished(sub).Invoke));
         }
 

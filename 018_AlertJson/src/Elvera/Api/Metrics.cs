@@ -9,8 +9,6 @@ using WebSocketSharp;
 
 namespace Elvera.Api
 {
-  using WebSocket = WebSocketSharp.WebSocket;
-
   public static partial class Metrics
   {
     internal static ILoggerEx metricsLogger => k.y.Api.Metrics.logger;
@@ -85,10 +83,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class AddMessageHandler : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal AddMessageHandler(WebSocket currentWebSocket)
+      internal AddMessageHandler(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }
@@ -103,10 +101,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class RemoveMessageHandler : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal RemoveMessageHandler(WebSocket currentWebSocket)
+      internal RemoveMessageHandler(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }
@@ -191,10 +189,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class AddMessageListener : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal AddMessageListener(WebSocket currentWebSocket)
+      internal AddMessageListener(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }
@@ -209,10 +207,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class RemoveMessageListener : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal RemoveMessageListener(WebSocket currentWebSocket)
+      internal RemoveMessageListener(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }

@@ -202,6 +202,11 @@ namespace Elvera.Api.Data
         [CompilationMapping(SourceConstructFlags.Field, 30)]
         public bool muted => this._muted;
 
+        /// <summary>The alert's id as a number, as feedback sends it.</summary>
+        public int AlertId => int.Parse(this._id, System.Globalization.CultureInfo.InvariantCulture);
+
+        public int SentenceNo => this._sentence_no;
+
         /// <summary>Reads the place and the texts of the alert, then the rest of its fields.</summary>
         public static JsonReader<Alert> jsonReader =>
             AutoOpens.readJson.Bind(AlertJson.JsonReaderFactories.alertHeadReader, new AlertJson.JsonReaderFactories.AlertReader());

@@ -14,15 +14,15 @@ namespace Elvera.Api.Data
         public static class Tags
         {
             public const int Global = 0;
-            public const int Session = 1;
-            public const int Document = 2;
+            public const int Document = 1;
+            public const int Session = 2;
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly MuteScope _unique_Global = new _Global();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly MuteScope _unique_Session = new _Session();
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly MuteScope _unique_Document = new _Document();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly MuteScope _unique_Session = new _Session();
 
         [DebuggerNonUserCode]
         internal MuteScope()
@@ -37,14 +37,14 @@ namespace Elvera.Api.Data
         public bool IsGlobal => this.Tag == 0;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
-        public static MuteScope Session => _unique_Session;
-
-        public bool IsSession => this.Tag == 1;
-
-        [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
         public static MuteScope Document => _unique_Document;
 
-        public bool IsDocument => this.Tag == 2;
+        public bool IsDocument => this.Tag == 1;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
+        public static MuteScope Session => _unique_Session;
+
+        public bool IsSession => this.Tag == 2;
 
         [Serializable]
         internal sealed class _Global : MuteScope
@@ -53,13 +53,13 @@ namespace Elvera.Api.Data
         }
 
         [Serializable]
-        internal sealed class _Session : MuteScope
+        internal sealed class _Document : MuteScope
         {
             public override int Tag => 1;
         }
 
         [Serializable]
-        internal sealed class _Document : MuteScope
+        internal sealed class _Session : MuteScope
         {
             public override int Tag => 2;
         }

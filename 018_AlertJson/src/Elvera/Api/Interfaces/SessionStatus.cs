@@ -5,7 +5,7 @@ using Microsoft.FSharp.Collections;
 
 namespace Elvera.Api.Interfaces
 {
-    /// <summary>Where a session stands: not started, starting, or active with its state.</summary>
+    /// <summary>Where a session stands: not started, starting (with the error of the last failed try), or active with its state.</summary>
     [Serializable]
     [CompilationMapping(SourceConstructFlags.SumType)]
     public abstract class SessionStatus<T>
@@ -18,8 +18,6 @@ namespace Elvera.Api.Interfaces
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly SessionStatus<T> _unique_Inactive = new _Inactive();
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly SessionStatus<T> _unique_Requesting = new _Requesting();
 
         [DebuggerNonUserCode]
         internal SessionStatus()
@@ -34,9 +32,9 @@ namespace Elvera.Api.Interfaces
         public bool IsInactive => this.Tag == 0;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
-        public static SessionStatus<T> Requesting => _unique_Requesting;
+        public static SessionStatus<T> NewRequesting(FSharpOption<Exception> item) => new Requesting(item);
 
-        public bool IsRequesting => this.Tag == 1;
+        public bool IsRequesting => this is Requesting;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
         public static SessionStatus<T> NewActive(T item) => new Active(item);
@@ -50,9 +48,20 @@ namespace Elvera.Api.Interfaces
         }
 
         [Serializable]
-        internal sealed class _Requesting : SessionStatus<T>
+        public sealed class Requesting : SessionStatus<T>
         {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            internal readonly FSharpOption<Exception> item;
+
+            internal Requesting(FSharpOption<Exception> item)
+            {
+                this.item = item;
+            }
+
             public override int Tag => 1;
+
+            [CompilationMapping(SourceConstructFlags.Field, 1, 0)]
+            public FSharpOption<Exception> Item => this.item;
         }
 
         [Serializable]

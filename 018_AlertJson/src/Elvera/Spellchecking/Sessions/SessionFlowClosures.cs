@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Elvera.Api.Data;
+using Elvera.Auth.Data;
+using Elvera.Auth.Interfaces;
 using Elvera.Api.Interfaces;
 using Elvera.Api.SessionManagement;
 using Elvera.Batteries.Errors;
@@ -88,26 +90,28 @@ namespace Elvera.Spellchecking.Sessions
             public AuthDetails auth;
             public AuthUserData userData;
 
+            public DapiUserData dapi;
+
             public override FSharpAsync<StartOutcome> Invoke(Unit unit)
             {
                 // Start first, then the container id option, then parsing; this order is needed
                 // because the option is sent on the session that start opened.
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(this.@this.start(auth, userData), new StartAfterContainerId(this.@this));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(this.@this.start(auth, userData, dapi), new StartAfterContainerId(this.@this));
             }
         }
 
         [Serializable]
-        internal partial class StartWithAuthTuple : FSharpFunc<Tuple<AuthDetails, AuthUserData>, FSharpAsync<StartOutcome>>
+        internal partial class StartWithAuthTuple : FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<StartOutcome>>
         {
             public CapiSession @this;
 
-            public override FSharpAsync<StartOutcome> Invoke(Tuple<AuthDetails, AuthUserData> tupledArg)
+            public override FSharpAsync<StartOutcome> Invoke(Tuple<AuthDetails, AuthUserData, DapiUserData> tupledArg)
             {
                 AuthDetails auth = tupledArg.Item1;
                 AuthUserData userData = tupledArg.Item2;
                 // Delayed so that the start request is made only when the async runs, not when it
                 // is built.
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new StartWithAuth(this.@this, auth, userData));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new StartWithAuth(this.@this, auth, userData, tupledArg.Item3));
             }
         }
 
@@ -149,7 +153,7 @@ namespace Elvera.Spellchecking.Sessions
 
             public override FSharpAsync<CapiStartResult> Invoke(Unit unit)
             {
-                IClientSession<Tuple<AuthDetails, AuthUserData>, AuthSessionStatus, AuthSessionError> authSession = (IClientSession<Tuple<AuthDetails, AuthUserData>, AuthSessionStatus, AuthSessionError>)this.@this.authSession;
+                IClientSession<Tuple<AuthDetails, AuthUserData, DapiUserData>, AuthSessionStatus, AuthSessionError> authSession = this.@this.authSession;
                 // The start runs inside the auth session so that it gets the current auth details
                 // and user data.
                 return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(authSession.ExecuteIn<CapiStartResult>(new StartWithAuthTuple(this.@this)), new LogAndActivateStarted(this.@this));
@@ -328,7 +332,7 @@ namespace Elvera.Spellchecking.Sessions
             {
                 // Settings with no dialect yield None, which leaves the dialect field out of the
                 // start request.
-                return s.rw;
+                return s.DialectStrong;
             }
         }
 
@@ -351,15 +355,16 @@ namespace Elvera.Spellchecking.Sessions
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
+            public DapiUserData dapi;
 
             public override FSharpAsync<CallResult> Invoke(Unit unit)
             {
                 // The connect call is started but not awaited before the start call is sent, so
                 // the client call has to cope with a connection that is still opening.
-                this.@this.commonApi.WebSocket.ConnectAsync(auth);
+                this.@this.commonApi.WebSocket.ConnectAsync(auth, dapi);
                 // Dialect comes from the optional settings; if either the settings or their value
                 // is missing, the dialect field is left out.
-                FSharpOption<string> dialect = OptionModule.Bind(new DialectSelector(), userData.si);
+                FSharpOption<string> dialect = OptionModule.Bind(new DialectSelector(), userData.Settings);
                 FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
                 ICapiClient client = this.@this.commonApi;
                 FSharpList<FSharpOption<KeyValuePair<string, JsonValue>>> fields = ListModule.OfArray(new[]
@@ -395,13 +400,14 @@ namespace Elvera.Spellchecking.Sessions
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
+            public DapiUserData dapi;
 
             public override FSharpAsync<CallResult> Invoke(Unit unit)
             {
                 FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
                 // Any exception from connecting or calling is turned into an error result, so the
                 // start chain continues and ends as a bad session rather than faulting.
-                return builder.TryWith(builder.Delay(new SendStartRequest(this.@this, auth, userData)), new ExceptionToError());
+                return builder.TryWith(builder.Delay(new SendStartRequest(this.@this, auth, userData, dapi)), new ExceptionToError());
             }
         }
 
