@@ -28,5 +28,15 @@ namespace Elvera.Json
 
         [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
         public FSharpFunc<JsonValue, Result<T, JsonError>> Item => this.item;
+
+        /// <summary>("name", default) ./! reader: the field read with the reader, or the default when it is absent or null.</summary>
+        public static JsonReader<T> op_DotDivideBang(Tuple<string, T> field, JsonReader<T> reader) =>
+            JsonReader.map(FSharpFunc<FSharpOption<T>, T>.FromConverter(value => value == null ? field.Item2 : value.Value), JsonR.optOptionField(field.Item1, reader));
+
+        /// <summary>f &lt;!&gt; reader: the reader's value mapped with f.</summary>
+        public static JsonReader<b> op_LessBangGreater<a, b>(FSharpFunc<a, b> f, JsonReader<a> reader) => JsonReader.map(f, reader);
+
+        /// <summary>f &lt;*&gt; reader: the function read by f applied to the value the reader reads.</summary>
+        public static JsonReader<b> op_LessMultiplyGreater<a, b>(JsonReader<FSharpFunc<a, b>> f, JsonReader<a> reader) => JsonReader.apply(f, reader);
     }
 }

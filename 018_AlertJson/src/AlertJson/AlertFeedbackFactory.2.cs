@@ -61,6 +61,13 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed partial class AlertFeedbackUnitClosure : OptimizedClosures.FSharpFunc<string, IEnumerable<KeyValuePair<string, JsonValue>>, FSharpFunc<JsonValue, Elvera.Batteries.Errors.Result<Unit, object>>, FSharpAsync<FSharpOption<Unit>>>
         {
+            [DebuggerNonUserCode]
+            internal AlertFeedbackUnitClosure(SpellcheckingSession @this, Alert alert)
+            {
+                this.@this = @this;
+                this.alert = alert;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SpellcheckingSession @this;
 
@@ -78,7 +85,7 @@ namespace AlertJson
             public override FSharpFunc<FSharpList<KeyValuePair<string, JsonValue>>, FSharpFunc<FSharpFunc<JsonValue, Elvera.Batteries.Errors.Result<FeedbackAlertAck, JsonError>>, FSharpAsync<FSharpOption<FeedbackAlertAck>>>> Invoke(string feedbackType)
             {
                 FSharpFunc<IEnumerable<KeyValuePair<string, JsonValue>>, FSharpFunc<FSharpFunc<JsonValue, Elvera.Batteries.Errors.Result<FeedbackAlertAck, JsonError>>, FSharpAsync<FSharpOption<FeedbackAlertAck>>>> callAPIasync = this.SubmitAckFn.Invoke(feedbackType);
-                return new FeedbackAckExtraParamsFn(callAPIasync);
+                return new PairsToParserAdapter(callAPIasync);
             }
         }
         [global::System.Serializable]
@@ -95,6 +102,13 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed class SubmitAlertFeedbackClosure : OptimizedClosures.FSharpFunc<string, IEnumerable<KeyValuePair<string, JsonValue>>, FSharpFunc<JsonValue, Elvera.Batteries.Errors.Result<FeedbackAlertAck, JsonError>>, FSharpAsync<FSharpOption<FeedbackAlertAck>>>
         {
+            [DebuggerNonUserCode]
+            internal SubmitAlertFeedbackClosure(SpellcheckingSession @this, Alert alert)
+            {
+                this.@this = @this;
+                this.alert = alert;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public SpellcheckingSession @this;
 
@@ -138,6 +152,13 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed partial class AddToDictRequestBuilder : FSharpFunc<CapiSessionState, FSharpAsync<Elvera.Batteries.Errors.Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>>>
         {
+            [DebuggerNonUserCode]
+            internal AddToDictRequestBuilder(SpellcheckingSession @this, Alert alert)
+            {
+                this.@this = @this;
+                this.alert = alert;
+            }
+
             public SpellcheckingSession @this;
 
             public Alert alert;
@@ -184,6 +205,12 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed partial class ParseFeedbackAckReply : FSharpFunc<Elvera.Batteries.Errors.Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, FSharpAsync<FSharpOption<FeedbackAlertAck>>>
         {
+            [DebuggerNonUserCode]
+            internal ParseFeedbackAckReply(SpellcheckingSession @this)
+            {
+                this.@this = @this;
+            }
+
             public SpellcheckingSession @this;
 
             public override FSharpAsync<FSharpOption<FeedbackAlertAck>> Invoke(Elvera.Batteries.Errors.Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>> reply)

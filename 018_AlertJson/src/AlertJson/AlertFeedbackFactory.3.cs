@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries.Errors;
@@ -49,6 +50,13 @@ namespace AlertJson
     [global::System.Serializable]
     internal sealed class AlertFeedbackSubmitter : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<string, global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<string, global::Elvera.Json.JsonValue>>, global::Microsoft.FSharp.Core.FSharpFunc<global::Elvera.Json.JsonValue, global::Elvera.Batteries.Errors.Result<global::Elvera.Api.Data.FeedbackAlertAck, global::Elvera.Json.JsonError>>, global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.FSharpOption<global::Elvera.Api.Data.FeedbackAlertAck>>>
     {
+            [DebuggerNonUserCode]
+            internal AlertFeedbackSubmitter(global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, global::Elvera.Api.Data.Alert alert)
+            {
+                this.@this = @this;
+                this.alert = alert;
+            }
+
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
 
@@ -137,6 +145,13 @@ namespace AlertJson
     [global::System.Serializable]
     internal sealed class AlertFeedbackSubmitterWrapper : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<string, global::System.Collections.Generic.IEnumerable<global::System.Collections.Generic.KeyValuePair<string, global::Elvera.Json.JsonValue>>, global::Microsoft.FSharp.Core.FSharpFunc<global::Elvera.Json.JsonValue, global::Elvera.Batteries.Errors.Result<global::Elvera.Api.Data.FeedbackAlertAck, global::Elvera.Json.JsonError>>, global::Microsoft.FSharp.Control.FSharpAsync<global::Microsoft.FSharp.Core.FSharpOption<global::Elvera.Api.Data.FeedbackAlertAck>>>
     {
+            [DebuggerNonUserCode]
+            internal AlertFeedbackSubmitterWrapper(global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, global::Elvera.Api.Data.Alert alert)
+            {
+                this.@this = @this;
+                this.alert = alert;
+            }
+
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
 
@@ -153,6 +168,14 @@ namespace AlertJson
     [global::System.Serializable]
     internal sealed class SynonymsRequestAsync : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Core.Unit, global::Microsoft.FSharp.Control.FSharpAsync<global::Elvera.Batteries.Errors.Result<global::Elvera.Json.JsonValue, global::System.Tuple<global::System.Tuple<string, global::Elvera.Json.JsonValue>[], global::Elvera.Json.JsonValue>>>>
     {
+            [DebuggerNonUserCode]
+            internal SynonymsRequestAsync(global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, int tokenStart, global::Elvera.Api.Interfaces.CapiSessionState session)
+            {
+                this.@this = @this;
+                this.tokenStart = tokenStart;
+                this.session = session;
+            }
+
       public global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
 
       public int tokenStart;
@@ -161,7 +184,7 @@ namespace AlertJson
 
       public override global::Microsoft.FSharp.Control.FSharpAsync<global::Elvera.Batteries.Errors.Result<global::Elvera.Json.JsonValue, global::System.Tuple<global::System.Tuple<string, global::Elvera.Json.JsonValue>[], global::Elvera.Json.JsonValue>>> Invoke(global::Microsoft.FSharp.Core.Unit unitVar)
       {
-        int revision = this.session.revisionCounter.contents;
+        int revision = this.@this.revisionCounter.contents - 1;
         global::Elvera.Api.Interfaces.ICapiClient client = this.@this.commonApi;
         FSharpList<global::System.Collections.Generic.KeyValuePair<string, JsonValue>> parameters;
         JsonValue actionValue;
@@ -207,6 +230,13 @@ namespace AlertJson
     [global::System.Serializable]
     internal sealed class SynonymsRequestStarter : global::Microsoft.FSharp.Core.FSharpFunc<global::Elvera.Api.Interfaces.CapiSessionState, global::Microsoft.FSharp.Control.FSharpAsync<global::Elvera.Batteries.Errors.Result<global::Elvera.Json.JsonValue, global::System.Tuple<global::System.Tuple<string, global::Elvera.Json.JsonValue>[], global::Elvera.Json.JsonValue>>>>
     {
+            [DebuggerNonUserCode]
+            internal SynonymsRequestStarter(global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, int tokenStart)
+            {
+                this.@this = @this;
+                this.tokenStart = tokenStart;
+            }
+
       public global::Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
 
       public int tokenStart;

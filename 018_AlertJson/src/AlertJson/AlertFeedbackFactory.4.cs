@@ -135,6 +135,12 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed class SessionResultClassifier : FSharpFunc<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, FSharpAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>>
         {
+            [DebuggerNonUserCode]
+            internal SessionResultClassifier(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this)
+            {
+                this.@this = @this;
+            }
+
             [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
 
@@ -183,6 +189,14 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed class RunSessionComputation : FSharpFunc<Unit, FSharpAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>>
         {
+            [DebuggerNonUserCode]
+            internal RunSessionComputation(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, FSharpFunc<Elvera.Api.Interfaces.CapiSessionState, FSharpAsync<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>>> comp, Elvera.Api.Interfaces.CapiSessionState session)
+            {
+                this.@this = @this;
+                this.comp = comp;
+                this.session = session;
+            }
+
             [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public FSharpFunc<Elvera.Api.Interfaces.CapiSessionState, FSharpAsync<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>>> comp;
@@ -199,6 +213,13 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed class DelayedSessionComputation : FSharpFunc<Elvera.Api.Interfaces.CapiSessionState, FSharpAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>>
         {
+            [DebuggerNonUserCode]
+            internal DelayedSessionComputation(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, FSharpFunc<Elvera.Api.Interfaces.CapiSessionState, FSharpAsync<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
 
@@ -232,6 +253,15 @@ namespace AlertJson
         [global::System.Serializable]
         internal sealed partial class FeedbackRequestState : FSharpFunc<Elvera.Api.Interfaces.CapiSessionState, FSharpAsync<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>>>
         {
+            [DebuggerNonUserCode]
+            internal FeedbackRequestState(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, Elvera.Api.Data.Alert alert, string feedbackType, System.Collections.Generic.IEnumerable<KeyValuePair<string, JsonValue>> extraParams)
+            {
+                this.@this = @this;
+                this.alert = alert;
+                this.feedbackType = feedbackType;
+                this.extraParams = extraParams;
+            }
+
             [global::System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public Elvera.Api.Data.Alert alert;

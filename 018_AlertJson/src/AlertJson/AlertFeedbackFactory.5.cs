@@ -60,6 +60,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class ParseFeedbackReplyAsync<a, b> : FSharpFunc<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue, Tuple<Tuple<string, Elvera.Json.JsonValue>[], Elvera.Json.JsonValue>>, FSharpAsync<FSharpOption<a>>>
         {
+            [DebuggerNonUserCode]
+            internal ParseFeedbackReplyAsync(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<a, b>> parseResponseAckFn)
+            {
+                this.@this = @this;
+                this.parseResponseAckFn = parseResponseAckFn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<a, b>> parseResponseAckFn;
@@ -95,6 +102,16 @@ namespace AlertJson
         [Serializable]
         internal sealed class SendFeedbackAndParseAsync<a, b> : FSharpFunc<Unit, FSharpAsync<FSharpOption<a>>>
         {
+            [DebuggerNonUserCode]
+            internal SendFeedbackAndParseAsync(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, Elvera.Api.Data.Alert alert, string feedbackType, IEnumerable<KeyValuePair<string, Elvera.Json.JsonValue>> extraParams, FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<a, b>> parseResponseAckFn)
+            {
+                this.@this = @this;
+                this.alert = alert;
+                this.feedbackType = feedbackType;
+                this.extraParams = extraParams;
+                this.parseResponseAckFn = parseResponseAckFn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public Elvera.Api.Data.Alert alert;
@@ -113,6 +130,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class SendFeedbackTypeRequest : FSharpFunc<Elvera.Api.Interfaces.CapiSessionState, FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue, Tuple<Tuple<string, Elvera.Json.JsonValue>[], Elvera.Json.JsonValue>>>>
         {
+            [DebuggerNonUserCode]
+            internal SendFeedbackTypeRequest(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, string feedbackType, IEnumerable<KeyValuePair<string, Elvera.Json.JsonValue>> extraParams)
+            {
+                this.@this = @this;
+                this.feedbackType = feedbackType;
+                this.extraParams = extraParams;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public string feedbackType;
@@ -155,6 +180,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class ParseMuteReplyAsync<a, b> : FSharpFunc<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue, Tuple<Tuple<string, Elvera.Json.JsonValue>[], Elvera.Json.JsonValue>>, FSharpAsync<FSharpOption<a>>>
         {
+            [DebuggerNonUserCode]
+            internal ParseMuteReplyAsync(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<a, b>> parseResponseAckFn)
+            {
+                this.@this = @this;
+                this.parseResponseAckFn = parseResponseAckFn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<a, b>> parseResponseAckFn;
@@ -190,6 +222,15 @@ namespace AlertJson
         [Serializable]
         internal sealed class SendMuteFeedbackAsync<a, b> : FSharpFunc<Unit, FSharpAsync<FSharpOption<a>>>
         {
+            [DebuggerNonUserCode]
+            internal SendMuteFeedbackAsync(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, string feedbackType, IEnumerable<KeyValuePair<string, Elvera.Json.JsonValue>> extraParams, FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<a, b>> parseResponseAckFn)
+            {
+                this.@this = @this;
+                this.feedbackType = feedbackType;
+                this.extraParams = extraParams;
+                this.parseResponseAckFn = parseResponseAckFn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             public string feedbackType;

@@ -12,6 +12,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using SpellcheckingSession = Elvera.Api.SpellcheckingApi.SpellcheckingSession;
+using SpellcheckingApi = Elvera.Api.SpellcheckingApi;
 
 namespace AlertJson
 {

@@ -306,6 +306,12 @@ namespace AlertJson {
 
     [Serializable]
     internal sealed class TurnaroundResponseHandler : FSharpFunc<Result<HttpResp, Exception>, FSharpAsync<Result<ProofitTurnaroundOptions, Unit>>> {
+            [DebuggerNonUserCode]
+            internal TurnaroundResponseHandler(DoxClient @this)
+            {
+                this.@this = @this;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -383,6 +389,14 @@ namespace AlertJson {
     [Serializable]
     internal sealed class TurnaroundOptionsStarter : FSharpFunc<Unit,
                          FSharpAsync<Result<ProofitTurnaroundOptions, Unit>>> {
+            [DebuggerNonUserCode]
+            internal TurnaroundOptionsStarter(DoxClient @this, AuthDetails auth, int wordsCount)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.wordsCount = wordsCount;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -530,6 +544,12 @@ namespace AlertJson {
 
     [Serializable]
     internal sealed class CreateJobResponseHandler : FSharpFunc<Result<HttpResp, Exception>, FSharpAsync<Result<ProofitCreateJob, Unit>>> {
+            [DebuggerNonUserCode]
+            internal CreateJobResponseHandler(DoxClient @this)
+            {
+                this.@this = @this;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -622,6 +642,14 @@ namespace AlertJson {
 
     [Serializable]
     internal sealed class CreateJobStarter : FSharpFunc<Unit, FSharpAsync<Result<ProofitCreateJob, Unit>>> {
+            [DebuggerNonUserCode]
+            internal CreateJobStarter(DoxClient @this, AuthDetails auth, DoxApiCreateJobOptions options)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.options = options;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;

@@ -56,6 +56,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class LoginStarter : FSharpFunc<Unit, FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>>>
         {
+            [DebuggerNonUserCode]
+            internal LoginStarter(AuthSession @this, AuthSessionCredentials authSessionCredentials, EdCredential edCredential)
+            {
+                this.@this = @this;
+                this.authSessionCredentials = authSessionCredentials;
+                this.edCredential = edCredential;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -355,6 +363,12 @@ namespace AlertJson
         [Serializable]
         internal sealed class EstablishedSessionHandler : FSharpFunc<AuthSessionDetails, FSharpAsync<AuthSessionDetails>>
         {
+            [DebuggerNonUserCode]
+            internal EstablishedSessionHandler(AuthSession @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -462,6 +476,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class SessionDetailsWorkflow<a> : FSharpFunc<Unit, FSharpAsync<AuthSessionDetails>>
         {
+            [DebuggerNonUserCode]
+            internal SessionDetailsWorkflow(AuthSession @this, FSharpAsync<Result<AuthSessionDetails, a>> auth)
+            {
+                this.@this = @this;
+                this.auth = auth;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -649,6 +670,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class DapiSettingsResolver : FSharpFunc<FSharpOption<DapiUserData>, FSharpAsync<Result<AuthSessionDetails, Exception>>>
         {
+            [DebuggerNonUserCode]
+            internal DapiSettingsResolver(AuthSession @this, AuthUserData userData, AuthDetails authDetails)
+            {
+                this.@this = @this;
+                this.userData = userData;
+                this.authDetails = authDetails;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -727,6 +756,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class UserSubscriptionFetcher : FSharpFunc<Unit, FSharpAsync<Result<AuthSessionDetails, Exception>>>
         {
+            [DebuggerNonUserCode]
+            internal UserSubscriptionFetcher(AuthSession @this, AuthUserData userData, AuthDetails authDetails)
+            {
+                this.@this = @this;
+                this.userData = userData;
+                this.authDetails = authDetails;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -789,6 +826,12 @@ namespace AlertJson
         [Serializable]
         internal sealed class AuthDataResultHandler : FSharpFunc<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>, FSharpAsync<Result<AuthSessionDetails, Exception>>>
         {
+            [DebuggerNonUserCode]
+            internal AuthDataResultHandler(AuthSession @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -902,6 +945,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class AuthDataRetryAttempt : FSharpFunc<Unit, FSharpAsync<Result<AuthSessionDetails, Exception>>>
         {
+            [DebuggerNonUserCode]
+            internal AuthDataRetryAttempt(AuthSession @this, FSharpFunc<Unit, FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>>> getAuthDataFn, FSharpRef<int> retryCount)
+            {
+                this.@this = @this;
+                this.getAuthDataFn = getAuthDataFn;
+                this.retryCount = retryCount;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -941,6 +992,12 @@ namespace AlertJson
         [CompilationMapping(SourceConstructFlags.Closure)]
         internal sealed class SessionFailureReporter
         {
+            [DebuggerNonUserCode]
+            internal SessionFailureReporter(AuthSession @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -985,6 +1042,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class SessionDetailsUsing : FSharpFunc<IDisposable, FSharpAsync<AuthSessionDetails>>
         {
+            [DebuggerNonUserCode]
+            internal SessionDetailsUsing(AuthSession @this, FSharpAsync<Result<AuthSessionDetails, Exception>> auth)
+            {
+                this.@this = @this;
+                this.auth = auth;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1003,6 +1067,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class RetryingSessionDetails : FSharpFunc<Unit, FSharpAsync<AuthSessionDetails>>
         {
+            [DebuggerNonUserCode]
+            internal RetryingSessionDetails(AuthSession @this, FSharpFunc<Unit, FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>>> getAuthDataFn, bool initialRequest)
+            {
+                this.@this = @this;
+                this.getAuthDataFn = getAuthDataFn;
+                this.initialRequest = initialRequest;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1102,6 +1174,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class RelogSessionStarter : FSharpFunc<Unit, FSharpAsync<AuthSessionDetails>>
         {
+            [DebuggerNonUserCode]
+            internal RelogSessionStarter(AuthSession @this, FSharpFunc<Unit, FSharpAsync<Result<AuthStatusInternal<Tuple<AuthDetails, AuthUserData>>, Exception>>> getAuthDataFn)
+            {
+                this.@this = @this;
+                this.getAuthDataFn = getAuthDataFn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1263,6 +1342,12 @@ namespace AlertJson
         [Serializable]
         internal sealed class SessionResultHandler<b, c> : FSharpFunc<SessionResult<b, c>, FSharpAsync<Result<b, string>>>
         {
+            [DebuggerNonUserCode]
+            internal SessionResultHandler(AuthSession @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1313,6 +1398,16 @@ namespace AlertJson
         [Serializable]
         internal sealed class UserPropsResolver<b, c> : FSharpFunc<FSharpOption<Elvera.Auth.Data.Settings>, FSharpAsync<Result<b, string>>>
         {
+            [DebuggerNonUserCode]
+            internal UserPropsResolver(AuthSession @this, FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<SessionResult<b, c>>> comp, AuthUserData userData, DapiUserData dapiUserData, AuthDetails authDetails)
+            {
+                this.@this = @this;
+                this.comp = comp;
+                this.userData = userData;
+                this.dapiUserData = dapiUserData;
+                this.authDetails = authDetails;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1483,6 +1578,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class SessionDetailsHandler<b, c> : FSharpFunc<AuthSessionDetails, FSharpAsync<Result<b, string>>>
         {
+            [DebuggerNonUserCode]
+            internal SessionDetailsHandler(AuthSession @this, FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<SessionResult<b, c>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1583,6 +1685,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class CurrentTokenRetry<b, c> : FSharpFunc<Unit, FSharpAsync<Result<b, string>>>
         {
+            [DebuggerNonUserCode]
+            internal CurrentTokenRetry(AuthSession @this, FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<SessionResult<b, c>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1640,6 +1749,12 @@ namespace AlertJson
         [Serializable]
         internal sealed class ResultUnwrapper<b> : FSharpFunc<Result<b, string>, FSharpAsync<b>>
         {
+            [DebuggerNonUserCode]
+            internal ResultUnwrapper(AuthSession @this)
+            {
+                this.@this = @this;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1692,6 +1807,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class RetryWithBackoff<b, c> : FSharpFunc<Unit, FSharpAsync<b>>
         {
+            [DebuggerNonUserCode]
+            internal RetryWithBackoff(AuthSession @this, FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<SessionResult<b, c>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1758,6 +1880,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class ExecuteInAuthContext<b, c> : FSharpFunc<Unit, FSharpAsync<b>>
         {
+            [DebuggerNonUserCode]
+            internal ExecuteInAuthContext(AuthSession @this, FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<SessionResult<b, c>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -1933,6 +2062,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class SessionDetailsMapper<b> : FSharpFunc<AuthSessionDetails, FSharpAsync<Result<b, string>>>
         {
+            [DebuggerNonUserCode]
+            internal SessionDetailsMapper(AuthSession @this, FSharpFunc<AuthDetails, FSharpAsync<b>> fn)
+            {
+                this.@this = @this;
+                this.fn = fn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -2020,6 +2156,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class ExecuteInAuthContextRetry<b> : FSharpFunc<Unit, FSharpAsync<Result<b, string>>>
         {
+            [DebuggerNonUserCode]
+            internal ExecuteInAuthContextRetry(AuthSession @this, FSharpFunc<AuthDetails, FSharpAsync<b>> fn)
+            {
+                this.@this = @this;
+                this.fn = fn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -2074,6 +2217,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class ResultFailOrValue<b> : FSharpFunc<Result<b, string>, FSharpAsync<b>>
         {
+            [DebuggerNonUserCode]
+            internal ResultFailOrValue(AuthSession @this, b failValue)
+            {
+                this.@this = @this;
+                this.failValue = failValue;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -2129,6 +2279,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class ExecuteWithFailValue<b> : FSharpFunc<Unit, FSharpAsync<b>>
         {
+            [DebuggerNonUserCode]
+            internal ExecuteWithFailValue(AuthSession @this, b failValue, FSharpFunc<AuthDetails, FSharpAsync<b>> fn)
+            {
+                this.@this = @this;
+                this.failValue = failValue;
+                this.fn = fn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -2152,6 +2310,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class AuthExceptionHandler<b> : FSharpFunc<Exception, FSharpOption<FSharpAsync<b>>>
         {
+            [DebuggerNonUserCode]
+            internal AuthExceptionHandler(AuthSession @this, b failValue)
+            {
+                this.@this = @this;
+                this.failValue = failValue;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -2168,6 +2333,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class TryWithFailValue<b> : FSharpFunc<AsyncActivation<b>, AsyncReturn>
         {
+            [DebuggerNonUserCode]
+            internal TryWithFailValue(AuthSession @this, b failValue, FSharpAsync<b> computation)
+            {
+                this.@this = @this;
+                this.failValue = failValue;
+                this.computation = computation;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 
@@ -2192,6 +2365,14 @@ namespace AlertJson
         [Serializable]
         internal sealed class ExecuteWithFailValueDelayed<b> : FSharpFunc<Unit, FSharpAsync<b>>
         {
+            [DebuggerNonUserCode]
+            internal ExecuteWithFailValueDelayed(AuthSession @this, b failValue, FSharpFunc<AuthDetails, FSharpAsync<b>> fn)
+            {
+                this.@this = @this;
+                this.failValue = failValue;
+                this.fn = fn;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public AuthSession @this;
 

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System;
 using Elvera.Api;
 using Elvera.Json;
@@ -265,6 +266,13 @@ namespace AlertJson {
 
     [System.Serializable]
     internal class ConfirmationToResult : FSharpFunc<CommonApi.CapiConfirmation,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
+            [DebuggerNonUserCode]
+            internal ConfirmationToResult(CommonApi.CapiClient @this, string msgId)
+            {
+                this.@this = @this;
+                this.msgId = msgId;
+            }
+
       public CommonApi.CapiClient @this;
       public string msgId;
 
@@ -308,6 +316,13 @@ namespace AlertJson {
 
     [System.Serializable]
     internal class AwaitConfirmation : FSharpFunc<FSharpAsync<CommonApi.CapiConfirmation>,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
+            [DebuggerNonUserCode]
+            internal AwaitConfirmation(CommonApi.CapiClient @this, string msgId)
+            {
+                this.@this = @this;
+                this.msgId = msgId;
+            }
+
       public CommonApi.CapiClient @this;
       public string msgId;
 
@@ -334,6 +349,15 @@ namespace AlertJson {
 
     [System.Serializable]
     internal class SendAndAwaitConfirmation : FSharpFunc<System.IDisposable,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
+            [DebuggerNonUserCode]
+            internal SendAndAwaitConfirmation(CommonApi.CapiClient @this, string msgId, string msg, IConnectableObservable<CommonApi.CapiConfirmation> confirmation)
+            {
+                this.@this = @this;
+                this.msgId = msgId;
+                this.msg = msg;
+                this.confirmation = confirmation;
+            }
+
       public CommonApi.CapiClient @this;
       public string msgId;
       public string msg;

@@ -77,6 +77,12 @@ namespace AlertJson
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)] public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)] public string feedbackType;
+            [DebuggerNonUserCode]
+            internal FeedbackUnitClosure(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, string feedbackType)
+            {
+                this.@this = @this;
+                this.feedbackType = feedbackType;
+            }
             public override FSharpAsync<FSharpOption<Unit>> Invoke(IEnumerable<KeyValuePair<string, Elvera.Json.JsonValue>> extraParams, FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<Unit, object>> parseResponseAckFn)
             {
                 return this.@this.submitFeedback<Unit, object>(feedbackType, extraParams, parseResponseAckFn);
@@ -146,6 +152,12 @@ namespace AlertJson
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)] public Elvera.Api.SpellcheckingApi.SpellcheckingSession @this;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)] public Elvera.Api.Data.Alert alert;
+            [DebuggerNonUserCode]
+            internal AlertFeedbackAckClosure(Elvera.Api.SpellcheckingApi.SpellcheckingSession @this, Elvera.Api.Data.Alert alert)
+            {
+                this.@this = @this;
+                this.alert = alert;
+            }
             public override FSharpAsync<FSharpOption<Elvera.Api.Data.FeedbackAlertAck>> Invoke(string feedbackType, IEnumerable<KeyValuePair<string, Elvera.Json.JsonValue>> extraParams, FSharpFunc<Elvera.Json.JsonValue, Elvera.Batteries.Errors.Result<Elvera.Api.Data.FeedbackAlertAck, Elvera.Json.JsonError>> parseResponseAckFn)
             {
                 return this.@this.submitAlertFeedback<Elvera.Api.Data.FeedbackAlertAck, Elvera.Json.JsonError>(alert, feedbackType, extraParams, parseResponseAckFn);

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Elvera.Auth.Interfaces;
 using Elvera.Http;
 using System;
@@ -96,6 +97,13 @@ namespace AlertJson
     [Serializable]
     internal sealed partial class ResponseHandler<T> : FSharpFunc<Elvera.Batteries.Errors.Result<Elvera.Http.HttpResp, global::System.Exception>, FSharpAsync<FSharpOption<T>>>
     {
+            [DebuggerNonUserCode]
+            internal ResponseHandler(Elvera.Api.SubscriptionApi.SubscriptionClient @this, Elvera.Json.JsonReader<T> jsonReader)
+            {
+                this.@this = @this;
+                this.jsonReader = jsonReader;
+            }
+
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public Elvera.Api.SubscriptionApi.SubscriptionClient @this;
       public Elvera.Json.JsonReader<T> jsonReader;
@@ -179,6 +187,15 @@ namespace AlertJson
     [Serializable]
     internal sealed class FetchSubscriptionFunc<T> : FSharpFunc<Unit, FSharpAsync<FSharpOption<T>>>
     {
+            [DebuggerNonUserCode]
+            internal FetchSubscriptionFunc(Elvera.Api.SubscriptionApi.SubscriptionClient @this, AuthDetails auth, string url, Elvera.Json.JsonReader<T> jsonReader)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.url = url;
+                this.jsonReader = jsonReader;
+            }
+
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public Elvera.Api.SubscriptionApi.SubscriptionClient @this;
       public AuthDetails auth;

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 namespace AlertJson
 {
     using Elvera.Api.Interfaces;
@@ -372,6 +373,12 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class FeedResponseHandler : FSharpFunc<Elvera.Batteries.Errors.Result<HttpResp, Exception>, FSharpAsync<FSharpOption<FSharpOption<UpdateApiItem>>>>
         {
+            [DebuggerNonUserCode]
+            internal FeedResponseHandler(Elvera.Api.UpdateApi.UpdateApiClient @this)
+            {
+                this.@this = @this;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
 
@@ -429,6 +436,15 @@ namespace AlertJson
         [Serializable]
         internal sealed class FeedRequestBuilder : FSharpFunc<Unit, FSharpAsync<FSharpOption<FSharpOption<UpdateApiItem>>>>
         {
+            [DebuggerNonUserCode]
+            internal FeedRequestBuilder(Elvera.Api.UpdateApi.UpdateApiClient @this, Uri feedUrl, UserInfo userInfo, EnvironmentInfo envInfo)
+            {
+                this.@this = @this;
+                this.feedUrl = feedUrl;
+                this.userInfo = userInfo;
+                this.envInfo = envInfo;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
             public Uri feedUrl;
@@ -558,6 +574,13 @@ namespace AlertJson
         [Serializable]
         internal sealed class DelayRuleEvaluator : FSharpFunc<Tuple<FSharpOption<int>, FSharpOption<DateTime>>, FSharpList<bool>>
         {
+            [DebuggerNonUserCode]
+            internal DelayRuleEvaluator(Elvera.Api.UpdateApi.UpdateApiClient @this, int randomDays)
+            {
+                this.@this = @this;
+                this.randomDays = randomDays;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
             public int randomDays;
@@ -678,6 +701,14 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class ReleaseItemFilter : FSharpFunc<UpdateApiItem, FSharpOption<UpdateApiItem>>
         {
+            [DebuggerNonUserCode]
+            internal ReleaseItemFilter(Elvera.Api.UpdateApi.UpdateApiClient @this, FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed)
+            {
+                this.@this = @this;
+                this.installationFailed = installationFailed;
+                this.loadingFailed = loadingFailed;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
             public FSharpOption<DateTime> installationFailed;
@@ -699,6 +730,14 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class ReleaseItemFilterBinder : FSharpFunc<FSharpOption<UpdateApiItem>, FSharpOption<UpdateApiItem>>
         {
+            [DebuggerNonUserCode]
+            internal ReleaseItemFilterBinder(Elvera.Api.UpdateApi.UpdateApiClient @this, FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed)
+            {
+                this.@this = @this;
+                this.installationFailed = installationFailed;
+                this.loadingFailed = loadingFailed;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
             public FSharpOption<DateTime> installationFailed;
@@ -737,6 +776,14 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class ReleaseItemFilterAsync : FSharpFunc<FSharpOption<FSharpOption<UpdateApiItem>>, FSharpAsync<FSharpOption<UpdateApiItem>>>
         {
+            [DebuggerNonUserCode]
+            internal ReleaseItemFilterAsync(Elvera.Api.UpdateApi.UpdateApiClient @this, FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed)
+            {
+                this.@this = @this;
+                this.installationFailed = installationFailed;
+                this.loadingFailed = loadingFailed;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
             public FSharpOption<DateTime> installationFailed;
@@ -773,6 +820,17 @@ namespace AlertJson
         [Serializable]
         internal sealed class LoadUpdateAsync : FSharpFunc<Unit, FSharpAsync<FSharpOption<UpdateApiItem>>>
         {
+            [DebuggerNonUserCode]
+            internal LoadUpdateAsync(Elvera.Api.UpdateApi.UpdateApiClient @this, FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed, UserInfo userInfo, EnvironmentInfo envInfo, Uri feedUrl)
+            {
+                this.@this = @this;
+                this.installationFailed = installationFailed;
+                this.loadingFailed = loadingFailed;
+                this.userInfo = userInfo;
+                this.envInfo = envInfo;
+                this.feedUrl = feedUrl;
+            }
+
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public Elvera.Api.UpdateApi.UpdateApiClient @this;
             public FSharpOption<DateTime> installationFailed;

@@ -19,7 +19,7 @@ namespace Elvera.Api
             if (now - lastPushTime < PushInterval)
                 return new Tuple<FSharpList<int>, DateTime>(all, lastPushTime);
             foreach (var metric in calculateMetrics(all))
-                metricsLogger.Info<string, double>("capi latency {0}: {1}", metric.Key, metric.Value);
+                metricsLogger.Info("capi latency {0}: {1}", metric.Key, metric.Value);
             return new Tuple<FSharpList<int>, DateTime>(FSharpList<int>.Empty, now);
         }
     }

@@ -8,7 +8,7 @@ namespace Elvera.Batteries
 {
     /// <summary>Async helpers over observables.</summary>
     [CompilationMapping(SourceConstructFlags.Module)]
-    public static class Async
+    public static partial class Async
     {
         /// <summary>
         /// An async that waits for the first value of the observable; it subscribes when it runs and

@@ -6,6 +6,8 @@ using Microsoft.FSharp.Core;
 
 namespace Elvera.Batteries
 {
+    public static partial class Async
+    {
     /// <summary>Retrying asyncs that end in a Result.</summary>
     [CompilationMapping(SourceConstructFlags.Module)]
     public static class AsyncRetry
@@ -52,5 +54,6 @@ namespace Elvera.Batteries
             }));
             return new Tuple<FSharpAsync<Result<T, E>>, IObservable<Result<T, E>>>(retrying, progress);
         }
+    }
     }
 }

@@ -64,6 +64,14 @@ namespace Elvera.Api.Data
             public override int Tag => 2;
         }
 
+        public override bool Equals(object obj) => obj is AlertRemovedHint other && other.Tag == this.Tag;
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => this.Equals(obj);
+
+        public override int GetHashCode() => this.Tag;
+
+        public override string ToString() => Elvera.Batteries.Union.UnionExt.toString(this);
+
         public static JsonReader<AlertRemovedHint> jsonReader => JsonReader<AlertRemovedHint>.NewJsonReader(new AlertJson.JsonReaderFactories.AlertRemovedHintFromJson());
     }
 }

@@ -12,39 +12,39 @@ namespace Elvera.Api.Data
     public sealed class Emotion
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string _name;
+        internal string abr;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string _emoji;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double _confidence;
+        internal double abs;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<string> _brandToneLabel;
+        internal FSharpOption<string> abt;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<string> _brandToneDescription;
+        internal FSharpOption<string> abu;
 
         public Emotion(string name, string emoji, double confidence, FSharpOption<string> brandToneLabel, FSharpOption<string> brandToneDescription)
         {
-            this._name = name;
+            this.abr = name;
             this._emoji = emoji;
-            this._confidence = confidence;
-            this._brandToneLabel = brandToneLabel;
-            this._brandToneDescription = brandToneDescription;
+            this.abs = confidence;
+            this.abt = brandToneLabel;
+            this.abu = brandToneDescription;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public string name => this._name;
+        public string name => this.abr;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
         public string emoji => this._emoji;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public double confidence => this._confidence;
+        public double confidence => this.abs;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public FSharpOption<string> brandToneLabel => this._brandToneLabel;
+        public FSharpOption<string> brandToneLabel => this.abt;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public FSharpOption<string> brandToneDescription => this._brandToneDescription;
+        public FSharpOption<string> brandToneDescription => this.abu;
 
         public static JsonReader<Emotion> jsonReader =>
             AutoOpens.readJson.Bind(JsonR.@field("name", JsonR.@string), new AlertJson.JsonReaderFactories.EmotionEmojiReader());

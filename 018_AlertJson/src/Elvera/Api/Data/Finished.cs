@@ -39,5 +39,7 @@ namespace Elvera.Api.Data
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
         public string[] Dialects => this._dialects;
+
+        public static JsonReader<Finished> jsonReader => AlertJson.JsonReaderFactories.finishedReader;
     }
 }

@@ -483,6 +483,14 @@ namespace Elvera.Api.Data
             public override int Tag => 32;
         }
 
+        public override bool Equals(object obj) => obj is Genre other && other.Tag == this.Tag;
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => this.Equals(obj);
+
+        public override int GetHashCode() => this.Tag;
+
+        public override string ToString() => Elvera.Batteries.Union.UnionExt.toString(this);
+
         /// <summary>The id the service knows the genre by: its case name.</summary>
         public string GenreId => Elvera.Batteries.Union.UnionExt.toString(this);
     }

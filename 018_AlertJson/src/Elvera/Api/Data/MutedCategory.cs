@@ -34,13 +34,6 @@ namespace Elvera.Api.Data
         [CompilationMapping(SourceConstructFlags.Field, 2)]
         public MuteScope Scope => this._scope;
 
-        public static JsonReader<MutedCategory> jsonReader =>
-            JsonReader<Tuple<string, string, MuteScope>>.op_LessMultiplyGreater<MuteScope, Tuple<string, string, MuteScope>>(
-                JsonReader<string>.op_LessMultiplyGreater<string, FSharpFunc<MuteScope, Tuple<string, string, MuteScope>>>(
-                    JsonReader<string>.op_LessBangGreater<string, FSharpFunc<string, FSharpFunc<MuteScope, Tuple<string, string, MuteScope>>>>(
-                        new AlertJson.JsonReaderFactories.MuteTupleFactory(), JsonR.@field("userMuteCategory", JsonR.@string)),
-                    JsonR.@field("userMuteCategoryDescription", JsonR.@string)),
-                JsonR.@field("userMuteScope", MuteScope.jsonReader)) is var fields
-                ? AutoOpens.readJson.Bind(fields, new AlertJson.JsonReaderFactories.MutedCategoryReader()) : null;
+        public static JsonReader<MutedCategory> jsonReader => AlertJson.JsonReaderFactories.mutedCategoryReader;
     }
 }

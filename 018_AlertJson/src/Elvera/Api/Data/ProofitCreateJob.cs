@@ -13,12 +13,27 @@ namespace Elvera.Api.Data
     {
         public static class Tags
         {
-            public const int ProofitCreateJobSuccess = 0;
+            public const int Success = 0;
             public const int ProofitError = 1;
-            public const int FileIsTooLarge = 2;
-            public const int DoxTooManyAttempts = 3;
-            public const int GenericError = 4;
+            public const int PaymentError = 2;
+            public const int Duplicate = 3;
+            public const int EmptyDocument = 4;
+            public const int ComplexInternalStructure = 5;
+            public const int WordCountDiscrepancy = 6;
+            public const int FileIsTooLarge = 7;
+            public const int DoxTooManyAttempts = 8;
+            public const int GenericError = 9;
         }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly ProofitCreateJob _unique_PaymentError = new _PaymentError();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly ProofitCreateJob _unique_Duplicate = new _Duplicate();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly ProofitCreateJob _unique_EmptyDocument = new _EmptyDocument();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly ProofitCreateJob _unique_ComplexInternalStructure = new _ComplexInternalStructure();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly ProofitCreateJob _unique_WordCountDiscrepancy = new _WordCountDiscrepancy();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly ProofitCreateJob _unique_FileIsTooLarge = new _FileIsTooLarge();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -34,9 +49,9 @@ namespace Elvera.Api.Data
         public abstract int Tag { get; }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
-        public static ProofitCreateJob NewProofitCreateJobSuccess(DateTime created, DateTime due) => new ProofitCreateJobSuccess(created, due);
+        public static ProofitCreateJob NewSuccess(ProofitCreateJobSuccess item) => new Success(item);
 
-        public bool IsProofitCreateJobSuccess => this is ProofitCreateJobSuccess;
+        public bool IsSuccess => this is Success;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static ProofitCreateJob NewProofitError(string item) => new ProofitError(item);
@@ -44,41 +59,60 @@ namespace Elvera.Api.Data
         public bool IsProofitError => this is ProofitError;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 2)]
-        public static ProofitCreateJob FileIsTooLarge => _unique_FileIsTooLarge;
+        public static ProofitCreateJob PaymentError => _unique_PaymentError;
 
-        public bool IsFileIsTooLarge => this.Tag == 2;
+        public bool IsPaymentError => this.Tag == 2;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 3)]
-        public static ProofitCreateJob DoxTooManyAttempts => _unique_DoxTooManyAttempts;
+        public static ProofitCreateJob Duplicate => _unique_Duplicate;
 
-        public bool IsDoxTooManyAttempts => this.Tag == 3;
+        public bool IsDuplicate => this.Tag == 3;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 4)]
+        public static ProofitCreateJob EmptyDocument => _unique_EmptyDocument;
+
+        public bool IsEmptyDocument => this.Tag == 4;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 5)]
+        public static ProofitCreateJob ComplexInternalStructure => _unique_ComplexInternalStructure;
+
+        public bool IsComplexInternalStructure => this.Tag == 5;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
+        public static ProofitCreateJob WordCountDiscrepancy => _unique_WordCountDiscrepancy;
+
+        public bool IsWordCountDiscrepancy => this.Tag == 6;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 7)]
+        public static ProofitCreateJob FileIsTooLarge => _unique_FileIsTooLarge;
+
+        public bool IsFileIsTooLarge => this.Tag == 7;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 8)]
+        public static ProofitCreateJob DoxTooManyAttempts => _unique_DoxTooManyAttempts;
+
+        public bool IsDoxTooManyAttempts => this.Tag == 8;
+
+        [CompilationMapping(SourceConstructFlags.UnionCase, 9)]
         public static ProofitCreateJob GenericError => _unique_GenericError;
 
-        public bool IsGenericError => this.Tag == 4;
+        public bool IsGenericError => this.Tag == 9;
 
         [Serializable]
-        public sealed class ProofitCreateJobSuccess : ProofitCreateJob
+        public sealed class Success : ProofitCreateJob
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal readonly DateTime item1;
-            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            internal readonly DateTime item2;
+            internal readonly ProofitCreateJobSuccess item;
 
-            internal ProofitCreateJobSuccess(DateTime created, DateTime due)
+            internal Success(ProofitCreateJobSuccess item)
             {
-                this.item1 = created;
-                this.item2 = due;
+                this.item = item;
             }
 
             public override int Tag => 0;
 
             [CompilationMapping(SourceConstructFlags.Field, 0, 0)]
-            public DateTime Created => this.item1;
-
-            [CompilationMapping(SourceConstructFlags.Field, 0, 1)]
-            public DateTime Due => this.item2;
+            public ProofitCreateJobSuccess Item => this.item;
         }
 
         [Serializable]
@@ -99,24 +133,54 @@ namespace Elvera.Api.Data
         }
 
         [Serializable]
-        internal sealed class _FileIsTooLarge : ProofitCreateJob
+        internal sealed class _PaymentError : ProofitCreateJob
         {
             public override int Tag => 2;
         }
 
         [Serializable]
-        internal sealed class _DoxTooManyAttempts : ProofitCreateJob
+        internal sealed class _Duplicate : ProofitCreateJob
         {
             public override int Tag => 3;
         }
 
         [Serializable]
-        internal sealed class _GenericError : ProofitCreateJob
+        internal sealed class _EmptyDocument : ProofitCreateJob
         {
             public override int Tag => 4;
         }
 
-        /// <summary>Reads "status" and, for a job that was made, its "created" and "due" dates.</summary>
+        [Serializable]
+        internal sealed class _ComplexInternalStructure : ProofitCreateJob
+        {
+            public override int Tag => 5;
+        }
+
+        [Serializable]
+        internal sealed class _WordCountDiscrepancy : ProofitCreateJob
+        {
+            public override int Tag => 6;
+        }
+
+        [Serializable]
+        internal sealed class _FileIsTooLarge : ProofitCreateJob
+        {
+            public override int Tag => 7;
+        }
+
+        [Serializable]
+        internal sealed class _DoxTooManyAttempts : ProofitCreateJob
+        {
+            public override int Tag => 8;
+        }
+
+        [Serializable]
+        internal sealed class _GenericError : ProofitCreateJob
+        {
+            public override int Tag => 9;
+        }
+
+        /// <summary>Reads "status" and, for a job that was made ("new" or "building"), its "estimatedDate" and "dueDate".</summary>
         public static JsonReader<ProofitCreateJob> jsonReader =>
             AutoOpens.readJson.Bind(AlertJson.JsonReaderFactories.createJobFieldsReader, new AlertJson.JsonReaderFactories.ProofitCreateJobReader());
     }

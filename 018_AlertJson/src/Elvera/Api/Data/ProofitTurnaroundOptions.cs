@@ -12,7 +12,7 @@ namespace Elvera.Api.Data
     {
         public static class Tags
         {
-            public const int ProofitTurnaroundOptionsSuccess = 0;
+            public const int Success = 0;
             public const int DoxTooManyAttempts = 1;
             public const int GenericError = 2;
         }
@@ -29,9 +29,9 @@ namespace Elvera.Api.Data
         public abstract int Tag { get; }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
-        public static ProofitTurnaroundOptions NewProofitTurnaroundOptionsSuccess(TurnaroundOptionsResponse item) => new ProofitTurnaroundOptionsSuccess(item);
+        public static ProofitTurnaroundOptions NewSuccess(TurnaroundOptionsResponse item) => new Success(item);
 
-        public bool IsProofitTurnaroundOptionsSuccess => this is ProofitTurnaroundOptionsSuccess;
+        public bool IsSuccess => this is Success;
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static ProofitTurnaroundOptions DoxTooManyAttempts => _unique_DoxTooManyAttempts;
@@ -44,12 +44,12 @@ namespace Elvera.Api.Data
         public bool IsGenericError => this.Tag == 2;
 
         [Serializable]
-        public sealed class ProofitTurnaroundOptionsSuccess : ProofitTurnaroundOptions
+        public sealed class Success : ProofitTurnaroundOptions
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             internal readonly TurnaroundOptionsResponse item;
 
-            internal ProofitTurnaroundOptionsSuccess(TurnaroundOptionsResponse item)
+            internal Success(TurnaroundOptionsResponse item)
             {
                 this.item = item;
             }

@@ -48,5 +48,13 @@ namespace Elvera.Api.Data
         {
             public override int Tag => 1;
         }
+
+        public override bool Equals(object obj) => obj is QuotationType other && other.Tag == this.Tag;
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => this.Equals(obj);
+
+        public override int GetHashCode() => this.Tag;
+
+        public override string ToString() => Elvera.Batteries.Union.UnionExt.toString(this);
     }
 }

@@ -35,6 +35,6 @@ namespace Elvera.Api.Data
         public FSharpOption<AlertRemovedHint> hint => this._hint;
 
         public static JsonReader<Removed> jsonReader =>
-            AutoOpens.readJson.Bind(JsonR.@field("id", JsonR.Weak.@string), new AlertJson.JsonReaderFactories.RemovedIdReader());
+            AlertJson.JsonReaderFactories.removedReader;
     }
 }

@@ -22,6 +22,12 @@ namespace Elvera.Api.Data
         [CompilationMapping(SourceConstructFlags.Field, 0)]
         public PaymentMethodType PaymentMethod => this._paymentMethod;
 
+        public int CompareTo(object obj, System.Collections.IComparer comp) => this._paymentMethod.Tag.CompareTo(((SubscriptionUserData)obj)._paymentMethod.Tag);
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => obj is SubscriptionUserData other && other._paymentMethod.Equals(this._paymentMethod);
+
+        public int GetHashCode(System.Collections.IEqualityComparer comp) => this._paymentMethod.Tag;
+
         public static JsonReader<SubscriptionUserData> jsonReader =>
             AutoOpens.readJson.Bind(JsonReader<string>.op_DotDivideBang(new Tuple<string, string>("paymentMethod", ""), JsonR.@string), new AlertJson.JsonReaderFactories.PaymentMethodReader());
     }

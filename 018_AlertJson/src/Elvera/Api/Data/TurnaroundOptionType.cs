@@ -91,6 +91,14 @@ namespace Elvera.Api.Data
             public override int Tag => 4;
         }
 
+        public override bool Equals(object obj) => obj is TurnaroundOptionType other && other.Tag == this.Tag;
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => this.Equals(obj);
+
+        public override int GetHashCode() => this.Tag;
+
+        public override string ToString() => Elvera.Batteries.Union.UnionExt.toString(this);
+
         /// <summary>The type named by its case name, or None.</summary>
         public static FSharpFunc<string, FSharpOption<TurnaroundOptionType>> fromString => new AlertJson.JsonReaderFactories.TurnaroundOptionTypeParser();
 

@@ -29,6 +29,6 @@ namespace Elvera.Api.Data
         public string[] synonyms => this._synonyms;
 
         public static JsonReader<WordMeaning> jsonReader =>
-            AutoOpens.readJson.Bind(JsonR.@field("meaning", JsonR.@string), new AlertJson.JsonReaderFactories.WordMeaningReader());
+            AlertJson.JsonReaderFactories.wordMeaningReader;
     }
 }

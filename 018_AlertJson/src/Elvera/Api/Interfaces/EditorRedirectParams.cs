@@ -90,5 +90,13 @@ namespace Elvera.Api.Interfaces
         {
             public override int Tag => 4;
         }
+
+        public override bool Equals(object obj) => obj is EditorRedirectParams other && other.Tag == this.Tag;
+
+        public bool Equals(object obj, System.Collections.IEqualityComparer comp) => this.Equals(obj);
+
+        public override int GetHashCode() => this.Tag;
+
+        public override string ToString() => Elvera.Batteries.Union.UnionExt.toString(this);
     }
 }

@@ -68,6 +68,19 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class GenreCapiSessionFactory : FSharpFunc<Unit, ICapiSession>
         {
+            [DebuggerNonUserCode]
+            internal GenreCapiSessionFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, CheckingToggles checkingToggles, IAuthSession authSession, string clientName, string clientSubtype, string clientVersion, FSharpOption<Goals> goals)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.checkingToggles = checkingToggles;
+                this.authSession = authSession;
+                this.clientName = clientName;
+                this.clientSubtype = clientSubtype;
+                this.clientVersion = clientVersion;
+                this.goals = goals;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -101,6 +114,14 @@ namespace AlertJson
         [SpecialName]
         internal sealed partial class GenreApiModel : IApiModel
         {
+            [DebuggerNonUserCode]
+            internal GenreApiModel(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, Genre genre)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.genre = genre;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -125,6 +146,19 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class GoalsCapiSessionFactory : FSharpFunc<Unit, ICapiSession>
         {
+            [DebuggerNonUserCode]
+            internal GoalsCapiSessionFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, CheckingToggles checkingToggles, IAuthSession authSession, string clientName, string clientSubtype, string clientVersion, FSharpOption<Goals> goals)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.checkingToggles = checkingToggles;
+                this.authSession = authSession;
+                this.clientName = clientName;
+                this.clientSubtype = clientSubtype;
+                this.clientVersion = clientVersion;
+                this.goals = goals;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -158,6 +192,14 @@ namespace AlertJson
         [SpecialName]
         internal sealed partial class GoalsApiModel : IApiModel
         {
+            [DebuggerNonUserCode]
+            internal GoalsApiModel(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, Goals goals)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.goals = goals;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -182,6 +224,18 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class BackgroundCapiSessionFactory : FSharpFunc<Unit, ICapiSession>
         {
+            [DebuggerNonUserCode]
+            internal BackgroundCapiSessionFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, IAuthSession authSession, string clientSubtype, string clientVersion, FSharpOption<Goals> goals, CheckingToggles checkingToggles)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.authSession = authSession;
+                this.clientSubtype = clientSubtype;
+                this.clientVersion = clientVersion;
+                this.goals = goals;
+                this.checkingToggles = checkingToggles;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -210,6 +264,13 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class CapiClientFactory : FSharpFunc<Unit, ICapiClient>
         {
+            [DebuggerNonUserCode]
+            internal CapiClientFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, CheckingToggles checkingToggles)
+            {
+                this.@this = @this;
+                this.checkingToggles = checkingToggles;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 

@@ -93,7 +93,7 @@ namespace Elvera.Api.WebSocket
             ws.OnError += (sender, e) =>
             {
                 if (!ReferenceEquals(sender, this.currentWebSocket)) return;
-                this.log.Warn<string>("Websocket error: {0}", e.Message);
+                this.log.Warn("Websocket error: {0}", e.Message);
                 this.connectionStatus.Set(WebSocketConnectionStatus.NewWsError(e.Message));
             };
             ws.OnClose += (sender, e) =>

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System;
 using System.Collections.Generic;
 using Elvera.Api.Data;
@@ -73,6 +74,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartAfterContainerId : FSharpFunc<CallResult, FSharpAsync<StartOutcome>>
         {
+            [DebuggerNonUserCode]
+            internal StartAfterContainerId(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<StartOutcome> Invoke(CallResult startReply)
@@ -86,6 +93,15 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartWithAuth : FSharpFunc<Unit, FSharpAsync<StartOutcome>>
         {
+            [DebuggerNonUserCode]
+            internal StartWithAuth(CapiSession @this, AuthDetails auth, AuthUserData userData, DapiUserData dapi)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.userData = userData;
+                this.dapi = dapi;
+            }
+
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
@@ -103,6 +119,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartWithAuthTuple : FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<StartOutcome>>
         {
+            [DebuggerNonUserCode]
+            internal StartWithAuthTuple(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<StartOutcome> Invoke(Tuple<AuthDetails, AuthUserData, DapiUserData> tupledArg)
@@ -133,6 +155,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class LogAndActivateStarted : FSharpFunc<CapiStartResult, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal LogAndActivateStarted(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(CapiStartResult started)
@@ -149,6 +177,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class ExecuteStartInAuth : FSharpFunc<Unit, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal ExecuteStartInAuth(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(Unit unit)
@@ -163,6 +197,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartFailureHandler : FSharpFunc<Exception, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal StartFailureHandler(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(Exception exception)
@@ -180,6 +220,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartSessionWithRecovery : FSharpFunc<Unit, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal StartSessionWithRecovery(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(Unit unit)
@@ -216,6 +262,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal sealed partial class DisconnectHandler
         {
+            [DebuggerNonUserCode]
+            internal DisconnectHandler(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             internal void Invoke(WebSocketConnectionStatus status)
@@ -229,6 +281,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SessionResultHandler<TResult> : FSharpFunc<SessionResult<TResult, CapiSessionError>, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal SessionResultHandler(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<TResult> Invoke(SessionResult<TResult, CapiSessionError> result)
@@ -265,6 +323,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartResultHandler<TResult> : FSharpFunc<CapiStartResult, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal StartResultHandler(CapiSession @this, FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             public CapiSession @this;
             public FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp;
 
@@ -291,6 +356,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class CurrentSessionContinuation<TResult> : FSharpFunc<Unit, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal CurrentSessionContinuation(CapiSession @this, FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             public CapiSession @this;
             public FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp;
 
@@ -305,6 +377,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class DisposedCheckedRun<TResult> : FSharpFunc<Unit, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal DisposedCheckedRun(CapiSession @this, FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             public CapiSession @this;
             public FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp;
 
@@ -352,6 +431,15 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendStartRequest : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendStartRequest(CapiSession @this, AuthDetails auth, AuthUserData userData, DapiUserData dapi)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.userData = userData;
+                this.dapi = dapi;
+            }
+
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
@@ -397,6 +485,15 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendStartRequestSafe : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendStartRequestSafe(CapiSession @this, AuthDetails auth, AuthUserData userData, DapiUserData dapi)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.userData = userData;
+                this.dapi = dapi;
+            }
+
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
@@ -427,6 +524,14 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendOptionRequest : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendOptionRequest(CapiSession @this, string name, string value)
+            {
+                this.@this = @this;
+                this.name = name;
+                this.value = value;
+            }
+
             public CapiSession @this;
             public string name;
             public string value;
@@ -486,6 +591,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendContainerIdOption : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendContainerIdOption(CapiSession @this, CallResult startReply)
+            {
+                this.@this = @this;
+                this.startReply = startReply;
+            }
+
             public CapiSession @this;
             public CallResult startReply;
 
@@ -514,6 +626,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendContainerIdIfPresent : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendContainerIdIfPresent(CapiSession @this, CallResult startReply)
+            {
+                this.@this = @this;
+                this.startReply = startReply;
+            }
+
             public CapiSession @this;
             public CallResult startReply;
 
