@@ -1,0 +1,238 @@
+// Stand-in for the checking service: the checking protocol of one connection, in one place. A session is
+// started with "start" (refused for a refused token), takes "option"s, keeps the document that the
+// "submit_ot" changes make, and answers each revision with its "alert"s, "remove"s of alerts that are gone,
+// "emotions" and "finished"; it takes "feedback" (alert feedback, mutes), "add_to_dict", "synonyms",
+// "plagiarism" and "ping". Each call is answered with its "id"; an error is sent without one.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using WebSocketSharp;
+using WebSocketSharp.Server;
+
+namespace CheckingServer
+{
+    public sealed class CapiProtocol : WebSocketBehavior
+    {
+        private readonly CheckingServer server;
+        private readonly object gate = new object();
+        private readonly TextDocument document = new TextDocument();
+        private readonly Dictionary<string, string> options = new Dictionary<string, string>();
+        private readonly HashSet<string> mutedCategories = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<string> dictionary = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private readonly HashSet<int> ignoredAlerts = new HashSet<int>();
+        private readonly Dictionary<int, TextRules.Finding> openAlerts = new Dictionary<int, TextRules.Finding>();
+        private string sid;
+
+        public CapiProtocol(CheckingServer server)
+        {
+            this.server = server;
+        }
+
+        protected override void OnMessage(MessageEventArgs e)
+        {
+            if (!e.IsText)
+                return;
+            if (e.Data == "ping")
+            {
+                Send(new JObject { ["action"] = "pong" });
+                return;
+            }
+            JObject message;
+            try
+            {
+                message = JObject.Parse(e.Data);
+            }
+            catch (JsonException)
+            {
+                Error("bad_request");
+                return;
+            }
+            server.Record(message);
+            lock (gate)
+                Handle(message);
+        }
+
+        private void Handle(JObject message)
+        {
+            var action = (string) message["action"] ?? "";
+            var id = (string) message["id"];
+            var failure = server.TakeFailure(action);
+            if (failure != null)
+            {
+                Error(failure);
+                return;
+            }
+            if (action == "ping")
+            {
+                Send(new JObject { ["action"] = "pong" });
+                return;
+            }
+            if (action == "start")
+            {
+                Start(id);
+                return;
+            }
+            if (sid == null)
+            {
+                Error("not_authorized");
+                return;
+            }
+            switch (action)
+            {
+                case "option":
+                    options[(string) message["name"] ?? ""] = (string) message["value"];
+                    Reply(action, id, new JObject());
+                    break;
+                case "submit_ot":
+                    SubmitOt(id, message);
+                    break;
+                case "feedback":
+                    Feedback(id, message);
+                    break;
+                case "add_to_dict":
+                    AddToDictionary(id, (string) message["word"]);
+                    break;
+                case "synonyms":
+                    Synonyms(id, ToInt(message["rev"]), ToInt(message["begin"]));
+                    break;
+                case "plagiarism":
+                    var rev = ToInt(message["rev"]);
+                    Reply(action, id, new JObject { ["rev"] = rev });
+                    Send(Finished(rev));
+                    break;
+                default:
+                    Error("bad_request");
+                    break;
+            }
+        }
+
+        private void Start(string id)
+        {
+            var cookies = Context.CookieCollection.Cast<WebSocketSharp.Net.Cookie>().Select(c => c.Value).ToList();
+            if (cookies.Count == 0 || server.IsRefused(cookies))
+            {
+                Error("not_authorized");
+                return;
+            }
+            sid = Guid.NewGuid().ToString("N");
+            Reply("start", id, new JObject { ["sid"] = sid, ["userMuteCategories"] = new JArray() });
+        }
+
+        private void SubmitOt(string id, JObject message)
+        {
+            var rev = ToInt(message["rev"]);
+            foreach (var op in (JArray) message["ops"] ?? new JArray())
+            {
+                var position = ToInt(op["pos"]);
+                if (op["insert"] != null)
+                    document.Insert(position, (string) op["insert"]);
+                else if (op["delete"] != null && !document.Delete(position, (string) op["delete"]))
+                {
+                    Error("bad_request");
+                    return;
+                }
+            }
+            Reply("submit_ot", id, new JObject { ["rev"] = rev });
+            Check(rev);
+        }
+
+        /// <summary>Sends the alerts of the text that are new, removes those that are gone, then the emotions and "finished".</summary>
+        private void Check(int rev)
+        {
+            var findings = TextRules.RepeatedWords(document.Text)
+                .Where(f => !mutedCategories.Contains(TextRules.RepeatedWordCategory) && !dictionary.Contains(f.Word))
+                .ToList();
+            foreach (var gone in openAlerts.Where(a => !findings.Any(f => f.Same(a.Value))).Select(a => a.Key).ToList())
+            {
+                openAlerts.Remove(gone);
+                Send(new JObject { ["action"] = "remove", ["id"] = gone.ToString(), ["rev"] = rev, ["hint"] = "OK" });
+            }
+            foreach (var finding in findings)
+            {
+                if (openAlerts.Any(a => a.Value.Same(finding)))
+                    continue;
+                var alertId = openAlerts.Keys.Concat(ignoredAlerts).DefaultIfEmpty(0).Max() + 1;
+                openAlerts[alertId] = finding;
+                Send(TextRules.Alert(alertId, rev, finding));
+            }
+            Send(TextRules.Emotions(document.Text));
+            Send(Finished(rev));
+        }
+
+        private JObject Finished(int rev) => new JObject
+        {
+            ["action"] = "finished",
+            ["rev"] = rev,
+            ["score"] = TextRules.Score(openAlerts.Count),
+            ["outcomeScores"] = TextRules.OutcomeScores(openAlerts.Count),
+            ["dialects"] = new JArray()
+        };
+
+        private void Feedback(string id, JObject message)
+        {
+            var type = (string) message["type"] ?? "";
+            if (type == "MUTE" || type == "UNMUTE")
+            {
+                foreach (var category in (JArray) message["userMuteCategories"] ?? new JArray())
+                {
+                    if (type == "MUTE") mutedCategories.Add((string) category);
+                    else mutedCategories.Remove((string) category);
+                }
+                RemoveAll(f => mutedCategories.Contains(TextRules.RepeatedWordCategory));
+            }
+            else if (int.TryParse((string) message["alertId"], out var alertId) && (type == "IGNORE" || type == "ACCEPTED" || type == "IGNORE_ALL"))
+            {
+                if (type != "ACCEPTED")
+                    ignoredAlerts.Add(alertId);
+                if (openAlerts.Remove(alertId))
+                    Send(new JObject { ["action"] = "remove", ["id"] = alertId.ToString(), ["hint"] = type == "ACCEPTED" ? "OK" : "NOT_FIXED" });
+            }
+            Reply("feedback", id, new JObject { ["outcomeScores"] = TextRules.OutcomeScores(openAlerts.Count) });
+        }
+
+        private void AddToDictionary(string id, string word)
+        {
+            if (!string.IsNullOrEmpty(word))
+            {
+                dictionary.Add(word.Trim());
+                RemoveAll(f => dictionary.Contains(f.Word));
+            }
+            Reply("add_to_dict", id, new JObject { ["outcomeScores"] = TextRules.OutcomeScores(openAlerts.Count) });
+        }
+
+        private void RemoveAll(Func<TextRules.Finding, bool> rule)
+        {
+            foreach (var alert in openAlerts.Where(a => rule(a.Value)).Select(a => a.Key).ToList())
+            {
+                openAlerts.Remove(alert);
+                Send(new JObject { ["action"] = "remove", ["id"] = alert.ToString(), ["hint"] = "OK" });
+            }
+        }
+
+        /// <summary>The meanings and synonyms (WordNet's) of the word at "begin".</summary>
+        private void Synonyms(string id, int rev, int begin)
+        {
+            var word = TextRules.WordAt(document.Text, begin);
+            var senses = word == null ? new List<WordNetThesaurus.Sense>() : server.Thesaurus.Senses(word);
+            var meanings = new JArray(senses.Select(s => new JObject { ["meaning"] = s.Gloss, ["synonyms"] = new JArray(s.Synonyms) }));
+            var pos = senses.Select(s => s.PartOfSpeech).FirstOrDefault() ?? "";
+            Reply("synonyms", id, new JObject { ["rev"] = rev, ["synonyms"] = new JObject { ["meanings"] = meanings, ["pos"] = pos } });
+        }
+
+        private void Reply(string action, string id, JObject fields)
+        {
+            fields["action"] = action;
+            fields["id"] = id;
+            Send(fields);
+        }
+
+        /// <summary>An error answers the call that is waiting; it names no call.</summary>
+        private void Error(string error) => Send(new JObject { ["action"] = "error", ["error"] = error });
+
+        private void Send(JObject message) => Send(message.ToString(Formatting.None));
+
+        private static int ToInt(JToken token) => token == null ? 0 : int.Parse(token.ToString());
+    }
+}
