@@ -203,7 +203,7 @@ namespace AlertJson
       public Elvera.Json.JsonReader<T> jsonReader;
       public override FSharpAsync<FSharpOption<T>> Invoke(Unit unitVar)
       {
-        FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Http.HttpResp, global::System.Exception>> request = Elvera.Http.IHttpClientEx.GetWithCookies(Elvera.Http.IHttpClientEx.WithCsrfHeader(this.@this.http, auth.CsrfToken), new Uri(url), auth.toCookies());
+        FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Http.HttpResp, global::System.Exception>> request = Elvera.Http.IHttpClientEx.GetWithCookies(Elvera.Http.IHttpClientEx.WithCsrfHeader(this.@this.http, auth.CsrfToken), new Uri(url), AuthDetails.converToCookies(auth.AuthToken, auth.CsrfToken, auth.TDIToken));
         FSharpFunc<Elvera.Batteries.Errors.Result<Elvera.Http.HttpResp, global::System.Exception>, FSharpAsync<FSharpOption<T>>> handler = new ResponseHandler<T>(this.@this, jsonReader);
         return AsyncPrimitives.MakeAsync(new AsyncBinder<T>(request, handler));
       }

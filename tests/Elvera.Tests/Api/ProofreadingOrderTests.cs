@@ -17,7 +17,7 @@ namespace Elvera.Tests.Api
     {
         private readonly ApiHttpServer server = new ApiHttpServer(ApiHttpServer.FreePort());
         private readonly string document = Path.Combine(Path.GetTempPath(), "proofit-" + Guid.NewGuid().ToString("N") + ".txt");
-        private readonly AuthDetails auth = new AuthDetails(username: "writer@example.test", authToken: "token-1", csrfToken: FSharpOption<string>.Some("csrf-1"), tdiToken: null, googleAccessToken: null);
+        private readonly AuthDetails auth = new AuthDetails("writer@example.test", "token-1", FSharpOption<string>.Some("csrf-1"), null, null);
 
         public ProofreadingOrderTests()
         {

@@ -20,9 +20,9 @@ namespace Elvera.Logging
 
         public void Trace<T>(T value) => write(Convert.ToString(value), LogLevel.Trace);
         public void Trace(string message, params object[] args) => Log(LogLevel.Trace, message, args);
-        public void TraceException(string message, Exception exception) => Log(LogLevel.Trace, message, exception);
         public void Trace<T>(string message, T argument) => Log(LogLevel.Trace, message, new object[] { argument });
         public void Trace<T1, T2>(string message, T1 argument1, T2 argument2) => Log(LogLevel.Trace, message, new object[] { argument1, argument2 });
+        public void TraceException(string message, Exception exception) => Log(LogLevel.Trace, message, exception);
         public void Debug<T>(T value) => write(Convert.ToString(value), LogLevel.Debug);
         public void Debug(string message, params object[] args) => Log(LogLevel.Debug, message, args);
         public void DebugException(string message, Exception exception) => Log(LogLevel.Debug, message, exception);
@@ -30,8 +30,8 @@ namespace Elvera.Logging
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) => Log(LogLevel.Debug, message, new object[] { argument1, argument2 });
         public void Info<T>(T value) => write(Convert.ToString(value), LogLevel.Info);
         public void Info(string message, params object[] args) => Log(LogLevel.Info, message, args);
-        public void Warn<T>(T value) => write(Convert.ToString(value), LogLevel.Warn);
         public void Warn(string message, params object[] args) => Log(LogLevel.Warn, message, args);
+        public void Warn<T>(T value) => write(Convert.ToString(value), LogLevel.Warn);
         public void WarnException(string message, Exception exception) => Log(LogLevel.Warn, message, exception);
         public void Error<T>(T value) => write(Convert.ToString(value), LogLevel.Error);
         public void Error(string message, params object[] args) => Log(LogLevel.Error, message, args);

@@ -10,9 +10,9 @@ namespace Elvera.Logging
     {
         void Trace<T>(T value);
         void Trace(string message, params object[] args);
-        void TraceException(string message, Exception exception);
         void Trace<T>(string message, T argument);
         void Trace<T1, T2>(string message, T1 argument1, T2 argument2);
+        void TraceException(string message, Exception exception);
 
         void Debug<T>(T value);
         void Debug(string message, params object[] args);
@@ -23,8 +23,8 @@ namespace Elvera.Logging
         void Info<T>(T value);
         void Info(string message, params object[] args);
 
-        void Warn<T>(T value);
         void Warn(string message, params object[] args);
+        void Warn<T>(T value);
         void WarnException(string message, Exception exception);
 
         void Error<T>(T value);

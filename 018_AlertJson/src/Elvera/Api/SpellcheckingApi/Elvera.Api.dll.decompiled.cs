@@ -42,7 +42,7 @@ namespace Elvera.Api.SpellcheckingApi
         ISpellcheckingSession ISpellcheckingApi.StartBackgroundSpellcheckingSession(DocumentId documentId)
         {
             IAuthSession authSession = this.authSession;
-            string clientSubType = edCredential.ClientSubType;
+            string clientSubType = edCredential.ClientSubtype;
             string clientVersion = edCredential.ClientVersion;
             FSharpOption<Goals> goals = null;
             CheckingToggles checkingToggles = new CheckingToggles(false, false, false, false, false, true, false, false);
@@ -131,8 +131,8 @@ namespace AlertJson
             ISpellcheckingSession IApiModel.StartSpellcheckingSession(CheckingToggles checkingToggles)
             {
                 IAuthSession authSession = @this.authSession;
-                string clientName = @this.edCredential.ClientName;
-                string clientSubType = @this.edCredential.ClientSubType;
+                string clientName = @this.edCredential.ClientType;
+                string clientSubType = @this.edCredential.ClientSubtype;
                 string clientVersion = @this.edCredential.ClientVersion;
                 FSharpOption<Goals> goals = null;
                 return new SpellcheckingSession(new GenreCapiSessionFactory(@this, documentId, checkingToggles, authSession, clientName, clientSubType, clientVersion, goals), Microsoft.FSharp.Core.FSharpOption<Genre>.Some(genre), Microsoft.FSharp.Core.FSharpOption<int>.Some(75000));
@@ -209,8 +209,8 @@ namespace AlertJson
             ISpellcheckingSession IApiModel.StartSpellcheckingSession(CheckingToggles checkingToggles)
             {
                 IAuthSession authSession = @this.authSession;
-                string clientName = @this.edCredential.ClientName;
-                string clientSubType = @this.edCredential.ClientSubType;
+                string clientName = @this.edCredential.ClientType;
+                string clientSubType = @this.edCredential.ClientSubtype;
                 string clientVersion = @this.edCredential.ClientVersion;
                 FSharpOption<Goals> goals = FSharpOption<Goals>.Some(this.goals);
                 return new SpellcheckingSession(new GoalsCapiSessionFactory(@this, documentId, checkingToggles, authSession, clientName, clientSubType, clientVersion, goals), null, Microsoft.FSharp.Core.FSharpOption<int>.Some(75000));

@@ -74,7 +74,7 @@ namespace Elvera.Api.WebSocket
                 throw new ObjectDisposedException("WebSocketWrapper");
             this.closeCurrent();
             WebSocketSharp.WebSocket ws = new WebSocketSharp.WebSocket(this.url);
-            foreach (Tuple<string, string> cookie in auth.toCookies())
+            foreach (Tuple<string, string> cookie in AuthDetails.converToCookies(auth.AuthToken, auth.CsrfToken, auth.TDIToken))
                 ws.SetCookie(new WebSocketSharp.Net.Cookie(cookie.Item1, cookie.Item2));
             Tuple<string, string> origin = this.headers?.FirstOrDefault(h => string.Equals(h.Item1, "Origin", StringComparison.OrdinalIgnoreCase));
             if (origin != null)
