@@ -366,7 +366,7 @@ namespace AlertJson {
       public override FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>> Invoke( System.IDisposable connection ) {
         this.@this.log.Trace<string,string>("==> sending message #{0}: {1}", this.msgId, this.msg);
         this.@this.webSocket.Send(this.msg);
-        FSharpAsync<FSharpAsync<CommonApi.CapiConfirmation>> computation = FSharpAsync.StartChild<CommonApi.CapiConfirmation>(Elvera.Batteries.Async.__n69f177fa51220e9d0228e862<IConnectableObservable<CommonApi.CapiConfirmation>,CommonApi.CapiConfirmation>(this.confirmation), null);
+        FSharpAsync<FSharpAsync<CommonApi.CapiConfirmation>> computation = FSharpAsync.StartChild<CommonApi.CapiConfirmation>(Elvera.Batteries.Async.AsyncObservable.__n69f177fa51220e9d0228e862<IConnectableObservable<CommonApi.CapiConfirmation>,CommonApi.CapiConfirmation>(this.confirmation), null);
         FSharpFunc<FSharpAsync<CommonApi.CapiConfirmation>,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> binder = new MessageHelpers.AwaitConfirmation(this.@this, this.msgId);
         return AsyncPrimitives.MakeAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>(new MessageHelpers.BindAsyncConfirmation(computation, binder));
       }
