@@ -20,6 +20,7 @@ namespace CheckingServer
         private readonly ConcurrentQueue<JObject> received = new ConcurrentQueue<JObject>();
         private readonly ConcurrentDictionary<string, bool> refusedTokens = new ConcurrentDictionary<string, bool>();
         private readonly ConcurrentDictionary<string, string> failNext = new ConcurrentDictionary<string, string>();
+        private readonly ConcurrentDictionary<string, bool> cookiesSeen = new ConcurrentDictionary<string, bool>();
 
         public CheckingServer(int port)
         {
@@ -49,7 +50,15 @@ namespace CheckingServer
         /// <summary>The next call of this action is answered with this error.</summary>
         public void FailNext(string action, string error) => failNext[action] = error;
 
-        internal bool IsRefused(IEnumerable<string> cookieValues) => cookieValues.Any(v => refusedTokens.ContainsKey(v));
+        /// <summary>The values of the cookies that the sessions started with.</summary>
+        public IReadOnlyCollection<string> CookiesSeen => cookiesSeen.Keys.ToList();
+
+        internal bool IsRefused(IEnumerable<string> cookieValues)
+        {
+            foreach (var value in cookieValues)
+                cookiesSeen[value] = true;
+            return cookieValues.Any(v => refusedTokens.ContainsKey(v));
+        }
 
         internal string TakeFailure(string action) => failNext.TryRemove(action, out var error) ? error : null;
 

@@ -67,7 +67,7 @@ namespace Elvera.Api.SessionManagement
             this.log = Logging.Logging.GetLogger("Elvera.Api.CapiSession");
             this.capiSession = new ObservableProperty<SessionStatus<CapiStartResult>>(SessionStatus<CapiStartResult>.Inactive, true);
             this.currentSession = new Lazy<FSharpAsync<CapiStartResult>>(this.startOnce);
-            this.disconnects = this.commonApi.WebSocket.ConnectionStatus
+            this.disconnects = this.commonApi.WebSocket.ConnectionStatus.ObserveChanges
                 .Where(new SessionFlowClosures.IsAbnormalClose().Invoke)
                 .Subscribe(new SessionFlowClosures.DisconnectHandler(this).Invoke);
         }

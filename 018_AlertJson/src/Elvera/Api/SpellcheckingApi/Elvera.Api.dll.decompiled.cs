@@ -29,6 +29,15 @@ namespace Elvera.Api.SpellcheckingApi
 
         internal IAuthSession authSession;
 
+        public SpellcheckingApi(IAuthSession authSession, CapiConfig capiConfig, EdCredential edCredential, string containerId, FSharpOption<string> elveraEnrollmentToken)
+        {
+            this.authSession = authSession;
+            this.capiConfig = capiConfig;
+            this.edCredential = edCredential;
+            this.containerId = containerId;
+            this.elveraEnrollmentToken = elveraEnrollmentToken;
+        }
+
         IApiModel ISpellcheckingApi.CreateApiModel(DocumentId documentId, Genre genre)
         {
             return new SessionFactories.GenreApiModel(this, documentId, genre);
