@@ -108,7 +108,8 @@ namespace Elvera.Api.SessionManagement
         {
             try
             {
-                this.commonApi.WebSocket.CurrentWebSocket?.CloseAsync();
+                // Closed as "going away": a close of our own is no disconnection of the session.
+                this.commonApi.WebSocket.CurrentWebSocket?.CloseAsync(WebSocketSharp.CloseStatusCode.Away);
             }
             catch (Exception e)
             {
