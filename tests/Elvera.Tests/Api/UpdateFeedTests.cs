@@ -31,7 +31,7 @@ namespace Elvera.Tests.Api
             new UpdateApiClient(new UpdateConfig(new Version(1, 1, 0, 0), server.Feed.FeedUrl.ToString(), server.BaseUrl.ToString(), true, true, 0UL));
 
         private static EnvironmentInfo Environment(string officeFileVersion) =>
-            new EnvironmentInfo("10.0.19045", "Windows 10", "11.0", "11.0.19041", "11001", "11001", "Word", "Microsoft Office", "x64", "{90160000}", officeFileVersion, "4.8", 528040, FSharpList<string>.Empty);
+            new EnvironmentInfo("10.0.19045", "Windows 10", "11.0", "11.0.19041", "11001", "11001", "Word", "Microsoft Office", "x64", "{90160000}", officeFileVersion, "16.0", "4.8", 528040, FSharpList<string>.Empty);
 
         private static UserInfo User() => new UserInfo("user-1", false, false, null, "1.1.0.0", FSharpList<string>.Empty);
 

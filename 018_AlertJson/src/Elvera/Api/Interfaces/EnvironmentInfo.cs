@@ -33,13 +33,15 @@ namespace Elvera.Api.Interfaces
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string afu;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal string _officeVersion;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string afv;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal int afw;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal FSharpList<string> afx;
 
-        public EnvironmentInfo(string osVersionBuild, string osVersion, string ieVersion, string ieFullVersion, string ieEmulationHKCU, string ieEmulationHKLM, string officeApplicationName, string officeProductName, string officeBitCapacity, string officeGuid, string officeFileVersion, string dotNetVersion, int dotNetReleaseNumber, FSharpList<string> addins)
+        public EnvironmentInfo(string osVersionBuild, string osVersion, string ieVersion, string ieFullVersion, string ieEmulationHKCU, string ieEmulationHKLM, string officeApplicationName, string officeProductName, string officeBitCapacity, string officeGuid, string officeFileVersion, string officeVersion, string dotNetVersion, int dotNetReleaseNumber, FSharpList<string> addins)
         {
             this.afk = osVersionBuild;
             this.afl = osVersion;
@@ -52,6 +54,7 @@ namespace Elvera.Api.Interfaces
             this.afs = officeBitCapacity;
             this.aft = officeGuid;
             this.afu = officeFileVersion;
+            this._officeVersion = officeVersion;
             this.afv = dotNetVersion;
             this.afw = dotNetReleaseNumber;
             this.afx = addins;
@@ -91,12 +94,15 @@ namespace Elvera.Api.Interfaces
         public string OfficeFileVersion => this.afu;
 
         [CompilationMapping(SourceConstructFlags.Field, 11)]
-        public string DotNetVersion => this.afv;
+        public string OfficeVersion => this._officeVersion;
 
         [CompilationMapping(SourceConstructFlags.Field, 12)]
-        public int DotNetReleaseNumber => this.afw;
+        public string DotNetVersion => this.afv;
 
         [CompilationMapping(SourceConstructFlags.Field, 13)]
+        public int DotNetReleaseNumber => this.afw;
+
+        [CompilationMapping(SourceConstructFlags.Field, 14)]
         public FSharpList<string> Addins => this.afx;
     }
 }

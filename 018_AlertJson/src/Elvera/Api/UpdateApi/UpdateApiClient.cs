@@ -78,7 +78,7 @@ namespace Elvera.Api.UpdateApi
         {
             return ((IUpdateApiClient)this).CheckForUpdates(null, null,
                 new UserInfo(null, false, false, null, this.updateConfig.aey.ToString(), FSharpList<string>.Empty),
-                new EnvironmentInfo(null, null, null, null, null, null, null, null, null, null, null, null, 0, FSharpList<string>.Empty));
+                new EnvironmentInfo(null, null, null, null, null, null, null, null, null, null, null, null, null, 0, FSharpList<string>.Empty));
         }
 
         FSharpAsync<FSharpOption<UpdateApiItem>> IUpdateApiClient.CheckForUpdates(FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed, UserInfo userInfo, EnvironmentInfo envInfo)
