@@ -28,6 +28,7 @@ namespace Elvera.Logging
         public void DebugException(string message, Exception exception) => Log(LogLevel.Debug, message, exception);
         public void Debug<T>(string message, T argument) => Log(LogLevel.Debug, message, new object[] { argument });
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) => Log(LogLevel.Debug, message, new object[] { argument1, argument2 });
+        public void Info<T>(T value) => write(Convert.ToString(value), LogLevel.Info);
         public void Info(string message, params object[] args) => Log(LogLevel.Info, message, args);
         public void Warn(string message, params object[] args) => Log(LogLevel.Warn, message, args);
         public void Warn<T>(T value) => write(Convert.ToString(value), LogLevel.Warn);

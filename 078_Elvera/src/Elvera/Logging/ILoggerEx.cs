@@ -20,6 +20,7 @@ namespace Elvera.Logging
         void Debug<T>(string message, T argument);
         void Debug<T1, T2>(string message, T1 argument1, T2 argument2);
 
+        void Info<T>(T value);
         void Info(string message, params object[] args);
 
         void Warn(string message, params object[] args);

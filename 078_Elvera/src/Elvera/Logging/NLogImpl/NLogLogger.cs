@@ -23,6 +23,7 @@ namespace Elvera.Logging.NLogImpl
         public void DebugException(string message, Exception exception) => logger.Debug(exception, message);
         public void Debug<T>(string message, T argument) => logger.Debug(message, argument);
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) => logger.Debug(message, argument1, argument2);
+        public void Info<T>(T value) => logger.Info(value);
         public void Info(string message, params object[] args) => logger.Info(message, args);
         public void Warn(string message, params object[] args) => logger.Warn(message, args);
         public void Warn<T>(T value) => logger.Warn(value);
