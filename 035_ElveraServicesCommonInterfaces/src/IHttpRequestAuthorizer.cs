@@ -1,4 +1,6 @@
 using System.Net.Http;
+using System.Threading.Tasks;
+using Elvera.Desktop.BusinessMetric.Abstractions;
 
 namespace Elvera.Services.Common.Interfaces
 {
@@ -11,6 +13,7 @@ namespace Elvera.Services.Common.Interfaces
         /// Add auth headers to request message 
         /// </summary>
         /// <param name="requestMessage">Add new auth header into</param>
-        void AddAuthHeaders(HttpRequestMessage requestMessage);
+        /// <returns>How the session was authorized and which kind of token went on the request</returns>
+        Task<(AuthorizationType, AuthorizationTokenType)> AddAuthHeaders(HttpRequestMessage requestMessage);
     }
 }

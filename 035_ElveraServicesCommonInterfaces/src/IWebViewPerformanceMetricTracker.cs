@@ -9,7 +9,6 @@ namespace Elvera.Services.Common.Interfaces
     /// </summary>
     [PublicAPI]
     [InterfaceLifetime(Lifetime.Singleton)]
-    [ExcludeFromCodeCoverage]
     public interface IWebViewPerformanceMetricTracker
     {
         void WebViewInitializationStarted();

@@ -1,4 +1,4 @@
-namespace Elvera.Services.IxtaVia.Passport
+namespace Elvera.Services.ElveraBusiness.Abstractions.Passport
 {
     /// <summary>
     /// None is the first member, so it is the default value (zero) of any unset Entitlement field.

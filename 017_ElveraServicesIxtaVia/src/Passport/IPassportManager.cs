@@ -1,4 +1,4 @@
-namespace Elvera.Services.IxtaVia.Passport
+namespace Elvera.Services.ElveraBusiness.Abstractions.Passport
 {
     using System.Threading.Tasks;
 

@@ -1,4 +1,5 @@
 using Elvera.Services.IxtaVia.Models;
+using Elvera.Services.CoreApi.Models;
 
 namespace Elvera.Services.CoreApi.Interfaces
 {

@@ -23,5 +23,11 @@ namespace Elvera.Services.OAuth2.Models
 
         [JsonPropertyName("organizationType")]
         public string OrganizationType { get; set; }
+
+        [JsonPropertyName("onboardingType")]
+        public string OnboardingType { get; set; }
+
+        [JsonPropertyName("maxUsers")]
+        public int? MaxUsers { get; set; }
     }
 }

@@ -12,5 +12,8 @@ namespace Elvera.Services.OAuth2.Models
 
         [JsonPropertyName("logoUrl")]
         public string LogoUrl { get; set; }
+
+        [JsonPropertyName("styleGuideEnabled")]
+        public bool StyleGuideEnabled { get; set; }
     }
 }

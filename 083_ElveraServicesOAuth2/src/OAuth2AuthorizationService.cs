@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Elvera.Desktop.BusinessMetric.Abstractions;
+using Elvera.Services.OAuth2.Configuration;
+using Elvera.Services.OAuth2.Interfaces;
+using Elvera.Services.OAuth2.Models;
+using Elvera.Services.OAuth2.Parsers;
+using LanguageExt;
+
+namespace Elvera.Services.OAuth2
+{
+    /// <summary>
+    /// Calls the OAuth2 endpoints under the configured base address: "token" (refresh), "exchange"
+    /// (the auth service's session tokens for OAuth2 tokens) and "userinfo".
+    /// </summary>
+    public class OAuth2AuthorizationService : IOAuth2AuthorizationService
+    {
+        private const string _bramemexHeader = "bramemex";
+        private const string _csrfHeader = "csrf";
+        private const string _tdiHeader = "tdi";
+
+        private readonly IOAuth2Configuration _configuration;
+        private readonly HttpClient _httpClient;
+
+        public OAuth2AuthorizationService(IOAuth2Configuration configuration, HttpClient httpClient)
+        {
+            _configuration = configuration;
+            _httpClient = httpClient;
+        }
+
+        public Task<AuthorizationResult> RefreshToken(string refreshToken, CancellationToken cancellationToken) =>
+            PostForToken("token", new Dictionary<string, string>
+            {
+                { "grant_type", "refresh_token" },
+                { "refresh_token", refreshToken },
+                { "client_id", _configuration.ClientId }
+            }, cancellationToken);
+
+        public Task<AuthorizationResult> ExchangeBramemexToken(string authToken, string tdiToken, CancellationToken cancellationToken) =>
+            PostForToken("exchange", new Dictionary<string, string>
+            {
+                { "bramemex", authToken ?? string.Empty },
+                { "tdi", tdiToken ?? string.Empty },
+                { "client_id", _configuration.ClientId }
+            }, cancellationToken);
+
+        public async Task<(ResponseContent, Option<UserData>, Option<BramemexTokens>)> GetUserData(
+            string accessToken,
+            CancellationToken cancellationToken,
+            AuthorizationType authorizationType = AuthorizationType.OAuth2Migrated,
+            BramemexTokens credentials = null)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, _configuration.OAuth2BaseUrl + "userinfo");
+            if (accessToken != null)
+            {
+                request.Headers.Add("Authorization", "Bearer " + accessToken);
+            }
+            else if (credentials != null)
+            {
+                request.Headers.Add(_bramemexHeader, credentials.AuthToken);
+                request.Headers.Add(_csrfHeader, credentials.CsrfToken ?? string.Empty);
+                request.Headers.Add(_tdiHeader, credentials.TdiToken ?? string.Empty);
+            }
+
+            using (var response = await _httpClient.SendAsync(request, cancellationToken))
+            {
+                var content = new ResponseContent
+                {
+                    StatusCode = (int)response.StatusCode,
+                    Content = await response.Content.ReadAsStringAsync()
+                };
+                var userData = response.IsSuccessStatusCode ? OAuth2ResponseParser.ParseUserData(content.Content) : Prelude.None;
+                // The session tokens come back in the same headers they were sent in; a header
+                // the answer leaves out keeps the sent value.
+                var tokens = credentials == null
+                    ? Option<BramemexTokens>.None
+                    : userData.Map(user => new BramemexTokens(
+                        HeaderOr(response, _bramemexHeader, credentials.AuthToken),
+                        HeaderOr(response, _csrfHeader, credentials.CsrfToken),
+                        HeaderOr(response, _tdiHeader, credentials.TdiToken),
+                        user.IsAnonymous));
+                return (content, userData, tokens);
+            }
+        }
+
+        private async Task<AuthorizationResult> PostForToken(string endpoint, Dictionary<string, string> form, CancellationToken cancellationToken)
+        {
+            using (var response = await _httpClient.PostAsync(_configuration.OAuth2BaseUrl + endpoint, new FormUrlEncodedContent(form), cancellationToken))
+            {
+                return OAuth2ResponseParser.ParseTokenResponse((int)response.StatusCode, await response.Content.ReadAsStringAsync());
+            }
+        }
+
+        private static string HeaderOr(HttpResponseMessage response, string name, string fallback) =>
+            response.Headers.TryGetValues(name, out var values) ? values.First() : fallback;
+    }
+}
