@@ -153,12 +153,12 @@ namespace Elvera.Services.Auth
                     ? Prelude.None
                     : Prelude.Some(new Services.Auth.Data.InstitutionInfo(
                         id: institutionInfo.Id,
-                        name: companyName,
-                        type: organizationType, // type it means organization type
+                        companyName: companyName,
+                        institutionType: organizationType, // type it means organization type
                         logoUrl: logo.Map(x => new Url(x)),
                         onboardingType: onboardingType,
-                        isEnabled: voxInfo.StyleGuideEnabled,
-                        trialDurationLeftInDays: Prelude.None));
+                        styleGuideEnabled: voxInfo.StyleGuideEnabled,
+                        maxUsers: Prelude.None));
             
             return new AuthResponse(
                 authStatus: isCompliant

@@ -11,6 +11,7 @@ using Elvera.Desktop.BusinessMetric.Abstractions;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.Services.Auth.Tools;
+using Elvera.Services.Common.Interfaces;
 using Elvera.Services.OAuth2.Data;
 using Elvera.Services.OAuth2.Models;
 using Elvera.Tracking;
@@ -19,6 +20,7 @@ using Elvera.Utils.Pipes;
 using LanguageExt;
 using Newtonsoft.Json.Linq;
 using static LanguageExt.Prelude;
+using InstitutionInfo = Elvera.Services.Auth.Data.InstitutionInfo;
 
 namespace Elvera.Services.Auth
 {
@@ -313,7 +315,7 @@ namespace Elvera.Services.Auth
 
                 var authUrl = await GetAuthUrl(authIntent, uiArea, codeChallenge, askUpgrade, secretRandomCookieQueryParam, signupTargetPage, triggerGoggleFlow);
 
-                WebHelper.OpenUrlInBrowser(authUrl);
+                new WebHelper().OpenUrlInBrowser(authUrl);
 
                 // The pipe server is keyed by the code challenge, so only the reply for this
                 // browser flow is accepted. The using block disposes it when waiting ends.

@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Elvera.Desktop.BusinessMetric.Abstractions;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
+using Elvera.Services.Common.Interfaces;
 using Elvera.Services.OAuth2.Models;
 using LanguageExt;
 

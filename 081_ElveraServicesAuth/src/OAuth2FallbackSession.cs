@@ -1,19 +1,13 @@
-using Elvera.Auth.Abstractions;
-using Elvera.Auth.Browser;
-using Elvera.Auth.Experiments;
 using Elvera.Common.Abstractions;
-using Elvera.Common.Batteries;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Desktop.BusinessMetric.Abstractions;
 using Elvera.Http;
-using Elvera.Services.Auth.Constants;
 using Elvera.Services.Auth.Data;
-using Elvera.Services.Auth.Experiments.Interfaces;
 using Elvera.Services.Auth.Interfaces;
+using Elvera.Services.Common.Interfaces;
 using Elvera.Services.OAuth2.Configuration;
 using Elvera.Services.OAuth2.Data;
 using Elvera.Services.OAuth2.Interfaces;
-using Elvera.Services.OAuth2.Migrations;
 using Elvera.Services.OAuth2.Models;
 using Elvera.Services.OAuth2.Parsers;
 using Elvera.Tracking;
@@ -24,6 +18,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
+using InstitutionInfo = Elvera.Services.Auth.Data.InstitutionInfo;
 
 namespace Elvera.Services.Auth
 {
@@ -87,6 +82,10 @@ namespace Elvera.Services.Auth
             // Starts on OAuth2 so the properties that read from AuthSession have a source before
             // the first StartAuthAsync or refresh.
             AuthSession = oAuth2Session;
+
+            // Tokens that a browser sign-in brought are exchanged for OAuth2 ones before the
+            // sign-in's identity change is raised.
+            authSession.FallbackAuthorized += async authIntent => await RefreshAuthInternal(authIntent, true, true);
         }
 
         /// <summary>

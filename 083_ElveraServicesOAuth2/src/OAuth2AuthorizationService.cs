@@ -14,7 +14,8 @@ namespace Elvera.Services.OAuth2
 {
     /// <summary>
     /// Calls the OAuth2 endpoints under the configured base address: "token" (refresh), "exchange"
-    /// (the auth service's session tokens for OAuth2 tokens) and "userinfo".
+    /// (the auth service's session tokens for OAuth2 tokens) and "userinfo" (read with GET, a field
+    /// written with POST).
     /// </summary>
     public class OAuth2AuthorizationService : IOAuth2AuthorizationService
     {
@@ -83,6 +84,19 @@ namespace Elvera.Services.OAuth2
                         HeaderOr(response, _tdiHeader, credentials.TdiToken),
                         user.IsAnonymous));
                 return (content, userData, tokens);
+            }
+        }
+
+        public async Task SaveUserData(string accessToken, string field, string value, CancellationToken cancellationToken)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, _configuration.OAuth2BaseUrl + "userinfo")
+            {
+                Content = new FormUrlEncodedContent(new Dictionary<string, string> { { field, value } })
+            };
+            request.Headers.Add("Authorization", "Bearer " + accessToken);
+            using (var response = await _httpClient.SendAsync(request, cancellationToken))
+            {
+                response.EnsureSuccessStatusCode();
             }
         }
 

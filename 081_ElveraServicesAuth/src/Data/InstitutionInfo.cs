@@ -80,7 +80,7 @@ namespace Elvera.Services.Auth.Data
         /// Returns the type unchanged when listed, otherwise null; a null argument also yields
         /// null.
         /// </summary>
-        public static string GetOrganizationType(OAuth2.Data.InstitutionInfo institutionInfo)
+        public static string GetOrganizationType(OAuth2.Models.InstitutionInfo institutionInfo)
         {
             var organizationType = institutionInfo?.OrganizationType;
             return _validOrganizationTypes.Contains(organizationType)

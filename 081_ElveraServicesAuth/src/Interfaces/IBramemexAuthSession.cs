@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using Elvera.Auth.Interfaces;
 using Elvera.Http;
 using Elvera.Services.Auth.Data;
+using Elvera.Services.Common.Interfaces;
 using LanguageExt;
 
 namespace Elvera.Services.Auth.Interfaces

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Elvera.Http;
 using Elvera.Services.Auth.Data;
+using Elvera.Services.Common.Interfaces;
 using Elvera.Services.OAuth2.Models;
 using LanguageExt;
 

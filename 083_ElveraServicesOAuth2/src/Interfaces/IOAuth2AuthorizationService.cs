@@ -25,5 +25,10 @@ namespace Elvera.Services.OAuth2.Interfaces
             CancellationToken cancellationToken,
             AuthorizationType authorizationType = AuthorizationType.OAuth2Migrated,
             BramemexTokens credentials = null);
+
+        /// <summary>
+        /// Stores a field of the user's data; a refused request throws.
+        /// </summary>
+        Task SaveUserData(string accessToken, string field, string value, CancellationToken cancellationToken);
     }
 }
