@@ -264,7 +264,7 @@ namespace Elvera.Services.Auth
             if (userData.IsSome)
             {
                 UserInfo = UserInfo.FromOAuth2UserData(userData.Head());
-                InstitutionInfo = InstitutionInfo.FromOAuth2UserData(userData.Head());
+                InstitutionInfo = Data.InstitutionInfo.FromOAuth2UserData(userData.Head());
                 AuthStatus = UserInfo.IsAnonymous ? AuthStatus.Anonymous : AuthStatus.Auth;
                 AuthStatusReason = _statusReason;
             }

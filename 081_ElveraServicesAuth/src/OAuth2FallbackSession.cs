@@ -1,4 +1,5 @@
 using Elvera.Common.Abstractions;
+using Elvera.Common.Batteries;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Desktop.BusinessMetric.Abstractions;
 using Elvera.Http;

@@ -116,9 +116,9 @@ namespace Elvera.Services.Auth.Data
             switch (onboardingType)
             {
                 case "MANAGED":
-                    return Some(OnboardingType.Managed);
+                    return Some(Elvera.Auth.Data.OnboardingType.Managed);
                 case "SELF_SERVED":
-                    return Some(OnboardingType.SelfServe);
+                    return Some(Elvera.Auth.Data.OnboardingType.SelfServe);
                 default:
                     return None;
             }
