@@ -15,7 +15,8 @@ namespace Elvera.Services.OAuth2
     /// <summary>
     /// Calls the OAuth2 endpoints under the configured base address: "token" (refresh), "exchange"
     /// (the auth service's session tokens for OAuth2 tokens) and "userinfo" (read with GET, a field
-    /// written with POST).
+    /// written with POST). The auth service's session tokens go as the headers "bramemex", "csrf"
+    /// and "tdi".
     /// </summary>
     public class OAuth2AuthorizationService : IOAuth2AuthorizationService
     {
@@ -74,14 +75,14 @@ namespace Elvera.Services.OAuth2
                     Content = await response.Content.ReadAsStringAsync()
                 };
                 var userData = response.IsSuccessStatusCode ? OAuth2ResponseParser.ParseUserData(content.Content) : Prelude.None;
-                // The session tokens come back in the same headers they were sent in; a header
-                // the answer leaves out keeps the sent value.
+                // The session's tokens come back as the auth service's cookies; one the answer
+                // leaves out keeps the sent value.
                 var tokens = credentials == null
                     ? Option<BramemexTokens>.None
                     : userData.Map(user => new BramemexTokens(
-                        HeaderOr(response, _bramemexHeader, credentials.AuthToken),
-                        HeaderOr(response, _csrfHeader, credentials.CsrfToken),
-                        HeaderOr(response, _tdiHeader, credentials.TdiToken),
+                        CookieOr(response, "bramemex", credentials.AuthToken),
+                        CookieOr(response, "csrf-token", credentials.CsrfToken),
+                        CookieOr(response, "tdi", credentials.TdiToken),
                         user.IsAnonymous));
                 return (content, userData, tokens);
             }
@@ -108,7 +109,15 @@ namespace Elvera.Services.OAuth2
             }
         }
 
-        private static string HeaderOr(HttpResponseMessage response, string name, string fallback) =>
-            response.Headers.TryGetValues(name, out var values) ? values.First() : fallback;
+        private static string CookieOr(HttpResponseMessage response, string name, string fallback)
+        {
+            var cookies = response.Headers.TryGetValues("Set-Cookie", out var values) ? values : Enumerable.Empty<string>();
+            var value = cookies
+                .Select(cookie => cookie.Split(';')[0].Split(new[] { '=' }, 2))
+                .Where(pair => pair.Length == 2 && pair[0].Trim() == name)
+                .Select(pair => pair[1])
+                .LastOrDefault();
+            return string.IsNullOrEmpty(value) ? fallback : value;
+        }
     }
 }
