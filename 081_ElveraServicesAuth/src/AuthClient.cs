@@ -48,10 +48,10 @@ namespace Elvera.Services.Auth
 
             // The SDK version header combines the client id and version, for example "id/1.2".
             var apiHttpClient = ApiHttpClient.WithHeaders(
-                sdkClientId: authSettingsProvider.ClientId,
-                sdkVersion: $"{authSettingsProvider.ClientId}/{authSettingsProvider.ClientVersion}",
+                clientType: authSettingsProvider.ClientId,
+                userAgent: $"{authSettingsProvider.ClientId}/{authSettingsProvider.ClientVersion}",
                 origin: authSettingsProvider.Origin,
-                clientVersion: authSettingsProvider.ClientVersion.ToString(),
+                appVersion: authSettingsProvider.ClientVersion.ToString(),
                 enrollmentToken: authSettingsProvider.ElveraEnrollmentToken != null
                     ? FSharpOption<string>.Some(authSettingsProvider.ElveraEnrollmentToken)
                     : FSharpOption<string>.None);

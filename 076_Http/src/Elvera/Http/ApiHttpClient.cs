@@ -17,7 +17,8 @@ namespace Elvera.Http
     [Serializable]
     public class ApiHttpClient : BaseHttpClient
     {
-        public static IHttpClient WithHeaders(string clientType, string userAgent, string origin, string appVersion)
+        /// <summary>Sends the client's headers, and the enrollment token's when there is one (the desktop's sign-in).</summary>
+        public static IHttpClient WithHeaders(string clientType, string userAgent, string origin, string appVersion, FSharpOption<string> enrollmentToken = null)
         {
             return new AsyncHttpHelpers.ClientHeadersHttpClient
             {
@@ -25,6 +26,7 @@ namespace Elvera.Http
                 userAgent = userAgent,
                 origin = origin,
                 appVersion = appVersion,
+                enrollmentToken = enrollmentToken,
                 http = new ApiHttpClient()
             };
         }

@@ -56,6 +56,7 @@ namespace Http.Async
             public string userAgent;
             public string origin;
             public string appVersion;
+            public FSharpOption<string> enrollmentToken;
             public IHttpClient http;
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
@@ -64,7 +65,7 @@ namespace Http.Async
                 string verb = req.fk;
                 string body = req.fl;
                 IEnumerable<Tuple<string, string>> a = req.fm;
-                FSharpList<Tuple<string, string>> b = HttpReq.CreateWithHeaders<string>(this.clientType, this.userAgent, this.origin, this.appVersion);
+                IEnumerable<Tuple<string, string>> b = SeqModule.Append<Tuple<string, string>>(HttpReq.CreateWithHeaders<string>(this.clientType, this.userAgent, this.origin, this.appVersion), HttpReq.CreateEnrollmentHeader(this.enrollmentToken));
                 return client.Send(new HttpReq(uri, verb, body, SeqModule.Append<Tuple<string, string>>(a, (IEnumerable<Tuple<string, string>>)b), req.fn, req.fo), timeout);
             }
 
