@@ -1,9 +1,9 @@
 // Stand-in for the auth service (the add-in's AuthApiConfig.CreateFromBaseUrl paths under /auth):
 // anonymous sessions, sign-in by password, Google token or browser code, the user's JSON, sign-out,
-// groups and the limited login key; the sign-in page of browser sign-in; and the
-// desktop's blocked-country notice (/blocked). A session is its cookies: bramemex (the token),
-// csrf-token (to be sent back as the X-CSRF-Token header of each POST), tdi (the device) and
-// elvera-auth-policy.
+// groups, the limited login key and the desktop's custom user data (user/sync); the sign-in page
+// of browser sign-in; and the desktop's blocked-country notice (/blocked). A session is its
+// cookies: bramemex (the token), csrf-token (to be sent back as the X-CSRF-Token header of each
+// POST), tdi (the device) and elvera-auth-policy.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,13 +24,14 @@ namespace AuthServer
             server.Map("POST", Base + "/api/unified-login/code/exchange", r => CodeExchange(store, r));
             server.Map("POST", Base + "/logout", r => LogOut(store, r));
             server.Map("POST", Base + "/user/group", r => WithPostedSession(store, r, s => AddGroup(s, r)));
+            server.Map("POST", Base + "/user/sync", r => WithPostedSession(store, r, s => SyncUserData(s, r)));
             server.Map("POST", Base + "/user/limited/login/key", r => WithPostedSession(store, r, s => Reply.Json(200, new { limitedLoginKey = AuthStore.NewToken() })));
             server.Map("GET", Base + "/signin", r => SignInPage(store, r));
             server.Map("GET", "/blocked", r => BlockedCountry(store, r));
         }
 
-        /// <summary>The session that the request's bramemex cookie (or header) names, if it is live.</summary>
-        public static Session SessionOf(AuthStore store, ReceivedRequest r) => store.Find(r.Cookie("bramemex") ?? r.Headers["bramemex"]);
+        /// <summary>The session that the request's bramemex cookie (or header), or its OAuth2 bearer token, names, if it is live.</summary>
+        public static Session SessionOf(AuthStore store, ReceivedRequest r) => store.Find(r.Cookie("bramemex") ?? r.Headers["bramemex"]) ?? OAuth2Endpoints.SessionOfBearer(store, r);
 
         /// <summary>The signed-in user's JSON (AuthUserData's fields) with the session's cookies.</summary>
         public static Reply UserReply(Session session)
@@ -148,6 +149,14 @@ namespace AuthServer
                 return Reply.Json(400, new { error = "no group" });
             if (!session.Account.Groups.Contains(group))
                 session.Account.Groups.Add(group);
+            return Reply.Json(200, new { });
+        }
+
+        /// <summary>The desktop's custom fields of the user's data (a JSON object), kept with the user's properties.</summary>
+        private static Reply SyncUserData(Session session, ReceivedRequest r)
+        {
+            foreach (var field in JObject.Parse(r.Body).Properties())
+                session.Account.Props[field.Name] = (string) field.Value;
             return Reply.Json(200, new { });
         }
 

@@ -2,8 +2,8 @@
 // and sessions (AuthStore) and answers the requests of the sign-in clients from what each request
 // carries (cookies, CSRF header, body). Each service adds its routes under its own base path
 // (AuthApiEndpoints under /auth, DataApiEndpoints under /dapi, the blocked-country notice at
-// /blocked); a later service (e.g. the desktop's OAuth2 token, userinfo and exchange endpoints)
-// adds its own Register with Map the same way, over the same store.
+// /blocked, OAuth2Endpoints under /oauth2: the desktop's token, userinfo and exchange endpoints);
+// each has its own Register with Map, over the same store.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -81,6 +81,7 @@ namespace AuthServer
             listener.Prefixes.Add(BaseUrl + "/");
             AuthApiEndpoints.Register(this);
             DataApiEndpoints.Register(this);
+            OAuth2Endpoints.Register(this);
         }
 
         public int Port { get; }

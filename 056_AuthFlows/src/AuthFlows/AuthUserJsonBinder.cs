@@ -50,7 +50,8 @@ namespace AuthFlows
                 || !TryRead(JsonR.optOptionField("groups", JsonR.listOf(JsonR.@string)), json, ref error, out FSharpOption<FSharpList<string>> groups)
                 || !TryRead(JsonR.optOptionField("settings", Settings.jsonReader), json, ref error, out FSharpOption<Settings> settings)
                 || !TryRead(JsonR.optOptionField("institutionInfo", InstitutionInfo.jsonReader), json, ref error, out FSharpOption<InstitutionInfo> institutionInfo)
-                || !TryRead(JsonR.optOptionField("editorFeatures", EditorFeatures.jsonReader), json, ref error, out FSharpOption<EditorFeatures> editorFeatures))
+                || !TryRead(JsonR.optOptionField("editorFeatures", EditorFeatures.jsonReader), json, ref error, out FSharpOption<EditorFeatures> editorFeatures)
+                || !TryRead(JsonR.optOptionField("managedModeInfo", Elvera.Auth.Interfaces.AuthEDC.jsonReader), json, ref error, out FSharpOption<Elvera.Auth.Interfaces.AuthEDC> managedModeInfo))
             {
                 return Result<AuthUserData, JsonError>.NewError(error);
             }
@@ -62,7 +63,8 @@ namespace AuthFlows
                 ListModule.Contains(this.specialGroups.Freebie, groupList),
                 ListModule.Contains(this.specialGroups.Claimed, groupList),
                 settings, institutionInfo,
-                editorFeatures == null ? new EditorFeatures(false, false, false) : editorFeatures.Value));
+                editorFeatures == null ? new EditorFeatures(false, false, false) : editorFeatures.Value,
+                managedModeInfo));
         }
 
         /// <summary>Runs the reader on json; on its error, keeps the error and gives false.</summary>

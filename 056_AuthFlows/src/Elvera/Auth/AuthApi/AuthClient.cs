@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using AuthFlows;
@@ -156,6 +157,13 @@ namespace Elvera.Auth.AuthApi
         Task<AuthResult<AuthStatusInternal<AuthDetailsEx>>> IAuthApiClientEx.LogInEx(OAuthDetails oauthDetails, string clientVersion)
         {
             return FSharpAsync.StartAsTask(ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new AnonymousLoginContinuations.OAuthLoginStep(this, oauthDetails, clientVersion)), null, null);
+        }
+
+        /// <summary>Posts the fields (a JSON object) to the user's data (SyncUrl) in the session's cookies; a failure is only logged.</summary>
+        Task IAuthApiClientEx.SetUserDataEx(AuthDetails auth, IDictionary<string, object> userData)
+        {
+            return FSharpAsync.StartAsTask(this.traceCall("Saving user data", FSharpFunc<Unit, FSharpAsync<Result<HttpResp, Exception>>>.FromConverter(_ =>
+                IHttpClientEx.PostJson(IHttpClientEx.WithCsrfHeader(this.http, auth.CsrfToken), new Uri(this.config.SyncUrl), FSharpList<Tuple<string, string>>.Empty, auth.toCookies(), Newtonsoft.Json.JsonConvert.SerializeObject(userData)))), null, null);
         }
     }
 }

@@ -213,8 +213,23 @@ public EditorFeatures EditorFeatures
   }
 }
 
-public AuthUserData(string id, bool anonymous, AuthUserType userType, bool isConfirmed, bool isDisabled, bool isFreemium, FSharpOption<bool> isTrial, FSharpOption<string> email, FSharpOption<string> loginType, string authToken, FSharpOption<string> csrfToken, FSharpOption<string> tDIToken, bool hasFreemiumGroup, bool hasFreebieGroup, bool hasClaimedGroup, FSharpOption<Settings> settings, FSharpOption<InstitutionInfo> institutionInfo, EditorFeatures editorFeatures) : base()
+[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+internal FSharpOption<Elvera.Auth.Interfaces.AuthEDC> managedModeInfo;
+/// <summary>
+/// The managed-mode (compliance) facts the service sends for a user whose organization manages the
+/// client (the desktop reads them); None for other users. Not part of the record's comparison.
+/// </summary>
+public FSharpOption<Elvera.Auth.Interfaces.AuthEDC> ManagedModeInfo
 {
+  get
+  {
+    return this.managedModeInfo;
+  }
+}
+
+public AuthUserData(string id, bool anonymous, AuthUserType userType, bool isConfirmed, bool isDisabled, bool isFreemium, FSharpOption<bool> isTrial, FSharpOption<string> email, FSharpOption<string> loginType, string authToken, FSharpOption<string> csrfToken, FSharpOption<string> tDIToken, bool hasFreemiumGroup, bool hasFreebieGroup, bool hasClaimedGroup, FSharpOption<Settings> settings, FSharpOption<InstitutionInfo> institutionInfo, EditorFeatures editorFeatures, FSharpOption<Elvera.Auth.Interfaces.AuthEDC> managedModeInfo = null) : base()
+{
+  this.managedModeInfo = managedModeInfo;
   this.userId = id;
   this.isAnonymous = anonymous;
   this.userType = userType;

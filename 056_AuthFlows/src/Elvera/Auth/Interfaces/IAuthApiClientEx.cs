@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.FSharp.Core;
 using Elvera.Http.ResponseHandling;
@@ -14,5 +15,7 @@ namespace Elvera.Auth.Interfaces
         Task LogOutEx(string token, FSharpOption<string> csrfToken, FSharpOption<string> tdiToken);
 
         Task<AuthResult<AuthStatusInternal<AuthDetailsEx>>> LogInEx(OAuthDetails oauthDetails, string clientVersion);
+
+        Task SetUserDataEx(AuthDetails auth, IDictionary<string, object> userData);
     }
 }
