@@ -306,6 +306,12 @@ namespace AlertJson {
 
     [Serializable]
     internal sealed class TurnaroundResponseHandler : FSharpFunc<Result<HttpResp, Exception>, FSharpAsync<Result<ProofitTurnaroundOptions, Unit>>> {
+            [DebuggerNonUserCode]
+            internal TurnaroundResponseHandler(DoxClient @this)
+            {
+                this.@this = @this;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -383,6 +389,14 @@ namespace AlertJson {
     [Serializable]
     internal sealed class TurnaroundOptionsStarter : FSharpFunc<Unit,
                          FSharpAsync<Result<ProofitTurnaroundOptions, Unit>>> {
+            [DebuggerNonUserCode]
+            internal TurnaroundOptionsStarter(DoxClient @this, AuthDetails auth, int wordsCount)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.wordsCount = wordsCount;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -395,7 +409,7 @@ namespace AlertJson {
       Invoke(Unit unitVar) {
         DoxClient @this = this.@this;
         this.@this.log.Debug("Getting proofit turnaroundOptions...");
-        var item = IHttpClientEx.PostFormWithQueryAndCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config.agb, FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words", this.wordsCount.ToString()), FSharpList<Tuple<string, string>>.Empty), this.auth.toCookies(), FSharpList<Tuple<string, string>>.Empty);
+        var item = IHttpClientEx.PostFormWithQueryAndCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config.agb, FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words", this.wordsCount.ToString()), FSharpList<Tuple<string, string>>.Empty), AuthDetails.converToCookies(this.auth.AuthToken, this.auth.CsrfToken, this.auth.TDIToken), FSharpList<Tuple<string, string>>.Empty);
         var part = new TurnaroundResponseHandler(@this);
         return AsyncPrimitives.MakeAsync(new TurnaroundRequest(item, part));
       }
@@ -530,6 +544,12 @@ namespace AlertJson {
 
     [Serializable]
     internal sealed class CreateJobResponseHandler : FSharpFunc<Result<HttpResp, Exception>, FSharpAsync<Result<ProofitCreateJob, Unit>>> {
+            [DebuggerNonUserCode]
+            internal CreateJobResponseHandler(DoxClient @this)
+            {
+                this.@this = @this;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -622,6 +642,14 @@ namespace AlertJson {
 
     [Serializable]
     internal sealed class CreateJobStarter : FSharpFunc<Unit, FSharpAsync<Result<ProofitCreateJob, Unit>>> {
+            [DebuggerNonUserCode]
+            internal CreateJobStarter(DoxClient @this, AuthDetails auth, DoxApiCreateJobOptions options)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.options = options;
+            }
+
       [
         DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public DoxClient @this;
@@ -635,7 +663,7 @@ namespace AlertJson {
         this.@this.log.Debug("Creating proofit job...");
         var list = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("clarity", this.options.aee.ToString()), FSharpList<Tuple<string, string>>.Empty);
         var options = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words_file", this.options.adz.ToString()), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("priceOfferId", this.options.aea), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("turnaround_file", this.options.aeb.asString()), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("userInputs_file", JsonValue.serialize(this.options.aed.toJsonValue())), FSharpList<Tuple<string, string>>.Empty))));
-        var item = IHttpClientEx.PostMultipartForm(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config.agc, this.auth.toCookies(), list, options, new Tuple<string, FileInfo>("source_file", this.options.aec), this.@this.createJobTimeout);
+        var item = IHttpClientEx.PostMultipartForm(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config.agc, AuthDetails.converToCookies(this.auth.AuthToken, this.auth.CsrfToken, this.auth.TDIToken), list, options, new Tuple<string, FileInfo>("source_file", this.options.aec), this.@this.createJobTimeout);
         var part = new CreateJobResponseHandler(@this);
         return AsyncPrimitives.MakeAsync(new CreateJobRequest(item, part));
       }

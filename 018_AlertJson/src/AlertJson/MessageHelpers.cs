@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System;
 using Elvera.Api;
 using Elvera.Json;
@@ -11,6 +12,7 @@ using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using WebSocketSharp;
+using CommonApi = Elvera.Api.CommonApi;
 
 
 namespace AlertJson {
@@ -264,6 +266,13 @@ namespace AlertJson {
 
     [System.Serializable]
     internal class ConfirmationToResult : FSharpFunc<CommonApi.CapiConfirmation,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
+            [DebuggerNonUserCode]
+            internal ConfirmationToResult(CommonApi.CapiClient @this, string msgId)
+            {
+                this.@this = @this;
+                this.msgId = msgId;
+            }
+
       public CommonApi.CapiClient @this;
       public string msgId;
 
@@ -307,6 +316,13 @@ namespace AlertJson {
 
     [System.Serializable]
     internal class AwaitConfirmation : FSharpFunc<FSharpAsync<CommonApi.CapiConfirmation>,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
+            [DebuggerNonUserCode]
+            internal AwaitConfirmation(CommonApi.CapiClient @this, string msgId)
+            {
+                this.@this = @this;
+                this.msgId = msgId;
+            }
+
       public CommonApi.CapiClient @this;
       public string msgId;
 
@@ -333,6 +349,15 @@ namespace AlertJson {
 
     [System.Serializable]
     internal class SendAndAwaitConfirmation : FSharpFunc<System.IDisposable,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
+            [DebuggerNonUserCode]
+            internal SendAndAwaitConfirmation(CommonApi.CapiClient @this, string msgId, string msg, IConnectableObservable<CommonApi.CapiConfirmation> confirmation)
+            {
+                this.@this = @this;
+                this.msgId = msgId;
+                this.msg = msg;
+                this.confirmation = confirmation;
+            }
+
       public CommonApi.CapiClient @this;
       public string msgId;
       public string msg;
@@ -341,7 +366,7 @@ namespace AlertJson {
       public override FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>> Invoke( System.IDisposable connection ) {
         this.@this.log.Trace<string,string>("==> sending message #{0}: {1}", this.msgId, this.msg);
         this.@this.webSocket.Send(this.msg);
-        FSharpAsync<FSharpAsync<CommonApi.CapiConfirmation>> computation = FSharpAsync.StartChild<CommonApi.CapiConfirmation>(Elvera.Batteries.Async.__n69f177fa51220e9d0228e862<IConnectableObservable<CommonApi.CapiConfirmation>,CommonApi.CapiConfirmation>(this.confirmation), null);
+        FSharpAsync<FSharpAsync<CommonApi.CapiConfirmation>> computation = FSharpAsync.StartChild<CommonApi.CapiConfirmation>(Elvera.Batteries.Async.AsyncObservable.__n69f177fa51220e9d0228e862<IConnectableObservable<CommonApi.CapiConfirmation>,CommonApi.CapiConfirmation>(this.confirmation), null);
         FSharpFunc<FSharpAsync<CommonApi.CapiConfirmation>,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> binder = new MessageHelpers.AwaitConfirmation(this.@this, this.msgId);
         return AsyncPrimitives.MakeAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>(new MessageHelpers.BindAsyncConfirmation(computation, binder));
       }
@@ -363,6 +388,24 @@ namespace AlertJson {
     internal class SendPayloadClosure : FSharpFunc<Microsoft.FSharp.Core.Unit,FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>> {
         public CommonApi.CapiClient @this;
         public Elvera.Json.JsonValue data;
+
+        /// <summary>
+        /// Gives the request a new "id", listens for its reply, for an error message and for the socket
+        /// closing (replayed, so that an answer that comes before the wait starts is kept), then sends it.
+        /// </summary>
+        public override FSharpAsync<Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>> Invoke( Microsoft.FSharp.Core.Unit unitVar ) {
+          string msgId = this.@this.nextMessageId();
+          Elvera.Json.JsonObject fields = this.data is Elvera.Json.JsonValue.Object obj ? obj.Item : Elvera.Json.JsonObject.NewJsonObject(MapModule.Empty<string,Elvera.Json.JsonValue>());
+          string msg = Elvera.Json.JsonValue.serialize(Elvera.Json.JsonValue.NewObject(Elvera.Json.JsonObject.NewJsonObject(fields.Item.Add("id", Elvera.Json.JsonValue.NewString(msgId)))));
+          IObservable<Elvera.Json.JsonValue> replies = this.@this.messages.Where(new MessageHelpers.ReplyMatchChecker(msgId).Invoke);
+          IConnectableObservable<CommonApi.CapiConfirmation> confirmation = Observable.Merge(
+              replies.Select(MessageHelpers.ToConfirmed.Invoke),
+              this.@this.errors.Select(MessageHelpers.ToConfirmationError.Invoke),
+              this.@this.webSocket.ConnectionStatus.Where(MessageHelpers.IsClosedStatus.Invoke).Select(MessageHelpers.ToConnectionBreak.Invoke))
+            .Take(1).Replay(1);
+          System.IDisposable logging = replies.Subscribe(new MessageHelpers.ReplyLogger { @this = this.@this, msgId = msgId }.Invoke);
+          return ExtraTopLevelOperators.DefaultAsyncBuilder.Using<System.IDisposable,Elvera.Batteries.Errors.Result<Elvera.Json.JsonValue,Tuple<Tuple<string,Elvera.Json.JsonValue>[],Elvera.Json.JsonValue>>>(logging, new MessageHelpers.SendMessageWithConfirmation { @this = this.@this, msgId = msgId, msg = msg, confirmation = confirmation });
+        }
     }
   }
 }

@@ -83,10 +83,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class AddMessageHandler : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal AddMessageHandler(WebSocket currentWebSocket)
+      internal AddMessageHandler(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }
@@ -101,10 +101,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class RemoveMessageHandler : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal RemoveMessageHandler(WebSocket currentWebSocket)
+      internal RemoveMessageHandler(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }
@@ -189,10 +189,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class AddMessageListener : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal AddMessageListener(WebSocket currentWebSocket)
+      internal AddMessageListener(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }
@@ -207,10 +207,10 @@ namespace Elvera.Api
     [Serializable]
     internal sealed class RemoveMessageListener : FSharpFunc<EventHandler<WebSocketSharp.MessageEventArgs>, Unit>
     {
-      public WebSocket currentWebSocket;
+      public WebSocketSharp.WebSocket currentWebSocket;
 
       [DebuggerNonUserCode]
-      internal RemoveMessageListener(WebSocket currentWebSocket)
+      internal RemoveMessageListener(WebSocketSharp.WebSocket currentWebSocket)
       {
         this.currentWebSocket = currentWebSocket;
       }

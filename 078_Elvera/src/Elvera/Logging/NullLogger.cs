@@ -14,6 +14,7 @@ namespace Elvera.Logging
         public void DebugException(string message, Exception exception) { }
         public void Debug<T>(string message, T argument) { }
         public void Debug<T1, T2>(string message, T1 argument1, T2 argument2) { }
+        public void Info<T>(T value) { }
         public void Info(string message, params object[] args) { }
         public void Warn(string message, params object[] args) { }
         public void Warn<T>(T value) { }
