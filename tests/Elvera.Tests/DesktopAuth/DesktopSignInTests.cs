@@ -44,7 +44,6 @@ namespace Elvera.Tests.DesktopAuth
         public DesktopSignInTests()
         {
             server.Start();
-            OAuth2Endpoints.GrantsOf(server.Store).AccessTokenLifetime = TimeSpan.FromSeconds(1);
             settings = new Settings(server);
             var http = new HttpClient();
             var taskRunner = new TaskRunner();
@@ -58,6 +57,9 @@ namespace Elvera.Tests.DesktopAuth
         }
 
         public void Dispose() => server.Dispose();
+
+        // Access tokens that expire within the test, for the tests of their refresh.
+        private void ShortLivedAccessTokens() => OAuth2Endpoints.GrantsOf(server.Store).AccessTokenLifetime = TimeSpan.FromSeconds(1);
 
         /// <summary>
         /// Browser sign-in as the user does it: the app opens the sign-in page and waits on the pipe
@@ -86,6 +88,7 @@ namespace Elvera.Tests.DesktopAuth
         [Fact]
         public async Task AnonymousSessionThenBrowserSignInTokenRefreshAndSignOut()
         {
+            ShortLivedAccessTokens();
             var started = await session.StartAuthAsync(AuthIntent.Init, true, false);
             Assert.Equal(AuthStatus.Anonymous, started.AuthStatus);
             Assert.True(started.UserInfo.IsAnonymous);
@@ -121,6 +124,7 @@ namespace Elvera.Tests.DesktopAuth
         [Fact]
         public async Task RefusedTokensLogTheUserOutToAnAnonymousSession()
         {
+            ShortLivedAccessTokens();
             await session.StartAuthAsync(AuthIntent.Init, false, false);
             await SignInInBrowser("bob@elvera.test", "secret");
             Assert.Equal(AuthStatus.Auth, session.AuthStatus);
