@@ -1,4 +1,4 @@
-namespace Elvera.UI.Common
+namespace Elvera.UI.Common.Interfaces
 {
   /// <summary>
   /// Footer content lets the hosting screen toggle its navigation controls.
