@@ -55,6 +55,9 @@ namespace Elvera.SDUI.Core
         case "button":
           return JsonSerializer.Deserialize<ContentButton>(ref readerClone, options);
 
+        case "clickableText":
+          return JsonSerializer.Deserialize<ContentClickableText>(ref readerClone, options);
+
         case "count":
           return JsonSerializer.Deserialize<ContentCount>(ref readerClone, options);
 

@@ -29,7 +29,7 @@ namespace Elvera.UI.SDUI.ControlFactories
             }
 
             // With no items, the empty stack still becomes the top element.
-            builder.SetTopElement(stackPanel, _converters.NameToKnownName(contentList.NameOptional));
+            builder.SetTopElement(stackPanel, _converters.NameToKnownName(contentList.Name));
             return builder.ToContext();
         }
 

@@ -37,7 +37,7 @@ public class StubScrollControlFactory
 			MaxHeight = _sduiConverters.RemSizeToDouble(contentScroll.MaxHeight),
 			Content = sDUIGenerationContext.Element
 		};
-		builder.SetTopElement(element, _sduiConverters.NameToKnownName(contentScroll.NameOptional));
+		builder.SetTopElement(element, _sduiConverters.NameToKnownName(contentScroll.Name));
 		return builder.ToContext();
 	}
 }
