@@ -12,7 +12,7 @@ using Elvera.Voice.AVI.Services.Recorder.Abstractions;
 using Elvera.Voice.AVI.Services.Recorder.Consumers.Transcription;
 using Elvera.Voice.AVI.Services.Recorder.Consumers.Visualization;
 using Elvera.Voice.AVI.Services.Recorder.Recorder;
-using Elvera.Voice.AVI.UI.ActiveRecording.Transcriptions;
+using Elvera.Voice.AVI.UI.MainWindow.ActiveRecording.Transcriptions;
 using Elvera.Voice.AVI.UI.MainWindow;
 using LanguageExt;
 using static LanguageExt.Prelude;
