@@ -178,6 +178,12 @@ namespace Elvera.Desktop.LogsCollection.UI {
             }
         }
         
+        public static string General_RequiredField_AccessibleName {
+            get {
+                return ResourceManager.GetString("General_RequiredField_AccessibleName", resourceCulture);
+            }
+        }
+        
         public static string General_ZendeskTicketCreation_Failed {
             get {
                 return ResourceManager.GetString("General_ZendeskTicketCreation_Failed", resourceCulture);

@@ -14,7 +14,7 @@ namespace VoiceDevices
         public Microphone(int sampleRate, int channels, TimeSpan bufferDuration)
         {
             _bufferDuration = bufferDuration;
-            _samplesPerBuffer = (int)(sampleRate * channels * bufferDuration.TotalSeconds);
+            _samplesPerBuffer = (int)(sampleRate * channels * bufferDuration.Ticks / TimeSpan.TicksPerSecond);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace VoiceDevices
         /// </summary>
         public event EventHandler<TranscriptSegment> SegmentReceived;
 
-        public TimeSpan AudioReceived => TimeSpan.FromSeconds((double)Interlocked.Read(ref _samplesReceived) / _samplesPerSecond);
+        public TimeSpan AudioReceived => TimeSpan.FromTicks(Interlocked.Read(ref _samplesReceived) * TimeSpan.TicksPerSecond / _samplesPerSecond);
 
         public void SendAudio(float[] samples) => Interlocked.Add(ref _samplesReceived, samples.Length);
 

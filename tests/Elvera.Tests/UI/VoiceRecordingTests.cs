@@ -140,7 +140,6 @@ namespace Elvera.Tests.UI
             service.StopRecording();
             speech.Dictate("after the end", false);
             var length = recording.RecordingLength.IfNone(TimeSpan.Zero);
-            System.Threading.Thread.Sleep(300);
 
             Assert.False(service.IsRecording);
             Assert.Equal(2, changes);
@@ -148,7 +147,8 @@ namespace Elvera.Tests.UI
             var line = Assert.Single(lines.ToList().Wait());
             Assert.Equal(("hello", true, 1L), (line.Text, line.IsFinal, line.Timestamp));
             var frames = levels.ToList().Wait();
-            Assert.InRange(frames.Count, 10, (int)(length.TotalMilliseconds / 100));
+            // One frame a buffer; buffers before the test subscribed are not replayed.
+            Assert.InRange(frames.Count, 1, length.Ticks / TimeSpan.FromMilliseconds(100).Ticks);
             Assert.All(frames, f => Assert.Equal(0, f.Level));
         }
 

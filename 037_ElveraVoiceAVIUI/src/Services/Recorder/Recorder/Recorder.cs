@@ -17,7 +17,9 @@ namespace Elvera.Voice.AVI.Services.Recorder.Recorder
     {
         private readonly Microphone _microphone;
         private readonly int _samplesPerSecond;
+        private readonly object _lock = new object();
         private long _samplesCaptured;
+        private bool _stopped;
 
         public Recorder(RecordingSettings settings, Microphone microphone, Option<TranscriptionConsumer> transcription, Option<VisualizationConsumer> visualization)
         {
@@ -32,7 +34,7 @@ namespace Elvera.Voice.AVI.Services.Recorder.Recorder
         public Option<VisualizationConsumer> Visualization { get; }
 
         public Option<TimeSpan> RecordingLength =>
-            Some(TimeSpan.FromSeconds((double)Interlocked.Read(ref _samplesCaptured) / _samplesPerSecond));
+            Some(TimeSpan.FromTicks(Interlocked.Read(ref _samplesCaptured) * TimeSpan.TicksPerSecond / _samplesPerSecond));
 
         public void Start()
         {
@@ -41,21 +43,34 @@ namespace Elvera.Voice.AVI.Services.Recorder.Recorder
         }
 
         /// <summary>
-        /// Stops capturing and ends the consumers' streams.
+        /// Stops capturing and ends the consumers' streams; a buffer the microphone delivers
+        /// meanwhile is dropped.
         /// </summary>
         public void Stop()
         {
             _microphone.Stop();
             _microphone.BufferCaptured -= OnBufferCaptured;
-            Transcription.Iter(t => t.Complete());
-            Visualization.Iter(v => v.Complete());
+            lock (_lock)
+            {
+                _stopped = true;
+                Transcription.Iter(t => t.Complete());
+                Visualization.Iter(v => v.Complete());
+            }
         }
 
         private void OnBufferCaptured(object sender, float[] samples)
         {
-            Interlocked.Add(ref _samplesCaptured, samples.Length);
-            Transcription.Iter(t => t.Consume(samples));
-            Visualization.Iter(v => v.Consume(samples));
+            lock (_lock)
+            {
+                if (_stopped)
+                {
+                    return;
+                }
+
+                Interlocked.Add(ref _samplesCaptured, samples.Length);
+                Transcription.Iter(t => t.Consume(samples));
+                Visualization.Iter(v => v.Consume(samples));
+            }
         }
     }
 }

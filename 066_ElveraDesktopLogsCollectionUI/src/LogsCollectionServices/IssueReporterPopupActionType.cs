@@ -1,0 +1,8 @@
+namespace Elvera.Desktop.LogsCollection.Services
+{
+    public enum IssueReporterPopupActionType
+    {
+        Ok,
+        Cancel
+    }
+}
