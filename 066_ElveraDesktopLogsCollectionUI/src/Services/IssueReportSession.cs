@@ -42,7 +42,11 @@ namespace Elvera.Desktop.LogsCollection.UI.Services
         /// </summary>
         public void Discard()
         {
-            File.Delete(RecordingFilePath);
+            if (File.Exists(RecordingFilePath))
+            {
+                File.Delete(RecordingFilePath);
+            }
+
             if (LogsArchivePath != null)
             {
                 File.Delete(LogsArchivePath);
