@@ -48,10 +48,10 @@ namespace Elvera.Services.Auth
 
             // The SDK version header combines the client id and version, for example "id/1.2".
             var apiHttpClient = ApiHttpClient.WithHeaders(
-                sdkClientId: authSettingsProvider.ClientId,
-                sdkVersion: $"{authSettingsProvider.ClientId}/{authSettingsProvider.ClientVersion}",
+                clientType: authSettingsProvider.ClientId,
+                userAgent: $"{authSettingsProvider.ClientId}/{authSettingsProvider.ClientVersion}",
                 origin: authSettingsProvider.Origin,
-                clientVersion: authSettingsProvider.ClientVersion.ToString(),
+                appVersion: authSettingsProvider.ClientVersion.ToString(),
                 enrollmentToken: authSettingsProvider.ElveraEnrollmentToken != null
                     ? FSharpOption<string>.Some(authSettingsProvider.ElveraEnrollmentToken)
                     : FSharpOption<string>.None);
@@ -153,12 +153,12 @@ namespace Elvera.Services.Auth
                     ? Prelude.None
                     : Prelude.Some(new Services.Auth.Data.InstitutionInfo(
                         id: institutionInfo.Id,
-                        name: companyName,
-                        type: organizationType, // type it means organization type
+                        companyName: companyName,
+                        institutionType: organizationType, // type it means organization type
                         logoUrl: logo.Map(x => new Url(x)),
                         onboardingType: onboardingType,
-                        isEnabled: voxInfo.StyleGuideEnabled,
-                        trialDurationLeftInDays: Prelude.None));
+                        styleGuideEnabled: voxInfo.StyleGuideEnabled,
+                        maxUsers: Prelude.None));
             
             return new AuthResponse(
                 authStatus: isCompliant
