@@ -7,7 +7,7 @@ namespace Elvera.Utils
     /// <summary>
     /// Opens web pages in the user's browser.
     /// </summary>
-    public class WebHelper
+    public class WebHelper : IWebHelper
     {
         private static readonly ILogger _logger = LoggingManager.GetLogger<WebHelper>();
 
