@@ -7,6 +7,9 @@ using Elvera.Desktop.Gnar;
 using Elvera.Desktop.Services.ApplicationUpdateFileManagement;
 using Elvera.Desktop.Services.ApplicationUpdateFileManagement.Exceptions;
 using Elvera.Desktop.Services.Logging;
+using Elvera.Desktop.Services.Settings;
+using Elvera.Env.Storage.Settings;
+using Elvera.Services.Common.Interfaces;
 using Elvera.Services.Felog.Femetrics;
 using Elvera.Services.Felog.Metrics;
 using Elvera.Utils;
@@ -112,6 +115,30 @@ namespace Elvera.Tests.Desktop
             Assert.Equal(AppPlatformType.Chrome, metrics.AppPlatformType);
             Assert.Equal(LocationType.Webapp, metrics.LocationType);
             Assert.Equal(0, metrics.ApplyStatusCorruptedCount.Value);
+        }
+        private sealed class GlobalSettings : IGlobalSettings, IBackendEnvironmentService
+        {
+            public bool AutocorrectEnabled { get; set; }
+            public double AutocorrectThresholdValue { get; set; }
+            public string ConfigFilesDirectory => "/config";
+            public string AutocorrectModelsBaseUrl => "http://127.0.0.1/models";
+            public string BugReportingProxyServiceUrl => null;
+        }
+
+        [Fact]
+        public void AutocorrectIsOnOnlyWhileTheFeatureIsAvailable()
+        {
+            var features = new FeatureSwitches();
+            var stored = new GlobalSettings();
+            var settings = new AutocorrectSettingsProvider(stored, features, stored);
+
+            settings.AutocorrectEnabled = true;
+            Assert.True(stored.AutocorrectEnabled);
+            Assert.False(settings.AutocorrectEnabled);
+
+            features.IsAutocorrectEnabled = true;
+            Assert.True(settings.AutocorrectEnabled);
+            Assert.Equal("/config", settings.AutocorrectModelsLocalDir);
         }
     }
 }
