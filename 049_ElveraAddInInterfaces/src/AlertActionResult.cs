@@ -6,5 +6,10 @@ namespace Elvera.AddIn.Interfaces
     TextChanged,
     AlertDeleted,
     Failed,
+    Success,
+    Fail,
+    Ignore,
+    Invalid,
+    Retry,
   }
 }

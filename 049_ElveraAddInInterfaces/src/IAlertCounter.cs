@@ -1,7 +1,6 @@
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using LanguageExt;
 using NetOffice.WordApi;
 using System.Reactive;

@@ -6,7 +6,6 @@ using Elvera.Api;
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using LanguageExt;
 using NetOffice.WordApi;
 using Elvera.AddIn.Interfaces.Loc;

@@ -6,6 +6,7 @@ namespace Elvera.AddIn.Interfaces
     using System.Reactive;
     using Elvera.AddIn.Interfaces.MultiRangeAlerts;
     using ReactiveUI;
+    using INotifyPropertyChanging = System.ComponentModel.INotifyPropertyChanging;
 
     public interface ICardViewModel : IViewModel, INotifyPropertyChanged, INotifyPropertyChanging
     {

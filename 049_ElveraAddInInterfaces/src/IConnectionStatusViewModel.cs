@@ -4,6 +4,7 @@ namespace Elvera.AddIn.Interfaces
     using System.ComponentModel;
     using System.Reactive;
     using ReactiveUI;
+    using INotifyPropertyChanging = System.ComponentModel.INotifyPropertyChanging;
 
     public interface IConnectionStatusViewModel : IViewModel, INotifyPropertyChanged, INotifyPropertyChanging, IDisposable
     {

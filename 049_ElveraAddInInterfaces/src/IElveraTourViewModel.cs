@@ -3,6 +3,7 @@ namespace Elvera.AddIn.Interfaces
     using System.ComponentModel;
     using System.Windows.Controls;
     using ReactiveUI;
+    using INotifyPropertyChanging = System.ComponentModel.INotifyPropertyChanging;
 
     public interface IElveraTourViewModel : IViewModel, INotifyPropertyChanged, INotifyPropertyChanging
     {

@@ -3,6 +3,7 @@ namespace Elvera.AddIn.Interfaces
     using ReactiveUI;
     using System.ComponentModel;
     using System.Collections.ObjectModel;
+    using INotifyPropertyChanging = System.ComponentModel.INotifyPropertyChanging;
 
     public interface IMutedAlertsViewModel : IViewModel, INotifyPropertyChanged, INotifyPropertyChanging
     {

@@ -8,6 +8,7 @@ namespace Elvera.AddIn.Interfaces
     using Elvera.AddIn.Interfaces.MultiRangeAlerts;
     using ReactiveUI;
     using Elvera.Api.Data;
+    using INotifyPropertyChanging = System.ComponentModel.INotifyPropertyChanging;
 
     public interface IPaidModeViewModel : IViewModel, INotifyPropertyChanged, INotifyPropertyChanging, IDisposable
     {

@@ -6,6 +6,7 @@ namespace Elvera.AddIn.Interfaces
     using Elvera.AddIn.Interfaces.MultiRangeAlerts;
     using ReactiveUI;
     using System.Windows;
+    using INotifyPropertyChanging = System.ComponentModel.INotifyPropertyChanging;
 
     public interface IReplacementViewModel : IViewModel, INotifyPropertyChanged, INotifyPropertyChanging
     {

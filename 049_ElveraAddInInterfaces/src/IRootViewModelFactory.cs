@@ -5,6 +5,6 @@ namespace Elvera.AddIn.Interfaces
 {
     public interface IRootViewModelFactory
     {
-        IRootViewModel Create(IAddInApplication addInApp, IAlerts alerts, IObservableProperty<IDocumentProcessor> documentProcessor, IObservableProperty<ICheckingSettings> interactiveCheckingSettings, IOfficeWindow officeWindow, IAddInChildInstanceEvents events);
+        IRootViewModel Create(IAddInApplication addInApp, IAlerts alerts, IObservableProperty<IDocumentProcessor> documentProcessor, IObservableProperty<ICheckingSettings> interactiveCheckingSettings, IOfficeWindow officeWindow, IChildInstanceEvents events);
     }
 }

@@ -17,7 +17,21 @@ namespace Elvera.AddIn.Interfaces
     PaidUser,
     FreemiumUser,
     CouldNotLogIn,
-    ClaimedUser
+    ClaimedUser,
+    None,
+    Initializing,
+    Loading,
+    NoAccount,
+    Claimed,
+    Trial,
+    TrialExpired,
+    Freemium,
+    Premium,
+    Off,
+    Automatic,
+    ActiveMvp,
+    ActiveDryrun,
+    UpsellMvp
   }
 
   public interface IXChecker : IDisposable

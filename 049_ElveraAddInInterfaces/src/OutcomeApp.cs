@@ -17,5 +17,25 @@ namespace Elvera.AddIn.Interfaces {
 
         StyleGuideGroup,
         StyleGuide,
+
+        Delivery,
+        StyleGuideAccuracy,
+        Plagiarism,
+        OutcomePlagarism,
+        AdvancedIssues,
+        Muted,
+
+        Word,
+        Outlook,
+        GoogleDocs,
+        SharepointOnline,
+        LinkedIn,
+        SalesForce,
+        ServiceNow,
+        JiraBoard,
+        YouTube,
+        Twitter,
+        LinkedIn_AboutProfile,
+        LinkedIn_AddCertification,
     }
 }

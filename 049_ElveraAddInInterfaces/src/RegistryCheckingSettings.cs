@@ -3,6 +3,8 @@ using Elvera.Api.Data;
 
 namespace Elvera.AddIn.Interfaces
 {
+  using Domain = Elvera.Api.Data.Domain;
+
   public class RegistryCheckingSettings
   {
     public RegistryCheckingSettings(Dictionary<string, bool> enabledApps, Genre genre, Goals goals)

@@ -7,6 +7,27 @@ namespace Elvera.AddIn.Interfaces {
         Style,
         VocabularyUse,
         Plagiarism,
-        AdvancedIssues
+        AdvancedIssues,
+        Correctness,
+        Enhancement,
+        VocabularyEnhancement,
+        Sso,
+
+        Word,
+        Outlook,
+        GoogleDocs,
+        Firefox,
+        SharepointOnline,
+        LinkedIn,
+        SalesForce,
+        ServiceNow,
+
+        StateContextualSpelling,
+        StateGrammar,
+        StatePlagiarism,
+        StatePunctuation,
+        StateSentenceStructure,
+        StateStyle,
+        StateVocabulary
     }
 }

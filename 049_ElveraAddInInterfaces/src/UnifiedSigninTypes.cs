@@ -3,6 +3,14 @@ namespace Elvera.AddIn.Interfaces {
         UnifiedWebView,
         UnifiedWebViewPopup,
         UnifiedOAuth,
-        Native
+        Native,
+        WithRedirect,
+        OAuth,
+        OAuth2,
+        Browser,
+        WEBVIEW,
+        Separate,
+        GdUsers,
+        WordPress
     }
 }

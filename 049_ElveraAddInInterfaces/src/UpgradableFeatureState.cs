@@ -2,6 +2,11 @@ namespace Elvera.AddIn.Interfaces {
     public enum UpgradableFeatureState {
         Enabled,
         Disabled,
-        UpgradeIsNeeded
+        UpgradeIsNeeded,
+        Available,
+        Basic,
+        Limited,
+        PaywalledFeature,
+        UpgradableFeature
     }
 }

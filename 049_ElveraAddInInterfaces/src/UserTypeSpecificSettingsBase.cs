@@ -2,6 +2,8 @@ using Elvera.Api.Data;
 
 namespace Elvera.AddIn.Interfaces
 {
+  using Domain = Elvera.Api.Data.Domain;
+
   public abstract class UserTypeSpecificSettingsBase
   {
     protected UserTypeSpecificSettingsBase(bool isFreemium, OfficeApplicationType officeApplicationType)

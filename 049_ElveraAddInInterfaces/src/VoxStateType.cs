@@ -2,6 +2,11 @@ namespace Elvera.AddIn.Interfaces {
     public enum VoxStateType {
         Hidden,
         Visible,
-        UpgradeHook
+        UpgradeHook,
+        Active,
+        Inactive,
+        EarlyVoxSubscription,
+        StyleguideAlerts,
+        StyleguideUpgrade
     }    
 }

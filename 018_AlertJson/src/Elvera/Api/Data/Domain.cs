@@ -18,6 +18,7 @@ namespace Elvera.Api.Data
             public const int Technical = 3;
             public const int Casual = 4;
             public const int Creative = 5;
+            public const int Mail = 6;
         }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Domain _unique_General = new _General();
@@ -31,6 +32,8 @@ namespace Elvera.Api.Data
         internal static readonly Domain _unique_Casual = new _Casual();
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly Domain _unique_Creative = new _Creative();
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal static readonly Domain _unique_Mail = new _Mail();
 
         [DebuggerNonUserCode]
         internal Domain()
@@ -69,6 +72,11 @@ namespace Elvera.Api.Data
 
         public bool IsCreative => this.Tag == 5;
 
+        [CompilationMapping(SourceConstructFlags.UnionCase, 6)]
+        public static Domain Mail => _unique_Mail;
+
+        public bool IsMail => this.Tag == 6;
+
         [Serializable]
         internal sealed class _General : Domain
         {
@@ -103,6 +111,12 @@ namespace Elvera.Api.Data
         internal sealed class _Creative : Domain
         {
             public override int Tag => 5;
+        }
+
+        [Serializable]
+        internal sealed class _Mail : Domain
+        {
+            public override int Tag => 6;
         }
 
         public override bool Equals(object obj) => obj is Domain other && other.Tag == this.Tag;
