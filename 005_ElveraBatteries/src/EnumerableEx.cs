@@ -32,6 +32,19 @@ namespace Elvera.Batteries
             return source.Select(selector).DefaultIfEmpty(0).Min();
         }
 
+        /// <summary>
+        /// The items whose key no earlier item has, in order.
+        /// </summary>
+        public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            var seen = new System.Collections.Generic.HashSet<TKey>();
+            foreach (var item in source)
+            {
+                if (seen.Add(keySelector(item)))
+                    yield return item;
+            }
+        }
+
         public static TValue GetOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue)
         {
             return dictionary.TryGetValue(key, out TValue value) ? value : defaultValue;

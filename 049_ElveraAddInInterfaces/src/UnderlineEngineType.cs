@@ -1,6 +1,7 @@
 namespace Elvera.AddIn.Interfaces {
     public enum UnderlineEngineType {
         InDocument, 
-        OnTopWindow
+        OnTopWindow,
+        Rectangle
     }
 }

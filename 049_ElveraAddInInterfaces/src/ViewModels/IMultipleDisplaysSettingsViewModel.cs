@@ -14,6 +14,11 @@ namespace Elvera.AddIn.Interfaces.ViewModels
     public enum MultipleDisplayOption
     {
         OptimizeForCompatibility = 0,
-        OptimizeForBestAppearence = 1
+        OptimizeForBestAppearence = 1,
+        // The names the settings use: Office's RenderForMonitorDpi value, 1 to render for each
+        // monitor's DPI (best appearance), 0 not to adjust (compatibility).
+        DoNotAdjustForHighDpiDisplays = OptimizeForCompatibility,
+        Automatically = OptimizeForBestAppearence,
+        RenderForMonitorDpi = OptimizeForBestAppearence
     }
 }

@@ -5,6 +5,8 @@ using Elvera.Api.Data;
 
 namespace Elvera.AddIn.Settings
 {
+    using Domain = Elvera.Api.Data.Domain;
+
     /// <summary>
     /// User settings specific to What App is running
     /// </summary>

@@ -1,0 +1,8 @@
+namespace Elvera.AddIn.Utils.InstallationIntegrity
+{
+    /// <summary>What one validator found: ValidationOk or ValidationError; ToString gives the report line.</summary>
+    public interface IValidationResult
+    {
+        string ValidatorName { get; }
+    }
+}
