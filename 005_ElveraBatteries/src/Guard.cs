@@ -10,14 +10,14 @@ namespace Elvera.Batteries
         /// <summary>
         /// Returns value; a null value throws ArgumentNullException naming the argument.
         /// </summary>
-        public static T CheckIfNull<T>(T value, string name)
+        public static T CheckIfNull<T>(this T value, string name)
         {
             if (value == null)
                 throw new ArgumentNullException(name);
             return value;
         }
 
-        public static void ArgumentNotNull(object value, string name)
+        public static void ArgumentNotNull(this object value, string name)
         {
             if (value == null)
                 throw new ArgumentNullException(name);

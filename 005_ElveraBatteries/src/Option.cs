@@ -11,5 +11,13 @@ namespace Elvera.Batteries
         {
             return x.HasValue ? FSharpOption<T>.Some(x.Value) : null;
         }
+
+        /// <summary>
+        /// True for Some (None is null).
+        /// </summary>
+        public static bool IsSome<T>(this FSharpOption<T> x)
+        {
+            return FSharpOption<T>.get_IsSome(x);
+        }
     }
 }

@@ -15,5 +15,11 @@ namespace Elvera.AddIn.Interfaces
     Inconsistency,
     StyleGuide,
     FullSentenceRewrite,
+    VoxStyle,
+    CheckMarker,
+    UnknownWord,
+    DirectReplace,
+    PotentialProblem,
+    PassiveVoice,
   }
 }

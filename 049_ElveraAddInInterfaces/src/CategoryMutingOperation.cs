@@ -4,5 +4,7 @@ namespace Elvera.AddIn.Interfaces
   {
     Added,
     Removed,
+    Mute,
+    Unmute,
   }
 }

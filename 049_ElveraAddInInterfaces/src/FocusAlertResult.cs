@@ -4,5 +4,7 @@ namespace Elvera.AddIn.Interfaces
   {
     Ok,
     AlertDeleted,
+    Success,
+    Fail,
   }
 }

@@ -22,7 +22,7 @@ namespace Elvera.AddIn.Interfaces
         void SendEmotionFeedback(IEmotion emotion, EmotionFeedback userFeedback);
         Task<MuteResult> UnMuteCategories(Seq<string> categoryNames);
         IEnumerable<MutedCategoryInfo> GetMutedCategoryInfos();
-        IObservable<(string, CategoryMutingOperation)> MutedCategoryChanges { get; }
+        IObservable<(string category, CategoryMutingOperation operation)> MutedCategoryChanges { get; }
         Task<AddToDictionaryResult> AddToDictionary(IAlert alert);
         Task<FocusAlertResult> FocusAlert(IAlert alert, ISubAlert subAlert, int desiredAlertTop);
         IObservableProperty<bool> CanShowNextAlertsBlock { get; }

@@ -46,11 +46,11 @@ namespace Elvera.AddIn.Interfaces
 
     IObservable<AlertChanges> AlertChanges { get; }
 
-    IObservable<(int, Alert, (Action HideCard, Action ShowCard))> AlertReceived { get; }
+    IObservable<(int Revision, Alert Alert, (Action PositiveResult, Action NegativeResult) Actions)> AlertReceived { get; }
 
-    IObservable<(Finished submitResult, int submittedTextLength, TimeSpan roundtripTime, int alertProcessed, int alertSkipped)> FinishedRevision { get; }
+    IObservable<(Finished FinishedRevision, int Revision, TimeSpan CheckTime, int AlertsCount, int SubmitLength)> FinishedRevision { get; }
 
-    IObservable<(int originalPlagiarismCount, int scoredPlagiarismCount)> FinishedPlagiarismRevision { get; }
+    IObservable<(int Revision, int PrevSentRevision)> FinishedPlagiarismRevision { get; }
     IObservable<ITextDiff> TextChanged { get; }
 
     ObservableProperty<ISpellcheckingSession> SpellcheckingSession { get; }

@@ -1,5 +1,7 @@
 namespace Elvera.AddIn.Interfaces {
     public enum MarkerPlacementType {
-        Main, Focus, Both
+        Main, Focus, Both,
+        // Where a mark is drawn: under words, at an insertion point (caret), or over the focused part.
+        Word, Caret, InFocus, FOCUSED = InFocus
     }
 }

@@ -27,14 +27,14 @@ namespace Elvera.AddIn.Model
             // The map is immutable, so the set of filters is fixed here and only the counts
             // change.
             alertCount = new FSharpMap<ICheckingFilter, ObservableProperty<int>>(utscs.GetFilters().Where(f => !f.IsPlagiarism)
-                .Select(x => Tuple.Create(x, new ObservableProperty<int>(0, true))));
+                .Select(x => System.Tuple.Create(x, new ObservableProperty<int>(0, true))));
 
             // The appended zero source gives the sum at least one input, so it reads 0 when there
             // are no filters.
             All = alertCount.Select(y => (IObservable<int>) y.Value)
                 .Concat(new[] {Observable.Return(0)})
                 .CombineLatest(x => x.Sum())
-                .AsProperty(initial: 0);
+                .AsProperty(defaultValue: 0);
 
             // Recomputed on every settings push, and Switch drops the previous sum. Null settings
             // enable nothing, so the value is 0 until SetSettings is first called.
@@ -43,10 +43,10 @@ namespace Elvera.AddIn.Model
                         .Select(y => (IObservable<int>) y.Value)
                         .Concat(new[] {Observable.Return(0)})
                         .CombineLatest(x => x.Sum()))
-                    .Switch().AsProperty(initial: 0);
+                    .Switch().AsProperty(defaultValue: 0);
             
             Advanced = ByFilter(utscs.AdvancedFilter);
-            Muted = utscs.MutedFilter != null ? ByFilter(utscs.MutedFilter) : Observable.Return(0).AsProperty(initial: 0);
+            Muted = utscs.MutedFilter != null ? ByFilter(utscs.MutedFilter) : Observable.Return(0).AsProperty(defaultValue: 0);
         }
 
         public IObservableProperty<int> All { get; }
@@ -75,7 +75,7 @@ namespace Elvera.AddIn.Model
                         : Observable.Return(0)
                 })
                 .CombineLatest(x => x.Sum())
-                .AsProperty(initial: 0);
+                .AsProperty(defaultValue: 0);
                
         
         public void IncreaseByAlert(IAlert alert)

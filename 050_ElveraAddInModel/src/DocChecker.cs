@@ -239,10 +239,10 @@ namespace Elvera.AddIn.Model
                 checker.AlertRemoved.Subscribe(alertProcessor.AlertRemoved),
                 checker.Emotions.Subscribe(alertProcessor.EmotionsUpdated),
                 checker.FinishedRevision.Subscribe(
-                    options => OnFinishedRevision(options.Revision, options.Rev, options.CheckTime, options.AlertsCount,
+                    options => OnFinishedRevision(options.FinishedRevision, options.Revision, options.CheckTime, options.AlertsCount,
                         options.SubmitLength)),
                 checker.FinishedPlagiarismRevision.Subscribe(
-                    options => OnFinishedPlagiarismRevision(options.Revision, options.RelatedRevision))
+                    options => OnFinishedPlagiarismRevision(options.Revision, options.PrevSentRevision))
             );
 
         /// <summary>
@@ -739,6 +739,38 @@ namespace Elvera.AddIn.Model
             }
         }
 
+        /// <summary>
+        /// Places a found alert. One similar to an alert already placed is merged into it;
+        /// otherwise it is added to the units and the alerts once each of its ranges has a range in
+        /// the document, and dropped (with the tags already made) when one of them can't be placed.
+        /// A plagiarism alert raises the document's plagiarism percentage to its own.
+        /// </summary>
+        private void AlertFound(AlertFoundInfo alertFoundInfo)
+        {
+            var alert = alertFoundInfo.Alert;
+            var similarAlert = units.FindSimilarAlert(alert);
+            if (similarAlert.IsSome)
+            {
+                similarAlert.Iter(existingAlert => UpdateAlert(existingAlert, alert));
+                return;
+            }
+
+            var multirangeAlerts = alert.GetAllMultirangeAlerts();
+            if (!multirangeAlerts.All(AllRangesInitialized))
+            {
+                multirangeAlerts.ToList().ForEach(DisposeAllAlertRanges);
+                Log.Debug($"DROPPING ALERT #{alert.AlertId}: its ranges can't be placed in the document.");
+                return;
+            }
+
+            units.AddAlert(alert);
+            alerts.Add(alert);
+            if (alertFoundInfo.PlagiarismPercentage > (plagiarismPercentSubject.Value ?? 0))
+            {
+                plagiarismPercentSubject.Set(alertFoundInfo.PlagiarismPercentage);
+            }
+        }
+
         private void TickProcessAlertsToAdd()
         {
             alertProcessor.GetNextAlertToAdd()
@@ -1014,6 +1046,9 @@ namespace Elvera.AddIn.Model
             }
         }
 
+        /// <summary>The add-in puts no items of its own on Word's context menu.</summary>
+        public IEnumerable<ContextMenuItem> GetContextMenuItemsForSelection(Selection sel) => Enumerable.Empty<ContextMenuItem>();
+
         public void OnDocumentSelectionChanged(Selection sel)
         {
             CheckIfSelectionChanged(sel);
@@ -1250,7 +1285,7 @@ namespace Elvera.AddIn.Model
         {
             return Try(() =>
             {
-                ApiModel.MuteCategories(muteType, muteCategories)
+                ApiModel.Mute(muteType, MuteScope.Global, muteCategories)
                         .StartAsTaskSafe(
                             alertAck =>
                             {
@@ -1262,6 +1297,19 @@ namespace Elvera.AddIn.Model
                 return new MuteResult(AlertActionResult.Success,
                     undo == null ? null : (Func<Task<AlertActionResult>>) (() => RunInWordThread(undo)));
             });
+        }
+
+        /// <summary>
+        /// The server's acknowledgement of a feedback carries the document's new outcome scores,
+        /// when it has them.
+        /// </summary>
+        private void UpdateOutcomeScores(Microsoft.FSharp.Core.FSharpOption<FeedbackAlertAck> alertAck)
+        {
+            var outcomeScores = alertAck?.Value?.outcomeScores;
+            if (outcomeScores != null)
+            {
+                checker.OutcomeScores.Set(outcomeScores.Value);
+            }
         }
 
         #endregion

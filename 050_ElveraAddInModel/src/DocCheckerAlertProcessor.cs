@@ -3,7 +3,6 @@ using System.Collections.Concurrent;
 using Elvera.Api.Data;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.ToneDetector;
-using Elvera.Api.Response;
 using LanguageExt;
 using static LanguageExt.Prelude;
 

@@ -3,7 +3,6 @@ using Elvera.AddIn.Utils;
 using Elvera.Auth.Data;
 using Elvera.Auth.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using LanguageExt;
 using System;

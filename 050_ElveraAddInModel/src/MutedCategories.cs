@@ -129,7 +129,7 @@ namespace Elvera.AddIn.Model
             }
         }
 
-        public Seq<(string Name, string Description)> GetMutedCategories()
+        public Seq<(string category, string description)> GetMutedCategories()
         {
             // Read without taking lockObj.
             return mutedCategories.ToSeq();

@@ -7,20 +7,31 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows;
 using Elvera.AddIn.Interfaces;
+using Elvera.AddIn.Interfaces.MultiRangeAlerts;
+using Elvera.AddIn.Interfaces.SortedAlertCollections;
+using Elvera.AddIn.Model.AlertPositionManager;
 using Elvera.Logging;
 using NetOffice.WordApi;
 using NetOffice.WordApi.Enums;
 using Font = NetOffice.WordApi.Font;
+using Window = NetOffice.WordApi.Window;
+using FontStyle = System.Drawing.FontStyle;
 
 namespace Elvera.AddIn.Model
 {
+	/// <summary>
+	/// Measures where the visible alerts stand on screen, for the marks drawn over the document:
+	/// for each highlight of an alert (a hidden one aside) the rectangles of its lines, as the
+	/// active window's GetPoint reports them, marked as words, an insertion point (caret) or the
+	/// focused part; the alert's top is that of its first rectangle.
+	/// </summary>
 	internal class OnTopWindowPositionManager : IAlertPositionManager, IDisposable
 	{
 		private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<OnTopWindowPositionManager>();
-		private readonly Subject<IEnumerable<IAlert>> alertTopChanged = new Subject<IEnumerable<IAlert>>();
+		private readonly Subject<IEnumerable<IMultirangeAlert>> alertTopChanged = new Subject<IEnumerable<IMultirangeAlert>>();
 		private readonly Subject<Unit> alertPositionChanged = new Subject<Unit>();
 		private readonly Func<Window> GetActiveWindow;
-		private readonly SortedAlertCollection visibleAlerts;
+		private readonly IAlertCollection visibleAlerts;
 		private const int AlertsSplitCount = 20;
 
 		private Dictionary<Tuple<string, int>, PositionInfoData> alertsPositionCache = new Dictionary<Tuple<string, int>, PositionInfoData>();
@@ -28,10 +39,10 @@ namespace Elvera.AddIn.Model
 		private Dictionary<Tuple<int, int>, ParagraphInfo> paragraphInfo = new Dictionary<Tuple<int, int>, ParagraphInfo>();
 		private bool DontUseHTMLParagraphAutoSpacing = false;
 
-		public IObservable<IEnumerable<IAlert>> AlertTopChanged => this.alertTopChanged;
+		public IObservable<IEnumerable<IMultirangeAlert>> MultirangeAlertTopChanged => this.alertTopChanged;
 		public IObservable<Unit> AlertPositionChanged => this.alertPositionChanged;
 
-		public OnTopWindowPositionManager(Func<Window> getActiveWindow, SortedAlertCollection visibleAlerts, int alertsSplitCount = AlertsSplitCount)
+		public OnTopWindowPositionManager(IOfficeWindow officeWindow, Func<Window> getActiveWindow, PointF dpi, IAlertCollection visibleAlerts, int alertsSplitCount = AlertsSplitCount)
 		{
 			this.GetActiveWindow = getActiveWindow;
 			this.visibleAlerts = visibleAlerts;
@@ -151,7 +162,7 @@ namespace Elvera.AddIn.Model
 					using(wnd = GetActiveWindow())
 					{
 						var alertsWithChangedTop = alerts.Skip(i).Take(takeCount)
-							.Where(a => UpdateAlertTop(visibleRangeStart, visibleRangeEnd, (XAlert)a, wnd)).ToList();
+							.Where(a => UpdateMultirangeAlertPos(visibleRangeStart, visibleRangeEnd, a, wnd)).ToList();
 						if (alertsWithChangedTop.Count > 0)
 							alertTopChanged.OnNext(alertsWithChangedTop);
 					}
@@ -178,17 +189,38 @@ namespace Elvera.AddIn.Model
 			yield return Unit.Default;
 		}
 
-		public bool UpdateAlertTop(int visibleRangeStart, int visibleRangeEnd, XAlert alert, Window window = null)
+		public bool UpdateMultirangeAlertPos(int visibleRangeStart, int visibleRangeEnd, IMultirangeAlert alert, Window window = null)
 		{
 			var wnd = window ?? GetActiveWindow();
 			if (wnd == null) return false;
 
-			var newTopAndPositionInfo = GetAlertPos(visibleRangeStart, visibleRangeEnd, alert, wnd);
+			var newTop = -1;
+			var positionInfo = new List<AlertPositionInfo>();
+			var index = 0;
+			foreach (var highlight in alert.Highlights.Where(h => h.Type != HighlightType.Hide))
+			{
+				var range = XAlertTag.GetRange(highlight);
+				if (range == null)
+					continue;
+				var key = $"{alert.ParentAlert.AlertId}:{alert.LocalId}:{index++}";
+				var type = highlight.Type == HighlightType.Focus ? MarkerPlacementType.InFocus : MarkerPlacementType.Word;
+				var highlightPos = range.Start == range.End
+					? GetCaretPos(visibleRangeStart, visibleRangeEnd, range, wnd)
+					: GetAlertPos(visibleRangeStart, visibleRangeEnd, range, key, wnd);
+				if (newTop == -1)
+					newTop = highlightPos.Item1;
+				positionInfo.AddRange(highlightPos.Item2.Select(p => new AlertPositionInfo
+				{
+					Position = p.Position,
+					LineSpacing = p.LineSpacing,
+					SpaceAfter = p.SpaceAfter,
+					Type = range.Start == range.End ? MarkerPlacementType.Caret : type
+				}));
+			}
 			if (window == null)
 				wnd.Dispose();
 
-			var newTop = newTopAndPositionInfo.Item1;
-			alert.PositionInfo = newTopAndPositionInfo.Item2;
+			alert.PositionInfo = positionInfo;
 			alert.IsPositionRelative = false;
 
 			// True only when the top changed, which is what selects alerts for AlertTopChanged.
@@ -311,13 +343,21 @@ namespace Elvera.AddIn.Model
 			return this.paragraphInfo[paragraphRange];
 		}
 
-		private Tuple<int, List<AlertPositionInfo>> GetAlertPos(int visibleRangeStart, int visibleRangeEnd, IAlert alert, Window wnd)
+		/// <summary>An insertion point in the visible range: the caret's place, as wide as GetPoint reports it.</summary>
+		private Tuple<int, List<AlertPositionInfo>> GetCaretPos(int visibleRangeStart, int visibleRangeEnd, Range range, Window wnd)
+		{
+			if (range.Start < visibleRangeStart || range.Start > visibleRangeEnd)
+				return AlertPositionInfo.EmptyRes.ToTuple();
+			wnd.GetPoint(out var x, out var y, out var w, out var h, range);
+			return Tuple.Create(y, new List<AlertPositionInfo> { new AlertPositionInfo { Position = new Rect(x, y, w, h) } });
+		}
+
+		private Tuple<int, List<AlertPositionInfo>> GetAlertPos(int visibleRangeStart, int visibleRangeEnd, Range alertRangeTemp, string alertKey, Window wnd)
 		{
 			bool shouldDisposeAlertRange = false;
 			Range alertRange = null;
 			try
 			{
-				var alertRangeTemp = XAlertTag.GetHighlightRange(alert);
 				if (alertRangeTemp != null)
 				{
 					var alertRangeStart = alertRangeTemp.Start;
@@ -326,7 +366,7 @@ namespace Elvera.AddIn.Model
 					// ranges are clipped to the visible range below, on a duplicate so the alert's
 					// own range is left untouched.
 					if (alertRangeEnd <= visibleRangeStart || alertRangeStart >= visibleRangeEnd) // is alert range visible?
-						return AlertPositionInfo.EmptyRes;
+						return AlertPositionInfo.EmptyRes.ToTuple();
 
 					if (alertRangeStart < visibleRangeStart && alertRangeEnd > visibleRangeStart)
 						alertRangeStart = visibleRangeStart;
@@ -354,7 +394,7 @@ namespace Elvera.AddIn.Model
 							using (var range = p.Range)
 							{
 								var paragraphInfo = GetParagraphInfo(p, range, visibleRangeEnd, wnd);
-								var key = Tuple.Create(alert.AlertId, 0);
+								var key = Tuple.Create(alertKey, 0);
 								visibleAlertsSet.Add(key);
 								return GetAlertPositionInfo(key, alertRange, wnd, paragraphInfo);
 							}
@@ -388,7 +428,7 @@ namespace Elvera.AddIn.Model
 										// The index counts only paragraphs that produced geometry,
 										// so the cache key (alert id, n) stays stable while empty
 										// paragraphs are skipped.
-										var key = Tuple.Create(alert.AlertId, idx++);
+										var key = Tuple.Create(alertKey, idx++);
 										visibleAlertsSet.Add(key);
 										var res = GetAlertPositionInfo(key, rangeDup, wnd, paragraphInfo);
 										if (shouldSetAlertTop)
@@ -408,7 +448,7 @@ namespace Elvera.AddIn.Model
 			catch (Exception e)
 			{
 				log.DebugException("GetAlertPos", e);
-				return AlertPositionInfo.EmptyRes;
+				return AlertPositionInfo.EmptyRes.ToTuple();
 			}
 			finally
 			{
@@ -416,7 +456,7 @@ namespace Elvera.AddIn.Model
 					alertRange.Dispose();
 			}
 
-			return AlertPositionInfo.EmptyRes;
+			return AlertPositionInfo.EmptyRes.ToTuple();
 		}
 
 		private Tuple<int, List<AlertPositionInfo>> GetAlertPositionInfo(Tuple<string, int> alertIdAndParagraphNumber, Range range,

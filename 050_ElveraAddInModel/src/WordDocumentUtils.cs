@@ -28,7 +28,7 @@ namespace Elvera.AddIn.Model
 
                 string fileName =
                     !string.IsNullOrEmpty(fullName) && fullName.Contains("\\")
-                        ? Utils.Try(() => Path.GetFileName(fullName), () => null)
+                        ? Batteries.Utils.Try(() => Path.GetFileName(fullName), () => null)
                         : null;
 
                 hash = !string.IsNullOrEmpty(fileName) ? fileName.GetHashCode() : DateTime.Now.ToFileTimeUtc();

@@ -15,7 +15,7 @@ namespace Elvera.AddIn.Model
     [Serializable]
     class XAffectedZone
     {
-        private static readonly ILoggerEx log = Logging.GetLogger<XAffectedZone>();
+        private static readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<XAffectedZone>();
 
         /// <summary>
         /// Kept in descending AlertPriority order by AddAlert. The capacity is 1 because a zone

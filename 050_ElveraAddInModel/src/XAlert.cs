@@ -24,7 +24,7 @@ namespace Elvera.AddIn.Model
     [Serializable]
     public class XAlert : IAlert, IMultirangeAlert, IAlertUnderline
     {
-        private static readonly ILoggerEx Log = Logging.GetLogger<XAlert>();
+        private static readonly ILoggerEx Log = Elvera.Logging.Logging.GetLogger<XAlert>();
 
         #region Constants
 
@@ -316,7 +316,7 @@ namespace Elvera.AddIn.Model
                 // 7 = 13. The smallest value across alternatives wins.
                 replacementContextEndOffSet = hasAlternatives
                     ? transformJson.alternatives.Value.Select(a => transformJson.context.end - transformJson.context.start - a.operations
-                        .Reverse()
+                        .AsEnumerable().Reverse()
                         .SkipWhile(o => o is TransformJsonAlternativeOp.Retain i && i.attributes == null)
                         .Sum(o => (o as TransformJsonAlternativeOp.Retain)?.retain ?? (o as TransformJsonAlternativeOp.Delete)?.delete ?? 0))
                         .Min()

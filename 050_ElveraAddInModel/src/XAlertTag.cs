@@ -21,7 +21,7 @@ namespace Elvera.AddIn.Model
         /// Shared by every tag and only ever grows. Mark records each style it draws, so
         /// UnderlineStyleWasUsed can tell this add-in's underlines from the user's own.
         /// </summary>
-        private static readonly HashSet<AlertHighlightStyle> usedUnderlineStyles = new HashSet<AlertHighlightStyle>();
+        private static readonly System.Collections.Generic.HashSet<AlertHighlightStyle> usedUnderlineStyles = new System.Collections.Generic.HashSet<AlertHighlightStyle>();
 
         public readonly Range HighlightRange;
         public readonly Range ReplacementRange;
@@ -52,7 +52,7 @@ namespace Elvera.AddIn.Model
 
         public static Option<XAlertTag> TryGetTag(IAlertRange alertRange)
         {
-            return (alertRange?.Tag as XAlertTag).ToOption();
+            return Prelude.Optional(alertRange?.Tag as XAlertTag);
         }
 
         /// <summary>

@@ -36,11 +36,11 @@ namespace Elvera.AddIn.Model
 		private readonly Dictionary<string, XAlert> alertByAlertId = new Dictionary<string, XAlert>();
 
 		private readonly ObservableProperty<AlertSelection> focusedAlert =
-			new ObservableProperty<AlertSelection>(allowPulse: true);
+			new ObservableProperty<AlertSelection>(distinctUntilChanged: false);
 		private readonly ObservableProperty<IAlert> updatedAlert =
-			new ObservableProperty<IAlert>(allowPulse: false);
+			new ObservableProperty<IAlert>(distinctUntilChanged: true);
 		private readonly ObservableProperty<AlertSelection> focusedVisibleAlert = 
-			new ObservableProperty<AlertSelection>(allowPulse: true);
+			new ObservableProperty<AlertSelection>(distinctUntilChanged: false);
 		private XAlert addToDictionaryCandidate;
 		private XAlert lastIgnored;
 		private Action commitLastAction;
@@ -350,7 +350,7 @@ namespace Elvera.AddIn.Model
 			log.Debug("Failed to update alert #" + alertChanges.id + " with changes. NOT FOUND");
 		}
 
-		public (IList<IMultirangeAlert> insertAlerts, IList<IMultirangeAlert> deleteMultirangeAlerts, IList<IMultirangeAlert> insertMultirangeAlerts) UpdateAlert(IAlert originalAlert, IAlert updateAlert)
+		public (IList<IMultirangeAlert> deletedMistakes, IList<IMultirangeAlert> addedMistakes, IList<IMultirangeAlert> updatedMistakes) UpdateAlert(IAlert originalAlert, IAlert updateAlert)
 		{
 			// A non-XAlert gives default, meaning all three lists are null.
 			if (!(originalAlert is XAlert alert))

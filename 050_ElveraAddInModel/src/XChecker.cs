@@ -576,7 +576,7 @@ namespace Elvera.AddIn.Model
 
 		private IDisposable SubscribeToSubmitResult(int revision, IRoundtripMetricsMeasurable metric, SubmitResult submitResult) =>
 			new CompositeDisposable(
-				submitResult.Alerts.Subscribe(alert => { OnAlertReceived(revision, alert, alert.Actions); }),
+				submitResult.Alerts.Subscribe(alert => { OnAlertReceived(revision, alert, (PositiveResult: null, NegativeResult: null)); }),
 				submitResult.AlertChanges.Subscribe(OnAlertChanges)
 			);
 

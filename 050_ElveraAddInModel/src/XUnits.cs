@@ -25,7 +25,7 @@ namespace Elvera.AddIn.Model
 		private readonly SortedList<int, IEnumerable<CapiTextOperation>> revisionTextOperations = new SortedList<int, IEnumerable<CapiTextOperation>>();
 		private readonly SortedSet<int> revisionTextOpsToDelete = new SortedSet<int>();
 		public IEnumerable<CapiTextOperation> CurrentTextOperations { get; set; }
-		private static readonly ILoggerEx Logger = Logging.GetLogger<XUnits>();
+		private static readonly ILoggerEx Logger = Elvera.Logging.Logging.GetLogger<XUnits>();
 
 		public bool CheckFinished
 		{

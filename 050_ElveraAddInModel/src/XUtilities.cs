@@ -488,7 +488,7 @@ namespace Elvera.AddIn.Model
         ///     Hence it is not recommended to use GetRangeIgnoreFormattingImproved method for ranges that contain nested
         ///     FOLDINGTABLEs in the initial and/or the final parts of the range.
         /// </summary>
-        public static Range GetRangeIgnoreFormattingImproved(Range unitRange, int start, int length)
+        public static Range GetRangeIgnoreFormattingImproved(this Range unitRange, int start, int length)
         {
             // Text is read once and passed to MoveRange, so it is not fetched again there.
             var unitText = unitRange.Text;

@@ -360,7 +360,8 @@ namespace AlertJson
 
             public override JsonReader<SubAlert> Invoke(TransformJson transform)
             {
-                return readJson.Return(new SubAlert(id, label, transform));
+                return readJson.Bind(JsonR.optOptionField("highlightText", JsonR.@string),
+                    FSharpFunc<FSharpOption<string>, JsonReader<SubAlert>>.FromConverter(highlightText => readJson.Return(new SubAlert(id, label, transform, highlightText?.Value))));
             }
         }
 

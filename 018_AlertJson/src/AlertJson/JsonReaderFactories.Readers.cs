@@ -124,8 +124,10 @@ namespace AlertJson
 
             public override JsonReader<AlertExtraProperties> Invoke(Tuple<string, string, string, FSharpOption<bool>, FSharpOption<string>, FSharpOption<string>, bool, Tuple<FSharpOption<bool>>> rest)
             {
-                return AutoOpens.readJson.Return(new AlertExtraProperties(yr, ys, yt, yu, yv, yw, yx, yy, yz, za,
-                    rest.Item1, rest.Item2, rest.Item3, rest.Item4, rest.Item5, rest.Item6, rest.Item7, rest.Rest.Item1));
+                // "enhancement" marks an alert that enhances the text rather than mending it.
+                return AutoOpens.readJson.Bind(orDefault("enhancement", false, JsonR.@bool),
+                    FSharpFunc<bool, JsonReader<AlertExtraProperties>>.FromConverter(enhancement => AutoOpens.readJson.Return(new AlertExtraProperties(yr, ys, yt, yu, yv, yw, yx, yy, yz, za,
+                    rest.Item1, rest.Item2, rest.Item3, rest.Item4, rest.Item5, rest.Item6, rest.Item7, rest.Rest.Item1, enhancement))));
             }
         }
 

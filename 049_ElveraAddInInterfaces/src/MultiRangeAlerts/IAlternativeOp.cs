@@ -10,6 +10,12 @@ namespace Elvera.AddIn.Interfaces.MultiRangeAlerts
         Main, // main part of the suggestion, e.g. in suggestion "commas -> comas" the "->" operation should be "Main"
         Important, // important part of the suggestion, e.g. in suggestion "something [something_else]" the "[]" characters should be "Important"
                    // in suggestion "the problem" -> "a problem" the space operation should be "Main" and the rest "Important".
+        Unknown,
+        Retain,
+        Replacement,
+        StrongEmphasis,
+        Non_Equals,
+        Equals,
     }
 
     public interface IAlternativeOp : IEquatable<IAlternativeOp>

@@ -8,7 +8,8 @@ namespace Elvera.AddIn.Interfaces.MultiRangeAlerts
     {
         Main,
         Focus,
-        Both
+        Both,
+        Hide
     }
     
     public interface IHighlight: IAlertRange

@@ -15,6 +15,10 @@ namespace Elvera.AddIn.Interfaces.ToneDetector
         /// </summary>
         Undefined = 0,
         On,
-        Off
+        Off,
+        BrandTone,
+        NotBrandTone,
+        NotDetected,
+        Selected
     }
 }

@@ -5,6 +5,10 @@ namespace Elvera.AddIn.Interfaces.ToneDetector
         Neutral = 0,
         OnBrand,
         OffBrandLow,
-        OffBrandHigh
+        OffBrandHigh,
+        Undefined,
+        Good,
+        Bad,
+        Risky
     }
 }

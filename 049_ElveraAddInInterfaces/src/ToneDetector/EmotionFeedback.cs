@@ -3,6 +3,8 @@ namespace Elvera.AddIn.Interfaces.ToneDetector
     public enum EmotionFeedback
     {
         Liked,
-        Disliked
+        Disliked,
+        Like,
+        Dislike
     }
 }

@@ -15,6 +15,9 @@ namespace Elvera.AddIn.Interfaces.ToneDetector
         Low,
         Moderate,
         High,
-        VeryHigh
+        VeryHigh,
+        Subtle,
+        Medium,
+        Strong
     }
 }

@@ -6,6 +6,8 @@ using Elvera.Api.Data;
 
 namespace Elvera.AddIn.Model.Checking
 {
+    using Domain = Elvera.Api.Data.Domain;
+
     /// <summary>
     /// Each Toggle and Set method returns a new settings object built on a copy of EnabledFilters
     /// and leaves this one unchanged. The exception is ToggleApp and ToggleOnlyGroupApp, which

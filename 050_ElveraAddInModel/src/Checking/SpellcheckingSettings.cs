@@ -5,6 +5,8 @@ using Elvera.Api.Data;
 
 namespace Elvera.AddIn.Model.Checking
 {
+    using Domain = Elvera.Api.Data.Domain;
+
     public class SpellcheckingSettings
         : ICheckingSettings
     {

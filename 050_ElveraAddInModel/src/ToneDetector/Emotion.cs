@@ -48,7 +48,7 @@ namespace Elvera.AddIn.Model.ToneDetector {
                 emotionData.confidence,
                 intensityLevel,
                 brandToneLabel,
-                FSharp.fs(emotionData.brandToneDescription),
+                LanguageExt.FSharp.fs(emotionData.brandToneDescription),
                 Option<EmotionFeedback>.None);
         }
 

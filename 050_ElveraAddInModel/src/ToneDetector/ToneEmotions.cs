@@ -30,7 +30,7 @@ namespace Elvera.AddIn.Model.ToneDetector {
             return new ToneEmotions(
                 listEmotions,
                 emotions.brandTonesEnabled?.Value ?? false,
-                FSharp.fs(emotions.institutionLogo));
+                LanguageExt.FSharp.fs(emotions.institutionLogo));
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Elvera.Api.Data
         public string id => this._id;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public AlertExtraProperties extraProperties => this._extraProperties;
+        public AlertExtraProperties extra_properties => this._extraProperties;
 
         public static JsonReader<AlertChanges> jsonReader =>
             AutoOpens.readJson.Bind(JsonR.@field("id", JsonR.Weak.@string), new AlertJson.JsonReaderFactories.AlertChangesReader());

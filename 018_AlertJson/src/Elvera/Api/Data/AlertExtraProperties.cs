@@ -47,8 +47,10 @@ namespace Elvera.Api.Data
         internal bool zh;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal FSharpOption<bool> zi;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal bool zj;
 
-        public AlertExtraProperties(string url, int priority, string source_title, string source_url, bool show_title, bool did_you_mean, bool free_premium, int percent, FSharpOption<double> progress, string progressMessage, string reference_apa, string reference_chicago, string reference_mla, FSharpOption<bool> add_to_dict, FSharpOption<string> voxCompanyName, FSharpOption<string> voxLogoUrl, bool emogenie, FSharpOption<bool> full_sentence_rewrite)
+        public AlertExtraProperties(string url, int priority, string source_title, string source_url, bool show_title, bool did_you_mean, bool free_premium, int percent, FSharpOption<double> progress, string progressMessage, string reference_apa, string reference_chicago, string reference_mla, FSharpOption<bool> add_to_dict, FSharpOption<string> voxCompanyName, FSharpOption<string> voxLogoUrl, bool emogenie, FSharpOption<bool> full_sentence_rewrite, bool enhancement)
         {
             this.yr = url;
             this.ys = priority;
@@ -68,6 +70,7 @@ namespace Elvera.Api.Data
             this.zg = voxLogoUrl;
             this.zh = emogenie;
             this.zi = full_sentence_rewrite;
+            this.zj = enhancement;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
@@ -124,9 +127,12 @@ namespace Elvera.Api.Data
         [CompilationMapping(SourceConstructFlags.Field, 17)]
         public FSharpOption<bool> full_sentence_rewrite => this.zi;
 
+        [CompilationMapping(SourceConstructFlags.Field, 18)]
+        public bool enhancement => this.zj;
+
         /// <summary>The properties of an alert that has no "extra_properties".</summary>
         public static AlertExtraProperties empty =>
-            new AlertExtraProperties(null, 0, null, null, false, false, false, 0, null, null, null, null, null, null, null, null, false, null);
+            new AlertExtraProperties(null, 0, null, null, false, false, false, 0, null, null, null, null, null, null, null, null, false, null, false);
 
         public static JsonReader<AlertExtraProperties> jsonReader =>
             AutoOpens.readJson.Bind(AlertJson.JsonReaderFactories.extraPropertiesHeadReader, new AlertJson.JsonReaderFactories.AlertExtraPropertiesReader());

@@ -36,5 +36,24 @@ namespace Elvera.Api.Data
                 actions = FSharpList<CapiTextTransformAction>.Cons(CapiTextTransformAction.NewDelete(position, oldText), actions);
             return NewCapiTextOperation(actions);
         }
+
+        /// <summary>
+        /// The edit that turns oldText at position into newText, as the deletions and insertions
+        /// of their character diff, each at its place in the text as the earlier ones left it.
+        /// </summary>
+        public static CapiTextOperation CreateComparing(int position, string oldText, string newText)
+        {
+            var actions = new System.Collections.Generic.List<CapiTextTransformAction>();
+            foreach (var diff in new DiffMatchPatch.diff_match_patch().diff_main(oldText, newText))
+            {
+                if (diff.operation == DiffMatchPatch.Operation.DELETE)
+                    actions.Add(CapiTextTransformAction.NewDelete(position, diff.text));
+                else if (diff.operation == DiffMatchPatch.Operation.INSERT)
+                    actions.Add(CapiTextTransformAction.NewInsert(position, diff.text));
+                if (diff.operation != DiffMatchPatch.Operation.DELETE)
+                    position += diff.text.Length;
+            }
+            return NewCapiTextOperation(ListModule.OfSeq(actions));
+        }
     }
 }

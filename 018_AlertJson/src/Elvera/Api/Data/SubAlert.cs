@@ -17,12 +17,15 @@ namespace Elvera.Api.Data
         internal FSharpOption<string> _label;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal TransformJson _transformJson;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        internal string _highlightText;
 
-        public SubAlert(string id, FSharpOption<string> label, TransformJson transformJson)
+        public SubAlert(string id, FSharpOption<string> label, TransformJson transformJson, string highlightText)
         {
             this._id = id;
             this._label = label;
             this._transformJson = transformJson;
+            this._highlightText = highlightText;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
@@ -33,6 +36,9 @@ namespace Elvera.Api.Data
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
         public TransformJson transformJson => this._transformJson;
+
+        [CompilationMapping(SourceConstructFlags.Field, 3)]
+        public string highlightText => this._highlightText;
 
         public static JsonReader<SubAlert> jsonReader =>
             AutoOpens.readJson.Bind(JsonR.@field("id", JsonR.Weak.@string), new AlertJson.JsonReaderFactories.SubAlertLabelReader());

@@ -41,6 +41,9 @@ namespace Elvera.Api.Interfaces
 
         public bool IsActive => this is Active;
 
+        /// <summary>The active session's state; the default value while the session is not active.</summary>
+        public T Session => this is Active active ? active.Item : default(T);
+
         [Serializable]
         internal sealed class _Inactive : SessionStatus<T>
         {

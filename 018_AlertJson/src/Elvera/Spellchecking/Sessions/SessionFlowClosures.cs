@@ -66,8 +66,13 @@ namespace Elvera.Spellchecking.Sessions
                 // A reply without a readable "sid" still counts as started, with an empty session
                 // id; only a call error produces a bad session.
                 string sessionId = sid == null ? "" : sid.Item;
+                // The muted categories come as "userMuteCategories"; a reply without them (or with
+                // unreadable ones) mutes none.
+                JsonReader<MutedCategory[]> mutedReader = JsonReader<MutedCategory[]>.op_DotDivideBang(
+                    new Tuple<string, MutedCategory[]>("userMuteCategories", new MutedCategory[0]), JsonR.arrayOf(MutedCategory.jsonReader));
+                Result<MutedCategory[], JsonError>.Ok muted = mutedReader.Item.Invoke(initial) as Result<MutedCategory[], JsonError>.Ok;
                 // A new session state always starts with a counter of 0.
-                return builder.Return(StartOutcome.NewSessionOk(CapiStartResult.NewStarted(new CapiSessionState(sessionId, 0))));
+                return builder.Return(StartOutcome.NewSessionOk(CapiStartResult.NewStarted(new CapiSessionState(sessionId, 0, muted == null ? new MutedCategory[0] : muted.Item))));
             }
         }
 

@@ -25,7 +25,7 @@ namespace Elvera.AddIn.Model.UE.ViewModel
     {
         private readonly Dispatcher dispatcher;
 
-        private readonly ILoggerEx log = Logging.GetLogger<OverlayUnderlinesMarker>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<OverlayUnderlinesMarker>();
         private readonly IAlertVisibilityPriority alertVisibilityPriority;
         private readonly IOfficeWindow officeWindow;
         private readonly IDocumentSpecificTrackingClient tracking;
