@@ -145,7 +145,9 @@ namespace Elvera.Tests.UI
             Assert.Equal(2, changes);
             Assert.Equal(length, service.CurrentRecording.Bind(r => r.RecordingLength).IfNone(TimeSpan.Zero));
             var line = Assert.Single(lines.ToList().Wait());
-            Assert.Equal(("hello", true, 1L), (line.Text, line.IsFinal, line.Timestamp));
+            Assert.Equal(("hello", true), (line.Text, line.IsFinal));
+            // Timed by the audio received when it was dictated: at least the 1.05 s waited for.
+            Assert.InRange(line.Timestamp, 1L, (long)length.TotalSeconds);
             var frames = levels.ToList().Wait();
             // One frame a buffer; buffers before the test subscribed are not replayed.
             Assert.InRange(frames.Count, 1, length.Ticks / TimeSpan.FromMilliseconds(100).Ticks);
