@@ -22,12 +22,9 @@ using Elvera.AddIn.Connect.ActiveX;
 using Elvera.AddIn.Connect.Integration;
 using Elvera.AddIn.Connect.OfficeWindow;
 using Elvera.AddIn.Model;
-using Elvera.AddIn.Model.DocumentProps;
 using Elvera.AddIn.Model.DocumentStorage;
-using Elvera.AddIn.Model.Settings;
 using Elvera.AddIn.Settings;
 using Elvera.AddIn.UI.Helpers;
-using Elvera.AddIn.ViewModel;
 using Elvera.Api;
 using Elvera.Api.Interfaces;
 using Elvera.Auth.Data;
@@ -1202,7 +1199,7 @@ namespace Elvera.AddIn.Connect
             log.Debug(serializedValue);
 
             int? individualMeasurement =
-                ThreadUsageTracker.GetIndividualMeasurement(IndividualMeasurementType.ElveraButtonShow);
+                ThreadUsageTracker.GetIndividualMeasurement(IndividualMeasurementType.StartingElvera);
             tracking.Metrics.UIInitializationMetrics.OnStartingElveraButtonInited(individualMeasurement);
             log.Debug($"Starting Elvera button show time (ms): {individualMeasurement ?? -1}");
         }

@@ -13,31 +13,19 @@ namespace Elvera.AddIn.Connect
 
     using Extensibility;
 
-    using Elvera.AddIn.Connect.Ninject;
     using Elvera.AddIn.Interfaces;
     using Elvera.AddIn.UI;
-    using Elvera.AddIn.UI.EditorActions;
-    using Elvera.AddIn.UI.Model;
-    using Elvera.AddIn.UI.ProgressOverlayManager;
     using Elvera.AddIn.UI.Properties;
-    using Elvera.AddIn.UI.Utils;
     using Elvera.AddIn.UI.View;
     using Elvera.AddIn.UI.View.Ribbon;
-    using Elvera.AddIn.UI.View.Word;
     using Elvera.Auth;
     using Elvera.Logging;
-    using Elvera.Logging.NLog;
     using Elvera.Multitasking;
 
     using JetBrains.Annotations;
 
     using NLog;
 
-    using HostOfficeApplicationEventsHandler = Elvera.AddIn.Connect.OfficeWindow.HostOfficeApplicationEventsHandler;
-    using ILogger = Elvera.Logging.ILogger;
-    using Logger = Elvera.Logging.Logger;
-    using OfficeApplication = Elvera.AddIn.Interfaces.OfficeApplication;
-    using WordDocumentWindow = Elvera.AddIn.UI.Word.WordDocumentWindow;
 
     #endregion
 

@@ -10,7 +10,6 @@ using Elvera.AddIn.UI.View.Ribbon;
 using Elvera.AddIn.UI.View.ViewsNew;
 using Elvera.AddIn.UI.View.ViewsNew.ToneDetector;
 using Elvera.AddIn.Utils;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using Elvera.Tracking;
 using Ninject;

@@ -1,10 +1,6 @@
 namespace Elvera.AddIn.Connect
 {
-    using Elvera.AddIn.Connect.MemoryDump;
-    using Elvera.AddIn.Interfaces.Events;
     using Elvera.AddIn.Model.Checking;
-    using Elvera.AddIn.Model.Checking.Tracking;
-    using Elvera.AddIn.Logic.Checking.Tracking;
     using Elvera.AddIn.UI.View;
     using Elvera.AddIn.UI.View.Ribbon;
     using System;
@@ -17,17 +13,11 @@ namespace Elvera.AddIn.Connect
     using System.Windows.Forms;
     using Extensibility;
     using Elvera.AddIn.Connect.Configuration;
-    using Elvera.AddIn.Connect.DialogImpl;
-    using Elvera.AddIn.Connect.Downloads;
     using Elvera.AddIn.Connect.SystemInfo;
     using Elvera.AddIn.Interfaces;
-    using Elvera.AddIn.Logic;
     using Elvera.AddIn.Model;
     using Elvera.AddIn.Model.UE;
-    using Elvera.AddIn.UI.Core;
     using Elvera.AddIn.Utils;
-    using Elvera.AddIn.View.Core.Extensions;
-    using Elvera.Auth.FSharp;
     using Elvera.Logging;
     using Elvera.Tracking;
     using Elvera.Tracking.Gnar;
@@ -36,23 +26,15 @@ namespace Elvera.AddIn.Connect
     using OfficeApi = NetOffice.OfficeApi;
     using OutlookApi = NetOffice.OutlookApi;
     using WordApi = NetOffice.WordApi;
-    using Screen = NetOffice.WordApi.Screen;
 
-    using SimpleConfig = Elvera.AddIn.Logic.Core.SimpleConfigIntegration;
     using System.IO;
     using static Elvera.AddIn.Utils.DiagnosticHelper;
     using Elvera.AddIn.Connect.Configuration;
     using NetOffice.OfficeApi.Enums;
-    using Elvera.Batteries.Reactive;
     using System.Reactive.Subjects;
-    using static Elvera.AddIn.Connect.UxTracking.UxTrackingHelpers;
-    using Elvera.AddIn.Connect.UxTracking;
     using System.Reactive;
-    using static Elvera.AddIn.Connect.SimpleConfigAppUpdate;
-    using Elvera.AddIn.Connect.alt;
 
     using static LanguageExt.Prelude;
-    using LanguageExt.Interop;
     using System.Collections.Concurrent;
     using System.Runtime;
     using System.Windows.Interop;
@@ -61,11 +43,7 @@ namespace Elvera.AddIn.Connect
     using ReactiveUI;
     using Elvera.AddIn;
     using Elvera.Batteries;
-    using Elvera.Batteries.Reactive.Threading;
-    using Elvera.AddIn.Connect.Tracking;
     using DpiPropertyValueDictionary = System.Collections.Generic.Dictionary<System.Windows.DependencyProperty, object>;
-    using alt;
-    using Main;
 
     /// <summary>The object for implementing an Add-in.</summary>
     public partial class Connect : IDTExtensibility2, OfficeApi.IRibbonExtensibility, OfficeApi.ICustomTaskPaneConsumer, IDocumentEventsHandler

@@ -14,15 +14,9 @@ using System.Runtime.Versioning;
 using System.Security.Principal;
 using System.Windows.Forms;
 using Elvera.AddIn.Connect.ActiveX;
-using Elvera.AddIn.Connect.FromAuth;
-using Elvera.AddIn.Contract;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Model;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.Proxies;
-using Elvera.AddIn.ProxyModules;
-using Elvera.AddIn.ProxyModules.AddInAPI;
-using Elvera.AddIn.UI.Backend;
 using Elvera.AddIn.UI.Resources;
 using Elvera.AddIn.UI.Properties;
 using Elvera.AddIn.UI.View;
@@ -32,7 +26,6 @@ using Elvera.AddIn.UI.View.ViewsNew.ToneDetector;
 using Elvera.AddIn.UI.ViewModel;
 using Elvera.AddIn.Utils;
 using Elvera.AddIn.Utils.DpiUtils;
-using Elvera.Application;
 using Elvera.Logging;
 using JetBrains.Annotations;
 using LanguageExt;
@@ -43,11 +36,8 @@ using NetOffice.OfficeApi;
 using OfficeIRibbonUI = NetOffice.OfficeApi.IRibbonUI;
 using ReactiveUI;
 using Component = System.ComponentModel.Component;
-using Mail = NetOffice.OutlookApi.Mail;
 
 namespace Elvera.AddIn.Connect {
-  using static DelegateHelper;
-  using static AutomationUtils;
   using static Prelude;
 
   public partial class Connect : Extensibility.IDTExtensibility2, IRibbonExtensibility, ICustomTaskPaneConsumer,

@@ -1,45 +1,23 @@
 using Extensibility;
-using Elvera.AddIn.Batteries;
-using Elvera.AddIn.Batteries.Tracking;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Model;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.Model.Goals;
-using Elvera.AddIn.Model.Popup.Data;
-using Elvera.AddIn.UI.Forms;
 using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.Ribbon;
-using Elvera.AddIn.UI.ViewModel.Helpers;
-using Elvera.AddIn.UI.ViewModel.UserInterface;
 using Elvera.AddIn.Utils;
-using Elvera.AddIn.Utils.Batteries.Reactive;
-using Elvera.AddIn.Utils.System;
 using Elvera.Logging;
 using Elvera.Multitasking;
-using Elvera.Tracking.Events;
-using Elvera.Tracking.Events.FeatureEngagement.FreemiumChecksOutcomeFilter;
-using Elvera.Tracking.Events.FeatureEngagement.PremiumChecksGoal;
-using Elvera.Tracking.Events.FeatureEngagement.PremiumChecksOutcomeFilter;
-using Elvera.Tracking.Events.FeatureEngagement.PremiumChecksStyleGuide;
-using Elvera.Tracking.Events.User.Interaction;
 using Microsoft.Win32;
 using NetOffice.OfficeApi;
 using NetOffice.OfficeApi.Enums;
 using NLog;
-using OfficeApi.Enums;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Threading;
-using static Elvera.AddIn.Connect.ConnectAppModeSelector;
-using static Elvera.AddIn.Connect.HostWindowHelper;
-using static Elvera.AddIn.UI.View.Ribbon.XmlRibbonHelper;
-using static Elvera.AddIn.Utils.Batteries.Reactive.RxUtils;
-using static Elvera.AddIn.Utils.StaticResources;
-using static Elvera.AddIn.Utils.ThrowHelper;
 
 namespace Elvera.AddIn.Connect {
 	public partial class Connect : IDTExtensibility2, IRibbonExtensibility, ICustomTaskPaneConsumer, IDocumentEventsHandler {

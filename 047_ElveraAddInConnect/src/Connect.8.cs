@@ -1,32 +1,15 @@
 using Extensibility;
 using LanguageExt;
-using Elvera.AddIn.Connect.Accessor;
-using Elvera.AddIn.FilteringRules;
-using Elvera.AddIn.FilteringRules.Rules;
-using Elvera.AddIn.Interfaces.ModelInterfaces;
 using Elvera.AddIn.Model;
-using Elvera.AddIn.Model.AppInsights;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.Model.Config;
-using Elvera.AddIn.Model.Experiment;
-using Elvera.AddIn.Model.Experiment.Actions;
-using Elvera.AddIn.Model.Settings;
-using Elvera.AddIn.Model.Tracking;
-using Elvera.AddIn.Outlook.Filtering;
-using Elvera.AddIn.Outlook.Filtering.Rules;
-using Elvera.AddIn.Services;
 using Elvera.AddIn.Settings;
-using Elvera.AddIn.Settings.Enums;
 using Elvera.AddIn.UI;
 using Elvera.AddIn.UI.View.Ribbon;
 using Elvera.AddIn.UI.View.Sidebar;
-using Elvera.Batteries.Extensions;
-using Elvera.Logger;
 using Elvera.Multitasking;
 using NetOffice;
 using NetOffice.OfficeApi;
 using NetOffice.OfficeApi.Enums;
-using NetOffice.OfficeApi.Events;
 using NetOffice.WordApi;
 using NetOffice.WordApi.Enums;
 using System.Linq;
@@ -36,11 +19,6 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Runtime.InteropServices;
 using System.Windows;
-using LanguageExt.FSharp;
-using Elvera.AddIn.UI.ViewModel.Reply;
-using Elvera.AddIn.UI.ViewModel.Sidebar;
-using NetOffice.OfficeApi.Tools.Action;
-using Elvera.AddIn.Services.Core;
 
 namespace Elvera.AddIn.Connect
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Elvera.Batteries.Extensions;
 using Elvera.Logging;
 
 namespace Elvera.AddIn.Connect

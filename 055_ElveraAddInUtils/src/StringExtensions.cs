@@ -9,5 +9,11 @@ namespace Elvera.AddIn.Utils
             System.Array.Reverse(chars);
             return new string(chars);
         }
+
+        /// <summary>The text with its first character in lower case (an enum name as tracking writes it).</summary>
+        public static string ToLowerFirstChar(this string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : char.ToLowerInvariant(text[0]) + text.Substring(1);
+        }
     }
 }

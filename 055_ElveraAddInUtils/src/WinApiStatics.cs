@@ -57,6 +57,9 @@ namespace Elvera.AddIn.Utils
         public static extern bool GetWindowRect(IntPtr hWnd, ref RECT lpRect);
 
         [DllImport("user32.dll")]
+        private static extern int GetWindowLong(IntPtr hWnd, int nIndex);
+
+        [DllImport("user32.dll")]
         private static extern IntPtr GetDC(IntPtr hWnd);
 
         [DllImport("user32.dll")]
@@ -89,6 +92,22 @@ namespace Elvera.AddIn.Utils
                 if (found != IntPtr.Zero)
                 {
                     return found;
+                }
+            }
+
+            return IntPtr.Zero;
+        }
+
+        /// <summary>The vertical scroll bar among the window's children; zero when there is none.</summary>
+        public static IntPtr FindVerticalScroll(this IntPtr window)
+        {
+            const int GWL_STYLE = -16;
+            const int SBS_VERT = 0x1;
+            for (var child = FindWindowEx(window, IntPtr.Zero, "ScrollBar", null); child != IntPtr.Zero; child = FindWindowEx(window, child, "ScrollBar", null))
+            {
+                if ((GetWindowLong(child, GWL_STYLE) & SBS_VERT) != 0)
+                {
+                    return child;
                 }
             }
 

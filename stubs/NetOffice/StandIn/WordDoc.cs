@@ -72,6 +72,15 @@ namespace NetOffice.StandIn
         /// <summary>Word's "Track Changes", as its user switches it.</summary>
         public bool TrackRevisions { get; set; }
 
+        /// <summary>Opened read-only (as Word opens a file that another user holds).</summary>
+        public bool ReadOnly { get; set; }
+
+        /// <summary>The editing restriction its author set (Word's Restrict Editing).</summary>
+        public WdProtectionType ProtectionType { get; set; } = WdProtectionType.wdNoProtection;
+
+        /// <summary>Whether rights management (Azure Information Protection) restricts it.</summary>
+        public bool PermissionEnabled { get; set; }
+
         /// <summary>What Undo would take back, one entry a step, the latest last.</summary>
         public IReadOnlyList<string> UndoEntries => undo;
 

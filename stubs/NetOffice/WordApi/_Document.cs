@@ -50,6 +50,13 @@ namespace NetOffice.WordApi
 
         public bool TrackRevisions => Doc.TrackRevisions;
 
+        public bool ReadOnly => Doc.ReadOnly;
+
+        public WdProtectionType ProtectionType => Doc.ProtectionType;
+
+        /// <summary>The document's rights management.</summary>
+        public OfficeApi.Permission Permission => new OfficeApi.Permission(this, Doc);
+
         /// <summary>Whether a compatibility option is on.</summary>
         public bool Compatibility(WdCompatibility type) => Doc.CompatibilityOptions.Contains(type);
 

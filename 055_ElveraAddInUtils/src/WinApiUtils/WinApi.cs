@@ -1,0 +1,6 @@
+namespace Elvera.AddIn.Utils.WinApiUtils
+{
+    public class WinApi : IWinApi
+    {
+    }
+}
