@@ -21,6 +21,18 @@ namespace Elvera.Batteries
             }
         }
 
+        /// <summary>A Try of the value, which fails when reading it throws or gives null.</summary>
+        public static LanguageExt.Try<T> TryOption<T>(Func<T> f)
+        {
+            return () =>
+            {
+                var value = f();
+                return value == null
+                    ? new LanguageExt.Common.Result<T>(new NullReferenceException(typeof(T).Name + " is null."))
+                    : new LanguageExt.Common.Result<T>(value);
+            };
+        }
+
         /// <summary>
         /// The value of f, or of fallback when f throws.
         /// </summary>

@@ -17,6 +17,7 @@ using Elvera.AddIn.Interfaces.Diagnostics;
 using Elvera.AddIn.Interfaces.Office;
 using Elvera.AddIn.Interfaces.Settings;
 using Elvera.AddIn.Utils;
+using Elvera.Utils.CollectionUpdateTracking;
 using Elvera.Api.Data;
 using Elvera.AddIn.Connect.ActiveX;
 using Elvera.AddIn.Connect.Integration;
@@ -426,14 +427,14 @@ namespace Elvera.AddIn.Connect
                                 Microsoft.FSharp.Collections.ListModule.OfSeq(experimentalSettings.Groups)));
 
                     return spellcheckingApiFactory.CreateSpellcheckingApi(
-                        edCreds: edCredentials,
-                        authSessCreds: authSessCredentials,
-                        experimentalInfo: savedExperimentalSettings,
+                        edCredential: edCredentials,
+                        authSessionCredentials: authSessCredentials,
+                        savedUserExperimentalSettings: savedExperimentalSettings,
                         authApiConfig: appConfiguration.AuthApiConfig,
                         capiConfig: appConfiguration.CapiConfig,
-                        dapiApiConfig: appConfiguration.DapiApiConfig,
-                        doxApiConfig: appConfiguration.DoxApiConfig,
-                        subApiConfig: appConfiguration.SubApiConfig,
+                        dapiConfig: appConfiguration.DapiApiConfig,
+                        doxConfig: appConfiguration.DoxApiConfig,
+                        subConfig: appConfiguration.SubApiConfig,
                         containerId: containerId.AsString,
                         elveraEnrollmentToken: userSettings.SystemOfficeAddinPolicies.ElveraEnrollmentToken);
                 })
@@ -517,7 +518,7 @@ namespace Elvera.AddIn.Connect
         {
             return userProfile
                 .Where(x => x != null)
-                .Select(x => x.UserProfileDataObservable.Select(y => Tuple.Create(x.Username, y, x.UserFeatures)))
+                .Select(x => x.UserProfileDataObservable.Select(y => System.Tuple.Create(x.Username, y, x.UserFeatures)))
                 .Switch()
                 .ObserveOn(scheduler)
                 .Subscribe(x =>
@@ -538,7 +539,7 @@ namespace Elvera.AddIn.Connect
 
                     // Save authorization data as a newer version of credentials (token based one)
                     userSettings.UserAccountTokenCredentials = UserAccountTokenCredentials.Create(
-                        user: username,
+                        userName: username,
                         userId: profileData?.UserId,
                         authToken: profileData?.AuthToken,
                         csrfToken: csrfToken,
@@ -580,7 +581,7 @@ namespace Elvera.AddIn.Connect
                     _ =>
                     {
                         // Log out user
-                        userSettings.ResetUserSettings(user: userSettings.GetUserName());
+                        userSettings.ResetUserSettings(userName: userSettings.GetUserName());
                         SetUserCredentials(null);
                         trackingClient.Impersonate();
                     });
@@ -644,7 +645,7 @@ namespace Elvera.AddIn.Connect
         private Option<IAddInChildInstance> GetChildForWindow(IOfficeWindow wnd)
         {
             var id = wnd.Id;
-            var result = children.TryGetValue(id);
+            var result = ((IDictionary<int, Option<IAddInChildInstance>>)children).TryGetValue(id);
 
             return result.Bind(Func.Self);
         }

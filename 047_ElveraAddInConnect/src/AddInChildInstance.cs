@@ -363,7 +363,7 @@ namespace Elvera.AddIn.Connect{
         private IObservableProperty<Tuple<IApiModel, IDocumentProcessor, IDisposable, IUserProfile>> ConfigureDocumentEventSubscriptions(IObservable<Option<(IApiModel, IDocumentProcessor, IUserProfile)>> sessionAndProcessor, IChildInstanceEvents childInstanceEvents)
         {
             return sessionAndProcessor
-                .Select(maybeSnP => maybeSnP.Map(x => Tuple.Create(x.Item1, x.Item2, this.SubscribeToDocumentEvents(childInstanceEvents, x.Item2), x.Item3)).IfNoneUnsafe((Tuple<IApiModel, IDocumentProcessor, IDisposable, IUserProfile>)null))
+                .Select(maybeSnP => maybeSnP.Map(x => System.Tuple.Create(x.Item1, x.Item2, this.SubscribeToDocumentEvents(childInstanceEvents, x.Item2), x.Item3)).IfNoneUnsafe((Tuple<IApiModel, IDocumentProcessor, IDisposable, IUserProfile>)null))
                 .Do(t => this.sessionProcessorSubs = t)
                 .AsProperty(defaultValue: null);
         }
@@ -524,7 +524,7 @@ namespace Elvera.AddIn.Connect{
                                             if (!userProfile.UserProfileData.IsClaimedUser)
                                             {
                                                 var checkingSettingsForTypeOfUser =
-                                                    UserTypeSpecificComputer.UserTypeSpecificCheckingSettingsFactory.Create(
+                                                    Model.UserTypeSpecificComputer.UserTypeSpecificCheckingSettingsFactory.Create(
                                                         userProfile,
                                                         addInApplication.HostApplication.ApplicationType);
 
@@ -691,18 +691,22 @@ namespace Elvera.AddIn.Connect{
 
                                         try
                                         {
+                                            // The service reports the alerts this text removes apart from the submit's result.
+                                            var removedAlertsSeen = new System.Collections.Generic.List<Removed>();
+                                            var removedSubscription = sess.UnboundMessages.AlertRemoved.Subscribe(r => { lock (removedAlertsSeen) removedAlertsSeen.Add(r); });
                                             var submitResult = await sess.SubmitOT(new[] { diff }).StartAsTask();
 
                                             var newAlerts = (await submitResult.Alerts.ToArray().ToTask()).Length;
                                             var finished = await submitResult.Finished;
-                                            var removedAlerts = finished.RemovedAlerts.Count();
+                                            removedSubscription.Dispose();
+                                            var removedAlerts = removedAlertsSeen.Count;
                                             var score = finished.Score;
 
                                             this.DocumentTracking.TrackIdleTextChecked(diff.Item.Where(x => x is CapiTextTransformAction.Insert).Select(x => ((CapiTextTransformAction.Insert)x).text.Length).Sum());
 
                                             log.Debug("Idle check complete: {0} new alerts, {1} removed alerts.", newAlerts, removedAlerts);
 
-                                            return Tuple.Create(score, newAlerts - removedAlerts);
+                                            return System.Tuple.Create(score, newAlerts - removedAlerts);
                                         }
                                         catch (Exception exc)
                                         {
@@ -711,7 +715,7 @@ namespace Elvera.AddIn.Connect{
                                         }
                                     }
                                 })
-                                .Scan((o, n) => (o != null && n != null) ? Tuple.Create(n.Item1, Math.Max(0, o.Item2 + n.Item2)) : n)
+                                .Scan((o, n) => (o != null && n != null) ? System.Tuple.Create(n.Item1, Math.Max(0, o.Item2 + n.Item2)) : n)
                                 .Do(x => this.log.Debug("Current idle check status: {0} alerts", (x != null) ? x.Item2.ToString(CultureInfo.InvariantCulture) : "null")))
                         .DelaySubscription(TimeSpan.FromSeconds(firstCheckDelaySec));
                 })

@@ -21,17 +21,17 @@ namespace Elvera.AddIn.Connect
                     (_, r) => SupportButtonClick(r),
                     label: Resources.Ribbon_SupportButton_Label,
                     getImage: (_, r) => GetOpenSupportButtonImage(r),
-                    size: XmlRibbonButtonSize.large,
+                    size: XmlRibbonButtonSize.Large,
                     screentip: Resources.Ribbon_SupportButton_Screentip),
                 new XmlRibbonButton(id.NextId(),
                     (_, r) => ViewTourButtonClick(r),
                     label: Resources.Ribbon_ViewTourButton_Label,
                     getImage: (_, r) => GetViewTourButtonImage(r),
-                    size: XmlRibbonButtonSize.large,
+                    size: XmlRibbonButtonSize.Large,
                     screentip: Resources.Ribbon_ViewTourButton_Screentip,
                     getVisible: (_, __) => false)
             },
-            visible: (_, r) => GetSettingsGroupVisible(r));
+            getVisible: (_, r) => GetSettingsGroupVisible(r));
 
 
         private XmlRibbonGroup CreateXmlRibbonSettingsGroup(XmlRibbonIdGenerator id) => new XmlRibbonGroup(id.NextId(),
@@ -44,23 +44,23 @@ namespace Elvera.AddIn.Connect
                     getLabel: (_, r) => GetSettingsLogInLogOutButtonLabel(r),
                     getImage: (_, r) => GetLogInButtonImage(r),
                     getEnabled: (_, r) => GetSettingsLogInLogOutButtonEnabled(r),
-                    size: XmlRibbonButtonSize.normal,
-                    getScreentip: (_, r) => GetSettingsLogInLogOutButtonScreentip(r)),
+                    size: XmlRibbonButtonSize.Normal,
+                    getSupertip: (_, r) => GetSettingsLogInLogOutButtonScreentip(r)),
                 new XmlRibbonButton(id.NextId(),
                     (_, r) => SettingsButtonClick(r),
                     label: Resources.Ribbon_SettingsButton_Label,
                     getImage: (_, r) => GetSettingsButtonImage(r),
                     getEnabled: (_, r) => GetSettingsButtonEnabled(r),
-                    size: XmlRibbonButtonSize.normal,
+                    size: XmlRibbonButtonSize.Normal,
                     screentip: Resources.Ribbon_SettingsButton_Screentip),
                 new XmlRibbonButton(id.NextId(),
                     (_, r) => SettingsAboutButtonClick(r),
                     label: Resources.Ribbon_AboutButton_Label,
                     getImage: (_, r) => GetAboutButtonImage(r),
-                    size: XmlRibbonButtonSize.normal,
+                    size: XmlRibbonButtonSize.Normal,
                     screentip: Resources.Ribbon_AboutButton_Screentip),
             },
-            visible: (_, r) => GetSettingsGroupVisible(r));
+            getVisible: (_, r) => GetSettingsGroupVisible(r));
 
         private XmlRibbon CreateXmlRibbonMain(XmlRibbonIdGenerator id, IOfficeApplicationInfo connectedApp)
         {
@@ -83,7 +83,7 @@ namespace Elvera.AddIn.Connect
                         {
                             updateGroup,
                             this.CreateStartingStateButtonGroup(id, Resources.Ribbon_HomeTab_ElveraEnableGroupLabel),
-                            this.CreateEnableButtonGroup(id, label: Resources.Ribbon_HomeTab_ElveraEnableGroupLabel, keytip: "E"),
+                            this.CreateEnableButtonGroup(id, label: Resources.Ribbon_HomeTab_ElveraEnableGroupLabel, keyTip: "E"),
                             goalsGroup,
                             premiumChecksOutcomeFilterGroup,
                             freemiumChecksOutcomeFilterGroup,
@@ -94,7 +94,7 @@ namespace Elvera.AddIn.Connect
                             viewTourGroup,
                             errorGroup,
                         },
-                        keytip: "G",
+                        keyTip: "G",
                         getLabel: (x, rc) => GetElveraTabLabel(rc)
                     ),
                     connectedApp is {IsWord: true} ? this.CreateXmlRibbonTabHome(id, "TabHome") : null,
@@ -102,7 +102,7 @@ namespace Elvera.AddIn.Connect
                 }.Where(x => x != null),
                 (this.connectedApp.IsOutlook) ? null : new XmlRibbonCommand[]
                 {
-                    new XmlRibbonCommand("ReviewTrackChanges", onAction: (_, r, st) => TrackChangesRibbonCommand(r, st)),
+                    new XmlRibbonCommand("ReviewTrackChanges", onCommandToggleAction: (_, r, st) => TrackChangesRibbonCommand(r, st)),
                 }
                 );
         }
@@ -116,11 +116,11 @@ namespace Elvera.AddIn.Connect
                 new XmlRibbonButton(id.NextId(),
                     (_, r) => ErrorDetailsButtonClick(r),
                     label: Resources.Ribbon_ErrorDetailsButton_Label,
-                    image: "FilePermissionView",
-                    size: XmlRibbonButtonSize.large,
+                    imageMso: "FilePermissionView",
+                    size: XmlRibbonButtonSize.Large,
                     screentip: null),
             },
-            visible: (_, r) => GetErrorGroupVisible(r));
+            getVisible: (_, r) => GetErrorGroupVisible(r));
 
         private XmlRibbonTab CreateXmlRibbonTabHome(XmlRibbonIdGenerator id, string idMso) =>
             new XmlRibbonTab(
@@ -152,9 +152,9 @@ namespace Elvera.AddIn.Connect
                         getLabel: (_, __) => Resources.Ribbon_StartingState_Label,
                         getImage: (_, r) => GetStartingStateToggleButtonImage(r),
                         getEnabled: (_, __) => false,
-                        size: XmlRibbonButtonSize.large),
+                        size: XmlRibbonButtonSize.Large),
                 },
-                visible: (_, r) => GetStartingStateGroupVisible(r));
+                getVisible: (_, r) => GetStartingStateGroupVisible(r));
 
 
 

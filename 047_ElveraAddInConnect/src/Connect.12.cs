@@ -41,7 +41,7 @@ namespace Elvera.AddIn.Connect
         readonly OfficeWindow.ComObjectList openedDocuments = new OfficeWindow.ComObjectList();
 
         readonly System.Collections.Generic.IEnumerable<int> plusCounterSeries =
-            new[] { 1, 3, 5, 10, 25, 50, 100, 200, 500 }.Reverse();
+            Enumerable.Reverse(new[] { 1, 3, 5, 10, 25, 50, 100, 200, 500 });
 
         readonly CancellationTokenSource shutdownCancellation = new CancellationTokenSource();
 
@@ -64,25 +64,25 @@ namespace Elvera.AddIn.Connect
                                        id: id.NextId(),
                                        onToggleAction: (_, r, st) =>
                                        EnableToggleButtonClick(r, st, openElveraTabWhenEnabled),
-                                       getLabelOverride:
+                                       getLabel:
                                            (_, r) =>
                                        GetEnableToggleButtonLabel(r),
-                                       getImageOverride:
+                                       getImage:
                                            (_, r) =>
                                        GetEnableToggleButtonImage(r),
-                                       getEnabledOverride:
+                                       getEnabled:
                                            (_, r) =>
                                        GetEnableToggleButtonEnabled(r),
-                                       getPressedOverride:
+                                       getPressed:
                                            (_, r) =>
                                        GetEnableToggleButtonPressed(r),
                                        size: XmlRibbonButtonSize.Large,
-                                       getShowImageOverride: true,
+                                       showImage: true,
                                        keyTip: keyTip,
-                                       getSupertipOverride:
+                                       getSupertip:
                                            (_, r) =>
                                        GetEnableToggleButtonSupertip(r),
-                                       getShowLabelOverride: true)
+                                       showLabel: true)
                                };
             return new XmlRibbonGroup(groupId, groupLabel, controls, (_, r) => GetSettingsGroupVisible(r, false));
         }
@@ -96,25 +96,25 @@ namespace Elvera.AddIn.Connect
                                    new XmlRibbonToggleButton(
                                        id: id.NextId(),
                                        onToggleAction: (_, r, st) => this.OutlookEnableToggleButtonClick(r, st),
-                                       getLabelOverride:
+                                       getLabel:
                                            (_, r) =>
                                        GetOutlookEnableToggleButtonLabel(r),
-                                       getImageOverride:
+                                       getImage:
                                            (_, r) =>
                                        GetEnableToggleButtonImage(r),
-                                       getEnabledOverride:
+                                       getEnabled:
                                            (_, r) =>
                                        GetEnableToggleButtonEnabled(r),
-                                       getPressedOverride:
+                                       getPressed:
                                            (_, r) =>
                                        GetEnableToggleButtonPressed(r),
                                        size: XmlRibbonButtonSize.Large,
-                                       getShowImageOverride: true,
+                                       showImage: true,
                                        keyTip: keyTip,
-                                       getSupertipOverride:
+                                       getSupertip:
                                            (_, r) =>
                                        GetEnableToggleButtonSupertip(r),
-                                       getShowLabelOverride: true)
+                                       showLabel: true)
                                };
             return new XmlRibbonGroup(groupId, groupLabel, controls, (_, r) => GetSettingsGroupVisible(r, false));
         }
@@ -470,9 +470,9 @@ namespace Elvera.AddIn.Connect
                                     {
                                         case "Microsoft.Word.Document":
                                         case "Microsoft.Outlook.Mail.Compose":
-                                            return ribbonConfigs[XmlRibbonType.Document];
+                                            return ribbonConfigs[XmlRibbonType.WordDocument];
                                         case "Microsoft.Outlook.Explorer":
-                                            return ribbonConfigs[XmlRibbonType.Explorer];
+                                            return ribbonConfigs[XmlRibbonType.OutlookExplorer];
                                         default:
                                             return string.Empty;
                                     }

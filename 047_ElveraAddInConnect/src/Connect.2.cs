@@ -62,7 +62,7 @@ namespace Elvera.AddIn.Connect
 
     private void PreloadHeavyDependencies()
     {
-      Connect.TryAndHaltOnError((Action) (() =>
+      this.TryAndHaltOnError((Action) (() =>
       {
         IAddInApplication addInApplication = this.addInApplication.Value;
         ISettingsViewModel settingsViewModel = this.settingsViewModel.Value;
@@ -78,7 +78,7 @@ namespace Elvera.AddIn.Connect
           return;
         using (Connect.log.DebugTraceMethod())
         {
-          Connect.TryAndHaltOnError((Action) (() =>
+          this.TryAndHaltOnError((Action) (() =>
           {
             this.ConnectToHostEvents();
             this.PreloadHeavyDependencies();

@@ -193,7 +193,7 @@ namespace Elvera.AddIn.Connect {
                         DiagnosticHelper.OSVersion.Version >= new Version(6, 1),
                         Elvera.AddIn.Utils.HardwareHelper.GetHardwareIdHashUInt64()));
 
-                kernel.Bind<IEndpointsApiClient>().ToMethod(_ => new Elvera.Api.EndpointsApi.EndpointsApiClient(new Elvera.Api.EndpointsApi.EndpointsApiConfig(AppSettings.Current.RedirectUrl, AddInVersion.ToString())));
+                kernel.Bind<IEndpointsApiClient>().ToMethod(_ => new Elvera.Api.EndpointsApi.EndpointsApiClient(new Elvera.Api.EndpointsApi.EndpointsApiConfig(AppSettings.Current.RedirectUrl.ToString(), AddInVersion.ToString())));
 
 
                 kernel.Bind<Elvera.Auth.Interfaces.IAuthApiClient>()
@@ -312,7 +312,7 @@ namespace Elvera.AddIn.Connect {
                             ((ContainerIdOption.Exists)maybeContainerId).Item,
                             appName: "officeAddin",
                             appVersion: AddInVersion.ToString(),
-                            isDev: AppSettings.Current.DevMode),
+                            isTest: AppSettings.Current.DevMode),
                         config: GnarConfig.FromBaseUrl(
                             new Uri(AppSettings.Current.GnarUrl),
                             AppSettings.Current.OriginUrl)

@@ -170,12 +170,12 @@ namespace Elvera.AddIn.Connect
 
             try
             {
-                this.log.Debug("Try to cleanup cache from unusable documents.");
+                log.Debug("Try to cleanup cache from unusable documents.");
                 this.openedDocuments.RemoveAll(DocumentIsNotUsable);
             }
             catch (Exception e)
             {
-                this.log.WarnException(string.Format("Failed to cleanup cache from unsable documents. Documents count = {0}", openedDocuments.Count), e);
+                log.WarnException(string.Format("Failed to cleanup cache from unsable documents. Documents count = {0}", openedDocuments.Count), e);
             }
         }
 
@@ -371,7 +371,7 @@ namespace Elvera.AddIn.Connect
             var netFrameworkVersion = DiagnosticHelper.DotNetVersion.VersionString;
             var netFramewrorkRelease = DiagnosticHelper.DotNetVersion.ReleaseNumber.ToString();
 
-            var addInVersion = this.AddInVersion.ToString();
+            var addInVersion = AddInVersion.ToString();
             var hardwareId = HardwareHelper.GetAlternativeHardwareId() ?? HardwareHelper.GetHardwareId();
             var deviceId = hardwareId != null ? ContainerId.deriveFromString(hardwareId).AsString : null;
             var userId = this.AddInApplication?.UserProfile?.Value?.UserProfileData?.UserId ??this.AddInApplication?.UserSettings?.GetUserId();
@@ -400,7 +400,7 @@ namespace Elvera.AddIn.Connect
                 {
                     if (r.IsFaulted || r.IsCanceled)
                     {
-                        this.log.WarnException("Couldn't report crash log", r.Exception);
+                        log.WarnException("Couldn't report crash log", r.Exception);
                         try
                         {
                             Directory.CreateDirectory(AppSettings.Current.CrashDumpPath);
@@ -408,7 +408,7 @@ namespace Elvera.AddIn.Connect
                         }
                         catch (Exception e)
                         {
-                            this.log.WarnException("Couldn't save crashdump", e);
+                            log.WarnException("Couldn't save crashdump", e);
                         }
                     }
                     else

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Forms;
 using Extensibility;
@@ -251,10 +252,10 @@ namespace Elvera.AddIn.Connect
                 else
                     switch (addInApp.UnifiedSigninType)
                     {
-                        case UnifiedSigninTypes.WordPress:
+                        case UnifiedSigninTypes.Separate:
                             hostApplicationEvents.ActivateSubject.OnNext(control);
                             break;
-                        case UnifiedSigninTypes.OAuth2:
+                        case UnifiedSigninTypes.OAuth:
                             settings.OAuthSignInOpenBrowser.Execute().Subscribe();
                             break;
                         default:
@@ -344,10 +345,10 @@ namespace Elvera.AddIn.Connect
                 {
                     switch (AddInApplication.UnifiedSigninType)
                     {
-                        case UnifiedSigninTypes.WordPress:
+                        case UnifiedSigninTypes.Separate:
                             hostApplicationEvents.ActivateSubject.OnNext(control);
                             break;
-                        case UnifiedSigninTypes.OAuth2:
+                        case UnifiedSigninTypes.OAuth:
                             settings.OAuthSignInOpenBrowser.Execute().Subscribe();
                             break;
                         default:

@@ -176,7 +176,7 @@ namespace Elvera.AddIn.Connect {
       if (!ribbonXmlDictionary.ContainsKey(ribbonType)) {
         Expression<Func<Connect, Action<OfficeIRibbonUI>>> onLoad;
         switch (ribbonType) {
-          case XmlRibbonType.Word: {
+          case XmlRibbonType.WordDocument: {
               var x = Expression.Parameter(typeof(Connect), "x");
               onLoad = Expression.Lambda<Func<Connect, Action<OfficeIRibbonUI>>>(
                 Expression.Convert(
@@ -188,7 +188,7 @@ namespace Elvera.AddIn.Connect {
                     x), typeof(Action<OfficeIRibbonUI>)), x);
               break;
             }
-          case XmlRibbonType.Outlook: {
+          case XmlRibbonType.OutlookExplorer: {
               var x = Expression.Parameter(typeof(Connect), "x");
               onLoad = Expression.Lambda<Func<Connect, Action<OfficeIRibbonUI>>>(
                 Expression.Convert(
@@ -236,7 +236,7 @@ namespace Elvera.AddIn.Connect {
       return TryAndHaltOnError<stdole.Picture>(() => RibbonIconHelper.RenderRibbonProofitButtonIcon(isFreemium));
     }
 
-    public stdole.Picture GetMutedAlertsButtonImage(IRibbonControl control, bool isFreemiumIcon) {
+    public stdole.Picture GetMutedAlertsButtonImage(IRibbonControl control, bool isFreemiumIcon = false) {
       if (IgnoreIfDisabled() || IgnoreUntilStartupComplete()) {
         return null;
       }

@@ -103,7 +103,7 @@ namespace Elvera.AddIn.Connect {
 			var id = new XmlRibbonIdGenerator("generatedId");
 
 			var ribbonDictionary = new Dictionary<XmlRibbonType, XmlRibbon>() {
-				{ XmlRibbonType.Main, CreateXmlRibbonMain(id, connectedApp) }
+				{ XmlRibbonType.WordDocument, CreateXmlRibbonMain(id, connectedApp) }
 			};
 
 			if (this.connectedApp.IsOutlook && this.connectedApp.IsOffice2010OrLater)

@@ -219,11 +219,11 @@ namespace Elvera.AddIn.Connect
 
                             // presentation
                             XmlRibbonButtonSize.Normal,
-                            premiumItem: true,
+                            showLabel: true,
                             null,
                             (_, r) => this.GetMutedAlertsButtonPremiumSupertip(r),
                             null,
-                            premiumVisible: true,
+                            showImage: true,
                             null,
                             null,
                             null,

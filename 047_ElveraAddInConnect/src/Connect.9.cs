@@ -24,11 +24,10 @@ namespace Elvera.AddIn.Connect
                     UI.ResourcesHelper.GetCheckingFilterDisplayName(Model.Checking.OutcomeFilter.StyleGuideGroup),
                     getImage: (_, r) => this.GetChecksOutcomeFilterButtonImage(r, true),
                     getEnabled: (_, r) => this.GetChecksToggleButtonEnabled(r),
-                    getTag: OutcomeFilter.StyleGuideGroup.ToString(),
-                    getScreentip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_StyleGuideScreentip,
+                    tag: OutcomeFilter.StyleGuideGroup.ToString(),
+                    screentip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_StyleGuideScreentip,
                     size: XmlRibbonButtonSize.Large,
-                    showLabel: true,
-                    supertip: true),
+                    showLabel: true),
 
             };
 
@@ -56,7 +55,7 @@ namespace Elvera.AddIn.Connect
                     getEnabled: (_, r) => this.GetChecksToggleButtonEnabled(r), 
                     getPressed: (_, r) => this.GetAllIssuesOutcomeButtonPressed(r),
                     size: XmlRibbonButtonSize.Large,
-                    getScreentip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_AllIssues_Screentip),
+                    supertip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_AllIssues_Screentip),
                     
                 new XmlRibbonToggleButton(
                     id.NextId(),
@@ -65,11 +64,10 @@ namespace Elvera.AddIn.Connect
                     getImage: (_, r) => this.GetChecksOutcomeFilterButtonImage(r, false), 
                     getEnabled: (_, r) => this.GetChecksToggleButtonEnabled(r), 
                     getPressed: (_, r) => this.GetOutcomeChecksButtonPressed(r),
-                    getTag: OutcomeFilter.CorrectnessGroup.ToString(),
+                    tag: OutcomeFilter.CorrectnessGroup.ToString(),
                     size: XmlRibbonButtonSize.Large,
                     showLabel: true,
-                    getScreentip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_CorrectnessScreentip,
-                    supertip: true),
+                    supertip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_CorrectnessScreentip),
 
                 new XmlRibbonToggleButton(
                     id.NextId(),
@@ -78,9 +76,9 @@ namespace Elvera.AddIn.Connect
                     getImage: (_, r) => this.GetChecksOutcomeFilterButtonImage(r, false), 
                     getEnabled: (_, r) => this.GetChecksToggleButtonEnabled(r), 
                     getPressed: (_, r) => this.GetOutcomeChecksButtonPressed(r),
-                    getTag: OutcomeFilter.ClarityGroup.ToString(),
+                    tag: OutcomeFilter.ClarityGroup.ToString(),
                     size: XmlRibbonButtonSize.Large,
-                    getScreentip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_ClarityScreentip),
+                    supertip: Elvera.AddIn.UI.Resources.Properties.Resources.Ribbon_CheckButtons_ClarityScreentip),
 
             };
 

@@ -15,6 +15,7 @@ using Elvera.Logging;
 using Elvera.Logging.NLogImpl;
 using Elvera.Tracking;
 using NLog;
+using Ninject;
 using NetOffice.OfficeApi;
 using NetOffice.OutlookApi;
 using System;
@@ -50,7 +51,7 @@ namespace Elvera.AddIn.Connect
         #region Members
 
         private static ICrashDumpTarget crashDumpLog;
-        private static ILoggerEx log = new NullLogger();
+        private static ILoggerEx log = new Elvera.Logging.NullLogger();
         private static Connect instance;
 
         private Lazy<IAddInApplication> addInApplication;
@@ -270,7 +271,7 @@ namespace Elvera.AddIn.Connect
                     {
                         DisableAddIn(new HostApplicationNotSupportedException(connectedApp));
                     }
-                }, haltCoordinator: false);
+                }, showDialog: false);
             }
         }
 
@@ -283,8 +284,8 @@ namespace Elvera.AddIn.Connect
                 var xml = xmlRibbon.Value;
                 return new Dictionary<XmlRibbonType, string>
                 {
-                    { XmlRibbonType.Word, RenderXmlRibbon(XmlRibbonType.Word, xml) },
-                    { XmlRibbonType.Outlook, RenderXmlRibbon(XmlRibbonType.Outlook, xml) },
+                    { XmlRibbonType.WordDocument, RenderXmlRibbon(XmlRibbonType.WordDocument, xml) },
+                    { XmlRibbonType.OutlookExplorer, RenderXmlRibbon(XmlRibbonType.OutlookExplorer, xml) },
                 };
             }
         }
@@ -307,14 +308,14 @@ namespace Elvera.AddIn.Connect
                     this.addInInstance = addInInstInternal;
                     unhandledExceptionHandler = new UnhandledExceptionHandler(e =>
                     {
-                        Halt(e, haltCoordinator: false);
+                        Halt(e, showDialog: false);
                     });
 
                     ConfigureWpfApartment(unhandledExceptionHandler);
                     kernel = CreateKernel(mainThreadDispatcher);
                     var dependencyRoots = InitializeDependencyRoots(kernel);
                     ConfigureLoggingTargets(dependencyRoots);
-                }, haltCoordinator: false);
+                }, showDialog: false);
             }
         }
 

@@ -5,6 +5,7 @@ using Elvera.Batteries;
 using NetOffice.OfficeApi;
 using NetOffice.OutlookApi;
 using NetOffice.WordApi;
+using Selection = NetOffice.WordApi.Selection;
 
 namespace Elvera.AddIn.Connect
 {

@@ -167,7 +167,7 @@ namespace Elvera.AddIn.Connect
 
         private static void DrawCentred(Graphics g, string text, RectangleF area, float emSize, Color color)
         {
-            using (var font = new Font(FontFamily.GenericSansSerif, Math.Max(emSize, 1f), FontStyle.Bold, GraphicsUnit.Pixel))
+            using (var font = new System.Drawing.Font(FontFamily.GenericSansSerif, Math.Max(emSize, 1f), FontStyle.Bold, GraphicsUnit.Pixel))
             using (var brush = new SolidBrush(color))
             using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
             {

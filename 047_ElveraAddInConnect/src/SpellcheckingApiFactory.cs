@@ -4,6 +4,7 @@ using Elvera.Api.Data;
 using Elvera.Api.DoxApi;
 using Elvera.Api.Interfaces;
 using Elvera.Api.SessionManagement;
+using Elvera.Api.SpellcheckingApi;
 using Elvera.Api.SubscriptionApi;
 using Elvera.Auth.AuthApi;
 using Elvera.Auth.DapiApi;

@@ -1,5 +1,5 @@
 namespace Elvera.AddIn.Interfaces {
-    public interface IRootViewModel : IViewModel {
+    public interface IRootViewModel : IViewModel, System.IDisposable {
         OperationMode CurrentOperationMode { get; }
 
         IConnectionStatusViewModel ConnectionStatus { get; }

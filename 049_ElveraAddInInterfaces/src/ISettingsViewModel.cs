@@ -4,7 +4,7 @@ using ReactiveUI;
 using Elvera.AddIn.Interfaces.ViewModels;
 
 namespace Elvera.AddIn.Interfaces {
-    public interface ISettingsViewModel : IViewModel {
+    public interface ISettingsViewModel : IViewModel, IDisposable {
         ITrackingClient TrackingClient { get; }
 
         ReactiveCommand<object, Unit> LogOut { get; }

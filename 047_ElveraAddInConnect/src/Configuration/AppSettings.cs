@@ -299,6 +299,9 @@ public class AppSettings : IAppSettings
 			case "doxUrl":
 				DoxUrl = item.Value;
 				break;
+			case "subscriptionUrl":
+				SubscriptionUrl = item.Value;
+				break;
 			case "updateUrl":
 				UpdateUrl = item.Value;
 				break;
@@ -348,7 +351,7 @@ public class AppSettings : IAppSettings
 				break;
 			case "enableUnderlineEngine":
 				string text = item.Value.ToLowerInvariant();
-				EnableUnderlineEngine = ((text == "all") ? UnderlineEngineAppSettings.All : ((text == "outlook") ? UnderlineEngineAppSettings.Outlook : ((text == "word") ? UnderlineEngineAppSettings.Word : UnderlineEngineAppSettings.Disabled)));
+				EnableUnderlineEngine = ((text == "all") ? UnderlineEngineAppSettings.All : ((text == "outlook") ? UnderlineEngineAppSettings.Outlook : ((text == "word") ? UnderlineEngineAppSettings.Word : UnderlineEngineAppSettings.None)));
 				break;
 			}
 		}

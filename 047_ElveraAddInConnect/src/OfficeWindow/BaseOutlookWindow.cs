@@ -20,12 +20,12 @@ namespace Elvera.AddIn.Connect.OfficeWindow
         [CanBeNull] protected MailItem mailItem;
 
         /// <summary>
-        /// Returns Plain when no mail item is set or when reading the body format throws. Otherwise
+        /// Returns the plain-text reply search when no mail item is set or when reading the body format throws. Otherwise
         /// it returns the mapped format, which may be None.
         /// </summary>
         public Option<CensoredTextSearchType> GetCensoredTextSearchType()
         {
-            var defaultValue = Some(CensoredTextSearchType.Plain);
+            var defaultValue = Some(CensoredTextSearchType.OutlookEmailReplyPlainText);
             try
             {
                 return mailItem?.BodyFormat.ToCensoredTextSearchType() ?? defaultValue;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using Elvera.Batteries;
 using Elvera.Logging;
+using Elvera.Utils.CollectionUpdateTracking;
 using JetBrains.Annotations;
 using LanguageExt;
 using NetOffice;
@@ -116,7 +117,7 @@ namespace Elvera.AddIn.Connect.OfficeWindow
         {
             lock (modificationsLock)
             {
-                var (excluded, rest) = internalDict.Partition(kv => pred(kv.Key));
+                var (excluded, rest) = internalDict.Partition(kv => !pred(kv.Key));
                 internalDict = new ConcurrentDictionary<COMObject, TValue>(excluded);
                 return rest;
             }

@@ -61,7 +61,7 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 
         public void RemoveAll(Func<COMObject, bool> pred)
         {
-            internalList = internalList.Where(pred).ToList();
+            internalList = internalList.Where(x => !pred(x)).ToList();
         }
 
         /// <inheritdoc />

@@ -11,14 +11,14 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 
   public static class Helpers
   {
-    public static string SerializeState<T>(T @this, IEnumerable<Expression<Func<T, object>>> typeSpecificValues)
+    public static string SerializeState<T>(T @this, params Expression<Func<T, object>>[] typeSpecificValues)
     {
       var comSpecificValues = typeSpecificValues.Select(x => $" - {GetExpressionName(@this, x.Body)}: {GetParam(@this, x)}");
 
       return $"{@this.GetType().FullName} - object status:\n" + string.Join(Environment.NewLine, comSpecificValues);
     }
 
-    public static string SerializeOfficeWindow<T>(T @this, IEnumerable<Expression<Func<T, object>>> typeSpecificValues)
+    public static string SerializeOfficeWindow<T>(T @this, params Expression<Func<T, object>>[] typeSpecificValues)
       where T : IOfficeWindow
     {
       var commonValues = new Expression<Func<T, object>>[]

@@ -102,7 +102,7 @@ namespace Elvera.AddIn.Connect.OfficeWindow
     private void CleunupUnusableDocumentWindows()
     {
       bool DocumentIsNotUsable(COMObject document) =>
-        !(document is Document doc) || !doc.IsUsable(force: true);
+        !(document is Document doc) || !doc.IsUsable(safe: true);
 
       try
       {

@@ -46,5 +46,23 @@ namespace Elvera.AddIn.Connect.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tone.
+        /// </summary>
+        internal static string Ribbon_ToneDetectorButton_Label {
+            get {
+                return ResourceManager.GetString("Ribbon_ToneDetectorButton_Label", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tools.
+        /// </summary>
+        internal static string Ribbon_ToolsGroup_Label {
+            get {
+                return ResourceManager.GetString("Ribbon_ToolsGroup_Label", resourceCulture);
+            }
+        }
     }
 }

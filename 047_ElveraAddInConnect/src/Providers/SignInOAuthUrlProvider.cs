@@ -48,7 +48,7 @@ namespace Elvera.AddIn.Connect.Providers
                     var originalLocation = Uri.EscapeDataString(Convert.ToBase64String(Encoding.UTF8.GetBytes(AddParams(appSettings.OAuthSigninUrl, codeChallenge, "is_sso=true", showSuccessStateQP))));
                     // Base-64 output can contain '+', '/' and '=', which is why it is escaped
                     // before going in as a query value.
-                    return AddParams(customSsoUrl, codeChallenge, $"originalLocation={originalLocation}");
+                    return AddParams(new Uri(customSsoUrl), codeChallenge, $"originalLocation={originalLocation}");
                 },
                 () => AddParams(appSettings.OAuthSigninUrl, codeChallenge, showSuccessStateQP));
             return urlFromDapi;
