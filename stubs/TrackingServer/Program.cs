@@ -12,7 +12,7 @@ namespace TrackingServer
             using (var server = new TrackingHttpServer(port))
             {
                 server.Start();
-                Console.WriteLine("Tracking stand-in listening on " + server.BaseUrl + "  (gnarUrl: " + server.BaseUrl + "gnar/)");
+                Console.WriteLine("Tracking stand-in listening on " + server.BaseUrl + "  (gnarUrl: " + server.BaseUrl + "gnar/, felogUrl: " + server.BaseUrl + "felog, dapiUrl: " + server.BaseUrl + "dapi, stats: " + server.BaseUrl + "stats, Mixpanel: " + server.BaseUrl + "mixpanel/track/ and /engage/)");
                 Console.ReadLine();
             }
             return 0;

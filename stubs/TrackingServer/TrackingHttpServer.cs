@@ -1,6 +1,6 @@
 // Stand-in for the outside tracking servers: a small HTTP server on 127.0.0.1 that records what
-// the tracking clients send and answers as they expect. Each service adds its routes (see
-// GnarEndpoints); a route is matched by method and by the end of the request path, so a client's
+// the tracking clients send and answers as they expect. Each service adds its routes (Gnar,
+// Felog, Statsc, Mixpanel, Dapi: see the *Endpoints classes); a route is matched by method and by the end of the request path, so a client's
 // base URL may carry any path before it.
 using System;
 using System.Collections.Generic;
@@ -60,6 +60,10 @@ namespace TrackingServer
             BaseUrl = new Uri("http://127.0.0.1:" + port + "/");
             listener.Prefixes.Add(BaseUrl.ToString());
             GnarEndpoints.Register(this);
+            FelogEndpoints.Register(this);
+            StatscEndpoints.Register(this);
+            MixpanelEndpoints.Register(this);
+            DapiEndpoints.Register(this);
         }
 
         public int Port { get; }

@@ -228,7 +228,7 @@ namespace OfficeAddin.Tracking
             {
                 // Only status 200 counts as success. Any other status, and any Error result, is
                 // logged at debug level and the computation still completes normally.
-                if (result is SendResult.Ok ok && ok.Item.StatusCode == 200)
+                if (result is SendResult.Ok ok && (int)ok.Item.StatusCode == 200)
                 {
                     this.@this.log.Trace("Sent stats: {0}", dataString);
                     return ExtraTopLevelOperators.DefaultAsyncBuilder.Zero();
@@ -299,7 +299,7 @@ namespace OfficeAddin.Tracking
             }
         }
 
-        internal sealed class SendStatsDelayed : FSharpFunc<Unit, FSharpAsync<Unit>>
+        internal sealed partial class SendStatsDelayed : FSharpFunc<Unit, FSharpAsync<Unit>>
         {
             public StatscClient @this;
             public IEnumerable<Metric> metrics;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using Elvera.Http;
 using Elvera.Logging;
@@ -17,6 +18,24 @@ namespace Elvera.Tracking.Statsc
         internal ILoggerEx log;
         internal Subject<Metric> queueSubject;
         internal IDisposable processRequests;
+
+        /// <summary>
+        /// Metrics are gathered for bufferTime and each non-empty batch is sent as one GET of
+        /// statsServerUrl?json=... (see MetricHelpers.SendStatsAsync), off the caller's thread.
+        /// </summary>
+        public StatscClient(string statsServerUrl, IHttpClient http, TimeSpan bufferTime)
+        {
+            this.statsServerUrl = statsServerUrl;
+            this.http = http;
+            this.log = Elvera.Logging.Logging.GetLogger<StatscClient>();
+            this.queueSubject = new Subject<Metric>();
+            var sendAsTask = new MetricHelpers.SendAsTaskInvoker { @this = this };
+            this.processRequests = this.queueSubject
+                .Buffer(bufferTime)
+                .Where(MetricHelpers.NonEmptyCheck.Invoke)
+                .SelectMany(sendAsTask.Invoke)
+                .Subscribe();
+        }
 
         public void Dispose()
         {
