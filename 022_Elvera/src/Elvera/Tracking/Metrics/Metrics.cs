@@ -17,6 +17,17 @@ namespace Elvera.Tracking.Metrics
     {
         internal ConcurrentDictionary<string, DateTime> store;
 
+        public MetricStore()
+        {
+            store = new ConcurrentDictionary<string, DateTime>();
+        }
+
+        /// <summary>Keeps the first time saved under a mark; later saves of it are dropped.</summary>
+        void IMetricStore<string>.MarkSaveOld(FSharpOption<DateTime> dateTime, string mark)
+        {
+            store.TryAdd(mark, dateTime == null ? DateTime.Now : dateTime.Value);
+        }
+
         void IMetricStore<string>.MarkSaveNew(FSharpOption<DateTime> dateTime, string mark)
         {
             var oldDateTime = dateTime == null ? DateTime.Now : dateTime.Value;
@@ -214,6 +225,39 @@ namespace Elvera.Tracking.Metrics
         internal IRoundtripMetrics roundtrip;
         internal IOpenDocumentMetrics openDocument;
 
+        /// <summary>
+        /// The document's metrics: its round trips to the checking service, and the opening of it,
+        /// whose checkpoint times go to Felog (and the total to the UI initialization metrics) when it finishes.
+        /// </summary>
+        public DocumentMetrics(string appSession, ObservableProperty<string> userId, string docId, int sessionId, OfficeAddinGnar gnar, OfficeAddinFelog felog, EnvironmentInfo envInfo, IUIInitializationMetrics uiInitializationMetrics)
+        {
+            this.gnar = gnar;
+            this.roundtrip = new RoundtripMetrics(gnar, docId, sessionId);
+            var opening = new OpenDocumentMetrics();
+            opening.checkpointsMetric = Helpers.createCheckpointsMetric(false, FSharpFunc<ConcurrentDictionary<string, TimeSpan>, Unit>.FromConverter(checkpoints =>
+            {
+                var metrics = new List<FSharpOption<KeyValuePair<string, JsonValue>>>();
+                foreach (var checkpoint in checkpoints)
+                {
+                    metrics.Add(entry(checkpoint.Key, JsonValue.NewInteger((long)checkpoint.Value.TotalMilliseconds)));
+                }
+                var user = userId.Value == null ? null : FSharpOption<string>.Some(userId.Value);
+                felog.PerformanceMetricsDocumentInit(appSession, user, envInfo, metrics, opening.isInlineResponse, opening.isAutoOpen);
+                TimeSpan total;
+                if (checkpoints.TryGetValue("TotalDocumentOpenTime", out total))
+                {
+                    uiInitializationMetrics.OnDocumentProcessorInited((int)total.TotalMilliseconds, opening.isInlineResponse, opening.isAutoOpen);
+                }
+                return null;
+            }));
+            this.openDocument = opening;
+        }
+
+        private static FSharpOption<KeyValuePair<string, JsonValue>> entry(string key, JsonValue value)
+        {
+            return FSharpOption<KeyValuePair<string, JsonValue>>.Some(new KeyValuePair<string, JsonValue>(key, value));
+        }
+
         IRoundtripMetrics IDocumentMetrics.Roundtrip
         {
             get { return roundtrip; }
@@ -224,7 +268,7 @@ namespace Elvera.Tracking.Metrics
             get { return openDocument; }
         }
 
-        private static ISingleMetric singleMetric(Action<string> send)
+        private static ISingleMetric singleMetric(Action<TimeSpan> send)
         {
             return Helpers.createSingleMetric(FuncConvert.FromAction(send));
         }
@@ -263,6 +307,40 @@ namespace Elvera.Tracking.Metrics
             public void ReportValue(string first)
             {
                 owner.gnar.EnableElveraClick(first, null, null);
+            }
+
+            /// <summary>Times the click: to SetMark2 (the sidebar shown), from there to Measure, and in all, in milliseconds.</summary>
+            public IMeasurable2 Start()
+            {
+                return new ClickTimes(this);
+            }
+
+            private sealed class ClickTimes : IMeasurable2
+            {
+                private readonly EnableElveraClickMetric metric;
+                private readonly System.Diagnostics.Stopwatch timer = System.Diagnostics.Stopwatch.StartNew();
+                private TimeSpan? mark2;
+
+                public ClickTimes(EnableElveraClickMetric metric)
+                {
+                    this.metric = metric;
+                }
+
+                public void SetMark2()
+                {
+                    mark2 = timer.Elapsed;
+                }
+
+                public void Measure()
+                {
+                    var total = timer.Elapsed;
+                    metric.Send(ms(mark2), ms(total - mark2), ms(total));
+                }
+
+                private static string ms(TimeSpan? time)
+                {
+                    return time.HasValue ? ((int)time.Value.TotalMilliseconds).ToString() : null;
+                }
             }
         }
     }
