@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using Splat;
 
 namespace Elvera.Tracking
 {
@@ -285,7 +286,7 @@ namespace Elvera.Tracking
 			// only on first insertion.
 			storage[key]
 				.AddOrUpdate(id,
-							 (_) => { log.Trace("+{1} {0}", statType.AsString(free? AlertStatFilterType.Free : AlertStatFilterType.Premium), id); return (byte)0; },
+							 (_) => { log.Trace("+{1} {0}", statType.AsString(free? AlertStatFilterType.Free : AlertStatFilterType.Paid), id); return (byte)0; },
 							 (_, __) => (byte)0);
 		}
 
@@ -303,7 +304,7 @@ namespace Elvera.Tracking
 			byte val;
 			// The trace is written only if the id was actually present.
 			if (storage[key].TryRemove(id, out val))
-				log.Trace("-{1} {0}", statType.AsString(free ? AlertStatFilterType.Free : AlertStatFilterType.Premium), id);
+				log.Trace("-{1} {0}", statType.AsString(free ? AlertStatFilterType.Free : AlertStatFilterType.Paid), id);
 		}
 
 		void Remove(string id, bool free, params AlertStatType[] statTypes)

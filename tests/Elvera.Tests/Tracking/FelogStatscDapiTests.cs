@@ -53,12 +53,14 @@ namespace Elvera.Tests.Tracking
             await felog.SendCrash("session-1", "crash-1", "dump", "1.2.3", "16.0", "Word", "10.0", "System.Exception", "boom", "hash-1", "trace");
             await client.Flush();
 
-            var logs = server.Received.Where(r => r.Service == FelogEndpoints.Service && r.Path == "/felog-qa/log").Select(r => JObject.Parse(r.Body)).ToList();
-            Assert.Equal(new[] { "save-failed", "open-failed" }, logs.Select(l => (string)l["extra"]["errorLabel"]));
+            var logs = server.Received.Where(r => r.Service == FelogEndpoints.Service && r.Path == "/felog-qa/log").Select(r => JObject.Parse(r.Body))
+                .OrderBy(l => (string)l["extra"]["errorLabel"], StringComparer.Ordinal).ToList();
+            // Records are posted as they come, not in order; the repeat of save-failed is held back.
+            Assert.Equal(new[] { "open-failed", "save-failed" }, logs.Select(l => (string)l["extra"]["errorLabel"]));
             Assert.All(logs, l => Assert.Equal("ERROR", (string)l["level"]));
             Assert.All(logs, l => Assert.Equal("officeaddin.error", (string)l["message"]));
-            Assert.Equal("doc 7", (string)logs[0]["extra"]["additionalInfo"]);
-            Assert.Equal(JTokenType.Null, logs[1]["extra"]["stackTrace"].Type);
+            Assert.Equal("doc 7", (string)logs[1]["extra"]["additionalInfo"]);
+            Assert.Equal(JTokenType.Null, logs[0]["extra"]["stackTrace"].Type);
             var crash = JObject.Parse(server.Received.Single(r => r.Path == "/felog-qa/crash").Body);
             Assert.Equal("officeaddin.crashed", (string)crash["message"]);
             Assert.Equal("FATAL", (string)crash["level"]);

@@ -6,6 +6,7 @@ using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using Elvera.Json;
 using Elvera.AddIn.Interfaces;
+using Elvera.Api.Interfaces;
 using Elvera.Batteries;
 using Elvera.Tracking.Felog;
 using Elvera.Tracking.Gnar;
