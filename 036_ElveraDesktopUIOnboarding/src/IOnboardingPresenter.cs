@@ -1,14 +1,11 @@
 using Elvera.Common.Batteries.Events;
-using Elvera.Desktop.Gnar.Protos.Enums;
 using Elvera.Desktop.UI.Onboarding.Controller;
 using Elvera.Desktop.UI.Onboarding.Converters;
-using Elvera.Desktop.UI.Onboarding.Events;
 using Elvera.Desktop.UI.Onboarding.ViewModels;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding.Interfaces;
 using Elvera.Utils;
 using Elvera.Utils.StateMachine;
 using LanguageExt;
-using CoreLogger = Elvera.Utils.Logger;
 
 namespace Elvera.Desktop.UI.Onboarding
 {

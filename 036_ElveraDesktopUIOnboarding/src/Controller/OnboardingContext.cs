@@ -1,4 +1,5 @@
 using Elvera.Desktop.Core;
+using Elvera.Desktop.Features;
 using Elvera.Desktop.Gnar;
 using Elvera.Desktop.UI.Onboarding.ViewModels;
 using Elvera.Services.Premium;

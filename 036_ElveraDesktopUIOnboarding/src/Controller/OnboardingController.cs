@@ -5,6 +5,7 @@ using Elvera.Common.Batteries.Events;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Desktop.Core;
 using Elvera.Desktop.Core.Onboarding;
+using Elvera.Desktop.Features;
 using Elvera.Desktop.Gnar;
 using Elvera.Desktop.Services.AppIdentity;
 using Elvera.Desktop.Services.CallbackPages;

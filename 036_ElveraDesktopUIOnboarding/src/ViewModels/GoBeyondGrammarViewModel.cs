@@ -12,7 +12,7 @@ namespace Elvera.Desktop.UI.Onboarding.ViewModels
 		{
 			MediaResource = new MediaResource(
 				"Resources/GoBeyondGrammar.mp4",
-				"/Elvera.Desktop.UI.Onboarding;component/Resources/GoBeyondGrammar.png");
+				"/Elvera;component/Resources/GoBeyondGrammar.png");
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Elvera.Desktop.UI.Onboarding.ViewModels
 	/// </summary>
 	public class MiniHubViewModel : ViewModelBase
 	{
-		public event Events.Event OnOpenSettingsWindow;
+		public event Event OnOpenSettingsWindow;
 
 		private readonly WebHelper _webHelper;
 		private readonly IAuthManager _authManager;

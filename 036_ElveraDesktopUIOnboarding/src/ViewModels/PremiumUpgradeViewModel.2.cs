@@ -14,7 +14,7 @@ namespace Elvera.Desktop.UI.Onboarding.ViewModels
 		{
 			MediaResource = new MediaResource(
                 "Resources/PremiumUpgrade.mp4",
-                "/Elvera.Desktop.UI.Onboarding;component/Resources/PremiumUpgrade.png");
+                "/Elvera;component/Resources/PremiumUpgrade.png");
 		}
 
         private static readonly IEnumerable<string> _freeTraits = new List<string>()

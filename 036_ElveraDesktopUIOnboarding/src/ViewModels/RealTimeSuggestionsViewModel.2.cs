@@ -12,7 +12,7 @@ namespace Elvera.Desktop.UI.Onboarding.ViewModels
 		{
 			MediaResource = new MediaResource(
 				"Resources/RealTimeSuggestions.mp4",
-				"/Elvera.Desktop.UI.Onboarding;component/Resources/RealTimeSuggestions.png");
+				"/Elvera;component/Resources/RealTimeSuggestions.png");
 		}
 	}
 }

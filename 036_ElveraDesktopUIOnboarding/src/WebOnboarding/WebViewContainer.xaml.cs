@@ -9,7 +9,6 @@ using Elvera.Common.Logging;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding.Dummy;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding.Interfaces;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding.Messages;
-using Elvera.Desktop.WebView.Dummy;
 using Elvera.Desktop.WebView.Initialization;
 using Elvera.Desktop.WebView.Interfaces;
 using Elvera.Utils;
@@ -102,7 +101,7 @@ public partial class WebViewContainer : IDisposable
         catch (Exception e)
         {
             _logger.Warn(e, "WebOnboarding. Error. WebView initialization error");
-            RaiseWebView2Error(WebView2ErrorType.Other);
+            RaiseWebView2Error(WebView2ErrorType.InitializationError);
         }
     }
 
@@ -132,7 +131,7 @@ public partial class WebViewContainer : IDisposable
         catch (Exception exception)
         {
             _logger.Warn(exception, "WebOnboarding. Error. Initialization error");
-            RaiseWebView2Error(WebView2ErrorType.Other);
+            RaiseWebView2Error(WebView2ErrorType.InitializationError);
         }
     }
 
@@ -209,7 +208,7 @@ public partial class WebViewContainer : IDisposable
             {
                 var webError = new { e.WebErrorStatus };
                 _logger.Warn("WebOnboarding. Warn. Loading fail", webError);
-                RaiseWebView2Error(WebView2ErrorType.WebContent);
+                RaiseWebView2Error(WebView2ErrorType.LocationLoadError);
                 return;
             }
 
@@ -221,7 +220,7 @@ public partial class WebViewContainer : IDisposable
         catch (Exception exception)
         {
             _logger.Warn(exception, "WebOnboarding. Error. Initialization error");
-            RaiseWebView2Error(WebView2ErrorType.Other);
+            RaiseWebView2Error(WebView2ErrorType.InitializationError);
         }
     }
 
@@ -250,7 +249,7 @@ public partial class WebViewContainer : IDisposable
         // The failed web view is unsubscribed and released before the host hears about the
         // failure.
         Dispose();
-        RaiseWebView2Error(WebView2ErrorType.WebProcess);
+        RaiseWebView2Error(WebView2ErrorType.ProcessFailedError);
     }
 
     private async Task SendMessage(string message)

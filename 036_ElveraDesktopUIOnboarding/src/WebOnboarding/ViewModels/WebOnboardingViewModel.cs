@@ -3,7 +3,7 @@ using Elvera.UI.Common.Utils.Commands;
 using System.Windows.Input;
 using Elvera.Utils;
 
-namespace Elvera.Desktop.UI.Onboarding.WebOnboarding.ViewModels
+namespace Elvera.Desktop.UI.Onboarding.ViewModels
 {
     /// <summary>
     /// Web-based walkthrough. It exposes the URI provider and the web-to-.NET bridge for the view
