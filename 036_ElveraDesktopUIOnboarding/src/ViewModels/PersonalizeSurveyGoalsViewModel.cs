@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.Dynamic;
+using System.Linq;
 using System.Windows.Input;
 using Elvera.Desktop.Core.Onboarding;
 using Elvera.UI.Common.Utils.Commands;
