@@ -41,7 +41,7 @@ namespace Elvera.Tests.UI.Onboarding
             Assert.Equal(1, settingsOpened);
             Assert.Equal(new[]
             {
-                "hubShow",
+                "hubShow{}",
                 "hubClick{\"action\":\"OpenNewDocument\"}",
                 "hubClick{\"action\":\"Settings\"}",
             }, _gnar.Events);

@@ -61,15 +61,15 @@ namespace Elvera.Tests.UI.Onboarding
             Assert.Equal(new[]
             {
                 "onboardingAttempt{\"onboardingType\":\"Native\"}",
-                "onboardingWelcome",
-                "onboardingPersonalizationSurveyRoleShow",
+                "onboardingWelcome{}",
+                "onboardingPersonalizationSurveyRoleShow{}",
                 "onboardingPersonalizationSurveyContinueClick{\"answers\":\"work\",\"questionKey\":\"Role\"}",
                 "onboardingPersonalizationSurveyConcernsShow{\"role\":\"Other\"}",
                 "onboardingPersonalizationSurveyContinueClick{\"answers\":\"Conciseness, Efficiency\",\"questionKey\":\"WritingConcerns\"}",
                 "onboardingPersonalizationSurveyComplete{\"concerns\":\"Conciseness, Efficiency\",\"role\":\"Work\"}",
                 "onboardingPersonalizedUpgradeShow{\"role\":\"Other\"}",
-                "onboardingAllSet",
-                "startUsingElvera",
+                "onboardingAllSet{}",
+                "startUsingElvera{}",
             }, _gnar.Events);
         }
 
@@ -110,7 +110,7 @@ namespace Elvera.Tests.UI.Onboarding
             role.SkipPersonalizationCommand.Execute(null);
             Assert.Equal("BEST FOR EMAILS, MESSAGES, AND BLOGS", Assert.IsType<PersonalizedPlansViewModel>(Page).PremiumTraitsBadge);
             Assert.Empty(_auth.Calls);
-            Assert.Contains("onboardingPersonalizationSurveySkipClick", _gnar.Events);
+            Assert.Contains("onboardingPersonalizationSurveySkipClick{}", _gnar.Events);
         }
 
         [Fact]
