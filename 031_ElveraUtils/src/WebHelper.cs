@@ -28,5 +28,7 @@ namespace Elvera.Utils
                 return false;
             }
         }
+
+        public bool OpenUriInBrowser(Uri uri) => OpenUrlInBrowser(uri.AbsoluteUri);
     }
 }
