@@ -1,0 +1,49 @@
+namespace Elvera.Desktop.Gnar
+{
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using Elvera.Json;
+    using Elvera.Tracking.Gnar;
+    using Microsoft.FSharp.Core;
+
+    /// <summary>
+    /// The desktop app's Gnar events, each with its properties, over a Gnar client.
+    /// </summary>
+    public class WinExtensionGnarClient
+    {
+        private readonly IGnarClient _client;
+
+        public WinExtensionGnarClient(IGnarClient client)
+        {
+            _client = client;
+        }
+
+        public Task<bool> Flush() => _client.Flush();
+
+        public void AutocorrectSettingsToggleClick(EnabledChoice choice)
+        {
+            Send("autocorrectSettingsToggleClick", ("choice", JsonValue.NewString(choice.ToString())));
+        }
+
+        public void FatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed)
+        {
+            Send("fatalException",
+                ("crashId", JsonValue.NewString(crashId)),
+                ("exceptionType", JsonValue.NewString(exceptionType)),
+                ("message", JsonValue.NewString(message)),
+                ("hash", JsonValue.NewString(hash)),
+                ("isSduiFeed", JsonValue.NewBool(isSduiFeed)));
+        }
+
+        private void Send(string eventName, params (string Name, JsonValue Value)[] properties)
+        {
+            var pairs = new List<KeyValuePair<string, JsonValue>>();
+            foreach (var (name, value) in properties)
+            {
+                pairs.Add(new KeyValuePair<string, JsonValue>(name, value));
+            }
+
+            _client.Send(FSharpOption<UserId>.None, eventName, FSharpOption<JsonObject>.Some(JsonObject.ofPairs(pairs)));
+        }
+    }
+}
