@@ -34,5 +34,42 @@ namespace Elvera.Desktop.Gnar
         {
             _gnarClient.AutocorrectSettingsToggleClick(choice);
         }
+
+        public void OnboardingAttempt(OnboardingType onboardingType) => _gnarClient.Send("onboardingAttempt", ("onboardingType", onboardingType.ToString()));
+
+        public void OnboardingWelcome() => _gnarClient.Send("onboardingWelcome");
+
+        public void OnboardingBasicTutorial() => _gnarClient.Send("onboardingBasicTutorial");
+
+        public void OnboardingAssistanceTutorial() => _gnarClient.Send("onboardingAssistanceTutorial");
+
+        public void OnboardingAllSet() => _gnarClient.Send("onboardingAllSet");
+
+        public void OnboardingPersonalizationSurveyRoleShow() => _gnarClient.Send("onboardingPersonalizationSurveyRoleShow");
+
+        public void OnboardingPersonalizationSurveyConcernsShow(RoleVariant role) =>
+            _gnarClient.Send("onboardingPersonalizationSurveyConcernsShow", ("role", role.ToString()));
+
+        public void OnboardingPersonalizationSurveyContinueClick(string questionKey, string answers) =>
+            _gnarClient.Send("onboardingPersonalizationSurveyContinueClick", ("questionKey", questionKey), ("answers", answers));
+
+        public void OnboardingPersonalizationSurveySkipClick() => _gnarClient.Send("onboardingPersonalizationSurveySkipClick");
+
+        public void OnboardingPersonalizationSurveyComplete(string role, string concerns) =>
+            _gnarClient.Send("onboardingPersonalizationSurveyComplete", ("role", role), ("concerns", concerns));
+
+        public void OnboardingPersonalizedUpgradeShow(RoleVariant role) =>
+            _gnarClient.Send("onboardingPersonalizedUpgradeShow", ("role", role.ToString()));
+
+        public void OnboardingAllSetPageClick(OnboardingClickAction action) =>
+            _gnarClient.Send("onboardingAllSetPageClick", ("action", action.ToString()));
+
+        public void OnboardingClose(OnboardingPage page) => _gnarClient.Send("onboardingClose", ("page", page.ToString()));
+
+        public void StartUsingElvera() => _gnarClient.Send("startUsingElvera");
+
+        public void HubShow() => _gnarClient.Send("hubShow");
+
+        public void HubClick(HubClickAction action) => _gnarClient.Send("hubClick", ("action", action.ToString()));
     }
 }

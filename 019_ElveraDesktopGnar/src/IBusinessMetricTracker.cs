@@ -24,5 +24,40 @@ namespace Elvera.Desktop.Gnar
         void TrackFatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed);
 
         void AutocorrectSettingsToggleClick(EnabledChoice choice);
+
+        void OnboardingAttempt(OnboardingType onboardingType);
+
+        void OnboardingWelcome();
+
+        void OnboardingBasicTutorial();
+
+        void OnboardingAssistanceTutorial();
+
+        void OnboardingAllSet();
+
+        void OnboardingPersonalizationSurveyRoleShow();
+
+        void OnboardingPersonalizationSurveyConcernsShow(RoleVariant role);
+
+        void OnboardingPersonalizationSurveyContinueClick(string questionKey, string answers);
+
+        void OnboardingPersonalizationSurveySkipClick();
+
+        void OnboardingPersonalizationSurveyComplete(string role, string concerns);
+
+        void OnboardingPersonalizedUpgradeShow(RoleVariant role);
+
+        void OnboardingAllSetPageClick(OnboardingClickAction action);
+
+        /// <summary>
+        /// The user closed the onboarding on this page.
+        /// </summary>
+        void OnboardingClose(OnboardingPage page);
+
+        void StartUsingElvera();
+
+        void HubShow();
+
+        void HubClick(HubClickAction action);
     }
 }

@@ -9,5 +9,7 @@ namespace Elvera.Desktop.Gnar
         School,
         Student,
         Other,
+        Creator,
+        Business,
     }
 }

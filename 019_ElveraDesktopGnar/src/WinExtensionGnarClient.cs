@@ -35,6 +35,20 @@ namespace Elvera.Desktop.Gnar
                 ("isSduiFeed", JsonValue.NewBool(isSduiFeed)));
         }
 
+        /// <summary>
+        /// An event whose properties are all text.
+        /// </summary>
+        public void Send(string eventName, params (string Name, string Value)[] properties)
+        {
+            var values = new (string, JsonValue)[properties.Length];
+            for (var i = 0; i < properties.Length; i++)
+            {
+                values[i] = (properties[i].Name, JsonValue.NewString(properties[i].Value));
+            }
+
+            Send(eventName, values);
+        }
+
         private void Send(string eventName, params (string Name, JsonValue Value)[] properties)
         {
             var pairs = new List<KeyValuePair<string, JsonValue>>();

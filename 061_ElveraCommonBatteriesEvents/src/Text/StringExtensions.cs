@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using System.Text;
+using LanguageExt;
 
 namespace Elvera.Common.Batteries.Text
 {
@@ -22,5 +23,11 @@ namespace Elvera.Common.Batteries.Text
                 return builder.ToString();
             }
         }
+
+        /// <summary>
+        /// The text, or none when it is null or empty.
+        /// </summary>
+        public static Option<string> Optional(this string text) =>
+            string.IsNullOrEmpty(text) ? Option<string>.None : Option<string>.Some(text);
     }
 }

@@ -60,16 +60,12 @@ namespace Elvera.Tests.Desktop
             Assert.Empty(none);
         }
 
-        private sealed class Tracker : IBusinessMetricTracker
+        /// <summary>
+        /// The app's business metric tracker, whose session counters the test reads; it sends no events here.
+        /// </summary>
+        private sealed class Tracker : BusinessMetricTracker
         {
-            public ISessionMetricTracker SessionMetrics { get; } = new SessionMetricTracker();
-            public MaybeUiType CurrentUiType => MaybeUiType.Undefined;
-            public InstallerType CurrentInstallerType => InstallerType.Unknown;
-            public bool IsSduiFeed => false;
-            public bool IsGButtonAnchoringEnabled => false;
-            public bool IsAnchoringAnimationEnabled => false;
-            public void TrackFatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed) { }
-            public void AutocorrectSettingsToggleClick(EnabledChoice choice) { }
+            public Tracker() : base(null) { }
         }
 
         private sealed class Collector : IMetricCollector

@@ -1,0 +1,12 @@
+namespace Elvera.Desktop.Gnar
+{
+    /// <summary>
+    /// The links of the onboarding's last page.
+    /// </summary>
+    public enum OnboardingClickAction
+    {
+        LearnMore,
+        PrivacyPolicy,
+        UserTrustGuidelines
+    }
+}
