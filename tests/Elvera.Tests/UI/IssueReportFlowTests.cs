@@ -26,23 +26,6 @@ namespace Elvera.Tests.UI
     {
         private readonly string _root = Path.Combine(Path.GetTempPath(), "elvera-issue-report-" + Guid.NewGuid().ToString("N"));
 
-        private class InlineDispatcher : IDispatcher
-        {
-            public Task InvokeAsync(Action action, DispatcherPriority priority = DispatcherPriority.Normal, CancellationToken cancellationToken = default)
-            {
-                action();
-                return Task.CompletedTask;
-            }
-
-            public Task InvokeAsyncAwait(Action action, DispatcherPriority priority = DispatcherPriority.Normal) => InvokeAsync(action);
-
-            public void InvokeAsyncBackground(Action action) => action();
-
-            public void InvokeAsyncNoAwait(Action action, DispatcherPriority priority, CancellationToken cancellationToken) => action();
-
-            public void Invoke(Action action, DispatcherPriority priority, CancellationToken cancellationToken) => action();
-        }
-
         private class WindowSpy : IWindowService
         {
             public int Closes { get; private set; }

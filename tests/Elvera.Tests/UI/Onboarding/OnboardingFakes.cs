@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Threading;
 using Elvera.Common.Batteries.Events;
 using Elvera.Desktop.BusinessMetric.Abstractions;
 using Elvera.Desktop.Gnar;
@@ -12,32 +10,11 @@ using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.Tracking.Gnar;
 using Elvera.Utils;
-using Elvera.Utils.Dispatching;
 using LanguageExt;
 using Microsoft.FSharp.Core;
 
 namespace Elvera.Tests.UI.Onboarding
 {
-    /// <summary>
-    /// Runs dispatched work at once, on the caller's thread.
-    /// </summary>
-    internal sealed class InlineDispatcher : IDispatcher
-    {
-        public Task InvokeAsync(Action action, DispatcherPriority priority = DispatcherPriority.Normal, CancellationToken cancellationToken = default)
-        {
-            action();
-            return Task.CompletedTask;
-        }
-
-        public Task InvokeAsyncAwait(Action action, DispatcherPriority priority = DispatcherPriority.Normal) => InvokeAsync(action);
-
-        public void InvokeAsyncBackground(Action action) => action();
-
-        public void InvokeAsyncNoAwait(Action action, DispatcherPriority priority, CancellationToken cancellationToken) => action();
-
-        public void Invoke(Action action, DispatcherPriority priority, CancellationToken cancellationToken) => action();
-    }
-
     /// <summary>
     /// The Gnar client under the app's business metric tracker: keeps each event as its name
     /// followed by its properties' JSON.
