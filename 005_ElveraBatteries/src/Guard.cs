@@ -17,6 +17,16 @@ namespace Elvera.Batteries
             return value;
         }
 
+        /// <summary>
+        /// Returns value; a negative value throws ArgumentOutOfRangeException naming the argument.
+        /// </summary>
+        public static int CheckIfGreaterOrZero(int value, string name)
+        {
+            if (value < 0)
+                throw new ArgumentOutOfRangeException(name);
+            return value;
+        }
+
         public static void ArgumentNotNull(object value, string name)
         {
             if (value == null)

@@ -49,7 +49,7 @@ namespace Elvera.Services.CoreApi.Models
         /// <summary>
         /// Bound to the "transformJson" key in the reply rather than the property name.
         /// </summary>
-        [JsonProperty("transformJson")] public Transform? Transform { get; internal set; }
+        [JsonProperty("transformJson")] public AlertTransform? Transform { get; internal set; }
 
         [JsonProperty] public string[] LegacyTransforms { get; internal set; }
 

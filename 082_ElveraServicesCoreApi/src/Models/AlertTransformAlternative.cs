@@ -6,8 +6,8 @@ namespace Elvera.Services.CoreApi.Models
     {
         /// <summary>
         /// Each alternative is its own sequence of operations, read through
-        /// QuillOperationConverter.
+        /// QuillTextOperationConverter.
         /// </summary>
-        [JsonProperty("ops")] public QuillOperation[] Operations;
+        [JsonProperty("ops")] public QuillTextOperation[] Operations;
     }
 }

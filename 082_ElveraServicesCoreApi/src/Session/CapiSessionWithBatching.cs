@@ -7,7 +7,7 @@ using Elvera.Services.CoreApi.Messages.Feedback;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Utils;
 using Elvera.Utils.CollectionUpdateTracking;
-using Elvera.Utils.DiffUtils;
+using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 using Elvera.Utils.Disposable;
 using Elvera.Common.Batteries.Events;
 

@@ -1,3 +1,6 @@
+using System.Net;
+using Elvera.Common.Parallel.Tasks;
+using Elvera.Services.Auth;
 using Elvera.Services.CoreApi.Interfaces;
 
 namespace Elvera.Services.CoreApi.Session
@@ -7,11 +10,11 @@ namespace Elvera.Services.CoreApi.Session
     /// </summary>
     public interface ICapiSessionProvider
     {
-        ICapiSession CreateSession(ICapiSettingsProvider capiSettingsProvider);
+        ICapiSession GetCapiSession(IAuthController authController, ICapiSettingsProvider capiSettingsProvider, ICapiMetricTracker capiMetricTracker, ITaskRunner taskRunner, ICapiConnectionProvider capiConnectionProvider);
     }
     
     public interface ICapiConnectionProvider
     {
-        ICapiConnection CreateConnection(ICapiSettingsProvider capiSettingsProvider);
+        ICapiConnection CreateConnection(ICapiSettingsProvider capiSettingsProvider, ICapiMetricTracker metricTracker, CookieContainer cookieContainer, ITaskRunner taskRunner);
     }
 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Elvera.Utils.DiffUtils;
+using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 using LanguageExt;
 
 namespace Elvera.Services.CoreApi.Session

@@ -5,7 +5,7 @@ using Elvera.Services.CoreApi.Enums;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Utils;
 using Elvera.Utils.CollectionUpdateTracking;
-using Elvera.Utils.DiffUtils;
+using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 
 namespace Elvera.Services.CoreApi.Utils
 {

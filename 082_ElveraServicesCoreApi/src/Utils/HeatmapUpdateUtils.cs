@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Utils.CollectionUpdateTracking;
-using Elvera.Utils.DiffUtils;
+using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 
 namespace Elvera.Services.CoreApi.Utils
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Elvera.Services.CoreApi.Models;
-using Elvera.Services.CoreApi.ThirdParty.DiffMatchPatch;
+using DiffMatchPatch;
 
 namespace Elvera.Services.CoreApi.Utils
 {

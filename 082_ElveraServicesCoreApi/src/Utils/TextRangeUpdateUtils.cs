@@ -1,4 +1,4 @@
-using Elvera.Utils.DiffUtils;
+using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 using System;
 
 

@@ -1,4 +1,4 @@
-using Elvera.Utils;
+using Elvera.Batteries;
 
 namespace Elvera.Services.CoreApi.Messages.Feedback
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Elvera.Services.IxtaVia.Models;
 using Elvera.Utils;
+using LanguageExt;
 
 namespace Elvera.Services.CoreApi.Session.Dlp.TextReplacement.Strategies
 {
