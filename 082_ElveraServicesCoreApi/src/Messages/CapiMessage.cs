@@ -8,6 +8,6 @@ namespace Elvera.Services.CoreApi.Messages
     /// </summary>
     public abstract class CapiMessage
     {
-        [JsonProperty] public int Id { get; internal set; }
+        [JsonProperty] public int Id { get; set; }
     }
 }

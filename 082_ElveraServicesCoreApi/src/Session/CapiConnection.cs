@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Logging;
 using Elvera.Common.Parallel.Tasks;
@@ -119,20 +120,22 @@ namespace Elvera.Services.CoreApi.Session
             _webSocket?.Dispose();
         }
 
-        private async void WatchConnectionTimeout()
+        private void WatchConnectionTimeout()
         {
-            var result = await _taskRunner.Delay(ConnectionTimeout, _timeoutCts.Token);
-            bool timedOut;
-            lock (_lock)
+            _taskRunner.Delay(ConnectionTimeout, _timeoutCts.Token).ContinueWith(delay =>
             {
-                timedOut = result == DelayResult.Elapsed && !_isOpen && !_isClosed;
-            }
+                bool timedOut;
+                lock (_lock)
+                {
+                    timedOut = delay.Result == DelayResult.Elapsed && !_isOpen && !_isClosed;
+                }
 
-            if (timedOut)
-            {
-                _metricTracker.ConnectionTimeout();
-                Close();
-            }
+                if (timedOut)
+                {
+                    _metricTracker.ConnectionTimeout();
+                    Close();
+                }
+            }, TaskScheduler.Default);
         }
 
         private void OnOpen()

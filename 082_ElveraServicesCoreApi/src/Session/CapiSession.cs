@@ -290,17 +290,19 @@ namespace Elvera.Services.CoreApi.Session
             connection.Open();
         }
 
-        private async void ReconnectLater()
+        private void ReconnectLater()
         {
-            await _taskRunner.Delay(ReconnectDelay);
-            lock (_lock)
+            _taskRunner.Delay(ReconnectDelay).ContinueWith(_ =>
             {
-                if (_fsm.TryGetCurrentState(out var state) && state == SessionState.Reconnecting)
+                lock (_lock)
                 {
-                    _connection?.Dispose();
-                    Connect();
+                    if (_fsm.TryGetCurrentState(out var state) && state == SessionState.Reconnecting)
+                    {
+                        _connection?.Dispose();
+                        Connect();
+                    }
                 }
-            }
+            }, TaskScheduler.Default);
         }
 
         private void OnOpened(ICapiConnection connection)
@@ -439,16 +441,18 @@ namespace Elvera.Services.CoreApi.Session
             TextCheckStarted?.Invoke();
         }
 
-        private async void WatchSubmit(int id)
+        private void WatchSubmit(int id)
         {
-            await _taskRunner.Delay(SubmitOtTimeout);
-            lock (_lock)
+            _taskRunner.Delay(SubmitOtTimeout).ContinueWith(_ =>
             {
-                if (_pendingSubmits.Remove(id))
+                lock (_lock)
                 {
-                    _metricTracker.SubmitOtTimeout();
+                    if (_pendingSubmits.Remove(id))
+                    {
+                        _metricTracker.SubmitOtTimeout();
+                    }
                 }
-            }
+            }, TaskScheduler.Default);
         }
 
         /// <summary>
