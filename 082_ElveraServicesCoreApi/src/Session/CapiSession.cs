@@ -218,9 +218,22 @@ namespace Elvera.Services.CoreApi.Session
             SendAlertFeedback(alertId, new FeedbackMessage { Type = "VIEWED", Origin = origin }, removesAlert: false);
         }
 
+        /// <summary>
+        /// The word is the alert's highlighted text.
+        /// </summary>
         public void AddToDictionary(string alertId)
         {
-            SendAlertFeedback(alertId, new FeedbackMessage { Type = "add_to_dict" }, removesAlert: true);
+            lock (_lock)
+            {
+                var alert = _alerts.Find(a => a.Id == alertId);
+                if (alert == null)
+                {
+                    return;
+                }
+
+                SendIfStarted(new AddToDictionaryMessage { Word = alert.HighlightText ?? alert.Text });
+                RemoveAlert(alertId);
+            }
         }
 
         public void RequestSnippets()
