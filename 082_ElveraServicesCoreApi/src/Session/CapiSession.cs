@@ -43,6 +43,15 @@ namespace Elvera.Services.CoreApi.Session
 
         private static readonly ILogger _logger = LoggingManager.GetLogger<CapiSession>();
 
+        /// <summary>
+        /// The card components Elvera.SDUI.Core reads, by their "type".
+        /// </summary>
+        private static readonly SDUIFeatures _sduiFeatures = new SDUIFeatures("1", "1", new[]
+        {
+            "text", "strongAlertRef", "column", "row", "block", "scroll", "list", "icon", "image", "button", "count",
+            "alternativeChoice", "slider", "alternativeSlider",
+        });
+
         private readonly IAuthController _authController;
         private readonly ICapiSettingsProvider _settings;
         private readonly ICapiMetricTracker _metricTracker;
@@ -324,7 +333,7 @@ namespace Elvera.Services.CoreApi.Session
             {
                 if (connection == _connection)
                 {
-                    _startMessageId = connection.Send(new StartMessage { Docid = _documentId });
+                    _startMessageId = connection.Send(new StartMessage { Docid = _documentId, SduiFeatures = _sduiFeatures });
                 }
             }
         }
