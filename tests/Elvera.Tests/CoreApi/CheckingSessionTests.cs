@@ -41,7 +41,9 @@ namespace Elvera.Tests.CoreApi
             {
                 Listener = listener,
             };
+            var heatlines = 0;
             session.SduiAddReceived += card => Interlocked.Increment(ref cards);
+            session.HeatlinesUpdated += updates => Interlocked.Add(ref heatlines, updates.Added.Count);
             session.Start().GetAwaiter().GetResult();
 
             session.Update("Write to ab@cd.io about the the plan and and more.");
@@ -49,7 +51,9 @@ namespace Elvera.Tests.CoreApi
             Assert.Equal("Write to ******** about the the plan and and more.", (string)server.ReceivedOf("submit_ot").Single()["ops"][0]["insert"]);
             var alerts = listener.AlertUpdates.Single().Added.Values.OrderBy(a => a.Begin).ToList();
             Assert.Equal(new[] { "the the", "and and" }, alerts.Select(a => a.Text));
-            Assert.Equal(1, cards);
+            // The server's additions for the desktop come through too: tone, card, heatlines.
+            Assert.Equal("neutral", listener.Emotions.Last().Emotions.Single().Name);
+            Assert.Equal((1, 1), (cards, heatlines));
 
             var (updates, _) = session.Update("Now: Write to ab@cd.io about the the plan and and more.");
             Assert.Equal(alerts.Select(a => a.Begin + 5), updates.Updated.Values.OrderBy(a => a.Begin).Select(a => a.Begin));
@@ -59,6 +63,10 @@ namespace Elvera.Tests.CoreApi
             WaitFor(() => server.ReceivedOf("feedback").Count == 2);
             var feedback = server.ReceivedOf("feedback");
             Assert.Equal(new[] { ("ACCEPTED", alerts[0].Id), ("IGNORE", alerts[1].Id) }, feedback.Select(f => ((string)f["type"], (string)f["alertId"])));
+
+            session.RequestSnippets();
+            WaitFor(() => listener.Snippets.Count == 1);
+            Assert.Equal("Now", listener.Snippets[0].Snippets.Single().Name);
         }
     }
 }
