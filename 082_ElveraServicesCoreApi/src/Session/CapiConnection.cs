@@ -44,6 +44,8 @@ namespace Elvera.Services.CoreApi.Session
         private readonly object _lock = new object();
         private readonly CancellationTokenSource _timeoutCts = new CancellationTokenSource();
 
+        private readonly System.Collections.Generic.Queue<string> _outgoing = new System.Collections.Generic.Queue<string>();
+
         private ICapiWebSocket _webSocket;
         private int _lastMessageId;
         private bool _isOpen;
@@ -103,14 +105,47 @@ namespace Elvera.Services.CoreApi.Session
         {
             message.Id = Interlocked.Increment(ref _lastMessageId);
             var json = JsonConvert.SerializeObject(message, _serializerSettings);
+            lock (_lock)
+            {
+                _outgoing.Enqueue(json);
+                if (_outgoing.Count > 1)
+                {
+                    return message.Id;
+                }
+            }
+
+            SendNext(json);
+            return message.Id;
+        }
+
+        /// <summary>
+        /// The socket sends each message on a thread of its own, so the next one goes only when the
+        /// one before has been sent: revisions reach the service in order.
+        /// </summary>
+        private void SendNext(string json)
+        {
             _webSocket.SendAsync(json, sent =>
             {
                 if (!sent)
                 {
-                    _logger.Warn("Message {0} was not sent", message.Id);
+                    _logger.Warn("A message was not sent: {0}", json);
+                }
+
+                string next = null;
+                lock (_lock)
+                {
+                    _outgoing.Dequeue();
+                    if (_outgoing.Count > 0)
+                    {
+                        next = _outgoing.Peek();
+                    }
+                }
+
+                if (next != null)
+                {
+                    SendNext(next);
                 }
             });
-            return message.Id;
         }
 
         public void Dispose()

@@ -49,7 +49,7 @@ namespace Elvera.Tests.CoreApi
             session.Update("Write to ab@cd.io about the the plan and and more.");
             Assert.True(listener.Finished.Wait(20000));
             Assert.Equal("Write to ******** about the the plan and and more.", (string)server.ReceivedOf("submit_ot").Single()["ops"][0]["insert"]);
-            var alerts = listener.AlertUpdates.Single().Added.Values.OrderBy(a => a.Begin).ToList();
+            var alerts = listener.AlertUpdates.SelectMany(u => u.Added.Values).OrderBy(a => a.Begin).ToList();
             Assert.Equal(new[] { "the the", "and and" }, alerts.Select(a => a.Text));
             // The server's additions for the desktop come through too: tone, card, heatlines.
             Assert.Equal("neutral", listener.Emotions.Last().Emotions.Single().Name);

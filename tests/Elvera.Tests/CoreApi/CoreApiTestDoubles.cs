@@ -63,7 +63,8 @@ namespace Elvera.Tests.CoreApi
         public event Event Opened;
         public event Event<CloseEvent> Closed;
         public event Event<JObject> MessageReceived;
-        public void Open() { }
+        public Action Opening;
+        public void Open() => Opening?.Invoke();
         public void Close() => Closed?.Invoke(new CloseEvent(1000, "closed"));
         public void Dispose() { }
         public int Send(CapiMessage message)
@@ -88,9 +89,9 @@ namespace Elvera.Tests.CoreApi
 
         public ICapiConnection CreateConnection(ICapiSettingsProvider capiSettingsProvider, ICapiMetricTracker metricTracker, CookieContainer cookieContainer, ITaskRunner taskRunner)
         {
-            var connection = new ScriptedConnection();
+            // Signalled once the session has subscribed and opens the connection.
+            var connection = new ScriptedConnection { Opening = () => Created.Set() };
             lock (Connections) Connections.Add(connection);
-            Created.Set();
             return connection;
         }
     }
