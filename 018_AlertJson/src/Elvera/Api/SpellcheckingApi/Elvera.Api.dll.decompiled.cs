@@ -29,6 +29,15 @@ namespace Elvera.Api.SpellcheckingApi
 
         internal IAuthSession authSession;
 
+        public SpellcheckingApi(IAuthSession authSession, CapiConfig capiConfig, EdCredential edCredential, string containerId, FSharpOption<string> elveraEnrollmentToken)
+        {
+            this.authSession = authSession;
+            this.capiConfig = capiConfig;
+            this.edCredential = edCredential;
+            this.containerId = containerId;
+            this.elveraEnrollmentToken = elveraEnrollmentToken;
+        }
+
         IApiModel ISpellcheckingApi.CreateApiModel(DocumentId documentId, Genre genre)
         {
             return new SessionFactories.GenreApiModel(this, documentId, genre);
@@ -42,7 +51,7 @@ namespace Elvera.Api.SpellcheckingApi
         ISpellcheckingSession ISpellcheckingApi.StartBackgroundSpellcheckingSession(DocumentId documentId)
         {
             IAuthSession authSession = this.authSession;
-            string clientSubType = edCredential.ClientSubType;
+            string clientSubType = edCredential.ClientSubtype;
             string clientVersion = edCredential.ClientVersion;
             FSharpOption<Goals> goals = null;
             CheckingToggles checkingToggles = new CheckingToggles(false, false, false, false, false, true, false, false);
@@ -68,6 +77,19 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class GenreCapiSessionFactory : FSharpFunc<Unit, ICapiSession>
         {
+            [DebuggerNonUserCode]
+            internal GenreCapiSessionFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, CheckingToggles checkingToggles, IAuthSession authSession, string clientName, string clientSubtype, string clientVersion, FSharpOption<Goals> goals)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.checkingToggles = checkingToggles;
+                this.authSession = authSession;
+                this.clientName = clientName;
+                this.clientSubtype = clientSubtype;
+                this.clientVersion = clientVersion;
+                this.goals = goals;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -101,6 +123,14 @@ namespace AlertJson
         [SpecialName]
         internal sealed partial class GenreApiModel : IApiModel
         {
+            [DebuggerNonUserCode]
+            internal GenreApiModel(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, Genre genre)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.genre = genre;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -110,8 +140,8 @@ namespace AlertJson
             ISpellcheckingSession IApiModel.StartSpellcheckingSession(CheckingToggles checkingToggles)
             {
                 IAuthSession authSession = @this.authSession;
-                string clientName = @this.edCredential.ClientName;
-                string clientSubType = @this.edCredential.ClientSubType;
+                string clientName = @this.edCredential.ClientType;
+                string clientSubType = @this.edCredential.ClientSubtype;
                 string clientVersion = @this.edCredential.ClientVersion;
                 FSharpOption<Goals> goals = null;
                 return new SpellcheckingSession(new GenreCapiSessionFactory(@this, documentId, checkingToggles, authSession, clientName, clientSubType, clientVersion, goals), Microsoft.FSharp.Core.FSharpOption<Genre>.Some(genre), Microsoft.FSharp.Core.FSharpOption<int>.Some(75000));
@@ -125,6 +155,19 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class GoalsCapiSessionFactory : FSharpFunc<Unit, ICapiSession>
         {
+            [DebuggerNonUserCode]
+            internal GoalsCapiSessionFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, CheckingToggles checkingToggles, IAuthSession authSession, string clientName, string clientSubtype, string clientVersion, FSharpOption<Goals> goals)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.checkingToggles = checkingToggles;
+                this.authSession = authSession;
+                this.clientName = clientName;
+                this.clientSubtype = clientSubtype;
+                this.clientVersion = clientVersion;
+                this.goals = goals;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -158,6 +201,14 @@ namespace AlertJson
         [SpecialName]
         internal sealed partial class GoalsApiModel : IApiModel
         {
+            [DebuggerNonUserCode]
+            internal GoalsApiModel(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, Goals goals)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.goals = goals;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -167,8 +218,8 @@ namespace AlertJson
             ISpellcheckingSession IApiModel.StartSpellcheckingSession(CheckingToggles checkingToggles)
             {
                 IAuthSession authSession = @this.authSession;
-                string clientName = @this.edCredential.ClientName;
-                string clientSubType = @this.edCredential.ClientSubType;
+                string clientName = @this.edCredential.ClientType;
+                string clientSubType = @this.edCredential.ClientSubtype;
                 string clientVersion = @this.edCredential.ClientVersion;
                 FSharpOption<Goals> goals = FSharpOption<Goals>.Some(this.goals);
                 return new SpellcheckingSession(new GoalsCapiSessionFactory(@this, documentId, checkingToggles, authSession, clientName, clientSubType, clientVersion, goals), null, Microsoft.FSharp.Core.FSharpOption<int>.Some(75000));
@@ -182,6 +233,18 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class BackgroundCapiSessionFactory : FSharpFunc<Unit, ICapiSession>
         {
+            [DebuggerNonUserCode]
+            internal BackgroundCapiSessionFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, DocumentId documentId, IAuthSession authSession, string clientSubtype, string clientVersion, FSharpOption<Goals> goals, CheckingToggles checkingToggles)
+            {
+                this.@this = @this;
+                this.documentId = documentId;
+                this.authSession = authSession;
+                this.clientSubtype = clientSubtype;
+                this.clientVersion = clientVersion;
+                this.goals = goals;
+                this.checkingToggles = checkingToggles;
+            }
+
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 
             public DocumentId documentId;
@@ -210,6 +273,13 @@ namespace AlertJson
         [Serializable]
         internal sealed partial class CapiClientFactory : FSharpFunc<Unit, ICapiClient>
         {
+            [DebuggerNonUserCode]
+            internal CapiClientFactory(Elvera.Api.SpellcheckingApi.SpellcheckingApi @this, CheckingToggles checkingToggles)
+            {
+                this.@this = @this;
+                this.checkingToggles = checkingToggles;
+            }
+
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public Elvera.Api.SpellcheckingApi.SpellcheckingApi @this;
 

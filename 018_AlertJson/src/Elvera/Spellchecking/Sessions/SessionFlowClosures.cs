@@ -1,6 +1,9 @@
+using System.Diagnostics;
 using System;
 using System.Collections.Generic;
 using Elvera.Api.Data;
+using Elvera.Auth.Data;
+using Elvera.Auth.Interfaces;
 using Elvera.Api.Interfaces;
 using Elvera.Api.SessionManagement;
 using Elvera.Batteries.Errors;
@@ -71,6 +74,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartAfterContainerId : FSharpFunc<CallResult, FSharpAsync<StartOutcome>>
         {
+            [DebuggerNonUserCode]
+            internal StartAfterContainerId(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<StartOutcome> Invoke(CallResult startReply)
@@ -84,30 +93,47 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartWithAuth : FSharpFunc<Unit, FSharpAsync<StartOutcome>>
         {
+            [DebuggerNonUserCode]
+            internal StartWithAuth(CapiSession @this, AuthDetails auth, AuthUserData userData, DapiUserData dapi)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.userData = userData;
+                this.dapi = dapi;
+            }
+
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
+
+            public DapiUserData dapi;
 
             public override FSharpAsync<StartOutcome> Invoke(Unit unit)
             {
                 // Start first, then the container id option, then parsing; this order is needed
                 // because the option is sent on the session that start opened.
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(this.@this.start(auth, userData), new StartAfterContainerId(this.@this));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(this.@this.start(auth, userData, dapi), new StartAfterContainerId(this.@this));
             }
         }
 
         [Serializable]
-        internal partial class StartWithAuthTuple : FSharpFunc<Tuple<AuthDetails, AuthUserData>, FSharpAsync<StartOutcome>>
+        internal partial class StartWithAuthTuple : FSharpFunc<Tuple<AuthDetails, AuthUserData, DapiUserData>, FSharpAsync<StartOutcome>>
         {
+            [DebuggerNonUserCode]
+            internal StartWithAuthTuple(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
-            public override FSharpAsync<StartOutcome> Invoke(Tuple<AuthDetails, AuthUserData> tupledArg)
+            public override FSharpAsync<StartOutcome> Invoke(Tuple<AuthDetails, AuthUserData, DapiUserData> tupledArg)
             {
                 AuthDetails auth = tupledArg.Item1;
                 AuthUserData userData = tupledArg.Item2;
                 // Delayed so that the start request is made only when the async runs, not when it
                 // is built.
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new StartWithAuth(this.@this, auth, userData));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new StartWithAuth(this.@this, auth, userData, tupledArg.Item3));
             }
         }
 
@@ -129,6 +155,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class LogAndActivateStarted : FSharpFunc<CapiStartResult, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal LogAndActivateStarted(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(CapiStartResult started)
@@ -145,11 +177,17 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class ExecuteStartInAuth : FSharpFunc<Unit, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal ExecuteStartInAuth(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(Unit unit)
             {
-                IClientSession<Tuple<AuthDetails, AuthUserData>, AuthSessionStatus, AuthSessionError> authSession = (IClientSession<Tuple<AuthDetails, AuthUserData>, AuthSessionStatus, AuthSessionError>)this.@this.authSession;
+                IClientSession<Tuple<AuthDetails, AuthUserData, DapiUserData>, AuthSessionStatus, AuthSessionError> authSession = this.@this.authSession;
                 // The start runs inside the auth session so that it gets the current auth details
                 // and user data.
                 return ExtraTopLevelOperators.DefaultAsyncBuilder.Bind(authSession.ExecuteIn<CapiStartResult>(new StartWithAuthTuple(this.@this)), new LogAndActivateStarted(this.@this));
@@ -159,6 +197,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartFailureHandler : FSharpFunc<Exception, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal StartFailureHandler(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(Exception exception)
@@ -176,6 +220,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartSessionWithRecovery : FSharpFunc<Unit, FSharpAsync<CapiStartResult>>
         {
+            [DebuggerNonUserCode]
+            internal StartSessionWithRecovery(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<CapiStartResult> Invoke(Unit unit)
@@ -212,6 +262,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal sealed partial class DisconnectHandler
         {
+            [DebuggerNonUserCode]
+            internal DisconnectHandler(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             internal void Invoke(WebSocketConnectionStatus status)
@@ -225,6 +281,12 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SessionResultHandler<TResult> : FSharpFunc<SessionResult<TResult, CapiSessionError>, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal SessionResultHandler(CapiSession @this)
+            {
+                this.@this = @this;
+            }
+
             public CapiSession @this;
 
             public override FSharpAsync<TResult> Invoke(SessionResult<TResult, CapiSessionError> result)
@@ -261,6 +323,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class StartResultHandler<TResult> : FSharpFunc<CapiStartResult, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal StartResultHandler(CapiSession @this, FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             public CapiSession @this;
             public FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp;
 
@@ -287,6 +356,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class CurrentSessionContinuation<TResult> : FSharpFunc<Unit, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal CurrentSessionContinuation(CapiSession @this, FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             public CapiSession @this;
             public FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp;
 
@@ -301,6 +377,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class DisposedCheckedRun<TResult> : FSharpFunc<Unit, FSharpAsync<TResult>>
         {
+            [DebuggerNonUserCode]
+            internal DisposedCheckedRun(CapiSession @this, FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp)
+            {
+                this.@this = @this;
+                this.comp = comp;
+            }
+
             public CapiSession @this;
             public FSharpFunc<CapiSessionState, FSharpAsync<SessionResult<TResult, CapiSessionError>>> comp;
 
@@ -328,7 +411,7 @@ namespace Elvera.Spellchecking.Sessions
             {
                 // Settings with no dialect yield None, which leaves the dialect field out of the
                 // start request.
-                return s.rw;
+                return s.DialectStrong;
             }
         }
 
@@ -348,18 +431,28 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendStartRequest : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendStartRequest(CapiSession @this, AuthDetails auth, AuthUserData userData, DapiUserData dapi)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.userData = userData;
+                this.dapi = dapi;
+            }
+
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
+            public DapiUserData dapi;
 
             public override FSharpAsync<CallResult> Invoke(Unit unit)
             {
                 // The connect call is started but not awaited before the start call is sent, so
                 // the client call has to cope with a connection that is still opening.
-                this.@this.commonApi.WebSocket.ConnectAsync(auth);
+                this.@this.commonApi.WebSocket.ConnectAsync(auth, dapi);
                 // Dialect comes from the optional settings; if either the settings or their value
                 // is missing, the dialect field is left out.
-                FSharpOption<string> dialect = OptionModule.Bind(new DialectSelector(), userData.si);
+                FSharpOption<string> dialect = OptionModule.Bind(new DialectSelector(), userData.Settings);
                 FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
                 ICapiClient client = this.@this.commonApi;
                 FSharpList<FSharpOption<KeyValuePair<string, JsonValue>>> fields = ListModule.OfArray(new[]
@@ -392,16 +485,26 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendStartRequestSafe : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendStartRequestSafe(CapiSession @this, AuthDetails auth, AuthUserData userData, DapiUserData dapi)
+            {
+                this.@this = @this;
+                this.auth = auth;
+                this.userData = userData;
+                this.dapi = dapi;
+            }
+
             public CapiSession @this;
             public AuthDetails auth;
             public AuthUserData userData;
+            public DapiUserData dapi;
 
             public override FSharpAsync<CallResult> Invoke(Unit unit)
             {
                 FSharpAsyncBuilder builder = ExtraTopLevelOperators.DefaultAsyncBuilder;
                 // Any exception from connecting or calling is turned into an error result, so the
                 // start chain continues and ends as a bad session rather than faulting.
-                return builder.TryWith(builder.Delay(new SendStartRequest(this.@this, auth, userData)), new ExceptionToError());
+                return builder.TryWith(builder.Delay(new SendStartRequest(this.@this, auth, userData, dapi)), new ExceptionToError());
             }
         }
 
@@ -421,6 +524,14 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendOptionRequest : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendOptionRequest(CapiSession @this, string name, string value)
+            {
+                this.@this = @this;
+                this.name = name;
+                this.value = value;
+            }
+
             public CapiSession @this;
             public string name;
             public string value;
@@ -480,6 +591,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendContainerIdOption : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendContainerIdOption(CapiSession @this, CallResult startReply)
+            {
+                this.@this = @this;
+                this.startReply = startReply;
+            }
+
             public CapiSession @this;
             public CallResult startReply;
 
@@ -508,6 +626,13 @@ namespace Elvera.Spellchecking.Sessions
         [Serializable]
         internal partial class SendContainerIdIfPresent : FSharpFunc<Unit, FSharpAsync<CallResult>>
         {
+            [DebuggerNonUserCode]
+            internal SendContainerIdIfPresent(CapiSession @this, CallResult startReply)
+            {
+                this.@this = @this;
+                this.startReply = startReply;
+            }
+
             public CapiSession @this;
             public CallResult startReply;
 
