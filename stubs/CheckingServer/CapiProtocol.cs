@@ -2,7 +2,9 @@
 // started with "start" (refused for a refused token), takes "option"s, keeps the document that the
 // "submit_ot" changes make, and answers each revision with its "alert"s, "remove"s of alerts that are gone,
 // "emotions" and "finished"; it takes "feedback" (alert feedback, mutes), "add_to_dict", "synonyms",
-// "plagiarism" and "ping". Each call is answered with its "id"; an error is sent without one.
+// "plagiarism" and "ping". Each call is answered with its "id"; an error is sent without one. The desktop's
+// additions (DesktopRules): a "heatmap" with each revision, a word-count card ("sdui_add"/"sdui_update"/
+// "sdui_remove") for a client whose start names text cards, and "get_snippets_list".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,6 +26,9 @@ namespace CheckingServer
         private readonly HashSet<int> ignoredAlerts = new HashSet<int>();
         private readonly Dictionary<int, TextRules.Finding> openAlerts = new Dictionary<int, TextRules.Finding>();
         private string sid;
+        private JObject startMessage;
+        private List<int> heatlineIds = new List<int>();
+        private bool cardShown;
 
         public CapiProtocol(CheckingServer server)
         {
@@ -71,6 +76,7 @@ namespace CheckingServer
             }
             if (action == "start")
             {
+                startMessage = message;
                 Start(id);
                 return;
             }
@@ -90,6 +96,9 @@ namespace CheckingServer
                     break;
                 case "feedback":
                     Feedback(id, message);
+                    break;
+                case "get_snippets_list":
+                    Reply(action, id, DesktopRules.Snippets(document.Text));
                     break;
                 case "add_to_dict":
                     AddToDictionary(id, (string) message["word"]);
@@ -158,6 +167,16 @@ namespace CheckingServer
                 Send(TextRules.Alert(alertId, rev, finding));
             }
             Send(TextRules.Emotions(document.Text));
+            var heatlines = DesktopRules.Heatlines(document.Text);
+            Send(DesktopRules.Heatmap(rev, heatlineIds, heatlines));
+            heatlineIds = heatlines.Select(h => h.Id).ToList();
+            if (DesktopRules.ShowsTextCards(startMessage))
+            {
+                var card = DesktopRules.WordCountCard(rev, document.Text, cardShown);
+                if (card != null)
+                    Send(card);
+                cardShown = card != null && (string) card["action"] != "sdui_remove";
+            }
             Send(Finished(rev));
         }
 

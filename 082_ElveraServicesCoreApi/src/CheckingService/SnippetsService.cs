@@ -10,7 +10,7 @@ namespace Elvera.Services.CoreApi.CheckingService
 {
     public class SnippetServiceProvider : ISnippetsServiceInitializer, ISnippetServiceProvider, IDisposable
     {
-        public event Common.Batteries.Events.Event<ICapiSession> Registered;
+        public event Elvera.Common.Batteries.Events.Event<ICapiSession> Registered;
         public Option<ISnippetsFeedbackService> FeedbackService { get; private set; }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Elvera.Services.CoreApi.CheckingService
             // so a later Active after a drop to false does not make a new service.
             _subs.Add(
                 Observable
-                    .FromEvent<Common.Batteries.Events.Event<SessionState>, bool>(
+                    .FromEvent<Elvera.Common.Batteries.Events.Event<SessionState>, bool>(
                         h => state => h(
                             state == SessionState.Active
                             || state == SessionState.Resumed
@@ -83,7 +83,7 @@ namespace Elvera.Services.CoreApi.CheckingService
 
     public interface ISnippetServiceProvider
     {
-        event Common.Batteries.Events.Event<ICapiSession> Registered;
+        event Elvera.Common.Batteries.Events.Event<ICapiSession> Registered;
 
         /// <summary>
         /// Option is Some if snippets session is connected  
