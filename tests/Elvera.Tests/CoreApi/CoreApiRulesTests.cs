@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Services.CoreApi.Session;
@@ -123,10 +122,14 @@ namespace Elvera.Tests.CoreApi
             // Updates still pending when the text changes come back with that change instead.
             connection.Receive("{\"action\":\"remove\",\"id\":\"1\"}");
             var (updates, operations) = batching.Update("the cat and teh dog");
-            Thread.Sleep(300);
             Assert.Contains("1", updates.Removed);
             Assert.NotEmpty(operations);
-            Assert.Single(listener.AlertUpdates);
+            // The update took them: the next batch holds only what came after it.
+            listener.AlertsUpdated.Reset();
+            connection.Receive("{\"action\":\"remove\",\"id\":\"2\"}");
+            Assert.True(listener.AlertsUpdated.Wait(10000));
+            Assert.Equal(new[] { "2" }, listener.AlertUpdates.Last().Removed);
+            Assert.Equal(2, listener.AlertUpdates.Count);
             batching.Dispose();
         }
 

@@ -49,7 +49,8 @@ namespace Elvera.Tests.CoreApi
         public void OnSnippetsReceived(RawSnippets rawSnippets) { lock (Calls) Snippets.Add(rawSnippets); Call("snippets"); }
         public void OnTextCheckStarted() => Call("started");
         public void OnTextCheckFinished(bool foreign) { Call("finished"); Finished.Set(); }
-        public void OnAlertsUpdated(CollectionUpdates<Alert> updates) { lock (Calls) AlertUpdates.Add(updates); Call("alerts"); }
+        public readonly ManualResetEventSlim AlertsUpdated = new ManualResetEventSlim();
+        public void OnAlertsUpdated(CollectionUpdates<Alert> updates) { lock (Calls) AlertUpdates.Add(updates); Call("alerts"); AlertsUpdated.Set(); }
         public void OnCapiStateChanged(SessionState sessionState) => Call(sessionState.ToString());
         public void OnEmotionDetected(RawEmotions rawEmotions) { lock (Calls) Emotions.Add(rawEmotions); Call("emotions"); }
         private void Call(string name) { lock (Calls) Calls.Add(name); }
