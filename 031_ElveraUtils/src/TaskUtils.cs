@@ -45,6 +45,12 @@ namespace Elvera.Utils
         return DelayResult.Cancelled;
       }
     }
+
+    /// <summary>
+    /// Delay that ends quietly when the token fires.
+    /// </summary>
+    public static Task TryDelay(TimeSpan timeout, CancellationToken cancellationToken = default) =>
+      Delay(timeout, cancellationToken);
   }
 
   public enum DelayResult

@@ -23,7 +23,7 @@ namespace Elvera.Desktop.WebView
         public WebView2Wrapper()
         {
             // Every instance gets the same automation id.
-            this.SetValue(AutomationProperties.AutomationIdProperty, Resources.WebViewUI_ContainerName);
+            this.SetValue(AutomationProperties.AutomationIdProperty, Elvera.UI.Common.Resources.AutomationHandles.WebViewUI_ContainerName);
         }
 
         #endregion

@@ -42,7 +42,12 @@ namespace Elvera.Gos.Sdk { public static partial class GOSCheetahTypes
         [EnumMember(Value = "rewrite")]
         Rewrite,
         [EnumMember(Value = "pushRewrite")]
-        PushRewrite
+        PushRewrite,
+        /// <summary>
+        /// Sent where the entry point is one the first version doesn't know.
+        /// </summary>
+        [EnumMember(Value = "unknown")]
+        Unknown
     }
     /// <summary>
     /// This lists the CheetahEntryPoint values in the same order and then adds two more. Keep the

@@ -113,13 +113,13 @@ namespace Elvera.Gos.Sdk
         /// </summary>
         public class ApplyDeltaRequest
         {
-            public ApplyDeltaRequest(object delta, GOSSharedTypes.TextRange range)
+            public ApplyDeltaRequest(Elvera.Domain.Models.Transforms.QuillDelta delta, GOSSharedTypes.TextRange range)
             {
                 Delta = delta;
                 Range = range;
             }
 
-            public object Delta { get; private set; }
+            public Elvera.Domain.Models.Transforms.QuillDelta Delta { get; private set; }
 
             public GOSSharedTypes.TextRange Range { get; private set; }
         }

@@ -105,6 +105,8 @@ namespace Elvera.Gos.Sdk { public static partial class GOSHostTypes
         [EnumMember(Value = "none")]
         None,
         [EnumMember(Value = "exact")]
-        Exact
+        Exact,
+        [EnumMember(Value = "min")]
+        Min
     }
 } }

@@ -4,7 +4,8 @@ namespace Elvera.Gos.Sdk
 {
     /// <summary>
     /// The serializer settings of the GOS wire format: camelCase member names, enums by their
-    /// EnumMember text, and Option values as the value itself or, when None, left out.
+    /// EnumMember text, Option values as the value itself or, when None, left out, and Quill deltas
+    /// as the page writes them.
     /// </summary>
     public static class GOSJsonSerializerOptions
     {
@@ -12,7 +13,7 @@ namespace Elvera.Gos.Sdk
         {
             PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
             PropertyNameCaseInsensitive = true,
-            Converters = { new TolerantEnumJsonConverter(), new GOSOptionJsonConverter() },
+            Converters = { new TolerantEnumJsonConverter(), new GOSOptionJsonConverter(), new GOSQuillDeltaJsonConverter() },
         };
     }
 }

@@ -22,5 +22,10 @@ namespace Elvera.Common.Batteries.Text
                 return builder.ToString();
             }
         }
+
+        /// <summary>
+        /// The text between two copies of the wrapper, e.g. "a" wrapped with "\"" gives "\"a\"".
+        /// </summary>
+        public static string WrapWith(this string text, string wrapper) => wrapper + text + wrapper;
     }
 }

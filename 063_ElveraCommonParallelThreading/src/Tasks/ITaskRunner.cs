@@ -15,6 +15,11 @@ namespace Elvera.Common.Parallel.Tasks
         Task Run(Func<Task> action);
 
         /// <summary>
+        /// A token that fires before the work starts keeps it from running.
+        /// </summary>
+        Task Run(Action action, CancellationToken cancellationToken);
+
+        /// <summary>
         /// Elapsed once the time has passed, Cancelled when the token fires first; never throws on
         /// cancellation.
         /// </summary>

@@ -14,6 +14,8 @@ namespace Elvera.Common.Parallel.Tasks
 
         public Task Run(Func<Task> action) => Task.Run(action);
 
+        public Task Run(Action action, CancellationToken cancellationToken) => Task.Run(action, cancellationToken);
+
         public Task<DelayResult> Delay(TimeSpan delay, CancellationToken cancellationToken = default) =>
             TaskUtils.Delay(delay, cancellationToken);
 

@@ -1,4 +1,5 @@
 using System;
+using Elvera.Batteries;
 using Elvera.Utils;
 using LanguageExt;
 using Newtonsoft.Json;

@@ -27,6 +27,6 @@ namespace Elvera.Desktop.Services.ApplicationContextExtraction
         /// <summary>
         /// Creates an application context extractor using the provided serializer.
         /// </summary>
-        ApplicationContextExtractor GetApplicationContextExtractor(IApplicationContextSerializer serializer);
+        IApplicationContextExtractor GetApplicationContextExtractor(IApplicationContextSerializer serializer);
     }
 }

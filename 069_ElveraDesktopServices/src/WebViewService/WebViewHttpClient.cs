@@ -27,7 +27,7 @@ namespace Elvera.Desktop.Services.WebViewService
             string body);
     }
 
-    public class WebViewHttpClient : IWebViewHttpClient
+    public class WebViewHttpClient : IWebViewHttpClient, Elvera.Desktop.WebView.IWebViewHttpClient
     {
         private readonly IElveraHttpClient _httpClient;
         private static readonly ILogger _logger = LoggingManager.GetLogger<WebViewHttpClient>();
@@ -86,6 +86,27 @@ namespace Elvera.Desktop.Services.WebViewService
                 _logger.Error(e, $"{nameof(WebViewHttpClient)}.{nameof(SendUnauthorizedHttpRequest)}: Failed to get HttpRequest");
                 return None;
             }
+        }
+
+        /// <summary>
+        /// The web view handler's form of SendAuthorizedHttpRequest: a request that got no response
+        /// fails the task.
+        /// </summary>
+        async Task<Elvera.Desktop.WebView.WebViewHttpClientResponseInfo> Elvera.Desktop.WebView.IWebViewHttpClient.SendAuthorizedRequest(
+            Elvera.Desktop.WebView.WebViewHttpClientRequestInfo request)
+        {
+            var response = await SendAuthorizedHttpRequest(
+                request.Method,
+                request.Url,
+                request.Headers.ToDictionary(header => header.Name, header => header.Value),
+                request.Body);
+
+            return response.Match(
+                info => new Elvera.Desktop.WebView.WebViewHttpClientResponseInfo(
+                    info.Status,
+                    info.Headers.Select(header => new Elvera.Desktop.WebView.WebViewHttpClientHeader { Name = header.Key, Value = header.Value }).ToList(),
+                    info.Body),
+                () => throw new HttpRequestException($"{request.Method} {request.Url} failed"));
         }
 
         private HttpRequestMessage AssembleHttpRequestMessage(string method, string url, Dictionary<string, string> headers, string body)

@@ -8,6 +8,7 @@ using Elvera.Common.Logging;
 using Elvera.Common.Reactive;
 using Elvera.Common.Reactive.Wrappers;
 using Elvera.Domain.Models.Suggestions;
+using Elvera.Domain.TextChecking.Alerts;
 using Elvera.Desktop.WebView.Move.Broker;
 using Elvera.Gos.Sdk;
 using LanguageExt;
@@ -310,12 +311,12 @@ namespace Elvera.Desktop.WebView.GosHandlers
           {
             case ChangeReason.Add:
               return Prelude.Some(new GOSAlertsEventsTypes.AlertCollectionChange(
-                GOSAlertsEventsTypes.Operation.ADDED, c.Key.Value
+                GOSAlertsEventsTypes.Operation.Add, c.Key.Value
               ));
 
             case ChangeReason.Remove:
               return Prelude.Some(new GOSAlertsEventsTypes.AlertCollectionChange(
-                GOSAlertsEventsTypes.Operation.DELETED, c.Key.Value
+                GOSAlertsEventsTypes.Operation.Remove, c.Key.Value
               ));
             default:
               return Prelude.None;

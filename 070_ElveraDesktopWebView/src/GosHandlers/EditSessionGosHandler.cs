@@ -2,20 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
-using Elvera.Common.Abstractions.Threading;
+using Elvera.Common.Parallel.Threading;
 using Elvera.Common.Data;
 using Elvera.Common.Logging;
 using Elvera.Gos.Sdk;
-using Elvera.Gos.Sdk.Utils;
 using Elvera.Domain.Models.Transforms;
 using Elvera.Desktop.WebView.Move.Broker;
 using Elvera.Common.Reactive.Wrappers;
 using Elvera.Env.Utils.Clipboards;
 using Elvera.Desktop.WebView.Interfaces;
-using Elvera.Desktop.WebView.Utils;
 using Elvera.Utils.Disposable;
 using LanguageExt;
-using LanguageExt.Interfaces;
 using LanguageExt.Pipes;
 using static Elvera.Common.Reactive.Wrappers.ExtensionProxies;
 using static LanguageExt.Prelude;
@@ -40,7 +37,7 @@ namespace Elvera.Desktop.WebView.GosHandlers
 
         private readonly IGOSEditSessionEvents _gosEventSender;
         private readonly ILongDocumentNotificationTracker _longDocumentNotificationTracker;
-        private readonly Option<IThread> _clipboardThread;
+        private readonly Option<ISyncThread> _clipboardThread;
         private readonly IClipboard _clipboard;
         private readonly DisposeBag _disposeBag = new DisposeBag();
         private readonly RxSubject<Unit> _notifySelectionUpdated = new RxSubject<Unit>();
@@ -165,7 +162,7 @@ namespace Elvera.Desktop.WebView.GosHandlers
                 // Handler failures are logged and then rethrown to the caller.
                 await ReceiveApplyDeltaFromWebViewEvent.InvokeSafe(
                     request.Delta as QuillDelta,
-                    new Range(start: request.Range.Start, end: request.Range.End));
+                    new Range(Start: request.Range.Start, End: request.Range.End));
             }
             catch (Exception e)
             {
@@ -351,9 +348,9 @@ namespace Elvera.Desktop.WebView.GosHandlers
             // Any enum value without an explicit case maps to "unknown".
             return format switch
             {
-                GOSEditSessionTypes.ImageFormat.JPEG => "jpeg",
-                GOSEditSessionTypes.ImageFormat.GIF => "gif",
-                GOSEditSessionTypes.ImageFormat.PNG => "png",
+                GOSEditSessionTypes.ImageFormat.Jpeg => "jpeg",
+                GOSEditSessionTypes.ImageFormat.Gif => "gif",
+                GOSEditSessionTypes.ImageFormat.Png => "png",
                 _ => "unknown"
             };
         }
@@ -409,9 +406,9 @@ namespace Elvera.Desktop.WebView.GosHandlers
         /// Only these three formats are accepted by PasteImage.
         /// </summary>
         private static readonly List<GOSEditSessionTypes.ImageFormat> _allowedImageFormats = new List<GOSEditSessionTypes.ImageFormat> {
-            GOSEditSessionTypes.ImageFormat.GIF,
-            GOSEditSessionTypes.ImageFormat.JPEG,
-            GOSEditSessionTypes.ImageFormat.PNG,
+            GOSEditSessionTypes.ImageFormat.Gif,
+            GOSEditSessionTypes.ImageFormat.Jpeg,
+            GOSEditSessionTypes.ImageFormat.Png,
         };
     }
 }

@@ -22,6 +22,7 @@ using Elvera.Utils;
 using LanguageExt;
 using static LanguageExt.Prelude;
 using GOSSharedTypes = Elvera.Gos.Sdk.GOSSharedTypes;
+using Rect = System.Windows.Rect;
 
 namespace Elvera.Desktop.WebView.GosHandlers
 {

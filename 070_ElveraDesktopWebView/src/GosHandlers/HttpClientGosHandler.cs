@@ -9,7 +9,7 @@ using LanguageExt.UnsafeValueAccess;
 using static Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes;
 using Elvera.Services.Common.Interfaces;
 using Elvera.Utils.Disposable;
-using static Elvera.Common.Batteries.TaskUtils.TaskExtensions;
+using static Elvera.Common.Parallel.Tasks.TaskExtensions;
 using LanguageExt;
 
 namespace Elvera.Desktop.WebView.GosHandlers
@@ -92,6 +92,12 @@ namespace Elvera.Desktop.WebView.GosHandlers
                 InternalNetHeadersToGosFormat(response.Headers),
                 response.Body);
         }
+
+        /// <summary>
+        /// The page's request goes out through the web view's client with the user's authorization.
+        /// </summary>
+        public Task<Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes.Response> SendRequest(Elvera.Gos.Sdk.GOSAuthorizedHttpClientTypes.Request request) =>
+            OnSendRequestFromWebView(request, _webViewHttpClient.SendAuthorizedRequest);
 
         /// <summary>
         /// Converts the request, runs it through the given function and converts the reply; any

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
 using Elvera.Domain.Models.Suggestions;
+using Elvera.Domain.TextChecking.Alerts;
 using static Elvera.Gos.Sdk.GOSAlertsTypes;
 
 namespace Elvera.Desktop.WebView.GosHandlers

@@ -16,6 +16,7 @@ using Elvera.Common.Reactive.Wrappers;
 using Elvera.Desktop.WebView.Move.Broker;
 using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.Models.Suggestions;
+using Elvera.Domain.TextChecking.Alerts;
 using Elvera.Gos.Sdk;
 using Elvera.SDUI.Core;
 using Elvera.Utils;

@@ -40,7 +40,7 @@ public class UserAccountGosHandler :
     private readonly IAuthManager _authManager;
 
     private Elvera.Services.Auth.Data.UserInfo _userInfo;
-    private Option<Elvera.Services.OAuth2.Data.InstitutionInfo> _institutionInfo;
+    private Option<Elvera.Services.Auth.Data.InstitutionInfo> _institutionInfo;
     private readonly object _userInfoSubscriptionLock = new();
     private bool _userInfoRequested;
 
@@ -85,8 +85,8 @@ public class UserAccountGosHandler :
                     int.Parse(info.Id),
                     info.CompanyName,
                     info.LogoUrl.Map(url => url.ToString()),
-                    isBrandingImageEnabled: Option<bool>.None,
-                    isStyleGuideEnabled: info.StyleGuideEnabled);
+                    voxEnabled: Option<bool>.None,
+                    styleGuideEnabled: info.StyleGuideEnabled);
             });
 
             var userInfo = new UserInfo(
@@ -212,12 +212,12 @@ public class UserAccountGosHandler :
         // A null organization type yields no institution type; any unlisted code maps to Other.
         var maybeLastInstitutionType = _authHistoryTracker.LastOrganizationType switch
         {
-            "EDU" => Option<InstitutionType>.Some(InstitutionType.Education),
-            "K12" => Option<InstitutionType>.Some(InstitutionType.Primary),
-            "NGO" => Option<InstitutionType>.Some(InstitutionType.NonGovernmental),
-            "GOV" => Option<InstitutionType>.Some(InstitutionType.Government),
+            "EDU" => Option<InstitutionType>.Some(InstitutionType.Edu),
+            "K12" => Option<InstitutionType>.Some(InstitutionType.K12),
+            "NGO" => Option<InstitutionType>.Some(InstitutionType.Ngo),
+            "GOV" => Option<InstitutionType>.Some(InstitutionType.Gov),
             null => Option<InstitutionType>.None,
-            _ => Option<InstitutionType>.Some(InstitutionType.Other),
+            _ => Option<InstitutionType>.Some(InstitutionType.Business),
         };
 
         var lastSignedInUser = UserKind.Free;
@@ -252,8 +252,8 @@ public class UserAccountGosHandler :
             institutionInfo = new InstitutionInfo(int.Parse(info.Id),
                                                   info.CompanyName,
                                                   info.LogoUrl.Map(url => url.ToString()),
-                                                  isBrandingImageEnabled: Option<bool>.None,
-                                                  isStyleGuideEnabled: info.StyleGuideEnabled
+                                                  voxEnabled: Option<bool>.None,
+                                                  styleGuideEnabled: info.StyleGuideEnabled
             );
         });
         var userInfo = new UserInfo(_userInfo.Id,

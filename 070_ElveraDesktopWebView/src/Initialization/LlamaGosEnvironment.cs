@@ -1,7 +1,6 @@
 using System;
 using Elvera.Desktop.WebView.GosHandlers;
 using Elvera.Desktop.WebView.Move.Abstractions;
-using Elvera.Desktop.WebView.ProtocolHandling.DesktopProtocol;
 using Elvera.Services.Premium;
 using Elvera.Utils;
 

@@ -7,7 +7,6 @@ using System.Text.Json.Serialization;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Logging;
 using Elvera.Common.Serialization.Json;
-using JsonException = Elvera.Common.Batteries.Errors.JsonException;
 
 namespace Elvera.Desktop.WebView.Interfaces;
 

@@ -34,7 +34,13 @@ namespace Elvera.Gos.Sdk { public static partial class GOSAlertsTypes
         [EnumMember(Value = "visible")]
         Visible,
         [EnumMember(Value = "emphasized")]
-        Emphasized
+        Emphasized,
+        /// <summary>
+        /// The page shows the alert without committing it visually; the selection it causes is not
+        /// echoed back to the page.
+        /// </summary>
+        [EnumMember(Value = "noVisualCommit")]
+        NoVisualCommit
     }
     /// <summary>
     /// Uses the same "shortForm"/"longForm" text as RevisionModeView.

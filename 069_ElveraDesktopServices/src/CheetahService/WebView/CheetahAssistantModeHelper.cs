@@ -1,6 +1,5 @@
 using System;
 using Elvera.Desktop.Services.CheetahService.Models;
-using Elvera.Domain.Common;
 using Elvera.Gos.Sdk;
 
 namespace Elvera.Desktop.Services.CheetahService.WebView {
