@@ -1,7 +1,9 @@
 // Stand-in for the update feed: it holds releases (version, installer, release date, constraints on the
 // machine, delay days after failures), serves their installers, and answers the feed's POST of the user and
 // environment with the newest release that is newer than the current version and whose constraints the
-// environment meets, with its installer's address and SHA-1; or with null when there is none.
+// environment meets, with its installer's address and SHA-1; or with null when there is none. The desktop
+// app's releases have a feed of their own: its POST of the running version is answered with the newest
+// desktop release (version, installer address, SHA-256), which the app compares with its own.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +17,7 @@ namespace AddInApiServer
     {
         private readonly Uri baseUrl;
         private readonly List<Release> releases = new List<Release>();
+        private readonly List<Release> desktopReleases = new List<Release>();
 
         public UpdateFeed(Uri baseUrl)
         {
@@ -37,10 +40,19 @@ namespace AddInApiServer
         /// <summary>The feed's address, which the add-in's updateUrl setting points at.</summary>
         public Uri FeedUrl => new Uri(baseUrl, "update/releases");
 
+        /// <summary>The desktop app's feed, which its LatestVersionFeedUrl setting points at.</summary>
+        public Uri DesktopFeedUrl => new Uri(baseUrl, "update/desktop");
+
         public void Add(Release release)
         {
             lock (releases)
                 releases.Add(release);
+        }
+
+        public void AddDesktop(Release release)
+        {
+            lock (desktopReleases)
+                desktopReleases.Add(release);
         }
 
         /// <summary>Reads releases.json of the folder: an array of releases, each naming its installer file beside it.</summary>
@@ -68,6 +80,11 @@ namespace AddInApiServer
         {
             if (request.Method == "POST" && request.Path == "releases")
                 return ApiReply.Json(200, Choose(JObject.Parse(request.BodyText))?.ToString() ?? "null");
+            if (request.Method == "POST" && request.Path == "desktop")
+            {
+                var latest = LatestDesktop();
+                return latest == null ? ApiReply.Json(404, "{}") : ApiReply.Json(200, DesktopItem(latest).ToString());
+            }
             if (request.Method == "GET" && request.Path.StartsWith("installers/", StringComparison.Ordinal))
             {
                 var release = Find(request.Path.Substring("installers/".Length));
@@ -79,8 +96,22 @@ namespace AddInApiServer
         private Release Find(string installerName)
         {
             lock (releases)
-                return releases.FirstOrDefault(r => r.InstallerName == installerName);
+            lock (desktopReleases)
+                return releases.Concat(desktopReleases).FirstOrDefault(r => r.InstallerName == installerName);
         }
+
+        private Release LatestDesktop()
+        {
+            lock (desktopReleases)
+                return desktopReleases.OrderByDescending(r => r.Version).FirstOrDefault();
+        }
+
+        private JObject DesktopItem(Release release) => new JObject
+        {
+            ["Version"] = release.Version.ToString(),
+            ["Download"] = new Uri(baseUrl, "update/installers/" + release.InstallerName).ToString(),
+            ["Hash"] = Sha256(release.Installer)
+        };
 
         private JObject Choose(JObject query)
         {
@@ -127,6 +158,12 @@ namespace AddInApiServer
         {
             using (var sha1 = SHA1.Create())
                 return string.Concat(sha1.ComputeHash(bytes).Select(b => b.ToString("x2")));
+        }
+
+        public static string Sha256(byte[] bytes)
+        {
+            using (var sha256 = SHA256.Create())
+                return string.Concat(sha256.ComputeHash(bytes).Select(b => b.ToString("x2")));
         }
 
         private static Version ParseVersion(string text) => Version.TryParse(text ?? "", out var v) ? v : null;
