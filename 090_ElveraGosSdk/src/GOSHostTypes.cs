@@ -23,11 +23,12 @@ namespace Elvera.Gos.Sdk
         }
 
         /// <summary>
-        /// The version of each protocol the host speaks, in the order the hosts pass them.
+        /// The version of each protocol the host speaks, in the order the desktop's lifecycle handler
+        /// passes them.
         /// </summary>
         public class ProtocolVersions
         {
-            public ProtocolVersions(string alerts, string capiSocket, string cheetah, string editSession, string focusContext, string host, string sdui, string sqlite, string userAccount)
+            public ProtocolVersions(string focusContext, string capiSocket, string cheetah, string sqlite, string editSession, string host, string userAccount, string alerts, string sdui)
             {
                 Alerts = alerts;
                 CapiSocket = capiSocket;

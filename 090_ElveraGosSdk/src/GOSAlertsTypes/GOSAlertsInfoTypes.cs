@@ -5,7 +5,8 @@ namespace Elvera.Gos.Sdk
     /// <summary>
     /// The alerts protocol as the desktop's alerts handler speaks it (0.1.4): the page names the
     /// alerts of a request in lists of per-alert infos, whose enums are the ones beside
-    /// CardLayoutGroupCounts.
+    /// CardLayoutGroupCounts. The requests hold both forms, so the members of the newer form are not
+    /// required, and the callbacks it names can't come over the wire at all.
     /// </summary>
     public static partial class GOSAlertsTypes
     {

@@ -66,13 +66,13 @@ namespace Elvera.Gos.Sdk
 		/// gets called only when important parts of the collection are changed and it is worth to re-render it.
 		/// </summary>
 		[JsonPropertyName("collectionHandler")]
-		public required System.Action<AlertContentCollection, bool, string?>? CollectionHandler { get; set; }
+		public System.Action<AlertContentCollection, bool, string?>? CollectionHandler { get; set; }
 	
 		/// <summary>
 		/// Callback function called when selected alert in the selected collection changed
 		/// </summary>
 		[JsonPropertyName("selectionHandler")]
-		public required System.Action<Alert, bool, string?>? SelectionHandler { get; set; }
+		public System.Action<Alert, bool, string?>? SelectionHandler { get; set; }
 	
 		/// <summary>
 		/// Callback function called when "click" user action was perfomed over the alert
@@ -127,7 +127,7 @@ namespace Elvera.Gos.Sdk
 		/// Identifies the single alert to apply; sent as the JSON property "alertId".
 		/// </summary>
 		[JsonPropertyName("alertId")]
-		public required string AlertId { get; set; }
+		public string AlertId { get; set; }
 	
 		/// <summary>
 		/// Optional reason for the apply; when null the request carries no click type.
@@ -142,7 +142,7 @@ namespace Elvera.Gos.Sdk
 		/// Identifies the single alert to remove; sent as the JSON property "alertId".
 		/// </summary>
 		[JsonPropertyName("alertId")]
-		public required string AlertId { get; set; }
+		public string AlertId { get; set; }
 	}
 	
 	public partial class SetAlertsVisibilityRequest
@@ -151,7 +151,7 @@ namespace Elvera.Gos.Sdk
 		/// True shows and false hides every alert in the collection at once.
 		/// </summary>
 		[JsonPropertyName("visibility")]
-		public required bool Visibility { get; set; }
+		public bool Visibility { get; set; }
 	}
 	
 	public partial class UpdateAlertsVisibilityRequest
@@ -161,13 +161,13 @@ namespace Elvera.Gos.Sdk
 		/// value.
 		/// </summary>
 		[JsonPropertyName("alertIds")]
-		public required System.Collections.Generic.List<string> AlertIds { get; set; }
+		public System.Collections.Generic.List<string> AlertIds { get; set; }
 	
 		/// <summary>
 		/// Applied to each id in AlertIds; true shows and false hides.
 		/// </summary>
 		[JsonPropertyName("visibility")]
-		public required bool Visibility { get; set; }
+		public bool Visibility { get; set; }
 	}
 	
 	/// <summary>
@@ -185,7 +185,7 @@ namespace Elvera.Gos.Sdk
 		/// Id of the container that is scrolled to reveal the alert.
 		/// </summary>
 		[JsonPropertyName("containerId")]
-		public required string ContainerId { get; set; }
+		public string ContainerId { get; set; }
 	
 		/// <summary>
 		/// Options for alert scrolling
@@ -347,7 +347,7 @@ namespace Elvera.Gos.Sdk
 		/// Callback function called when selected alert changed
 		/// </summary>
 		[JsonPropertyName("handler")]
-		public required System.Action<Alert, string?>? Handler { get; set; }
+		public System.Action<Alert, string?>? Handler { get; set; }
 	
 		/// <summary>
 		/// Callback function called when fixArea of selectedAlert changed, it is intented to be used by host app to indicate selected alert on the content area
