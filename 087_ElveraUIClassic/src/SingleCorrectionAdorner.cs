@@ -16,7 +16,6 @@ using Elvera.UI.Classic.TouchTypist;
 using Elvera.UI.Common.Utils;
 using Elvera.Utils;
 using LanguageExt;
-using Brushes = Elvera.DesignSystem.Core.Brushes;
 using Typography = Elvera.DesignSystem.Core.Typography;
 namespace Elvera.UI.Classic
 {
@@ -60,7 +59,7 @@ namespace Elvera.UI.Classic
                 FormattedText formattedText = null;
                 try {
                     drawingContext.DrawRoundedRectangle(
-                        Brushes.NeutralGray100,
+                        CoreBrushes.NeutralGray100,
                         null,
                         headerRect,
                         3,
@@ -91,7 +90,7 @@ namespace Elvera.UI.Classic
                     // Each line outline is inflated by 2 pixels on all sides so the 2-pixel pen
                     // does not cover the glyphs.
                     rects.Iter(rect =>
-                        drawingContext.DrawRoundedRectangle(Brushes.Transparent, Pen, rect.AddMargins(2, 2), 3, 3));
+                        drawingContext.DrawRoundedRectangle(System.Windows.Media.Brushes.Transparent, Pen, rect.AddMargins(2, 2), 3, 3));
                 } catch (Exception e) {
                     // formattedText is null here when the failure came before it was built, so its
                     // size prints empty.
@@ -159,6 +158,6 @@ namespace Elvera.UI.Classic
         /// This pen is shared by every instance and is used for both the header strokes and the
         /// outlines.
         /// </summary>
-        private static readonly Pen Pen = new Pen(Brushes.NeutralGray100, 2);
+        private static readonly Pen Pen = new Pen(CoreBrushes.NeutralGray100, 2);
     }
 }

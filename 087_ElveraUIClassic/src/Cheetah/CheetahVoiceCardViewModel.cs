@@ -11,11 +11,13 @@ using Elvera.UI.Classic.Settings.Interfaces;
 using Elvera.UI.Common.Utils.Assets;
 using Elvera.UI.Common.Utils.Commands;
 using Elvera.Utils;
-using Elvera.Utils.Validation;
 using LanguageExt;
 
 namespace Elvera.UI.Classic.Cheetah
 {
+    // The type, not the namespace Elvera.Voice that the lookup from here would find first.
+    using Voice = Elvera.Domain.TextChecking.Cheetah.Models.Voice;
+
     /// <summary>
     /// Voice settings editor: one style, at most two tones (the oldest choice is dropped), an
     /// optional role and a dialect.

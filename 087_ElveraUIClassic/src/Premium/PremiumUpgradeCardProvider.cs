@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Elvera.Domain.Models.Suggestions;
-using Elvera.UI.Classic.Common.Extensions;
-using Elvera.UI.Classic.Infrastructure.Managers.Features;
-using Elvera.UI.Classic.ViewModels.Interfaces;
 
 namespace Elvera.UI.Classic.Premium
 {

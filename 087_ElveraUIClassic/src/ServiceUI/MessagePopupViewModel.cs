@@ -1,3 +1,4 @@
+using Elvera.Desktop.ServiceUI;
 using Microsoft.Xaml.Behaviors.Core;
 
 namespace Elvera.UI.Classic.ServiceUI

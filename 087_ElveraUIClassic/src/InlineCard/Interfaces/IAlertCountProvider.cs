@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Logging;
-using Elvera.Desktop.Core.Utils;
 using Elvera.Utils;
 
 namespace Elvera.UI.Classic.InlineCard.Interfaces

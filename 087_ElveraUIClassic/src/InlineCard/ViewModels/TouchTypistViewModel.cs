@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Windows.Documents;
 using System.Windows.Input;
-using Elvera.Domain.TextChecking.TouchTypist;
+using Elvera.Domain.Models.Suggestions.TouchTypist;
 using Elvera.UI.Classic.Common.Formatting;
 using Elvera.UI.Common.Utils.Commands;
 
@@ -13,14 +13,14 @@ namespace Elvera.UI.Classic.InlineCard.ViewModels
     private readonly ActionCommand _dismissCommand;
 
     public TouchTypistViewModel(
-      Preview preview,
+      TouchTypistPreview preview,
       ActionCommand applyCommand,
       ActionCommand dismissCommand)
     {
       this._applyCommand = applyCommand;
       this._dismissCommand = dismissCommand;
 
-      var restructuredOperations = FormattingHelper.RestructureOperationsForPreview(preview.Delta.Operations.ToArray());
+      var restructuredOperations = FormattingHelper.RestructureOperationsForPreview(preview.PreviewDelta.Operations.ToArray());
       // Only Item1 of the restructured result is used, so the caption shows just that operation.
       var deletedTextOperation = restructuredOperations.Item1;
       

@@ -92,6 +92,18 @@ namespace Elvera.UI.Classic.LongForm.ViewModels
             }
         }
 
+        /// <summary>
+        /// Applies the alert's first (preferred) suggestion; an alert without one has nothing to
+        /// apply.
+        /// </summary>
+        private void AcceptCommandExecute()
+        {
+            if (_alert.Suggestions.Count > 0)
+            {
+                _longFormCardActionHandler.ApplySuggestion(_alert.Suggestions[0]);
+            }
+        }
+
         private void DismissCommandExecute()
         {
             // Dismissal is passed on with the original alert, so the handler can tell which alert

@@ -17,6 +17,8 @@ namespace Elvera.UI.Classic.RevisionPopup.ViewModels
 
     public virtual bool IsDismissVisible => true;
 
+    public virtual bool IsModalCard => false;
+
     /// <summary>
     /// The accept button shows for every style except Hidden, unless a subclass overrides this.
     /// </summary>

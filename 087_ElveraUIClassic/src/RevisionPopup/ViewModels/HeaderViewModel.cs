@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Elvera.Common.Batteries.Events;
-using Elvera.Common.Batteries.Maybes;
 using Elvera.Common.Logging;
 using Elvera.UI.Classic.LongForm.ViewModels;
 using Elvera.UI.Classic.Options;

@@ -1,5 +1,4 @@
 using Elvera.UI.Classic.RevisionPopup.Enums;
-using Elvera.UI.Classic.RevisionPopup.ViewModels.Actions;
 
 namespace Elvera.UI.Classic.RevisionPopup.ViewModels {
     /// <summary>

@@ -6,7 +6,6 @@ using Elvera.Utils;
 using Elvera.UI.Classic.RevisionPopup.Enums;
 using Elvera.UI.Common.Utils.Commands;
 using Elvera.UI.Classic.Properties;
-using Elvera.UI.Classic.RevisionPopup.ViewModels.Actions;
 
 using static Elvera.UI.Classic.Properties.Resources;
 

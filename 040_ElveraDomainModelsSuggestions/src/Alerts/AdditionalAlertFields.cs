@@ -1,0 +1,41 @@
+using LanguageExt;
+
+namespace Elvera.Domain.Models.Suggestions {
+    /// <summary>
+    /// What the cards show of an alert beside its suggestions: texts, category, tone and premium
+    /// marks.
+    /// </summary>
+    public class AdditionalAlertFields {
+        public OutcomeKind Outcome { get; init; }
+
+        public string Title { get; init; }
+
+        /// <summary>
+        /// The text the alert highlights in the document.
+        /// </summary>
+        public string HighlightText { get; init; }
+
+        public string Explanation { get; init; }
+
+        public string Details { get; init; }
+
+        public string Examples { get; init; }
+
+        /// <summary>
+        /// Set on tone alerts only, with the emoji that pictures the tone.
+        /// </summary>
+        public Option<string> Tone { get; init; }
+
+        public Option<string> Emoji { get; init; }
+
+        /// <summary>
+        /// A premium suggestion unlocked for a free user.
+        /// </summary>
+        public bool IsFreePremium { get; init; }
+
+        /// <summary>
+        /// "premium" or "trial" when the card's premium footer names one of them.
+        /// </summary>
+        public string PremiumYellowFooterVariant { get; init; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Elvera.UI.Classic.Cheetah
+{
+    /// <summary>
+    /// Records how the user interacts with the AI assistant's controls.
+    /// </summary>
+    public interface ICheetahUXInteractionTracker
+    {
+        void TrackUsageClick();
+
+        void TrackUsageHover();
+    }
+}
