@@ -1,0 +1,11 @@
+namespace Elvera.UI.Classic.Feedback
+{
+    /// <summary>
+    /// Where the user asked to send feedback from.
+    /// </summary>
+    public enum UserFeedbackSource
+    {
+        BlueEmptyState,
+        VBars
+    }
+}
