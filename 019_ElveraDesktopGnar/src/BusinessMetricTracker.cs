@@ -34,5 +34,10 @@ namespace Elvera.Desktop.Gnar
         {
             _gnarClient.AutocorrectSettingsToggleClick(choice);
         }
+
+        public void LongDocumentNotificationClose(LongDocumentNotificationType notificationType, bool isLimitedDocumentRangeEnabled)
+        {
+            _gnarClient.LongDocumentNotificationClose(notificationType, isLimitedDocumentRangeEnabled);
+        }
     }
 }

@@ -24,5 +24,10 @@ namespace Elvera.Desktop.Gnar
         void TrackFatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed);
 
         void AutocorrectSettingsToggleClick(EnabledChoice choice);
+
+        /// <summary>
+        /// The user closed a notice that a long document is checked only in part.
+        /// </summary>
+        void LongDocumentNotificationClose(LongDocumentNotificationType notificationType, bool isLimitedDocumentRangeEnabled);
     }
 }

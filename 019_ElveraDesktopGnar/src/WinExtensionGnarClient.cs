@@ -25,6 +25,13 @@ namespace Elvera.Desktop.Gnar
             Send("autocorrectSettingsToggleClick", ("choice", JsonValue.NewString(choice.ToString())));
         }
 
+        public void LongDocumentNotificationClose(LongDocumentNotificationType notificationType, bool isLimitedDocumentRangeEnabled)
+        {
+            Send("longDocumentNotificationClose",
+                ("notificationType", JsonValue.NewString(notificationType.ToString())),
+                ("isLimitedDocumentRangeEnabled", JsonValue.NewBool(isLimitedDocumentRangeEnabled)));
+        }
+
         public void FatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed)
         {
             Send("fatalException",

@@ -1,10 +1,24 @@
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Elvera.Common.Batteries.Text
 {
     public static class StringExtensions
     {
+        private static readonly Regex _htmlTag = new Regex("<[^>]*>", RegexOptions.Compiled);
+
+        /// <summary>
+        /// The text without its HTML tags, e.g. "Make it <b>shorter</b>" gives "Make it shorter".
+        /// </summary>
+        public static string StripHtmlTags(this string text) => _htmlTag.Replace(text ?? string.Empty, string.Empty);
+
+        /// <summary>
+        /// The texts joined with nothing between them.
+        /// </summary>
+        public static string Concat(this IEnumerable<string> texts) => string.Concat(texts);
+
         /// <summary>
         /// The SHA-256 of the text's UTF-8 bytes, as lowercase hex.
         /// </summary>

@@ -17,6 +17,16 @@ namespace Elvera.Domain.QuillDelta
             CalculateTextDiff(original, modified, isCleanUp: false);
 
         /// <summary>
+        /// How many characters must be inserted, deleted or replaced to turn one text into the
+        /// other, e.g. 2 for "their" and "there".
+        /// </summary>
+        public static int CalculateLevenshteinDistance(string original, string modified)
+        {
+            var dmp = new diff_match_patch();
+            return dmp.diff_levenshtein(dmp.diff_main(original ?? string.Empty, modified ?? string.Empty));
+        }
+
+        /// <summary>
         /// As Compare; with isCleanUp the operations are merged into whole words and phrases where
         /// that reads better.
         /// </summary>

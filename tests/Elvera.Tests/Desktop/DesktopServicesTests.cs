@@ -70,6 +70,7 @@ namespace Elvera.Tests.Desktop
             public bool IsAnchoringAnimationEnabled => false;
             public void TrackFatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed) { }
             public void AutocorrectSettingsToggleClick(EnabledChoice choice) { }
+            public void LongDocumentNotificationClose(LongDocumentNotificationType notificationType, bool isLimitedDocumentRangeEnabled) { }
         }
 
         private sealed class Collector : IMetricCollector
