@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using LanguageExt;
 
 namespace Elvera.Common.Batteries.Text
 {
@@ -36,5 +37,11 @@ namespace Elvera.Common.Batteries.Text
                 return builder.ToString();
             }
         }
+
+        /// <summary>
+        /// The text, or none when it is null or empty.
+        /// </summary>
+        public static Option<string> Optional(this string text) =>
+            string.IsNullOrEmpty(text) ? Option<string>.None : Option<string>.Some(text);
     }
 }
