@@ -25,7 +25,6 @@ using Elvera.AddIn.Connect.OfficeWindow;
 using Elvera.AddIn.Model;
 using Elvera.AddIn.Model.DocumentStorage;
 using Elvera.AddIn.Settings;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.Api;
 using Elvera.Api.Interfaces;
 using Elvera.Auth.Data;

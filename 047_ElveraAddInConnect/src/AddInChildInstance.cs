@@ -22,7 +22,6 @@ namespace Elvera.AddIn.Connect{
     using Elvera.AddIn.Model;
     using Elvera.AddIn.Model.DocumentStorage;
     using Elvera.AddIn.Settings;
-    using Elvera.AddIn.UI.Helpers;
     using Elvera.AddIn.UI.View.Sidebar;
     using Elvera.AddIn.UI.ViewModel;
     using Elvera.AddIn.Utils;

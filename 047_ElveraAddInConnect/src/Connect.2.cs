@@ -3,7 +3,6 @@ using Elvera.AddIn.Connect.ActiveX;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Model;
 using Elvera.AddIn.UI;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.Ribbon;

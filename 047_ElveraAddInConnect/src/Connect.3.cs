@@ -22,7 +22,6 @@ using Elvera.AddIn.Model.OperationContext;
 using Elvera.AddIn.Model.UE.ViewModel;
 using Elvera.AddIn.Settings;
 using Elvera.AddIn.Settings.HostSpecific;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.UtilsUI;
 using Elvera.AddIn.UI.View.ViewsNew;
 using Elvera.AddIn.UI.View.ViewsNew.ToneDetector;

@@ -2,7 +2,6 @@ using Extensibility;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Model;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.Ribbon;
 using Elvera.AddIn.Utils;

@@ -4,7 +4,6 @@ using Extensibility;
 using Elvera.AddIn.Connect.Configuration;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.UI;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.Ribbon;
