@@ -118,6 +118,73 @@ namespace Elvera.AddIn.Connect
             }
         }
 
+        /// <summary>
+        ///   The add-in for the host it runs in: the user's session (signed in from the saved credentials
+        ///   and again whenever they change), the user's profile, and a child instance per document,
+        ///   created when a document opens or checking is switched on and shut down when it closes.
+        /// </summary>
+        public AddInApplication(
+            ILoggerEx log,
+            IDesktopDPIProvider desktopDpiProvider,
+            IAddInChildInstanceFactory addInChildInstanceFactory,
+            IHostApplicationEvents hostApplicationEvents,
+            [Ninject.Named("dispatcherScheduler")] IScheduler dispatcherScheduler,
+            IMainThreadDispatcher dispatcher,
+            IListenRibbonPropertyChanged listenRibbonPropertyChanged,
+            TrackingClient tracking,
+            IDiagnosticHelper diagnosticHelper,
+            IOfficeWindowFactory officeWindowFactory,
+            IDialogService dialogService,
+            IUserSettings userSettings,
+            IDocumentStorage<DocumentTrackingSessionStorage> documentTrackingStorage,
+            ContainerIdOption containerId,
+            IApplicationConfigurationProvider appConfiguration,
+            ISpellcheckingApiFactory spellcheckingApiFactory,
+            IAddInVersionProvider addInVersionProvider)
+        {
+            this.log = log;
+            this.desktopDpiProvider = desktopDpiProvider;
+            this.addInChildInstanceFactory = addInChildInstanceFactory;
+            this.hostApplicationEvents = hostApplicationEvents;
+            this.dispatcherScheduler = dispatcherScheduler;
+            this.dispatcher = dispatcher;
+            this.listenRibbonPropertyChanged = listenRibbonPropertyChanged;
+            this.tracking = tracking;
+            this.diagnosticHelper = diagnosticHelper;
+            this.officeWindowFactory = officeWindowFactory;
+            this.dialogService = dialogService;
+            UserSettings = userSettings;
+
+            children = new ConcurrentDictionary<int, Option<IAddInChildInstance>>();
+            childrenSubscriptions = new ConcurrentDictionary<IAddInChildInstance, CompositeDisposable>();
+            documentInteractionSync = new object();
+            shutdownSync = new object();
+            userTokenAndCredentialsSubject = new Subject<AccountCredentialsTuple>();
+
+            SpellcheckingApi = ObserveSpellcheckingApi(userSettings, tracking, hostApplicationEvents, containerId,
+                appConfiguration, spellcheckingApiFactory, addInVersionProvider);
+            var userProfile = ObserveUserProfile(SpellcheckingApi, tracking);
+            UserProfile = userProfile.AsProperty(null);
+            CurrentSessionStatus = ObserveCurrentSessionStatus(SpellcheckingApi);
+
+            compositeDisposable = new CompositeDisposable
+            {
+                SubscribeToDocumentEvents(hostApplicationEvents, documentTrackingStorage, tracking, HostApplication),
+                SetupShowingTourWindowOnFirstLogIn(userProfile, dispatcherScheduler, userSettings, tracking),
+                SetupLastUserConfigurationSaving(userProfile, userSettings, dispatcherScheduler),
+                SetupCredentialsResetOnUserLogOut(SpellcheckingApi, userSettings, tracking),
+                SetupReloginForClaimedUser(SpellcheckingApi, userSettings),
+                UserProfile.Subscribe(TrackPing),
+                UserProfile,
+                CurrentSessionStatus,
+                SpellcheckingApi,
+                userTokenAndCredentialsSubject
+            };
+
+            ApplicationReport(userSettings, hostApplicationEvents);
+            SendTracking(diagnosticHelper, HostApplication, tracking, userSettings, hostApplicationEvents, containerId);
+        }
+
         private void SendTracking(IDiagnosticHelper diagnostic, IOfficeApplicationInfo hostApplication,
             TrackingClient trackingClient,
             IUserSettings userSettings, IHostApplicationEvents hostEvents, ContainerIdOption containerId)

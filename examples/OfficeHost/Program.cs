@@ -8,6 +8,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Threading;
 using System.Xml.Linq;
 using Extensibility;
 using NetOffice.OfficeApi;
@@ -18,6 +19,7 @@ namespace OfficeHost
 {
     public static class Program
     {
+        [STAThread]
         public static int Main(string[] args)
         {
             var version = args.Length > 0 ? args[0] : "16.0";
@@ -124,6 +126,10 @@ namespace OfficeHost
             Console.WriteLine("Add-in settings written to " + Path.GetFileName(path) + ".");
         }
 
+        /// <summary>
+        /// Waits as Office's main thread does: handling what the add-in posts to it (its dispatcher)
+        /// until the condition holds.
+        /// </summary>
         private static void WaitFor(Func<bool> condition, string what)
         {
             var deadline = DateTime.UtcNow.AddSeconds(30);
@@ -134,7 +140,10 @@ namespace OfficeHost
                     throw new TimeoutException("Timed out waiting for " + what + ".");
                 }
 
-                Thread.Sleep(100);
+                var frame = new DispatcherFrame();
+                Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() => frame.Continue = false));
+                Dispatcher.PushFrame(frame);
+                Thread.Sleep(50);
             }
         }
     }
