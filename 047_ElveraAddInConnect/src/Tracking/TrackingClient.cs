@@ -41,7 +41,6 @@ namespace Elvera.Tracking
         private readonly IMixpanelClient mixpanel;
         private readonly IDiagnosticHelper diagnostics;
         private readonly IHostApplicationEvents hostEvents;
-        private readonly IAddInVersionProvider versionProvider;
         private readonly ContainerIdOption containerId;
         private readonly ApplicationsMetrics metrics;
         private readonly ObservableProperty<string> userId = new ObservableProperty<string>(null);
@@ -52,7 +51,6 @@ namespace Elvera.Tracking
             OfficeAddinFelog felog,
             IStatscClient statsc,
             AppSettings appSettings,
-            IAddInVersionProvider versionProvider,
             IHostApplicationEvents hostEvents,
             IDiagnosticHelper diagnostics,
             ContainerIdOption containerId)
@@ -60,7 +58,6 @@ namespace Elvera.Tracking
             this.gnar = gnar;
             this.felog = felog;
             this.statsc = statsc;
-            this.versionProvider = versionProvider;
             this.hostEvents = hostEvents;
             this.diagnostics = diagnostics;
             this.containerId = containerId;
