@@ -70,6 +70,13 @@ namespace OfficeHost
             ((ICustomTaskPaneConsumer)connect).CTPFactoryAvailable(new TaskPaneFactory(word));
             addIn.OnStartupComplete(ref custom);
             WaitFor(() => ribbon.Invalidations > 0, "the add-in to finish starting");
+            if (connect.GetErrorGroupVisible(null))
+            {
+                // The ribbon then shows the add-in's error group instead of its buttons.
+                Console.WriteLine("The add-in disabled itself: " + connect.GetErrorTitleLabel(null));
+                Shutdown(addIn, word);
+                return;
+            }
 
             var letter = word.Open(@"C:\Users\Office\Documents\Letter.docx", "Dear Anna, thank you for for the book.");
             Console.WriteLine("Opened " + letter.Name + ".");
@@ -94,6 +101,12 @@ namespace OfficeHost
             Console.WriteLine("Pressing " + Label(settings) + ".");
             connect.RibbonOnActionHandler(Control(settings));
 
+            Shutdown(addIn, word);
+        }
+
+        private static void Shutdown(IDTExtensibility2 addIn, WordHost word)
+        {
+            Array custom = new object[0];
             addIn.OnBeginShutdown(ref custom);
             addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
             word.Quit();
