@@ -42,7 +42,11 @@ namespace Elvera.Tests.Foundation
         {
             var existing = Directory.GetFiles(directory, MemoryMeasurementConstants.SnapshotFilePattern);
             var trigger = Path.Combine(directory, MemoryMeasurementConstants.TriggerFilePrefix + Guid.NewGuid() + ".txt");
-            File.WriteAllText(trigger, request);
+            // Written beside the folder and moved in, so that the watcher never sees the file
+            // before its text is in it (Mono's file sharing does not hold the reader back).
+            var written = Path.GetTempFileName();
+            File.WriteAllText(written, request);
+            File.Move(written, trigger);
             try
             {
                 for (var i = 0; i < 200; i++)
@@ -50,17 +54,9 @@ namespace Elvera.Tests.Foundation
                     var created = Directory.GetFiles(directory, MemoryMeasurementConstants.SnapshotFilePattern).Except(existing).ToArray();
                     if (created.Length > 0)
                     {
-                        // Mono's watcher may raise Created twice for one trigger: the repeat
-                        // snapshot is dropped with the first so that the next request reads its own.
-                        Thread.Sleep(500);
-                        created = Directory.GetFiles(directory, MemoryMeasurementConstants.SnapshotFilePattern).Except(existing)
-                            .OrderBy(File.GetCreationTimeUtc).ToArray();
+                        Thread.Sleep(100);
                         var json = File.ReadAllText(created[0]);
-                        foreach (var file in created)
-                        {
-                            File.Delete(file);
-                        }
-
+                        File.Delete(created[0]);
                         return JsonDocument.Parse(json);
                     }
 
