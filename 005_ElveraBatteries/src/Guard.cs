@@ -10,7 +10,7 @@ namespace Elvera.Batteries
         /// <summary>
         /// Returns value; a null value throws ArgumentNullException naming the argument.
         /// </summary>
-        public static T CheckIfNull<T>(T value, string name)
+        public static T CheckIfNull<T>(this T value, string name)
         {
             if (value == null)
                 throw new ArgumentNullException(name);
@@ -27,7 +27,7 @@ namespace Elvera.Batteries
             return value;
         }
 
-        public static void ArgumentNotNull(object value, string name)
+        public static void ArgumentNotNull(this object value, string name)
         {
             if (value == null)
                 throw new ArgumentNullException(name);

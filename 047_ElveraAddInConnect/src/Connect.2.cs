@@ -10,7 +10,6 @@ using Elvera.AddIn.UI.View.Ribbon;
 using Elvera.AddIn.UI.View.ViewsNew;
 using Elvera.AddIn.UI.View.ViewsNew.ToneDetector;
 using Elvera.AddIn.Utils;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using Elvera.Tracking;
 using Ninject;
@@ -63,7 +62,7 @@ namespace Elvera.AddIn.Connect
 
     private void PreloadHeavyDependencies()
     {
-      Connect.TryAndHaltOnError((Action) (() =>
+      this.TryAndHaltOnError((Action) (() =>
       {
         IAddInApplication addInApplication = this.addInApplication.Value;
         ISettingsViewModel settingsViewModel = this.settingsViewModel.Value;
@@ -79,7 +78,7 @@ namespace Elvera.AddIn.Connect
           return;
         using (Connect.log.DebugTraceMethod())
         {
-          Connect.TryAndHaltOnError((Action) (() =>
+          this.TryAndHaltOnError((Action) (() =>
           {
             this.ConnectToHostEvents();
             this.PreloadHeavyDependencies();
