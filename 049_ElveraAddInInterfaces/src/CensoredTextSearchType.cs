@@ -5,5 +5,6 @@ namespace Elvera.AddIn.Interfaces
     All,
     OutlookEmailReplyPlainText,
     HTMLDivider,
+    Plain,
   }
 }

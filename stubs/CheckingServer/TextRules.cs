@@ -64,7 +64,18 @@ namespace CheckingServer
                 ["userMuteCategory"] = RepeatedWordCategory,
                 ["userMuteCategoryDescription"] = "Repeated words"
             },
-            ["extra_properties"] = new JObject { ["add_to_dict"] = "true" }
+            ["extra_properties"] = new JObject { ["add_to_dict"] = "true" },
+            // The same alert in its multirange form: the repetition as the context and its
+            // highlight, and the edit of the replacement (keep the first word, drop the rest).
+            ["transformJson"] = new JObject
+            {
+                ["context"] = new JObject { ["s"] = finding.Begin, ["e"] = finding.End },
+                ["highlights"] = new JArray(new JObject { ["s"] = 0, ["e"] = finding.End - finding.Begin, ["type"] = "main" }),
+                ["alternatives"] = new JArray(new JObject
+                {
+                    ["ops"] = new JArray(new JObject { ["retain"] = finding.Word.Length }, new JObject { ["delete"] = finding.End - finding.Begin - finding.Word.Length })
+                })
+            }
         };
 
         /// <summary>The tones of the text: excited for each '!', curious for each '?', neutral when it has neither.</summary>

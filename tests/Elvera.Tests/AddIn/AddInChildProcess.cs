@@ -29,10 +29,14 @@ namespace Elvera.Tests.AddIn
             {
                 using (var process = Process.Start(start))
                 {
-                    var output = process.StandardOutput.ReadToEnd();
-                    Assert.True(process.WaitForExit(120000), "the child process didn't finish");
-                    Assert.True(process.ExitCode == 0, output);
-                    return output;
+                    var output = process.StandardOutput.ReadToEndAsync();
+                    if (!process.WaitForExit(120000))
+                    {
+                        process.Kill();
+                        Assert.True(false, "the child process didn't finish");
+                    }
+                    Assert.True(process.ExitCode == 0, output.Result);
+                    return output.Result;
                 }
             }
             finally

@@ -1,0 +1,110 @@
+using System.Linq;
+using Elvera.AddIn.Interfaces;
+using Elvera.AddIn.Model;
+using LanguageExt;
+using NetOffice.OutlookApi.Enums;
+using NetOffice.StandIn;
+using Xunit;
+
+namespace Elvera.Tests.AddIn
+{
+    /// <summary>
+    /// Documents checked by the add-in's model (050) against the local checking server, each in a
+    /// child process with a registry of its own (the model reads the user's settings).
+    /// </summary>
+    public class DocumentCheckingTests
+    {
+        private const string Text = "It is the the end.\rA second second paragraph.\r";
+
+        [Fact]
+        public void AWordDocumentIsSplitIntoUnitsCheckedAndItsAlertsPlacedInTheirUnits() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(CheckWordDocument));
+
+        [Fact]
+        public void AlertsOfTheTextBeforeAnEditFollowItAndTheEditedOneIsDropped() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(EditWhileChecking));
+
+        [Fact]
+        public void IgnoringAnAlertRemovesItAndMutingRemovesItsCategory() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(IgnoreAndMute));
+
+        [Fact]
+        public void AnOutlookReplyIsCheckedWithoutTheQuotedMail() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(CheckOutlookReply));
+
+        public static void CheckWordDocument()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New(Text)))
+            {
+                Assert.Equal(new[] { "It is the the end.\r", "A second second paragraph.\r" }, checking.Units.Select(u => u.Text));
+
+                checking.Submit();
+                var alerts = checking.PlaceReceivedAlerts().OrderBy(a => a.Context.GlobalStart).ToArray();
+
+                // Each alert highlights the repetition, and its replacement drops the second word.
+                Assert.Equal(new[] { "the the", "second second" }, alerts.Select(a => a.Highlights.Single().Text));
+                Assert.Equal(new[] { Text.IndexOf("the the"), Text.IndexOf("second second") }, alerts.Select(a => a.Highlights.Single().GlobalStart));
+                Assert.Equal(new[] { " the", " second" }, alerts.Select(a => a.Context.Text));
+                Assert.Equal(checking.Units.ToArray(), alerts.Select(a => XAlert.GetAlertRangeUnit(a)));
+            }
+        }
+
+        public static void EditWhileChecking()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New(Text)))
+            {
+                checking.Submit();
+                // Before the alerts of the first check are placed, the user replaces the second
+                // "the" with "very"; the units follow the selection, as DocChecker has them do.
+                checking.Document.Host.Select(Text.IndexOf("the end"), Text.IndexOf(" end"));
+                checking.Document.Host.Type("very");
+                checking.Sync.AddRangeToCheck(new NetOffice.WordApi.Application(null, checking.Document.Host).Selection.Range);
+                checking.SyncUnits();
+                checking.Submit();
+
+                var edited = checking.Document.Text;
+                Assert.Equal("It is the very end.\rA second second paragraph.\r", edited);
+                var alert = Assert.Single(checking.PlaceReceivedAlerts(0));
+                Assert.Equal("second second", alert.Highlights.Single().Text);
+                Assert.Equal(edited.IndexOf("second second"), alert.Highlights.Single().GlobalStart);
+            }
+        }
+
+        public static void IgnoreAndMute()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New(Text + "Here here it is.\r")))
+            {
+                checking.Submit();
+                var alerts = checking.PlaceReceivedAlerts().OrderBy(a => a.Context.GlobalStart).ToArray();
+                Assert.Equal(3, checking.Alerts.Alerts.Count());
+
+                checking.Alerts.Ignore(alerts[0]);
+                checking.Alerts.CommitLastAction();
+                Assert.Equal(alerts.Skip(1), checking.Alerts.Alerts.Select(a => a.ParentAlert).OrderBy(a => ((XAlert) a).Context.GlobalStart));
+
+                // Muting one mutes its category, which the other repetitions share.
+                checking.Alerts.Mute(alerts[1]);
+                checking.Alerts.CommitLastAction();
+                Assert.Empty(checking.Alerts.Alerts);
+            }
+        }
+
+        public static void CheckOutlookReply()
+        {
+            var outlook = new OutlookHost();
+            var mail = outlook.Receive("Plans", "See you at the the office.\r", OlBodyFormat.olFormatPlain);
+            outlook.Select(mail);
+            var reply = outlook.Reply();
+            outlook.Editor.Select(0, 0);
+            outlook.Editor.Type("Thanks thanks, see you.");
+            using (var checking = new WordChecking(() => reply.Editor, OfficeApplicationType.Outlook, reply.BodyFormat.ToCensoredTextSearchType()))
+            {
+                checking.Submit();
+
+                var alert = Assert.Single(checking.PlaceReceivedAlerts());
+                Assert.Equal("Thanks thanks", alert.Highlights.Single().Text);
+                Assert.DoesNotContain("the the", checking.Server.ReceivedOf("submit_ot").Single().ToString());
+            }
+        }
+    }
+}
