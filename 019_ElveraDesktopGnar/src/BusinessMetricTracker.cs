@@ -1,0 +1,75 @@
+namespace Elvera.Desktop.Gnar
+{
+    /// <summary>
+    /// The business metrics: events go to Gnar, the session's counters are kept here and sent with
+    /// the session's metrics. The UI state is set by the app as it changes.
+    /// </summary>
+    public class BusinessMetricTracker : IBusinessMetricTracker
+    {
+        private readonly WinExtensionGnarClient _gnarClient;
+
+        public BusinessMetricTracker(WinExtensionGnarClient gnarClient)
+        {
+            _gnarClient = gnarClient;
+        }
+
+        public ISessionMetricTracker SessionMetrics { get; } = new SessionMetricTracker();
+
+        public MaybeUiType CurrentUiType { get; set; } = MaybeUiType.Undefined;
+
+        public InstallerType CurrentInstallerType { get; set; } = InstallerType.Unknown;
+
+        public bool IsSduiFeed { get; set; }
+
+        public bool IsGButtonAnchoringEnabled { get; set; }
+
+        public bool IsAnchoringAnimationEnabled { get; set; }
+
+        public void TrackFatalException(string crashId, string exceptionType, string message, string hash, bool isSduiFeed)
+        {
+            _gnarClient.FatalException(crashId, exceptionType, message, hash, isSduiFeed);
+        }
+
+        public void AutocorrectSettingsToggleClick(EnabledChoice choice)
+        {
+            _gnarClient.AutocorrectSettingsToggleClick(choice);
+        }
+
+        public void OnboardingAttempt(OnboardingType onboardingType) => _gnarClient.Send("onboardingAttempt", ("onboardingType", onboardingType.ToString()));
+
+        public void OnboardingWelcome() => _gnarClient.Send("onboardingWelcome");
+
+        public void OnboardingBasicTutorial() => _gnarClient.Send("onboardingBasicTutorial");
+
+        public void OnboardingAssistanceTutorial() => _gnarClient.Send("onboardingAssistanceTutorial");
+
+        public void OnboardingAllSet() => _gnarClient.Send("onboardingAllSet");
+
+        public void OnboardingPersonalizationSurveyRoleShow() => _gnarClient.Send("onboardingPersonalizationSurveyRoleShow");
+
+        public void OnboardingPersonalizationSurveyConcernsShow(RoleVariant role) =>
+            _gnarClient.Send("onboardingPersonalizationSurveyConcernsShow", ("role", role.ToString()));
+
+        public void OnboardingPersonalizationSurveyContinueClick(string questionKey, string answers) =>
+            _gnarClient.Send("onboardingPersonalizationSurveyContinueClick", ("questionKey", questionKey), ("answers", answers));
+
+        public void OnboardingPersonalizationSurveySkipClick() => _gnarClient.Send("onboardingPersonalizationSurveySkipClick");
+
+        public void OnboardingPersonalizationSurveyComplete(string role, string concerns) =>
+            _gnarClient.Send("onboardingPersonalizationSurveyComplete", ("role", role), ("concerns", concerns));
+
+        public void OnboardingPersonalizedUpgradeShow(RoleVariant role) =>
+            _gnarClient.Send("onboardingPersonalizedUpgradeShow", ("role", role.ToString()));
+
+        public void OnboardingAllSetPageClick(OnboardingClickAction action) =>
+            _gnarClient.Send("onboardingAllSetPageClick", ("action", action.ToString()));
+
+        public void OnboardingClose(OnboardingPage page) => _gnarClient.Send("onboardingClose", ("page", page.ToString()));
+
+        public void StartUsingElvera() => _gnarClient.Send("startUsingElvera");
+
+        public void HubShow() => _gnarClient.Send("hubShow");
+
+        public void HubClick(HubClickAction action) => _gnarClient.Send("hubClick", ("action", action.ToString()));
+    }
+}

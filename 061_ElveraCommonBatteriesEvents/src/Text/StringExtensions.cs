@@ -1,0 +1,33 @@
+using System.Security.Cryptography;
+using System.Text;
+using LanguageExt;
+
+namespace Elvera.Common.Batteries.Text
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The SHA-256 of the text's UTF-8 bytes, as lowercase hex.
+        /// </summary>
+        public static string CreateSHA256(string text)
+        {
+            using (var sha = SHA256.Create())
+            {
+                var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty));
+                var builder = new StringBuilder(hash.Length * 2);
+                foreach (var b in hash)
+                {
+                    builder.Append(b.ToString("x2"));
+                }
+
+                return builder.ToString();
+            }
+        }
+
+        /// <summary>
+        /// The text, or none when it is null or empty.
+        /// </summary>
+        public static Option<string> Optional(this string text) =>
+            string.IsNullOrEmpty(text) ? Option<string>.None : Option<string>.Some(text);
+    }
+}
