@@ -13,6 +13,9 @@ namespace Elvera.Tests.AddIn
     /// </summary>
     static class AddInChildProcess
     {
+        /// <summary>The tests that start child processes run by themselves, not beside the timed tests of other areas.</summary>
+        public const string Collection = "AddIn child processes";
+
         public static string Run(Type type, string method)
         {
             var root = Path.Combine(Path.GetTempPath(), "elvera-addin-" + Guid.NewGuid().ToString("N"));
@@ -47,5 +50,10 @@ namespace Elvera.Tests.AddIn
                 }
             }
         }
+    }
+
+    [CollectionDefinition(AddInChildProcess.Collection, DisableParallelization = true)]
+    public class AddInChildProcessCollection
+    {
     }
 }

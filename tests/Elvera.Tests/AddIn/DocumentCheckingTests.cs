@@ -12,6 +12,7 @@ namespace Elvera.Tests.AddIn
     /// Documents checked by the add-in's model (050) against the local checking server, each in a
     /// child process with a registry of its own (the model reads the user's settings).
     /// </summary>
+    [Collection(AddInChildProcess.Collection)]
     public class DocumentCheckingTests
     {
         private const string Text = "It is the the end.\rA second second paragraph.\r";

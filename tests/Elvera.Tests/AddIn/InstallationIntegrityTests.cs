@@ -6,6 +6,7 @@ using Xunit;
 namespace Elvera.Tests.AddIn
 {
     /// <summary>The installation-integrity validators (055), in a child process with a registry of its own.</summary>
+    [Collection(AddInChildProcess.Collection)]
     public class InstallationIntegrityTests
     {
         const string ShimClsid = "{2AD206F1-152C-4F9D-A24E-6F93FE7A4AFC}";

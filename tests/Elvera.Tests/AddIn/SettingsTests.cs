@@ -14,6 +14,7 @@ namespace Elvera.Tests.AddIn
     using Domain = Elvera.Api.Data.Domain;
 
     /// <summary>The add-in's user and app settings (052) in the registry of a child process of its own.</summary>
+    [Collection(AddInChildProcess.Collection)]
     public class SettingsTests
     {
         [Fact]
