@@ -29,5 +29,10 @@ namespace Elvera.Common.Batteries.Text
         /// </summary>
         public static Option<string> Optional(this string text) =>
             string.IsNullOrEmpty(text) ? Option<string>.None : Option<string>.Some(text);
+
+        /// <summary>
+        /// The text between two copies of the wrapper, e.g. "a" wrapped with "\"" gives "\"a\"".
+        /// </summary>
+        public static string WrapWith(this string text, string wrapper) => wrapper + text + wrapper;
     }
 }
