@@ -12,6 +12,16 @@ namespace Elvera.AddIn.Interfaces
     Delivery,
     StyleGuide,
     DisabledSuggestions,
+    None,
+    Advanced,
+    NoAdvanced,
+    BannerPremiumIssues,
+    BannerEngagement,
+    BannerDelivery,
+    BannerPlagiarism,
+    MutedAlerts,
+    ProofitGoToCheckout,
+    StyleGuideUpgradeHookWindow,
     Unset,
   }
 }

@@ -4,7 +4,7 @@ using System.Reactive;
 using System.Reactive.Subjects;
 
 namespace Elvera.AddIn.Interfaces {
-    public interface IRibbonViewModel : IViewModel {
+    public interface IRibbonViewModel : IViewModel, System.IDisposable {
         IObservable<Unit> Invalidated { get; }
         bool IsChecksGroupEnabled { get; set; }
         bool CheckingEnabled { get; }

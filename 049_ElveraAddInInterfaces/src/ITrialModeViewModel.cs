@@ -2,7 +2,7 @@ using ReactiveUI;
 
 namespace Elvera.AddIn.Interfaces
 {
-  public interface ITrialModeViewModel : IViewModel
+  public interface ITrialModeViewModel : IViewModel, System.IDisposable
   {
     ReactiveCommand<object, System.Reactive.Unit> NavigateToFreeReport { get; }
 

@@ -1,5 +1,6 @@
 namespace Elvera.AddIn.Interfaces {
     public enum SigninType {
-        Email, Google, Facebook, Autologin, UnifiedSignin 
+        Email, Google, Facebook, Autologin, UnifiedSignin,
+        UsernamePassword, SignInWindow, GoogleSocialSignIn, OAuthSignIn
     }
 }

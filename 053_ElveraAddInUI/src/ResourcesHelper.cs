@@ -14,17 +14,17 @@ namespace Elvera.AddIn.UI
         private static readonly IDictionary<CheckingFilter, string> CheckingFilterToDisplayName =
             new Dictionary<CheckingFilter, string>
                 {
-                    { OutcomeFilter.CorrectnessGroup, Resources.Outcome_CorrectnessGroup_DisplayName },
-                    { OutcomeFilter.ClarityGroup, Resources.Outcome_ClarityGroup_DisplayName },
-                    { OutcomeFilter.EngagementGroup, Resources.Outcome_EngagementGroup_DisplayName },
-                    { OutcomeFilter.DeliveryGroup, Resources.Outcome_DeliveryGroup_DisplayName },
-                    { OutcomeFilter.StyleGuideGroup, Resources.Outcome_StyleGuideGroup_DisplayName },
-                    { OutcomeFilter.Correctness, Resources.Outcome_CorrectnessGroup_DisplayName },
-                    { OutcomeFilter.Clarity, Resources.Outcome_Clarity_DisplayName },
-                    { OutcomeFilter.Engagement, Resources.Outcome_EngagementGroup_DisplayName },
-                    { OutcomeFilter.Delivery, Resources.Outcome_DeliveryGroup_DisplayName },
-                    { OutcomeFilter.StyleGuide, Resources.Outcome_StyleGuideGroup_DisplayName },
-                    { OutcomeFilter.Plagiarism, Resources.Outcome_Plagiarism_DisplayName }
+                    { OutcomeFilter.CorrectnessGroup, Resources.Properties.Resources.Outcome_CorrectnessGroup_DisplayName },
+                    { OutcomeFilter.ClarityGroup, Resources.Properties.Resources.Outcome_ClarityGroup_DisplayName },
+                    { OutcomeFilter.EngagementGroup, Resources.Properties.Resources.Outcome_EngagementGroup_DisplayName },
+                    { OutcomeFilter.DeliveryGroup, Resources.Properties.Resources.Outcome_DeliveryGroup_DisplayName },
+                    { OutcomeFilter.StyleGuideGroup, Resources.Properties.Resources.Outcome_StyleGuideGroup_DisplayName },
+                    { OutcomeFilter.Correctness, Resources.Properties.Resources.Outcome_CorrectnessGroup_DisplayName },
+                    { OutcomeFilter.Clarity, Resources.Properties.Resources.Outcome_Clarity_DisplayName },
+                    { OutcomeFilter.Engagement, Resources.Properties.Resources.Outcome_EngagementGroup_DisplayName },
+                    { OutcomeFilter.Delivery, Resources.Properties.Resources.Outcome_DeliveryGroup_DisplayName },
+                    { OutcomeFilter.StyleGuide, Resources.Properties.Resources.Outcome_StyleGuideGroup_DisplayName },
+                    { OutcomeFilter.Plagiarism, Resources.Properties.Resources.Outcome_Plagiarism_DisplayName }
                 };
 
         #endregion
@@ -33,7 +33,7 @@ namespace Elvera.AddIn.UI
 
         public static string GetCheckingFilterDisplayName(CheckingFilter checkingFilter)
         {
-            return CheckingFilterToDisplayName.ContainsKey(checkingFilter) ? CheckingFilterToDisplayName[checkingFilter] : Resources.CheckingFilter_Unknown;
+            return CheckingFilterToDisplayName.ContainsKey(checkingFilter) ? CheckingFilterToDisplayName[checkingFilter] : Resources.Properties.Resources.CheckingFilter_Unknown;
         }
 
         #endregion

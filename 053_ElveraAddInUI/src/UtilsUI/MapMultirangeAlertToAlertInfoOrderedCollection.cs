@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reactive.Disposables;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.MultiRangeAlerts;
-using Elvera.AddIn.Utils.Values;
 using Elvera.Batteries;
 
 namespace Elvera.AddIn.UI.UtilsUI

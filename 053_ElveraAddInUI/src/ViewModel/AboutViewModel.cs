@@ -6,12 +6,14 @@ using ReactiveUI;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
+    using Resources = Elvera.AddIn.UI.Properties.Resources;
+
     /// <summary>
     /// View model for AboutView.
     /// </summary>
     public class AboutViewModel : ReactiveObject, IAboutViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<AboutViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<AboutViewModel>();
         
         public AboutViewModel(IAddInVersionProvider addInVersionProvider, IPlatformService platformService)
         {

@@ -38,7 +38,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
         #region Fields
 
-        private readonly ILoggerEx log = Logging.GetLogger<CardViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<CardViewModel>();
 
         private readonly Subject<Unit> isDisposedObservable = new Subject<Unit>();
 
@@ -143,7 +143,7 @@ namespace Elvera.AddIn.UI.ViewModel
             sa.Select(pair => pair.suggestedReplacement).Subscribe(x => SuggestedReplacement = x);
             sa.Select(pair => pair.replacements).Subscribe(x => Replacements = new ObservableCollection<IReplacementViewModel>(x));
     
-            isEnabled = this.WhenAny(x => x.IsBusy, busy => !busy.Value).ToProperty(this, x => x.IsEnabled, true);
+            isEnabled = this.WhenAny(x => x.IsBusy, busy => !busy.Value).ToProperty(this, x => x.IsEnabled, initialValue: true);
             IsUnknownWord = Alert.IsUnknownWord;
             isRestored = alertSubject.Select(a => a?.IsRestored ?? Observable.Empty<bool>()).Switch()
                 .ToProperty(this, x => x.IsRestored);

@@ -14,14 +14,16 @@ using Elvera.Logging;
 using Ninject;
 using ReactiveUI;
 using Elvera.AddIn.UI.Properties;
-using Elvera.AddIn.UI.View.Controls;
 using Elvera.AddIn.UI.View.Helpers;
+using Elvera.AddIn.UI.View.Controls;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
+    using Resources = Elvera.AddIn.UI.Properties.Resources;
+
     public class ElveraTourViewModel : ReactiveObject, IElveraTourViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<ElveraTourViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<ElveraTourViewModel>();
 
         private readonly Subject<Storyboard> storyboardObservable = new Subject<Storyboard>();
         private bool isScrolling = false;
@@ -61,7 +63,7 @@ namespace Elvera.AddIn.UI.ViewModel
             this.storyboardObservable.Select(storyboard =>
             {
                 this.IsChangingIndex = true;
-                var res = Observable.FromEventPattern<EventHandler>(x => storyboard.Completed += x, x => storyboard.Completed -= x)
+                var res = Observable.FromEventPattern<EventHandler, EventArgs>(x => storyboard.Completed += x, x => storyboard.Completed -= x)
                     .Select(_ => Unit.Default)
                     .FirstAsync()
                     .Publish();

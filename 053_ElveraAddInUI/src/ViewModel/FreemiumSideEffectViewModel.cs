@@ -11,7 +11,6 @@ namespace Elvera.AddIn.UI.ViewModel {
 
     using Elvera.AddIn.Interfaces;
     using Elvera.AddIn.UI.Properties;
-    using Elvera.AddIn.UI.ViewModel.DynamicSideEffects;
     using Elvera.AddIn.Utils;
     using Elvera.Api.Interfaces;
 
@@ -63,7 +62,7 @@ namespace Elvera.AddIn.UI.ViewModel {
             this.tracking = tracking;
 
             this.Visibility = Visibility.Collapsed;
-            this.userProfile = addInApplication.UserProfile.ToProperty(this, x => x.CurrentUserProfile, null);
+            this.userProfile = addInApplication.UserProfile.ToProperty(this, x => x.CurrentUserProfile, initialValue: null);
 
             this.NavigateToUpgradePage = ReactiveCommand.CreateFromTask<object>(
                 async campaign_params =>
@@ -202,7 +201,7 @@ namespace Elvera.AddIn.UI.ViewModel {
                         await Task.Yield();
                     });
 
-            this.undoObject = this.ShowAdvancedWithUndoButton.ToProperty(this, x => x.UndoAction, null);
+            this.undoObject = this.ShowAdvancedWithUndoButton.ToProperty(this, x => x.UndoAction, initialValue: null);
             
             UndoLastCard = ReactiveCommand.CreateFromTask(async () => { await (UndoAction?.Invoke() ?? Task.CompletedTask); await this.Close.Execute(); });
             this.WhenAny(x => x.Visibility, x => x.GetValue()).Where(x => x != Visibility.Visible)

@@ -6,6 +6,8 @@ using ReactiveUI;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
+    using Domain = Elvera.Api.Data.Domain;
+
     public class GoalsViewModel : ReactiveObject
     {
         private Audience audience;

@@ -10,7 +10,7 @@ namespace Elvera.AddIn.UI.ViewModel
 {
     public class MultipleDisplaysSettingsViewModel : ReactiveObject, IMultipleDisplaysSettingsViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<MultipleDisplaysSettingsViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<MultipleDisplaysSettingsViewModel>();
         private readonly IHostSpecificAppSettings settings;
         private readonly TrackingClient tracking;
         private readonly IDiagnosticHelper diagnosticHelper;

@@ -11,7 +11,7 @@ namespace Elvera.AddIn.UI.ViewModel
 {
     public class MutedAlertsViewModel : ReactiveObject, IMutedAlertsViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<MutedAlertsViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<MutedAlertsViewModel>();
 
         private readonly IDocumentSpecificTrackingClient tracking;
         private readonly IObservableProperty<IDocumentProcessor> documentProcessor;

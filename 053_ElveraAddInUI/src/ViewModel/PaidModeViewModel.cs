@@ -2,7 +2,6 @@ using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.MultiRangeAlerts;
 using Elvera.AddIn.Interfaces.ToneDetector;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.UI.Ninject;
 using Elvera.AddIn.UI.UtilsUI;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.ViewsNew;
@@ -11,9 +10,7 @@ using Elvera.AddIn.Utils;
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
-using Elvera.Tracking.Helpers.Constants;
 using LanguageExt;
 using Microsoft.FSharp.Core;
 using ReactiveUI;
@@ -135,7 +132,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
         private readonly Subject<(ICardViewModel cardViewModel, ISubAlert subAlert, double? desiredTop)> focusedVisibleCardSubject =
             new Subject<(ICardViewModel cardViewModel, ISubAlert subAlert, double? desiredTop)>();
-        public IObservable<(ICardViewModel cardViewModel, ISubAlert subAlert, double? desiredTop)> FocusedVisibleCard => this.focusedVisibleCardSubject.AsObservable();
+        public IObservable<(ICardViewModel, ISubAlert, double?)> FocusedVisibleCard => this.focusedVisibleCardSubject.AsObservable();
 
         public ReactiveCommand<object, Unit> FocusAlertCommand { get; }
         public ReactiveCommand<object, Unit> PerformReplacement { get; }

@@ -9,9 +9,7 @@ using System.Threading.Tasks;
 using Elvera.AddIn.Interfaces;
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
-using Elvera.Auth.Fs;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using ReactiveUI;
 

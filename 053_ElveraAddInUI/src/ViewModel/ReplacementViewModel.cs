@@ -12,7 +12,7 @@ namespace Elvera.AddIn.UI.ViewModel
 {
     public class ReplacementViewModel : ReactiveObject, IReplacementViewModel
     {
-        private static readonly ILoggerEx Log = Logging.GetLogger<ReplacementViewModel>();
+        private static readonly ILoggerEx Log = Elvera.Logging.Logging.GetLogger<ReplacementViewModel>();
 
         private readonly bool isSuggestedReplacement;
 

@@ -10,13 +10,11 @@ using System.Threading.Tasks;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.ToneDetector;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using ReactiveUI;
 using Resources_Localize = Elvera.AddIn.UI.Resources.Properties.Resources;
@@ -25,7 +23,7 @@ namespace Elvera.AddIn.UI.ViewModel
 {
     public class RibbonViewModel : ReactiveObject, IRibbonViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<RibbonViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<RibbonViewModel>();
 
         private readonly IElveraTaskPane taskPane;
         private readonly IUserSettings userSettings;
@@ -312,7 +310,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     var documentLength = documentProcessor?.DocumentLength.Value.Map(
                             length => length as int?
                         )
-                        .IfNoneUnsafe(null);
+                        .IfNoneUnsafe((int?)null);
                     Tracking.TrackEnableElveraClicked(
                         addInApplication
                             .HostApplication

@@ -10,8 +10,6 @@ using System.Windows.Interop;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.Diagnostics;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.UI.Helpers;
-using Elvera.AddIn.UI.Interfaces;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.ViewsNew;
@@ -20,7 +18,6 @@ using Elvera.AddIn.Utils;
 using Elvera.AddIn.Utils.DpiUtils;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using Elvera.Tracking;
 using ReactiveUI;
@@ -30,7 +27,7 @@ namespace Elvera.AddIn.UI.ViewModel
 {
     public class RootViewModel : ReactiveObject, IRootViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<RootViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<RootViewModel>();
         private readonly IAddInApplication addInApplication;
         private readonly CompositeDisposable subscriptions;
         private readonly ObservableAsPropertyHelper<IPaidModeViewModel> paidModeViewModel;

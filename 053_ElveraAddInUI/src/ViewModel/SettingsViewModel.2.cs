@@ -9,7 +9,6 @@ using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Utils.WinApiUtils;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.Properties;
 using Elvera.Api;
 using Elvera.Api.Data;
@@ -32,6 +31,8 @@ using Elvera.AddIn.Model;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
+    using Resources = Elvera.AddIn.UI.Properties.Resources;
+
     public partial class SettingsViewModel : ReactiveObject, ISettingsViewModel, IDisposable
     {
         readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<SettingsViewModel>();
@@ -98,6 +99,13 @@ namespace Elvera.AddIn.UI.ViewModel
             this.userSettings = userSettings;
             this.addInApplication = addInApplication;
             this.updateService = updateService;
+            this.platformService = platformService;
+            this.endpointsApi = endpointsApi;
+            this.authApiClient = authApiClient;
+            this.unifiedSignInWindow = unifiedSignInWindow;
+            this.socialSigninWindow = socialSigninWindow;
+            this.signinUrlProvider = signinUrlProvider;
+            this.handlers = new CommandHandlers(this);
 
             IsUsingProxyCredentials = this.userSettings.UseUserProxySettingsCredentials;
             if (this.userSettings.UserProxySettingsCredentials != null)
@@ -196,7 +204,7 @@ namespace Elvera.AddIn.UI.ViewModel
             JoinElveraBusinessOpenInBrowser = ReactiveCommand.CreateFromTask(
                 () =>
                 {
-                    platformService.Start(endpointsApi.ElveraForBusinessUrl);
+                    platformService.OpenUrlInBrowser(endpointsApi.ElveraForBusinessUrl);
                     return Task.CompletedTask;
                 },
                 null,
@@ -209,7 +217,7 @@ namespace Elvera.AddIn.UI.ViewModel
             isIE11UpgradeError = this.signInStatusSubject
                 .CombineLatest(
                     this.socialSigninErrorsSubject.Publish().RefCount(),
-                    (signIn, socialSignin) => signIn == SignInStatus.SocialSigninError && socialSignin.Item1 == "UPGRADE_BROWSER")
+                    (signIn, socialSignin) => signIn == SignInStatus.SocialSigninError && socialSignin?.Item1 == "UPGRADE_BROWSER")
                 .ToProperty(this, x => x.IsIE11UpgradeError, scheduler: null);
 
             var errorsOnCurrentSessionStatus = currentSessionStatus
@@ -238,7 +246,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
             var errorSocialSignin = this.socialSigninErrorsSubject
                 .Publish().RefCount()
-                .Select(t => ParseSocialSigninError(t.Item1));
+                .Select(t => ParseSocialSigninError(t?.Item1));
 
             lastLoginError = errorsOnCurrentSessionStatus.CombineLatest(lastClickErrors, errorSocialSignin,
                 (sess, signIn, socialSignin) => signIn ?? socialSignin ?? sess)
@@ -384,14 +392,14 @@ namespace Elvera.AddIn.UI.ViewModel
 
             OpenRegisterUrl = ReactiveCommand.CreateFromTask(() =>
             {
-                platformService.Start(endpointsApi.Register);
+                platformService.OpenUrlInBrowser(endpointsApi.Register);
                 return Task.CompletedTask;
 
             });
 
             OpenForgetPasswordUrl = ReactiveCommand.CreateFromTask(() =>
             {
-                platformService.Start(endpointsApi.ForgotMyPassword);
+                platformService.OpenUrlInBrowser(endpointsApi.ForgotMyPassword);
                 return Task.CompletedTask;
 
             });
@@ -454,7 +462,6 @@ namespace Elvera.AddIn.UI.ViewModel
                 authApiClient.OpenUpgradeUrl(Elvera.Api.Interfaces.AuthUpgradeReferer.FreemiumSignInWindow);
                 return Task.CompletedTask;
             };
-            NavigateToUpgradePageHandler = navigateToUpgradePage;
             NavigateToUpgradePageSettingsWindow = ReactiveCommand.CreateFromTask<object?>(
                 this.NavigateToUpgradePageSettingsWindowHandler,
                 this.WhenAnyValue(x => x.LoggedInProfile).Select(x => x != null).ObserveOn(dispatcherScheduler), null);
@@ -538,7 +545,7 @@ namespace Elvera.AddIn.UI.ViewModel
             OpenSupportUrl = ReactiveCommand.CreateFromTask<object?>(
                 (_) =>
                 {
-                    platformService.Start(endpointsApi.HelpCenter);
+                    platformService.OpenUrlInBrowser(endpointsApi.HelpCenter);
                     return Task.CompletedTask;
                 });
 
@@ -547,11 +554,11 @@ namespace Elvera.AddIn.UI.ViewModel
                 {
                     try
                     {
-                        platformService.Start(endpointsApi.Faq);
+                        platformService.OpenUrlInBrowser(endpointsApi.Faq);
                     }
                     catch
                     {
-                        platformService.Start(endpointsApi.HelpSupport);
+                        platformService.OpenUrlInBrowser(endpointsApi.HelpSupport);
                     }
 
                     return Task.CompletedTask;
@@ -560,7 +567,7 @@ namespace Elvera.AddIn.UI.ViewModel
             OpenSupportUrlUpgradeIE11 = ReactiveCommand.CreateFromTask(
                 () =>
                 {
-                    platformService.Start(endpointsApi.Browsers);
+                    platformService.OpenUrlInBrowser(endpointsApi.Browsers);
                     return Task.CompletedTask;
                 });
 
@@ -575,7 +582,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
             OpenTermsOfServiceUrl = ReactiveCommand.CreateFromTask(() =>
             {
-                platformService.Start(endpointsApi.TermsOfServices);
+                platformService.OpenUrlInBrowser(endpointsApi.TermsOfServices);
                 return Task.CompletedTask;
             });
 

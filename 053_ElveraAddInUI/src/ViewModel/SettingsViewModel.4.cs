@@ -4,14 +4,12 @@ namespace Elvera.AddIn.UI.ViewModel {
     using System.Reactive.Linq;
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
-    using Elvera.AddIn.Enums;
     using Elvera.AddIn.Interfaces;
     using Elvera.AddIn.Model;
     using Elvera.AddIn.UI.Resources;
     using Elvera.AddIn.UI.View;
     using Elvera.AddIn.Utils;
     using Elvera.Api.Interfaces;
-    using Elvera.Auth.FSharp;
     using Elvera.Logging;
     using Elvera.Tracking;
     using Microsoft.FSharp.Core;

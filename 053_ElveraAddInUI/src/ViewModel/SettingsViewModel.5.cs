@@ -15,7 +15,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
     public partial class SettingsViewModel : ReactiveObject, Elvera.AddIn.Interfaces.ISettingsViewModel
     {
-        private async Task CheckForNewUpdate(object showMessageOrNull)
+        private async Task CheckForUpdatesHandler(object showMessageOrNull)
         {
             // check for Elvera update
             this.HasCheckedForUpdates = false;
@@ -197,13 +197,13 @@ namespace Elvera.AddIn.UI.ViewModel
                 .StartWith(default(SessionStatus<AuthSessionStatus>))
                 .Select(sess => Tuple.Create(st, sess));
 
-        private async Task GetPremiumFromSettings(object campaign_params)
+        private async Task NavigateToUpgradePageSettingsWindowHandler(object campaign_params)
         {
             this.tracking.TrackSettingsGetPremiumClicked();
             await this.NavigateToUpgradePageHandler(campaign_params);
         }
 
-        private async Task GoPremiumFromGoals(object campaign_params)
+        private async Task NavigateToUpgradePageGoalsWindowHandler(object campaign_params)
         {
             this.tracking.TrackGoalsGoPremiumClicked();
             await this.NavigateToUpgradePageHandler(campaign_params);

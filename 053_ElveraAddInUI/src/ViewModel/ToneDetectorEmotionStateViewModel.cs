@@ -6,10 +6,11 @@ using Elvera.AddIn.Interfaces.ToneDetector;
 using Elvera.Batteries;
 using Elvera.Logging;
 using ReactiveUI;
-using Tracking = Elvera.AddIn.Interfaces.ToneDetector.EmotionFeedback;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
+    using Tracking = Elvera.AddIn.Interfaces.ToneDetector.EmotionFeedback;
+
     public class ToneDetectorEmotionStateViewModel : ReactiveObject, IToneDetectorEmotionStateViewModel
     {
         private readonly ReactiveUI.ObservableAsPropertyHelper<bool> isUpVoteChecked;
@@ -54,8 +55,8 @@ namespace Elvera.AddIn.UI.ViewModel
                     .Select(x => x == feedback)
                     .ToProperty(this, property, Emotion.UserFeedback.Select(x => x == feedback).IfNone(false), true);
             }
-            this.isUpVoteChecked = createProperty(Tracking.UpVote, x => x.IsUpVoteChecked);
-            this.isDownVoteChecked = createProperty(Tracking.DownVote, x => x.IsDownVoteChecked);
+            this.isUpVoteChecked = createProperty(Tracking.Like, x => x.IsUpVoteChecked);
+            this.isDownVoteChecked = createProperty(Tracking.Dislike, x => x.IsDownVoteChecked);
             this.isVoteButtonEnabled = this.WhenAny(x => x.IsUpVoteChecked, x => x.IsDownVoteChecked, (x, y) => !x.Value && !y.Value)
                 .ToProperty(this, x => x.IsVoteButtonEnabled, true, false);
         }

@@ -5,7 +5,6 @@ using System.Reactive;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.ToneDetector;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using JetBrains.Annotations;
 using LanguageExt;
 using ReactiveUI;

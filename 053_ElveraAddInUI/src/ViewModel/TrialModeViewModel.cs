@@ -10,7 +10,6 @@ namespace Elvera.AddIn.UI.ViewModel
     using System.Threading.Tasks;
 
     using Elvera.AddIn.Interfaces;
-    using Elvera.AddIn.UI.Helpers;
     using Elvera.AddIn.UI.View;
     using Elvera.AddIn.UI.View.Helpers;
     using Elvera.Api.Data;
@@ -22,6 +21,7 @@ namespace Elvera.AddIn.UI.ViewModel
     using Microsoft.FSharp.Core;
 
     using Resources = Elvera.AddIn.UI.Properties.Resources;
+    using Unit = System.Reactive.Unit;
 
     public class TrialModeViewModel : ReactiveObject, ITrialModeViewModel
     {
@@ -84,7 +84,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
             this.showSeeFreeReportButton = this.WhenAny(x => x.CurrentUserProfile, x => x.GetValue())
                 .Select(x => x != null && x.UserProfileData != null && !x.UserProfileData.IsFreemium)
-                .ToProperty(this, x => x.ShowSeeFreeReportButton, true);
+                .ToProperty(this, x => x.ShowSeeFreeReportButton, initialValue: true);
 
             this.NavigateToFreeReport = ReactiveCommand.CreateFromTask<object>(async campaign_params =>
             {

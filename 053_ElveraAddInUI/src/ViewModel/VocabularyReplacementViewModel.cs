@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Elvera.AddIn.Interfaces;
-using Elvera.AddIn.UI.Annotations;
 using ReactiveUI;
 
 namespace Elvera.AddIn.UI.ViewModel

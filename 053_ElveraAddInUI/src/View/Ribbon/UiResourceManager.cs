@@ -18,7 +18,7 @@ namespace Elvera.AddIn.UI.View.Ribbon
     {
         private readonly Application app;
 
-        private readonly ILoggerEx log = Logging.GetLogger<UiResourceManager>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<UiResourceManager>();
         private readonly Dictionary<Func<Uri, bool>, Action<string, Uri, Action<UIElement>, Action<Exception>>> uriToDownloaderSelector;
 
         private readonly object lockObj = new object();

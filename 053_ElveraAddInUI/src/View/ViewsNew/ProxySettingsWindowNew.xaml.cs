@@ -1,3 +1,4 @@
+using System.Windows;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.UI.Resources.Controls;
 
@@ -5,10 +6,23 @@ namespace Elvera.AddIn.UI.View.ViewsNew
 {
     public partial class ProxySettingsWindowNew : AddInWindow
     {
-        public ProxySettingsWindowNew(ISettingsViewModel vm)
+        private readonly IPlatformService platformService;
+
+        public ProxySettingsWindowNew(ISettingsViewModel vm, IPlatformService platformService)
         {
             InitializeComponent();
             DataContext = vm;
+            this.platformService = platformService;
+        }
+
+        private void SystemProxySettings_Click(object sender, RoutedEventArgs e)
+        {
+            platformService.OpenInternetOptions();
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
         }
     }
 }

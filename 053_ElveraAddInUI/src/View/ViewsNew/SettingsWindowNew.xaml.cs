@@ -4,7 +4,6 @@ using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Elvera.AddIn.Interfaces;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.Resources.Controls;
 using Elvera.AddIn.UI.View.Helpers;
 using ReactiveUI;

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.MultiRangeAlerts;
-using Elvera.AddIn.UI.ViewModel.Replacements;
 using System.Collections.ObjectModel;
 using ReactiveUI;
 using ISubAlert = Elvera.AddIn.Interfaces.MultiRangeAlerts.ISubAlert;

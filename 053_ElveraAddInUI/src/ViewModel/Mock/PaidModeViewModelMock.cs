@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.MultiRangeAlerts;
 using System.Windows;
@@ -46,7 +47,7 @@ namespace Elvera.AddIn.UI.ViewModel.Mock
         public IToneDetectorIconViewModel ToneDetectorIconViewModel { get; }
         public int CorrectedAlerts { get; }
         public ReactiveList<ICardViewModel> VisibleAlerts { get; }
-        public IObservable<(ICardViewModel card, ISubAlert subAlert, double? positionY)> FocusedVisibleCard { get; }
+        public IObservable<(ICardViewModel, ISubAlert, double?)> FocusedVisibleCard { get; }
         public ICheckingSettings CheckingSettings { get; }
         public OutcomeScores OutcomeScores { get; }
         public ReactiveCommand<object, System.Reactive.Unit> FocusAlertCommand { get; }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.MultiRangeAlerts;
 using System.Windows;
