@@ -5,7 +5,7 @@ namespace Elvera.AddIn.Interfaces
     using System.Reactive.Subjects;
     using System.Threading.Tasks;
 
-    public interface IFreemiumSideEffectViewModel : ISideEffectViewModel, System.IDisposable
+    public interface IFreemiumSideEffectViewModel : ISideEffectViewModel
     {
         Subject<Func<Task>> ShowAdvancedWithUndoButton { get; } // Observable<Func<Task>>, receives undo action
     }

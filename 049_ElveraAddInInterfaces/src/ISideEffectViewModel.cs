@@ -2,7 +2,7 @@ using ReactiveUI;
 using System.Windows;
 
 namespace Elvera.AddIn.Interfaces {
-    public interface ISideEffectViewModel : IViewModel {
+    public interface ISideEffectViewModel : IViewModel, System.IDisposable {
         Visibility Visibility { get; }
 
         bool HasClosed { get; set; }

@@ -2,6 +2,9 @@ namespace Elvera.AddIn.Interfaces {
     public enum ZeroState {
         Empty,
         NoIssueFound,
-        AllFixed
+        AllFixed,
+        None = Empty,
+        HasFixed = AllFixed,
+        NoAdvancedIssues = NoIssueFound
     }
 }

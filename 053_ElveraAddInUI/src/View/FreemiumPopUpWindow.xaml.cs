@@ -130,7 +130,7 @@ namespace Elvera.AddIn.UI.View
                     if (userProfile != null)
                     {
                         // A null command parameter becomes an empty string in the upgrade URL.
-                        platformService.OpenUrlInBrowser(endpointsApi.GetUpgradeUrl(userProfile.UserProfileData?.UserId, x?.ToString() ?? string.Empty));
+                        platformService.OpenUrlInBrowser(endpointsApi.GetUpgradeUrl(userProfile.UserProfileData?.UserId, null, x?.ToString() ?? string.Empty, string.Empty));
                     }
                     await System.Threading.Tasks.Task.Yield();
                 });

@@ -16,6 +16,7 @@ using Microsoft.FSharp.Core;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
@@ -24,6 +25,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using System.Reactive.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -36,7 +38,9 @@ namespace Elvera.AddIn.UI.ViewModel
     {
         private readonly TimeSpan throttleUpdateUI;
         private readonly CompositeDisposable subscriptions;
-        private readonly TimeSpan throttleZeroStateUI = TimeSpan.FromMilliseconds(Constants.ContextualDefinitionDelayAmount);
+        /// <summary>How long a zero state waits before it shows (a state that passes sooner is not shown).</summary>
+        private const int ContextualDefinitionDelayAmount = 500;
+        private readonly TimeSpan throttleZeroStateUI = TimeSpan.FromMilliseconds(ContextualDefinitionDelayAmount);
         private readonly ILoggerEx log;
         private readonly IFeaturesProvider featuresProvider;
         private readonly BehaviorSubject<(
@@ -177,29 +181,32 @@ namespace Elvera.AddIn.UI.ViewModel
             private set => this.RaiseAndSetIfChanged(ref this.showUnmuteDescription, value);
         }
 
-        public ISideEffectViewModel SideEffectFreemium { get; } = new SideEffectViewModel();
+        public ISideEffectViewModel SideEffectFreemium { get; }
 
         public IObservableProperty<bool> IsDisposed => isDisposed.AsProperty();
 
         public PaidModeViewModel(
-            TimeSpan throttleUpdateUI,
-            IAddInApplication addInApplication,
-            ILoggerEx log,
-            IDocumentSpecificTrackingClient tracking,
-            IAddInChildInstance addInChildInstance,
-            IUserSettings userSettings,
             IFeaturesProvider featuresProvider,
+            IDocumentProcessor documentProcessor,
             IPlatformService platformService,
+            IScheduler dispatcherScheduler,
+            IDocumentSpecificTrackingClient tracking,
             IEndpointsApiClient endpointsApi,
+            IAddInApplication addInApplication,
+            IAddInChildInstance addInChildInstance,
             IFreemiumSideEffectViewModel freemiumSideEffectViewModel,
-            IEmotionUrlBuilder emotionUrlBuilder
+            IOutcomeAlertCounterViewModel outcomeAlertCounterViewModel,
+            IEmotionUrlBuilder emotionUrlBuilder,
+            IToneDetectorIconViewModel toneDetectorIconViewModel,
+            WindowPopUpWrapper<ToneDetectorWindow> toneDetectorWindow
         )
         {
-            this.throttleUpdateUI = throttleUpdateUI;
+            var userSettings = addInApplication.UserSettings;
             this.addInChildInstance = addInChildInstance;
-            var documentProcessor = this.addInChildInstance.DocumentProcessor ?? throw new InvalidOperationException("DocumentProcessor is null");
             this.documentProcessor = documentProcessor;
-            this.log = log;
+            this.log = Elvera.Logging.Logging.GetLogger<PaidModeViewModel>();
+            this.OutcomeAlertCounter = outcomeAlertCounterViewModel;
+            this.SideEffectFreemium = freemiumSideEffectViewModel;
             this.featuresProvider = featuresProvider;
 
             this.subscriptions = new CompositeDisposable();
@@ -208,7 +215,7 @@ namespace Elvera.AddIn.UI.ViewModel
             this.VisibleAlerts = new ReactiveList<ICardViewModel>();
 
             {
-                this.ToneDetectorIconViewModel = new ToneDetectorIconViewModel(this.documentProcessor.Emotions);
+                this.ToneDetectorIconViewModel = toneDetectorIconViewModel;
 
                 Func<WindowPopUpWrapper<ToneDetectorWindow>, Action> createShowTonesWindow = tonesWindow => () =>
                 {
@@ -218,10 +225,10 @@ namespace Elvera.AddIn.UI.ViewModel
 
                     tonesWindow.ShowAndActivate(window =>
                     {
-                        window.SetToneDetectorViewModel(new ToneDetectorViewModel(emotionUrlBuilder: emotionUrlBuilder,
+                        window.SetToneDetectorViewModel(new ToneDetectorViewModel(urlBuilder: emotionUrlBuilder,
                                                                                   tracking: tracking,
-                                                                                  emotionsObservableProperty: documentProcessor.Emotions,
-                                                                                  toneDetectorFeedback: (emotion, userFeedback) =>
+                                                                                  emotions: documentProcessor.Emotions,
+                                                                                  feedbackAction: (emotion, userFeedback) =>
                                                                                   {
                                                                                       documentProcessor.SendEmotionFeedback(emotion, userFeedback);
                                                                                   },
@@ -229,7 +236,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     }, false);
                 };
 
-                var showTonesWindow = createShowTonesWindow(new WindowPopUpWrapper<ToneDetectorWindow>());
+                var showTonesWindow = createShowTonesWindow(toneDetectorWindow);
 
                 this.OpenToneDetectorWindow = ReactiveCommand.Create<Unit>(_ =>
                 {
@@ -237,9 +244,9 @@ namespace Elvera.AddIn.UI.ViewModel
                 });
             }
 
-            this.userProfile = this.addInChildInstance.RootViewModel.WhenAnyValue(x => x.UserProfile).ToProperty(this, x => x.CurrentUserProfile);
+            this.userProfile = addInApplication.UserProfile.ToProperty(this, x => x.CurrentUserProfile);
 
-            var checkingSettings = this.WhenAnyValue(x => x.documentProcessor.CheckingSettings);
+            var checkingSettings = addInChildInstance.CheckingSettings;
             this.checkingSettings = checkingSettings.ToProperty(this, x => x.CheckingSettings);
 
             var internalUndo = ReactiveCommand.CreateFromTask<(Func<Task<AlertActionResult>> action, ICardViewModel cardVM)>(async args =>
@@ -440,7 +447,7 @@ namespace Elvera.AddIn.UI.ViewModel
             this.remainingCachedAlerts = alertCount
                 .ToProperty(this, x => x.RemainingCachedAlerts);
 
-            var modelState = this.WhenAnyValue(x => x.documentProcessor.ModelState);
+            var modelState = this.documentProcessor.State;
 
             this.documentProcessorStatus = modelState
                 .Select(x => new StatusViewModel(x))
@@ -486,7 +493,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     {
                         if (this.undo.Value.action != null)
                         {
-                            freemiumSideEffectViewModel.ShowAdvancedWithUndoButton.OnNext(async () => await internalUndo.Execute(this.undo.Value));
+                            freemiumSideEffectViewModel.ShowAdvancedWithUndoButton.OnNext(async () => await internalUndo.Execute(this.undo.Value).ToTask());
                         }
                         else
                         {
@@ -515,7 +522,7 @@ namespace Elvera.AddIn.UI.ViewModel
             this.plagiarismPercent = this.documentProcessor.PlagiarismPercent
                 .ToProperty(this, x => x.PlagiarismPercent);
 
-            this.currentDocumentScore = this.documentProcessor.DocumentScore
+            this.currentDocumentScore = this.documentProcessor.CheckingScore
                 .Select(x => x.Map(score => score.ToString(CultureInfo.InvariantCulture)).IfNoneUnsafe((string)null))
                 .ToProperty(this, x => x.CurrentDocumentScore);
 
@@ -540,7 +547,17 @@ namespace Elvera.AddIn.UI.ViewModel
                 }
             };
 
-            this.documentProcessor.VisibleAlertsInfo
+            // the cards follow the visible alerts, one card per alert (its focused sub-alert, else its first)
+            var focusedMultirangeAlert = new ObservableProperty<IMultirangeAlert>();
+            this.documentProcessor.Alerts.FocusedVisibleAlert
+                .Subscribe(selection => focusedMultirangeAlert.Set(selection?.ToMultirangeAlert()))
+                .DisposeWith(this.subscriptions);
+            var visibleAlertInfos = new MapMultirangeAlertToAlertInfoOrderedCollection(this.documentProcessor.VisibleAlerts, focusedMultirangeAlert)
+                .DisposeWith(this.subscriptions);
+            Observable.FromEventPattern<NotifyCollectionChangedEventHandler, NotifyCollectionChangedEventArgs>(
+                    h => visibleAlertInfos.CollectionChanged += h, h => visibleAlertInfos.CollectionChanged -= h)
+                .Select(_ => visibleAlertInfos.ToList())
+                .StartWith(visibleAlertInfos.ToList())
                 .Select(alertInfos => alertInfos.Select(createCardViewModel).ToList())
                 .Subscribe(cards =>
                 {
@@ -549,7 +566,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 })
                 .DisposeWith(this.subscriptions);
 
-            this.documentProcessor.MultirangeAlertsPositionChanged
+            this.documentProcessor.MultirangeAlertTopChanged
                 .Subscribe(changedMultirangeAlerts =>
                 {
                     var changedCards = this.VisibleAlerts.Where(y => changedMultirangeAlerts.Any(cma => cma.ParentAlert == y.Alert));
@@ -557,7 +574,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 })
                 .DisposeWith(this.subscriptions);
 
-            this.documentProcessor.AlertUpdated
+            this.documentProcessor.Alerts.UpdatedAlert
                 .Subscribe(updatedAlert =>
                 {
                     if (updatedAlert != null)
@@ -569,7 +586,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 })
                 .DisposeWith(this.subscriptions);
 
-            this.documentProcessor.FocusedAlertChanged
+            this.documentProcessor.Alerts.FocusedVisibleAlert
                 .Subscribe(newFocusedAlert =>
                 {
                     if (newFocusedAlert != null)
@@ -747,9 +764,9 @@ namespace Elvera.AddIn.UI.ViewModel
             };
 
             this.ShowNextSubAlertsBlockCommand = ReactiveCommand.CreateFromTask<object>(async obj =>
-                await executeShowSubAlert(tracking.Metrics.AlertShowSubAlertNext(), visibleCardYInScreen => documentProcessor.ShowNextSubAlert(visibleCardYInScreen), obj));
+                await executeShowSubAlert(tracking.Metrics.SubAlertShowNext(), visibleCardYInScreen => documentProcessor.ShowNextSubAlertsBlock(visibleCardYInScreen), obj));
             this.ShowPrevSubAlertsBlockCommand = ReactiveCommand.CreateFromTask<object>(async obj =>
-                await executeShowSubAlert(tracking.Metrics.AlertShowSubAlertPrev(), visibleCardYInScreen => documentProcessor.ShowPrevSubAlert(visibleCardYInScreen), obj));
+                await executeShowSubAlert(tracking.Metrics.SubAlertShowPrev(), visibleCardYInScreen => documentProcessor.ShowPrevSubAlertsBlock(visibleCardYInScreen), obj));
 
             this.Undo = ReactiveCommand.CreateFromTask(async (object arg) =>
             {
@@ -778,7 +795,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     }
                 }
 
-                await internalUndo.Execute((this.undo.Value.action, cardViewModel));
+                await internalUndo.Execute((this.undo.Value.action, cardViewModel)).ToTask();
             });
 
             // once the card of the pending undo is disposed, the undo button of the side effect is dropped

@@ -139,12 +139,12 @@ namespace Elvera.AddIn.UI.ViewModel
                 if (Equals(this.SelectedTurnaroundOption?.TurnaroundOptionType, parameter.TurnaroundOptionType))
                 {
                     this.SelectedTurnaroundOption = null;
-                    this.Tracking.TrackProofitUnselectButtonClick(parameter.TurnaroundOptionType.asTracking());
+                    this.Tracking.TrackProofitUnselectButtonClick(TurnaroundOptionType.asTracking(parameter.TurnaroundOptionType));
                 }
                 else
                 {
                     this.SelectedTurnaroundOption = parameter;
-                    this.Tracking.TrackProofitSelectButtonClick(parameter.TurnaroundOptionType.asTracking());
+                    this.Tracking.TrackProofitSelectButtonClick(TurnaroundOptionType.asTracking(parameter.TurnaroundOptionType));
                 }
             });
 
@@ -162,7 +162,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 this.log.Debug($"PlaceOrder: {this.SelectedTurnaroundOption}");
 
                 this.Tracking.TrackProofitPlaceOrderButtonClick(
-                    this.SelectedTurnaroundOption?.TurnaroundOptionType.asTracking(),
+                    TurnaroundOptionType.asTracking(this.SelectedTurnaroundOption?.TurnaroundOptionType),
                     this.isClarity, this.ProofitOptionsViewModel.ToData());
 
                 Tuple<FileInfo, IDisposable> documentFileTuple;
@@ -190,7 +190,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 ProofitCreateJob createJob = null;
                 try
                 {
-                    var doxApiCreateJobOptions = DoxApiCreateJobOptions.Create(
+                    var doxApiCreateJobOptions = new DoxApiCreateJobOptions(
                         0,
                         this.priceOfferId,
                         this.SelectedTurnaroundOption.TurnaroundOptionType,
@@ -221,11 +221,11 @@ namespace Elvera.AddIn.UI.ViewModel
                     return null;
                 }
 
-                var createJobSuccess = createJob.GetSuccessUnsafe();
+                var createJobSuccess = ((ProofitCreateJob.Success)createJob).Item;
                 return new PlaceOrderSuccessResult(
                     userProfile.Value?.Username ?? string.Empty, 
                     createJobSuccess.DueDate, 
-                    createJobSuccess.SubmittedDate);
+                    DateTime.UtcNow);
             }, canPlaceOrder);
 
             this.isPlaceOrderInProgress = this.PlaceOrder.IsExecuting.ObserveOn(dispatcherScheduler).ToProperty(this, x => x.IsPlaceOrderInProgress);
@@ -237,7 +237,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
             this.LoadDataCommand = ReactiveCommand.CreateFromTask<System.Reactive.Unit, LoadDataCommandResult>(async (_) =>
             {
-                this.ProofitOptionsViewModel.UpdateFromData(UserInputs.Default);
+                this.ProofitOptionsViewModel.UpdateFromData(new UserInputs(null, null, null, null));
 
                 int wordsCount;
                 try
@@ -275,12 +275,12 @@ namespace Elvera.AddIn.UI.ViewModel
                 {
                     var turnaroundOptions = await authSession.ProofitApi.TurnaroundOptions(wordsCount);
 
-                    var turnaroundOptionsResponse = turnaroundOptions.IsSuccess ? turnaroundOptions.GetSuccessUnsafe() : null;
+                    var turnaroundOptionsResponse = turnaroundOptions.IsSuccess ? ((ProofitTurnaroundOptions.Success)turnaroundOptions).Item : null;
                     if (turnaroundOptionsResponse != null)
                     {
                         this.UpdateTurnaroundOptions(
-                            turnaroundOptionsResponse.TurnaroundOptions,
-                            turnaroundOptionsResponse.ClarityTurnaroundOptions,
+                            turnaroundOptionsResponse.Options,
+                            turnaroundOptionsResponse.ClarityOptions,
                             turnaroundOptionsResponse.UserInputs,
                             turnaroundOptionsResponse.PriceOfferId);
 
@@ -514,7 +514,7 @@ namespace Elvera.AddIn.UI.ViewModel
         {
             this.priceOfferId = priceOfferId ?? string.Empty;
 
-            this.ProofitOptionsViewModel.UpdateFromData(userInputs ?? UserInputs.Default);
+            this.ProofitOptionsViewModel.UpdateFromData(userInputs ?? new UserInputs(null, null, null, null));
 
             this.turnaroundOptions = turnaroundOptionsList;
             this.clarityTurnaroundOptions = clarityTurnaroundOptionsList;
@@ -546,9 +546,9 @@ namespace Elvera.AddIn.UI.ViewModel
             }
             else
             {
-                this.TurnaroundOptionTop.UpdateTurnaroundOption();
-                this.TurnaroundOptionMiddle.UpdateTurnaroundOption();
-                this.TurnaroundOptionBottom.UpdateTurnaroundOption();
+                this.TurnaroundOptionTop.UpdateTurnaroundOption(null);
+                this.TurnaroundOptionMiddle.UpdateTurnaroundOption(null);
+                this.TurnaroundOptionBottom.UpdateTurnaroundOption(null);
 
                 if (listToUpdate.Count != 0)
                 {

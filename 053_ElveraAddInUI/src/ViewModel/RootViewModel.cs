@@ -22,6 +22,7 @@ using Elvera.Logging;
 using Elvera.Tracking;
 using ReactiveUI;
 using LanguageExt;
+using Unit = System.Reactive.Unit;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
@@ -339,8 +340,8 @@ namespace Elvera.AddIn.UI.ViewModel
             var bubbleNotificationOrder = new BubbleNotificationOrder();
 
             SideEffectDisabledChecks = new SideEffectViewModel(
-                type: SideEffectType.DisabledChecks,
-                bubbleNotificationOrder: bubbleNotificationOrder,
+                sideEffectType: SideEffectType.DisabledChecks,
+                notificationOrder: bubbleNotificationOrder,
                 RibbonViewModel.WhenAny(
                     x => x.CheckingSettings,
                     x => x.GetValue() is { } settings && !settings.EnabledFilters.Values.Any(y => y)),
@@ -353,8 +354,8 @@ namespace Elvera.AddIn.UI.ViewModel
                 .ToProperty(this, x => x.SideEffectUndo);
 
             SideEffectBackgroundSaveInfo = new SideEffectViewModel(
-                type: SideEffectType.BackgroundSave,
-                bubbleNotificationOrder: bubbleNotificationOrder,
+                sideEffectType: SideEffectType.BackgroundSave,
+                notificationOrder: bubbleNotificationOrder,
                 addInChildInstance.DocumentProcessor
                     .Select(x => x != null && !userSettings.AcceptBackgroundSaveSideEffect && userSettings.ShowBackgroundSaveSideEffect
                         ? ((ReactiveCommand<object, Unit>)RibbonViewModel.EnableChecking)
@@ -380,7 +381,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     (show, isDpiChangeRequired, user) => show & isDpiChangeRequired && user != null);
             SideEffectMultipleDisplays = new MultipleDisplaysSideEffectViewModel(
                 sideEffectMultipleDisplaysShowObservable,
-                bubbleNotificationOrder: bubbleNotificationOrder,
+                notificationOrder: bubbleNotificationOrder,
                 (_, dontDisplayAgain) =>
                 {
                     if (dontDisplayAgain)

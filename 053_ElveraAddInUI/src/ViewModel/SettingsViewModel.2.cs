@@ -26,6 +26,7 @@ using Elvera.AddIn.Interfaces.Diagnostics;
 using Elvera.AddIn.UI.View.ViewsNew;
 using Elvera.Auth.Data;
 using Elvera.Auth;
+using Elvera.Auth.AuthApi;
 using Elvera.Tracking;
 using Elvera.AddIn.Model;
 
@@ -196,7 +197,7 @@ namespace Elvera.AddIn.UI.ViewModel
             {
                 tracking.SendAddInClickSignInCancelAsync();
 
-                addInApplication.CancelLogInCommand.Execute();
+                addInApplication.SetUserCredentials(null);
                 oauthCodes.OnNext(null);
                 return Task.CompletedTask;
             });
@@ -253,20 +254,16 @@ namespace Elvera.AddIn.UI.ViewModel
                 .ToProperty(this, x => x.LastLoginError);
 
             isAuthProxyAuthenticationError = currentSessionStatus
-                .Select(x => x is { IsActive: true } && x.Session.AuthStatus.Item is
-                    AuthStatusInternal<Tuple<AuthDetails, AuthUserData, DapiUserData, SubscriptionUserData>>.AuthStatusError error && error.Item.IsAuthProxyAuthenticationRequired)
+                .Select(x => x is SessionStatus<AuthSessionStatus>.Active active && (ErrorOf(active.Item.AuthStatus.Item)?.IsAuthProxyAuthenticationRequired ?? false))
                 .ToProperty(this, x => x.IsAuthProxyAuthenticationError);
 
             noAccountData = currentSessionStatus
                 .Select(x => x == null)
-                .ToProperty(this, x => x.NoAccountData, true);
+                .ToProperty(this, x => x.NoAccountData, initialValue: true);
 
             webErrorOnConnecting = currentSessionStatus
                 .Select(
-                    x =>
-                        x != null &&
-                        (x.Session.AuthStatus.IsAuthStatusWebError ||
-                         x.Session.AuthStatus.IsAuthStatusWebProxyError))
+                    x => x is SessionStatus<AuthSessionStatus>.Requesting requesting && requesting.Item != null)
                 .ToProperty(this, x => x.WebErrorOnConnecting);
 
             canCheckForSilentUpdate = userSettings.WhenAnyValue(x => x.UpdateInfo)
@@ -318,7 +315,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     .ObserveOn(dispatcherScheduler)
                     .Subscribe(_ =>
                         {
-                            this.updateService.CheckForSilentUpdate();
+                            this.StartUpdate.Execute("silent").Subscribe();
                             log.Info("silent update done");
                         }));
 
@@ -355,28 +352,21 @@ namespace Elvera.AddIn.UI.ViewModel
 
             ShowProxySettings = ReactiveCommand.CreateFromTask(() =>
             {
-                proxySettingsWindow.Controller.Model.BeginUpdate();
-                proxySettingsWindow.ShowDialogWithParentWindow(this);
+                proxySettingsWindow.ShowAndActivate(null, true);
 
                 return Task.CompletedTask;
             });
 
             ShowElveraProxySettingsWindow = ReactiveCommand.CreateFromTask(() =>
             {
-                proxySettingsWindow.Controller.Model.ClearForm();
-                proxySettingsWindow.Controller.Model.Username = ProxyCredentialsUsername;
-                proxySettingsWindow.Controller.Model.Password = ProxyCredentialsPassword;
-                proxySettingsWindow.Controller.Model.Domain = ProxyCredentialsDomain;
-                proxySettingsWindow.Controller.Model.IsElveraCredentials = IsUsingProxyCredentials;
-
-                proxySettingsWindow.ShowDialogWithParentWindow(this);
+                proxySettingsWindow.ShowAndActivate(null, true);
 
                 return Task.CompletedTask;
             }, null, dispatcherScheduler);
 
             SaveElveraProxyCredentials = ReactiveCommand.CreateFromTask(() =>
             {
-                this.userSettings.UserProxySettingsCredentials = new UserProxySettingsCredentials(ProxyCredentialsUsername, ProxyCredentialsPassword, ProxyCredentialsDomain);
+                this.userSettings.UserProxySettingsCredentials = new UserProxySettingsCredentials { Username = ProxyCredentialsUsername, Password = ProxyCredentialsPassword, Domain = ProxyCredentialsDomain };
                 this.userSettings.UseUserProxySettingsCredentials = IsUsingProxyCredentials;
 
                 return Task.CompletedTask;
@@ -457,11 +447,6 @@ namespace Elvera.AddIn.UI.ViewModel
                     .Select(x => x != null && !(x?.UserProfileData?.HasFreebieGroup ?? false))
                     .ToProperty(this, x => x.IsLoggedInAndNotFreebie);
 
-            Func<object?, Task> navigateToUpgradePage = (_) =>
-            {
-                authApiClient.OpenUpgradeUrl(Elvera.Api.Interfaces.AuthUpgradeReferer.FreemiumSignInWindow);
-                return Task.CompletedTask;
-            };
             NavigateToUpgradePageSettingsWindow = ReactiveCommand.CreateFromTask<object?>(
                 this.NavigateToUpgradePageSettingsWindowHandler,
                 this.WhenAnyValue(x => x.LoggedInProfile).Select(x => x != null).ObserveOn(dispatcherScheduler), null);
@@ -484,7 +469,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 dispatcherScheduler);
 
             disposable.Add(
-                this.WhenAnyValue(
+                this.WhenAnyValue<SettingsViewModel, IUserProfile, IUserFeatures>(
                     x => x.LoggedInProfile,
                     x => x.UserFeatures)
                     .Where(x => x.Item1 != null && x.Item2 != null)
@@ -534,11 +519,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     .ObserveOn(dispatcherScheduler));
 
             SignInFromSidebarClick = ReactiveCommand.CreateFromTask(
-                () =>
-                {
-                    addInApplication.SignInFromSidebarClick();
-                    return Task.CompletedTask;
-                },
+                this.OAuthSignInOpenBrowserHandler,
                 null,
                 dispatcherScheduler);
 
@@ -577,8 +558,11 @@ namespace Elvera.AddIn.UI.ViewModel
 
             isUserLogsEnabled = this.appSettings.EnableLogs;
 
-            SendEnvironmentInfo = ReactiveCommand.CreateFromTask(
-                () => logExtractor.ExtractProductLogsForSelectedSessions());
+            SendEnvironmentInfo = ReactiveCommand.CreateFromTask(() =>
+            {
+                platformService.OpenUrlInBrowser(logExtractor.GetLogsDirectoryPath());
+                return Task.CompletedTask;
+            });
 
             OpenTermsOfServiceUrl = ReactiveCommand.CreateFromTask(() =>
             {
@@ -620,9 +604,9 @@ namespace Elvera.AddIn.UI.ViewModel
 
             IsOutlook2013OrLater = hostApplication.IsOutlook2013OrLater();
 
-            AboutWindowCopyright = string.Format(Resources.AboutWindow_Copyright, DateTime.Now.Year);
+            AboutWindowCopyright = string.Format(Elvera.AddIn.UI.Resources.Properties.Resources.AboutWindow_Copyright, DateTime.Now.Year);
 
-            var observableSsoInfo = Observable.FromAsync(() => userSettings.GetUserEnterpriseManagedSsoInfoAsync())
+            var observableSsoInfo = Observable.FromAsync(() => authApiClient.FlatGetSsoInfo(userSettings.UserAccountTokenCredentials?.TDIToken))
                 .Select(x => LanguageExt.FSharp.fs(x))
                 .StartWith(Option<AuthEDC>.None)
                 .SubscribeOn(TaskPoolScheduler.Default)
@@ -630,11 +614,11 @@ namespace Elvera.AddIn.UI.ViewModel
                 .RefCount();
 
             enterpriseManagedBy = observableSsoInfo
-                .Select(ssoInfo => ssoInfo.Match(x => x.InstitutionName, () => string.Empty))
+                .Select(ssoInfo => ssoInfo.Match(x => LanguageExt.FSharp.fs(x.InstitutionName).IfNone(string.Empty), () => string.Empty))
                 .ToProperty(this, x => x.EnterpriseManagedBy, deferSubscription: true);
 
             enterpriseManagedSsoId = observableSsoInfo
-                .Select(ssoInfo => ssoInfo.Match(x => x.SsoId, () => string.Empty))
+                .Select(ssoInfo => ssoInfo.Match(x => LanguageExt.FSharp.fs(x.SsoUrl).IfNone(string.Empty), () => string.Empty))
                 .ToProperty(this, x => x.EnterpriseManagedSsoId, deferSubscription: true);
 
             this.MultipleDisplaysSettingsViewModel = new MultipleDisplaysSettingsViewModel(

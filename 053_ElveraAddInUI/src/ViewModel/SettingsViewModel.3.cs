@@ -157,7 +157,7 @@ namespace Elvera.AddIn.UI.ViewModel
                                 }
                                 else
                                 {
-                                    var requiredWindowsVersionName = OSVersionInfo.UserFriendlyOsVersion(windowsVersion, "Windows (Unknown)");
+                                    var requiredWindowsVersionName = "Windows " + windowsVersion;
                                     return Either<string, Version>.Left(String.Format(Resources.AutoUpdate_Constraints_Windows, requiredWindowsVersionName));
                                 }
                             })
@@ -169,7 +169,7 @@ namespace Elvera.AddIn.UI.ViewModel
                                 }
                                 else
                                 {
-                                    var requiredOfficeVersionName = DetailedOfficeVersionInfo.GetFriendlyOfficeVersion(officeVersion.ToString(), 2007);
+                                    var requiredOfficeVersionName = "Office " + officeVersion;
                                     return Either<string, int>.Left(String.Format(Resources.AutoUpdate_Constraints_Office, requiredOfficeVersionName));
                                 }
                             })
@@ -180,7 +180,7 @@ namespace Elvera.AddIn.UI.ViewModel
                                     return Right<String, Unit>(Unit.Default);
                                 }
 
-                                var requiredDotnetVersionName = DotNetVersionInfo.GetDotNetVersionName(dotnetRelease);
+                                var requiredDotnetVersionName = ".NET Framework (release " + dotnetRelease + ")";
                                 return Either<string, Unit>.Left(String.Format(Resources.AutoUpdate_Constraints_DotNet, requiredDotnetVersionName));
                             }),
                     // nothing -- always OK

@@ -10,6 +10,7 @@ namespace Elvera.AddIn.UI.ViewModel
     using Microsoft.FSharp.Core;
     using Elvera.AddIn.UI.View;
     using System.Reactive.Linq;
+    using System.Reactive.Threading.Tasks;
     using Elvera.Auth.AuthApi;
 
 
@@ -48,13 +49,13 @@ namespace Elvera.AddIn.UI.ViewModel
                             Constraints = LanguageExt.FSharp.fs(update.Constraints),
                             UpdateUrl = update.InstallerUrl,
                             HasCheckedForSilentUpdate = false,
-                            SHA1 = update.SHA1,
+                            SHA1 = update.Sha1,
                             IsStrictSeverity = false,
                             LocalUpdatePath = null,
                             CanCheckForSilentUpdate = true
                         };
 
-                        await this.DownloadUpdate.Execute().FirstAsync();
+                        await this.DownloadUpdate.Execute().FirstAsync().ToTask();
                     }
                 }
                 else
@@ -75,7 +76,7 @@ namespace Elvera.AddIn.UI.ViewModel
         {
             if (!this.InstalledUpdates)
             {
-                await this.CheckForUpdates.Execute(false).FirstAsync();
+                await this.CheckForUpdates.Execute(false).FirstAsync().ToTask();
 
                 this.AlreadyUpToDate = false;
             }
@@ -180,7 +181,7 @@ namespace Elvera.AddIn.UI.ViewModel
             if (this.addInApplication.UnifiedSigninType == UnifiedSigninTypes.Browser)
             {
                 this.unifiedSignInWindow.Close();
-                await this.OAuthSignInOpenBrowser.Execute();
+                await this.OAuthSignInOpenBrowser.Execute().ToTask();
             }
             else
             {

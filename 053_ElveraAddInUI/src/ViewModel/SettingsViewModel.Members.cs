@@ -449,8 +449,8 @@ namespace Elvera.AddIn.UI.ViewModel
         private string GetExplanationForElveraByDefault(bool managed) =>
             managed ? Resources.SettingsWindow_Other_EnterpriseOption_Disabled : string.Empty;
 
-        private void UpdateDownloadProgress(int percent) =>
-            DownloadingUpdatesMessage = $"{Resources.Settings_DownloadingUpdatesInitial} {percent}%";
+        private void UpdateDownloadProgress(double percent) =>
+            DownloadingUpdatesMessage = $"{Resources.Settings_DownloadingUpdatesInitial} {percent:0}%";
 
         /// <summary>Installs the downloaded update; the result is the status message, also shown when asked.</summary>
         private async Task RunUpdate(bool silent, bool showMessage)

@@ -50,7 +50,7 @@ namespace Elvera.AddIn.UI.ViewModel
                         documentEmotions
                             .ObserveOn(dispatcherScheduler)
                             .StartWith(ToneEmotions.Create(new Emotions(
-                                Microsoft.FSharp.Collections.FSharpList<Emotion>.Empty,
+                                Microsoft.FSharp.Collections.FSharpList<Elvera.Api.Data.Emotion>.Empty,
                                 Microsoft.FSharp.Core.FSharpOption<bool>.None,
                                 Microsoft.FSharp.Core.FSharpOption<string>.None))),
                         (docLength, toneEmotions) =>

@@ -32,13 +32,13 @@ namespace Elvera.AddIn.UI.ViewModel
       this.isRecommended = this.WhenAny(x => x.IsEnabled, (x =>
           isRecommended &&
           x.GetValue())).
-        ToProperty(this, x => x.IsRecommended, false);
+        ToProperty(this, x => x.IsRecommended, initialValue: false);
       TurnaroundOptionType = turnaroundOptionType;
       ClickOnTurnaroudOption = clickOnTurnaroudOption;
 
       isChecked = checkedObservable.
         Select(x => Equals(x, TurnaroundOptionType)).
-        ToProperty(this, x => x.IsChecked, false);
+        ToProperty(this, x => x.IsChecked, initialValue: false);
     }
 
     public ReactiveCommand ClickOnTurnaroudOption { get; }
@@ -79,7 +79,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
     public void UpdateTurnaroundOption(TurnaroundOption turnaroundOption)
     {
-      IsEnabled = turnaroundOption?.Enabled ?? false;
+      IsEnabled = turnaroundOption?.IsAvailable ?? false;
       if (turnaroundOption == null)
       {
         return;
@@ -87,14 +87,14 @@ namespace Elvera.AddIn.UI.ViewModel
       if (IsEnabled)
       {
         Price = turnaroundOption.Price;
-        PerWord = turnaroundOption.PerWord;
+        PerWord = turnaroundOption.PricePerWord;
         Label = turnaroundOption.Label;
       }
       else
       {
-        Label = getLabel(turnaroundOption.Turnaround);
+        Label = getLabel(turnaroundOption.Type);
       }
-      TurnaroundOptionType = turnaroundOption.Turnaround;
+      TurnaroundOptionType = turnaroundOption.Type;
     }
   }
 }

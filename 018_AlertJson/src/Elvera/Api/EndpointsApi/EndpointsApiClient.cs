@@ -4,7 +4,7 @@ using Microsoft.FSharp.Core;
 
 namespace Elvera.Api.EndpointsApi
 {
-    /// <summary>The addresses of the web pages the add-in opens: the upgrade page and the profile pages, through the redirect service.</summary>
+    /// <summary>The addresses of the web pages the add-in opens: the upgrade page, the profile pages and the account, help and legal pages, through the redirect service.</summary>
     [CompilationMapping(SourceConstructFlags.ObjectType)]
     [Serializable]
     public class EndpointsApiClient : IEndpointsApiClient
@@ -32,5 +32,21 @@ namespace Elvera.Api.EndpointsApi
         {
             return redirect("profile", "page=" + Elvera.Batteries.Union.UnionExt.toString(redirectTo) + "&user_id=" + Uri.EscapeDataString(userId ?? ""));
         }
+
+        Uri IEndpointsApiClient.Register => redirect("signup", "");
+
+        Uri IEndpointsApiClient.ForgotMyPassword => redirect("resetpassword", "");
+
+        Uri IEndpointsApiClient.HelpCenter => redirect("help", "");
+
+        Uri IEndpointsApiClient.HelpSupport => redirect("support", "");
+
+        Uri IEndpointsApiClient.Faq => redirect("faq", "");
+
+        Uri IEndpointsApiClient.Browsers => redirect("browsers", "");
+
+        Uri IEndpointsApiClient.TermsOfServices => redirect("terms", "");
+
+        Uri IEndpointsApiClient.ElveraForBusinessUrl => redirect("business", "");
     }
 }

@@ -41,6 +41,22 @@ namespace Elvera.Api.Interfaces
         Uri GetUpgradeUrl(string userId, FSharpOption<string> limitedAuthKey, string extraPreEscaped, string lensedAlerts);
 
         Uri GetProfileUrl(EditorRedirectParams redirectTo, string userId);
+
+        Uri Register { get; }
+
+        Uri ForgotMyPassword { get; }
+
+        Uri HelpCenter { get; }
+
+        Uri HelpSupport { get; }
+
+        Uri Faq { get; }
+
+        Uri Browsers { get; }
+
+        Uri TermsOfServices { get; }
+
+        Uri ElveraForBusinessUrl { get; }
     }
 
     public interface ISessionConnectionStatus
