@@ -35,6 +35,11 @@ namespace Elvera.Desktop.Gnar
             _gnarClient.AutocorrectSettingsToggleClick(choice);
         }
 
+        public void LongDocumentNotificationClose(LongDocumentNotificationType notificationType, bool isLimitedDocumentRangeEnabled)
+        {
+            _gnarClient.LongDocumentNotificationClose(notificationType, isLimitedDocumentRangeEnabled);
+        }
+
         public void OnboardingAttempt(OnboardingType onboardingType) => _gnarClient.Send("onboardingAttempt", ("onboardingType", onboardingType.ToString()));
 
         public void OnboardingWelcome() => _gnarClient.Send("onboardingWelcome");
