@@ -100,6 +100,7 @@ namespace Elvera.AddIn.UI.ViewModel
         private readonly CompositeDisposable subscriptions;
 
         private string priceOfferId;
+        private int wordsCount;
         private TurnaroundOptionsList turnaroundOptions;
         private TurnaroundOptionsList clarityTurnaroundOptions;
         private bool isClarity;
@@ -191,7 +192,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 try
                 {
                     var doxApiCreateJobOptions = new DoxApiCreateJobOptions(
-                        0,
+                        this.wordsCount,
                         this.priceOfferId,
                         this.SelectedTurnaroundOption.TurnaroundOptionType,
                         documentFileTuple.Item1,
@@ -274,6 +275,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 try
                 {
                     var turnaroundOptions = await authSession.ProofitApi.TurnaroundOptions(wordsCount);
+                    this.wordsCount = wordsCount;
 
                     var turnaroundOptionsResponse = turnaroundOptions.IsSuccess ? ((ProofitTurnaroundOptions.Success)turnaroundOptions).Item : null;
                     if (turnaroundOptionsResponse != null)

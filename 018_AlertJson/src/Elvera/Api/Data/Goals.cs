@@ -32,5 +32,12 @@ namespace Elvera.Api.Data
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
         public Domain Domain => this._domain;
+
+        /// <summary>A record: equal when its three goals are.</summary>
+        public override bool Equals(object obj) =>
+            obj is Goals other && Equals(this._audience, other._audience) && Equals(this._formality, other._formality) && Equals(this._domain, other._domain);
+
+        public override int GetHashCode() =>
+            ((this._audience?.GetHashCode() ?? 0) * 31 + (this._formality?.GetHashCode() ?? 0)) * 31 + (this._domain?.GetHashCode() ?? 0);
     }
 }
