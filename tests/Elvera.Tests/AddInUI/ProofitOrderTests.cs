@@ -10,16 +10,8 @@ using AddInApiServer;
 using AuthServer;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.UI.ViewModel;
-using Elvera.Api.DoxApi;
 using Elvera.Api.Interfaces;
-using Elvera.Api.SessionManagement;
-using Elvera.Api.SubscriptionApi;
-using Elvera.Auth;
-using Elvera.Auth.AuthApi;
-using Elvera.Auth.DapiApi;
-using Elvera.Auth.Interfaces;
 using Elvera.Batteries;
-using Elvera.Http;
 using Moq;
 using Xunit;
 
@@ -32,7 +24,6 @@ namespace Elvera.Tests.AddInUI
     /// </summary>
     public sealed class ProofitOrderTests : IDisposable
     {
-        private const string Origin = "https://addin.elvera.test";
         private readonly AuthHttpServer auth = new AuthHttpServer(AuthHttpServer.FreePort());
         private readonly ApiHttpServer api = new ApiHttpServer(ApiHttpServer.FreePort());
         private readonly string document = Path.Combine(Path.GetTempPath(), "proofit-order-" + Guid.NewGuid().ToString("N") + ".txt");
@@ -59,7 +50,7 @@ namespace Elvera.Tests.AddInUI
             extractor.Setup(x => x.GetDocumentFile()).ReturnsAsync(() => Tuple.Create(new FileInfo(document), (IDisposable)System.Reactive.Disposables.Disposable.Empty));
             var profile = Mock.Of<IUserProfile>(p => p.Username == "writer@example.test");
             var application = new Mock<IAddInApplication> { DefaultValue = DefaultValue.Mock };
-            application.Setup(a => a.SpellcheckingApi).Returns(new ObservableProperty<ISpellcheckingApi>(Mock.Of<ISpellcheckingApi>(s => s.AuthSession == AuthSession())));
+            application.Setup(a => a.SpellcheckingApi).Returns(new ObservableProperty<ISpellcheckingApi>(Mock.Of<ISpellcheckingApi>(s => s.AuthSession == AddInSession.Open(auth, api))));
             application.Setup(a => a.UserProfile).Returns(new ObservableProperty<IUserProfile>(profile));
 
             var viewModel = new ProofitViewModel(application.Object, Mock.Of<IEndpointsApiClient>(),
@@ -78,21 +69,5 @@ namespace Elvera.Tests.AddInUI
             Assert.Equal(job.Due.ToLocalTime(), order.ProofreadDueDate, TimeSpan.FromSeconds(1));
             Assert.Null(viewModel.ErrorMessageFormatted);
         }
-
-        /// <summary>The auth session the add-in's checking API has: anonymous at the sign-in stand-in, its orders at the order stand-in.</summary>
-        private IAuthSession AuthSession()
-        {
-            var authConfig = AuthApiConfig.CreateFromBaseUrl(auth.AuthUrl, Origin, "officeAddin", "office-addin");
-            var authClient = new AuthClient(authConfig, Http(authConfig.OriginHeader), "container-1");
-            var anonymous = ((IAuthApiClientEx)authClient).GetUserOrAnonymousEx(new AnonymousAuthDetails("", "", null, null)).Result;
-            var details = ((AuthStatusInternal<AuthDetailsEx>.AuthLoggedIn)((AuthResult<AuthStatusInternal<AuthDetailsEx>>.Success)anonymous).Item).Item.AuthDetails;
-            var dapiConfig = DapiApiConfig.CreateFromBaseUrl(auth.DapiUrl, Origin);
-            return new Elvera.Api.SessionManagement.AuthSession(authClient, new DapiClient(dapiConfig, Http(dapiConfig.OriginHeader)),
-                new SubscriptionClient(SubscriptionApiConfig.CreateFromBaseUrl(api.BaseUrl + "subscriptions", Origin), Http(Origin)),
-                new DoxClient(DoxApiConfig.CreateFromBaseUrl(api.BaseUrl + "dox", Origin), Http(Origin)),
-                AuthSessionCredentials.NewAuthDetails(details), new EdCredential("office_plugin", "word", "1.0.0"), SavedUserExperimentalSettings.Empty);
-        }
-
-        private static IHttpClient Http(string origin) => IHttpClientEx.WithOriginHeader(new ApiHttpClient(), "1.0.0", "container-1", origin, null);
     }
 }

@@ -13,17 +13,9 @@ using Elvera.AddIn.UI.UtilsUI;
 using Elvera.AddIn.UI.ViewModel;
 using Elvera.Api.CommonApi;
 using Elvera.Api.Data;
-using Elvera.Api.DoxApi;
 using Elvera.Api.Interfaces;
-using Elvera.Api.SessionManagement;
 using Elvera.Api.SpellcheckingApi;
-using Elvera.Api.SubscriptionApi;
-using Elvera.Auth;
-using Elvera.Auth.AuthApi;
-using Elvera.Auth.DapiApi;
-using Elvera.Auth.Interfaces;
 using Elvera.Batteries;
-using Elvera.Http;
 using LanguageExt;
 using Microsoft.FSharp.Control;
 using Moq;
@@ -38,7 +30,6 @@ namespace Elvera.Tests.AddInUI
     /// </summary>
     public sealed class ToneFeedbackTests : IDisposable
     {
-        private const string Origin = "https://addin.elvera.test";
         private readonly Checking checking = new Checking(Checking.FreePort());
         private readonly AuthHttpServer auth = new AuthHttpServer(AuthHttpServer.FreePort());
         private readonly ApiHttpServer api = new ApiHttpServer(ApiHttpServer.FreePort());
@@ -95,21 +86,11 @@ namespace Elvera.Tests.AddInUI
         /// <summary>The document's checking session, as the add-in opens it: anonymous at the sign-in stand-in, at the checking stand-in.</summary>
         private ISpellcheckingSession Session()
         {
-            var authConfig = AuthApiConfig.CreateFromBaseUrl(auth.AuthUrl, Origin, "officeAddin", "office-addin");
-            var authClient = new AuthClient(authConfig, Http(authConfig.OriginHeader), "container-1");
-            var anonymous = ((IAuthApiClientEx)authClient).GetUserOrAnonymousEx(new AnonymousAuthDetails("", "", null, null)).Result;
-            var details = ((AuthStatusInternal<AuthDetailsEx>.AuthLoggedIn)((AuthResult<AuthStatusInternal<AuthDetailsEx>>.Success)anonymous).Item).Item.AuthDetails;
-            var dapiConfig = DapiApiConfig.CreateFromBaseUrl(auth.DapiUrl, Origin);
-            var edCredential = new EdCredential("office_plugin", "word", "1.0.0");
-            var authSession = new AuthSession(authClient, new DapiClient(dapiConfig, Http(dapiConfig.OriginHeader)),
-                new SubscriptionClient(SubscriptionApiConfig.CreateFromBaseUrl(api.BaseUrl + "subscriptions", Origin), Http(Origin)),
-                new DoxClient(DoxApiConfig.CreateFromBaseUrl(api.BaseUrl + "dox", Origin), Http(Origin)),
-                AuthSessionCredentials.NewAuthDetails(details), edCredential, SavedUserExperimentalSettings.Empty);
-            ISpellcheckingApi spellcheckingApi = new SpellcheckingApi(authSession, CapiConfig.CreateFromBaseUrl(checking.CapiUrl, Origin), edCredential, "container-1", null);
+            var edCredential = AddInSession.EdCredential;
+            var authSession = AddInSession.Open(auth, api);
+            ISpellcheckingApi spellcheckingApi = new SpellcheckingApi(authSession, CapiConfig.CreateFromBaseUrl(checking.CapiUrl, AddInSession.Origin), edCredential, "container-1", null);
             var toggles = new CheckingToggles(true, true, false, false, false, true, false, false);
             return spellcheckingApi.CreateApiModel(DocumentId.NewDocumentId("doc-1"), Genre.General).StartSpellcheckingSession(toggles);
         }
-
-        private static IHttpClient Http(string origin) => IHttpClientEx.WithOriginHeader(new ApiHttpClient(), "1.0.0", "container-1", origin, null);
     }
 }
