@@ -13,6 +13,9 @@ namespace Elvera.Tests.AddIn
     /// </summary>
     static class AddInChildProcess
     {
+        /// <summary>The tests that start child processes run by themselves, not beside the timed tests of other areas.</summary>
+        public const string Collection = "AddIn child processes";
+
         public static string Run(Type type, string method)
         {
             var root = Path.Combine(Path.GetTempPath(), "elvera-addin-" + Guid.NewGuid().ToString("N"));
@@ -29,10 +32,14 @@ namespace Elvera.Tests.AddIn
             {
                 using (var process = Process.Start(start))
                 {
-                    var output = process.StandardOutput.ReadToEnd();
-                    Assert.True(process.WaitForExit(120000), "the child process didn't finish");
-                    Assert.True(process.ExitCode == 0, output);
-                    return output;
+                    var output = process.StandardOutput.ReadToEndAsync();
+                    if (!process.WaitForExit(120000))
+                    {
+                        process.Kill();
+                        Assert.True(false, "the child process didn't finish");
+                    }
+                    Assert.True(process.ExitCode == 0, output.Result);
+                    return output.Result;
                 }
             }
             finally
@@ -43,5 +50,10 @@ namespace Elvera.Tests.AddIn
                 }
             }
         }
+    }
+
+    [CollectionDefinition(AddInChildProcess.Collection, DisableParallelization = true)]
+    public class AddInChildProcessCollection
+    {
     }
 }
