@@ -9,9 +9,7 @@ using System.Threading.Tasks;
 using Elvera.AddIn.Interfaces;
 using Elvera.Api.Data;
 using Elvera.Api.Interfaces;
-using Elvera.Auth.Fs;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using ReactiveUI;
 
@@ -102,6 +100,7 @@ namespace Elvera.AddIn.UI.ViewModel
         private readonly CompositeDisposable subscriptions;
 
         private string priceOfferId;
+        private int wordsCount;
         private TurnaroundOptionsList turnaroundOptions;
         private TurnaroundOptionsList clarityTurnaroundOptions;
         private bool isClarity;
@@ -141,12 +140,12 @@ namespace Elvera.AddIn.UI.ViewModel
                 if (Equals(this.SelectedTurnaroundOption?.TurnaroundOptionType, parameter.TurnaroundOptionType))
                 {
                     this.SelectedTurnaroundOption = null;
-                    this.Tracking.TrackProofitUnselectButtonClick(parameter.TurnaroundOptionType.asTracking());
+                    this.Tracking.TrackProofitUnselectButtonClick(TurnaroundOptionType.asTracking(parameter.TurnaroundOptionType));
                 }
                 else
                 {
                     this.SelectedTurnaroundOption = parameter;
-                    this.Tracking.TrackProofitSelectButtonClick(parameter.TurnaroundOptionType.asTracking());
+                    this.Tracking.TrackProofitSelectButtonClick(TurnaroundOptionType.asTracking(parameter.TurnaroundOptionType));
                 }
             });
 
@@ -164,7 +163,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 this.log.Debug($"PlaceOrder: {this.SelectedTurnaroundOption}");
 
                 this.Tracking.TrackProofitPlaceOrderButtonClick(
-                    this.SelectedTurnaroundOption?.TurnaroundOptionType.asTracking(),
+                    TurnaroundOptionType.asTracking(this.SelectedTurnaroundOption?.TurnaroundOptionType),
                     this.isClarity, this.ProofitOptionsViewModel.ToData());
 
                 Tuple<FileInfo, IDisposable> documentFileTuple;
@@ -192,8 +191,8 @@ namespace Elvera.AddIn.UI.ViewModel
                 ProofitCreateJob createJob = null;
                 try
                 {
-                    var doxApiCreateJobOptions = DoxApiCreateJobOptions.Create(
-                        0,
+                    var doxApiCreateJobOptions = new DoxApiCreateJobOptions(
+                        this.wordsCount,
                         this.priceOfferId,
                         this.SelectedTurnaroundOption.TurnaroundOptionType,
                         documentFileTuple.Item1,
@@ -223,11 +222,11 @@ namespace Elvera.AddIn.UI.ViewModel
                     return null;
                 }
 
-                var createJobSuccess = createJob.GetSuccessUnsafe();
+                var createJobSuccess = ((ProofitCreateJob.Success)createJob).Item;
                 return new PlaceOrderSuccessResult(
                     userProfile.Value?.Username ?? string.Empty, 
                     createJobSuccess.DueDate, 
-                    createJobSuccess.SubmittedDate);
+                    DateTime.UtcNow);
             }, canPlaceOrder);
 
             this.isPlaceOrderInProgress = this.PlaceOrder.IsExecuting.ObserveOn(dispatcherScheduler).ToProperty(this, x => x.IsPlaceOrderInProgress);
@@ -239,7 +238,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
             this.LoadDataCommand = ReactiveCommand.CreateFromTask<System.Reactive.Unit, LoadDataCommandResult>(async (_) =>
             {
-                this.ProofitOptionsViewModel.UpdateFromData(UserInputs.Default);
+                this.ProofitOptionsViewModel.UpdateFromData(new UserInputs(null, null, null, null));
 
                 int wordsCount;
                 try
@@ -276,13 +275,14 @@ namespace Elvera.AddIn.UI.ViewModel
                 try
                 {
                     var turnaroundOptions = await authSession.ProofitApi.TurnaroundOptions(wordsCount);
+                    this.wordsCount = wordsCount;
 
-                    var turnaroundOptionsResponse = turnaroundOptions.IsSuccess ? turnaroundOptions.GetSuccessUnsafe() : null;
+                    var turnaroundOptionsResponse = turnaroundOptions.IsSuccess ? ((ProofitTurnaroundOptions.Success)turnaroundOptions).Item : null;
                     if (turnaroundOptionsResponse != null)
                     {
                         this.UpdateTurnaroundOptions(
-                            turnaroundOptionsResponse.TurnaroundOptions,
-                            turnaroundOptionsResponse.ClarityTurnaroundOptions,
+                            turnaroundOptionsResponse.Options,
+                            turnaroundOptionsResponse.ClarityOptions,
                             turnaroundOptionsResponse.UserInputs,
                             turnaroundOptionsResponse.PriceOfferId);
 
@@ -516,7 +516,7 @@ namespace Elvera.AddIn.UI.ViewModel
         {
             this.priceOfferId = priceOfferId ?? string.Empty;
 
-            this.ProofitOptionsViewModel.UpdateFromData(userInputs ?? UserInputs.Default);
+            this.ProofitOptionsViewModel.UpdateFromData(userInputs ?? new UserInputs(null, null, null, null));
 
             this.turnaroundOptions = turnaroundOptionsList;
             this.clarityTurnaroundOptions = clarityTurnaroundOptionsList;
@@ -548,9 +548,9 @@ namespace Elvera.AddIn.UI.ViewModel
             }
             else
             {
-                this.TurnaroundOptionTop.UpdateTurnaroundOption();
-                this.TurnaroundOptionMiddle.UpdateTurnaroundOption();
-                this.TurnaroundOptionBottom.UpdateTurnaroundOption();
+                this.TurnaroundOptionTop.UpdateTurnaroundOption(null);
+                this.TurnaroundOptionMiddle.UpdateTurnaroundOption(null);
+                this.TurnaroundOptionBottom.UpdateTurnaroundOption(null);
 
                 if (listToUpdate.Count != 0)
                 {

@@ -10,8 +10,6 @@ using System.Windows.Interop;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Interfaces.Diagnostics;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.UI.Helpers;
-using Elvera.AddIn.UI.Interfaces;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
 using Elvera.AddIn.UI.View.ViewsNew;
@@ -20,17 +18,17 @@ using Elvera.AddIn.Utils;
 using Elvera.AddIn.Utils.DpiUtils;
 using Elvera.Api.Interfaces;
 using Elvera.Batteries;
-using Elvera.Batteries.Reactive;
 using Elvera.Logging;
 using Elvera.Tracking;
 using ReactiveUI;
 using LanguageExt;
+using Unit = System.Reactive.Unit;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
     public class RootViewModel : ReactiveObject, IRootViewModel
     {
-        private readonly ILoggerEx log = Logging.GetLogger<RootViewModel>();
+        private readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<RootViewModel>();
         private readonly IAddInApplication addInApplication;
         private readonly CompositeDisposable subscriptions;
         private readonly ObservableAsPropertyHelper<IPaidModeViewModel> paidModeViewModel;
@@ -342,8 +340,8 @@ namespace Elvera.AddIn.UI.ViewModel
             var bubbleNotificationOrder = new BubbleNotificationOrder();
 
             SideEffectDisabledChecks = new SideEffectViewModel(
-                type: SideEffectType.DisabledChecks,
-                bubbleNotificationOrder: bubbleNotificationOrder,
+                sideEffectType: SideEffectType.DisabledChecks,
+                notificationOrder: bubbleNotificationOrder,
                 RibbonViewModel.WhenAny(
                     x => x.CheckingSettings,
                     x => x.GetValue() is { } settings && !settings.EnabledFilters.Values.Any(y => y)),
@@ -356,8 +354,8 @@ namespace Elvera.AddIn.UI.ViewModel
                 .ToProperty(this, x => x.SideEffectUndo);
 
             SideEffectBackgroundSaveInfo = new SideEffectViewModel(
-                type: SideEffectType.BackgroundSave,
-                bubbleNotificationOrder: bubbleNotificationOrder,
+                sideEffectType: SideEffectType.BackgroundSave,
+                notificationOrder: bubbleNotificationOrder,
                 addInChildInstance.DocumentProcessor
                     .Select(x => x != null && !userSettings.AcceptBackgroundSaveSideEffect && userSettings.ShowBackgroundSaveSideEffect
                         ? ((ReactiveCommand<object, Unit>)RibbonViewModel.EnableChecking)
@@ -383,7 +381,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     (show, isDpiChangeRequired, user) => show & isDpiChangeRequired && user != null);
             SideEffectMultipleDisplays = new MultipleDisplaysSideEffectViewModel(
                 sideEffectMultipleDisplaysShowObservable,
-                bubbleNotificationOrder: bubbleNotificationOrder,
+                notificationOrder: bubbleNotificationOrder,
                 (_, dontDisplayAgain) =>
                 {
                     if (dontDisplayAgain)

@@ -9,7 +9,6 @@ using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Utils.WinApiUtils;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
-using Elvera.AddIn.UI.Helpers;
 using Elvera.AddIn.UI.Properties;
 using Elvera.Api;
 using Elvera.Api.Data;
@@ -27,11 +26,14 @@ using Elvera.AddIn.Interfaces.Diagnostics;
 using Elvera.AddIn.UI.View.ViewsNew;
 using Elvera.Auth.Data;
 using Elvera.Auth;
+using Elvera.Auth.AuthApi;
 using Elvera.Tracking;
 using Elvera.AddIn.Model;
 
 namespace Elvera.AddIn.UI.ViewModel
 {
+    using Resources = Elvera.AddIn.UI.Properties.Resources;
+
     public partial class SettingsViewModel : ReactiveObject, ISettingsViewModel, IDisposable
     {
         readonly ILoggerEx log = Elvera.Logging.Logging.GetLogger<SettingsViewModel>();
@@ -98,6 +100,13 @@ namespace Elvera.AddIn.UI.ViewModel
             this.userSettings = userSettings;
             this.addInApplication = addInApplication;
             this.updateService = updateService;
+            this.platformService = platformService;
+            this.endpointsApi = endpointsApi;
+            this.authApiClient = authApiClient;
+            this.unifiedSignInWindow = unifiedSignInWindow;
+            this.socialSigninWindow = socialSigninWindow;
+            this.signinUrlProvider = signinUrlProvider;
+            this.handlers = new CommandHandlers(this);
 
             IsUsingProxyCredentials = this.userSettings.UseUserProxySettingsCredentials;
             if (this.userSettings.UserProxySettingsCredentials != null)
@@ -188,7 +197,7 @@ namespace Elvera.AddIn.UI.ViewModel
             {
                 tracking.SendAddInClickSignInCancelAsync();
 
-                addInApplication.CancelLogInCommand.Execute();
+                addInApplication.SetUserCredentials(null);
                 oauthCodes.OnNext(null);
                 return Task.CompletedTask;
             });
@@ -196,7 +205,7 @@ namespace Elvera.AddIn.UI.ViewModel
             JoinElveraBusinessOpenInBrowser = ReactiveCommand.CreateFromTask(
                 () =>
                 {
-                    platformService.Start(endpointsApi.ElveraForBusinessUrl);
+                    platformService.OpenUrlInBrowser(endpointsApi.ElveraForBusinessUrl);
                     return Task.CompletedTask;
                 },
                 null,
@@ -209,7 +218,7 @@ namespace Elvera.AddIn.UI.ViewModel
             isIE11UpgradeError = this.signInStatusSubject
                 .CombineLatest(
                     this.socialSigninErrorsSubject.Publish().RefCount(),
-                    (signIn, socialSignin) => signIn == SignInStatus.SocialSigninError && socialSignin.Item1 == "UPGRADE_BROWSER")
+                    (signIn, socialSignin) => signIn == SignInStatus.SocialSigninError && socialSignin?.Item1 == "UPGRADE_BROWSER")
                 .ToProperty(this, x => x.IsIE11UpgradeError, scheduler: null);
 
             var errorsOnCurrentSessionStatus = currentSessionStatus
@@ -238,27 +247,23 @@ namespace Elvera.AddIn.UI.ViewModel
 
             var errorSocialSignin = this.socialSigninErrorsSubject
                 .Publish().RefCount()
-                .Select(t => ParseSocialSigninError(t.Item1));
+                .Select(t => ParseSocialSigninError(t?.Item1));
 
             lastLoginError = errorsOnCurrentSessionStatus.CombineLatest(lastClickErrors, errorSocialSignin,
                 (sess, signIn, socialSignin) => signIn ?? socialSignin ?? sess)
                 .ToProperty(this, x => x.LastLoginError);
 
             isAuthProxyAuthenticationError = currentSessionStatus
-                .Select(x => x is { IsActive: true } && x.Session.AuthStatus.Item is
-                    AuthStatusInternal<Tuple<AuthDetails, AuthUserData, DapiUserData, SubscriptionUserData>>.AuthStatusError error && error.Item.IsAuthProxyAuthenticationRequired)
+                .Select(x => x is SessionStatus<AuthSessionStatus>.Active active && (ErrorOf(active.Item.AuthStatus.Item)?.IsAuthProxyAuthenticationRequired ?? false))
                 .ToProperty(this, x => x.IsAuthProxyAuthenticationError);
 
             noAccountData = currentSessionStatus
                 .Select(x => x == null)
-                .ToProperty(this, x => x.NoAccountData, true);
+                .ToProperty(this, x => x.NoAccountData, initialValue: true);
 
             webErrorOnConnecting = currentSessionStatus
                 .Select(
-                    x =>
-                        x != null &&
-                        (x.Session.AuthStatus.IsAuthStatusWebError ||
-                         x.Session.AuthStatus.IsAuthStatusWebProxyError))
+                    x => x is SessionStatus<AuthSessionStatus>.Requesting requesting && requesting.Item != null)
                 .ToProperty(this, x => x.WebErrorOnConnecting);
 
             canCheckForSilentUpdate = userSettings.WhenAnyValue(x => x.UpdateInfo)
@@ -310,7 +315,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     .ObserveOn(dispatcherScheduler)
                     .Subscribe(_ =>
                         {
-                            this.updateService.CheckForSilentUpdate();
+                            this.StartUpdate.Execute("silent").Subscribe();
                             log.Info("silent update done");
                         }));
 
@@ -347,28 +352,21 @@ namespace Elvera.AddIn.UI.ViewModel
 
             ShowProxySettings = ReactiveCommand.CreateFromTask(() =>
             {
-                proxySettingsWindow.Controller.Model.BeginUpdate();
-                proxySettingsWindow.ShowDialogWithParentWindow(this);
+                proxySettingsWindow.ShowAndActivate(null, true);
 
                 return Task.CompletedTask;
             });
 
             ShowElveraProxySettingsWindow = ReactiveCommand.CreateFromTask(() =>
             {
-                proxySettingsWindow.Controller.Model.ClearForm();
-                proxySettingsWindow.Controller.Model.Username = ProxyCredentialsUsername;
-                proxySettingsWindow.Controller.Model.Password = ProxyCredentialsPassword;
-                proxySettingsWindow.Controller.Model.Domain = ProxyCredentialsDomain;
-                proxySettingsWindow.Controller.Model.IsElveraCredentials = IsUsingProxyCredentials;
-
-                proxySettingsWindow.ShowDialogWithParentWindow(this);
+                proxySettingsWindow.ShowAndActivate(null, true);
 
                 return Task.CompletedTask;
             }, null, dispatcherScheduler);
 
             SaveElveraProxyCredentials = ReactiveCommand.CreateFromTask(() =>
             {
-                this.userSettings.UserProxySettingsCredentials = new UserProxySettingsCredentials(ProxyCredentialsUsername, ProxyCredentialsPassword, ProxyCredentialsDomain);
+                this.userSettings.UserProxySettingsCredentials = new UserProxySettingsCredentials { Username = ProxyCredentialsUsername, Password = ProxyCredentialsPassword, Domain = ProxyCredentialsDomain };
                 this.userSettings.UseUserProxySettingsCredentials = IsUsingProxyCredentials;
 
                 return Task.CompletedTask;
@@ -384,14 +382,14 @@ namespace Elvera.AddIn.UI.ViewModel
 
             OpenRegisterUrl = ReactiveCommand.CreateFromTask(() =>
             {
-                platformService.Start(endpointsApi.Register);
+                platformService.OpenUrlInBrowser(endpointsApi.Register);
                 return Task.CompletedTask;
 
             });
 
             OpenForgetPasswordUrl = ReactiveCommand.CreateFromTask(() =>
             {
-                platformService.Start(endpointsApi.ForgotMyPassword);
+                platformService.OpenUrlInBrowser(endpointsApi.ForgotMyPassword);
                 return Task.CompletedTask;
 
             });
@@ -449,12 +447,6 @@ namespace Elvera.AddIn.UI.ViewModel
                     .Select(x => x != null && !(x?.UserProfileData?.HasFreebieGroup ?? false))
                     .ToProperty(this, x => x.IsLoggedInAndNotFreebie);
 
-            Func<object?, Task> navigateToUpgradePage = (_) =>
-            {
-                authApiClient.OpenUpgradeUrl(Elvera.Api.Interfaces.AuthUpgradeReferer.FreemiumSignInWindow);
-                return Task.CompletedTask;
-            };
-            NavigateToUpgradePageHandler = navigateToUpgradePage;
             NavigateToUpgradePageSettingsWindow = ReactiveCommand.CreateFromTask<object?>(
                 this.NavigateToUpgradePageSettingsWindowHandler,
                 this.WhenAnyValue(x => x.LoggedInProfile).Select(x => x != null).ObserveOn(dispatcherScheduler), null);
@@ -477,7 +469,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 dispatcherScheduler);
 
             disposable.Add(
-                this.WhenAnyValue(
+                this.WhenAnyValue<SettingsViewModel, IUserProfile, IUserFeatures>(
                     x => x.LoggedInProfile,
                     x => x.UserFeatures)
                     .Where(x => x.Item1 != null && x.Item2 != null)
@@ -527,18 +519,14 @@ namespace Elvera.AddIn.UI.ViewModel
                     .ObserveOn(dispatcherScheduler));
 
             SignInFromSidebarClick = ReactiveCommand.CreateFromTask(
-                () =>
-                {
-                    addInApplication.SignInFromSidebarClick();
-                    return Task.CompletedTask;
-                },
+                this.OAuthSignInOpenBrowserHandler,
                 null,
                 dispatcherScheduler);
 
             OpenSupportUrl = ReactiveCommand.CreateFromTask<object?>(
                 (_) =>
                 {
-                    platformService.Start(endpointsApi.HelpCenter);
+                    platformService.OpenUrlInBrowser(endpointsApi.HelpCenter);
                     return Task.CompletedTask;
                 });
 
@@ -547,11 +535,11 @@ namespace Elvera.AddIn.UI.ViewModel
                 {
                     try
                     {
-                        platformService.Start(endpointsApi.Faq);
+                        platformService.OpenUrlInBrowser(endpointsApi.Faq);
                     }
                     catch
                     {
-                        platformService.Start(endpointsApi.HelpSupport);
+                        platformService.OpenUrlInBrowser(endpointsApi.HelpSupport);
                     }
 
                     return Task.CompletedTask;
@@ -560,7 +548,7 @@ namespace Elvera.AddIn.UI.ViewModel
             OpenSupportUrlUpgradeIE11 = ReactiveCommand.CreateFromTask(
                 () =>
                 {
-                    platformService.Start(endpointsApi.Browsers);
+                    platformService.OpenUrlInBrowser(endpointsApi.Browsers);
                     return Task.CompletedTask;
                 });
 
@@ -570,12 +558,15 @@ namespace Elvera.AddIn.UI.ViewModel
 
             isUserLogsEnabled = this.appSettings.EnableLogs;
 
-            SendEnvironmentInfo = ReactiveCommand.CreateFromTask(
-                () => logExtractor.ExtractProductLogsForSelectedSessions());
+            SendEnvironmentInfo = ReactiveCommand.CreateFromTask(() =>
+            {
+                platformService.OpenUrlInBrowser(logExtractor.GetLogsDirectoryPath());
+                return Task.CompletedTask;
+            });
 
             OpenTermsOfServiceUrl = ReactiveCommand.CreateFromTask(() =>
             {
-                platformService.Start(endpointsApi.TermsOfServices);
+                platformService.OpenUrlInBrowser(endpointsApi.TermsOfServices);
                 return Task.CompletedTask;
             });
 
@@ -613,9 +604,9 @@ namespace Elvera.AddIn.UI.ViewModel
 
             IsOutlook2013OrLater = hostApplication.IsOutlook2013OrLater();
 
-            AboutWindowCopyright = string.Format(Resources.AboutWindow_Copyright, DateTime.Now.Year);
+            AboutWindowCopyright = string.Format(Elvera.AddIn.UI.Resources.Properties.Resources.AboutWindow_Copyright, DateTime.Now.Year);
 
-            var observableSsoInfo = Observable.FromAsync(() => userSettings.GetUserEnterpriseManagedSsoInfoAsync())
+            var observableSsoInfo = Observable.FromAsync(() => authApiClient.FlatGetSsoInfo(userSettings.UserAccountTokenCredentials?.TDIToken))
                 .Select(x => LanguageExt.FSharp.fs(x))
                 .StartWith(Option<AuthEDC>.None)
                 .SubscribeOn(TaskPoolScheduler.Default)
@@ -623,11 +614,11 @@ namespace Elvera.AddIn.UI.ViewModel
                 .RefCount();
 
             enterpriseManagedBy = observableSsoInfo
-                .Select(ssoInfo => ssoInfo.Match(x => x.InstitutionName, () => string.Empty))
+                .Select(ssoInfo => ssoInfo.Match(x => LanguageExt.FSharp.fs(x.InstitutionName).IfNone(string.Empty), () => string.Empty))
                 .ToProperty(this, x => x.EnterpriseManagedBy, deferSubscription: true);
 
             enterpriseManagedSsoId = observableSsoInfo
-                .Select(ssoInfo => ssoInfo.Match(x => x.SsoId, () => string.Empty))
+                .Select(ssoInfo => ssoInfo.Match(x => LanguageExt.FSharp.fs(x.SsoUrl).IfNone(string.Empty), () => string.Empty))
                 .ToProperty(this, x => x.EnterpriseManagedSsoId, deferSubscription: true);
 
             this.MultipleDisplaysSettingsViewModel = new MultipleDisplaysSettingsViewModel(

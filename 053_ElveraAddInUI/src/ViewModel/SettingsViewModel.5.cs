@@ -10,12 +10,13 @@ namespace Elvera.AddIn.UI.ViewModel
     using Microsoft.FSharp.Core;
     using Elvera.AddIn.UI.View;
     using System.Reactive.Linq;
+    using System.Reactive.Threading.Tasks;
     using Elvera.Auth.AuthApi;
 
 
     public partial class SettingsViewModel : ReactiveObject, Elvera.AddIn.Interfaces.ISettingsViewModel
     {
-        private async Task CheckForNewUpdate(object showMessageOrNull)
+        private async Task CheckForUpdatesHandler(object showMessageOrNull)
         {
             // check for Elvera update
             this.HasCheckedForUpdates = false;
@@ -48,13 +49,13 @@ namespace Elvera.AddIn.UI.ViewModel
                             Constraints = LanguageExt.FSharp.fs(update.Constraints),
                             UpdateUrl = update.InstallerUrl,
                             HasCheckedForSilentUpdate = false,
-                            SHA1 = update.SHA1,
+                            SHA1 = update.Sha1,
                             IsStrictSeverity = false,
                             LocalUpdatePath = null,
                             CanCheckForSilentUpdate = true
                         };
 
-                        await this.DownloadUpdate.Execute().FirstAsync();
+                        await this.DownloadUpdate.Execute().FirstAsync().ToTask();
                     }
                 }
                 else
@@ -75,7 +76,7 @@ namespace Elvera.AddIn.UI.ViewModel
         {
             if (!this.InstalledUpdates)
             {
-                await this.CheckForUpdates.Execute(false).FirstAsync();
+                await this.CheckForUpdates.Execute(false).FirstAsync().ToTask();
 
                 this.AlreadyUpToDate = false;
             }
@@ -180,7 +181,7 @@ namespace Elvera.AddIn.UI.ViewModel
             if (this.addInApplication.UnifiedSigninType == UnifiedSigninTypes.Browser)
             {
                 this.unifiedSignInWindow.Close();
-                await this.OAuthSignInOpenBrowser.Execute();
+                await this.OAuthSignInOpenBrowser.Execute().ToTask();
             }
             else
             {
@@ -197,13 +198,13 @@ namespace Elvera.AddIn.UI.ViewModel
                 .StartWith(default(SessionStatus<AuthSessionStatus>))
                 .Select(sess => Tuple.Create(st, sess));
 
-        private async Task GetPremiumFromSettings(object campaign_params)
+        private async Task NavigateToUpgradePageSettingsWindowHandler(object campaign_params)
         {
             this.tracking.TrackSettingsGetPremiumClicked();
             await this.NavigateToUpgradePageHandler(campaign_params);
         }
 
-        private async Task GoPremiumFromGoals(object campaign_params)
+        private async Task NavigateToUpgradePageGoalsWindowHandler(object campaign_params)
         {
             this.tracking.TrackGoalsGoPremiumClicked();
             await this.NavigateToUpgradePageHandler(campaign_params);
