@@ -5,5 +5,7 @@ namespace UIAutomationClient
     public interface IUIAutomationValuePattern
     {
         string CurrentValue { get; }
+
+        void SetValue(string val);
     }
 }

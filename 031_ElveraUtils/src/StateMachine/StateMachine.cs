@@ -19,13 +19,14 @@ namespace Elvera.Utils.StateMachine
         public StateMachine(IDispatcher dispatcher, ITaskRunner taskRunner, TState initialState)
         {
             _currentState = initialState;
+            initialState.Attach(this);
         }
 
         private TState _currentState;
 
         /// <summary>
         /// Applies the event to the current state; a returned state is entered, and so is each
-        /// state that entering returns.
+        /// state that entering returns. The state left hears of it first.
         /// </summary>
         public void Transition(Func<TState, TState> transition)
         {
@@ -34,7 +35,11 @@ namespace Elvera.Utils.StateMachine
                 var next = transition(_currentState);
                 while (next != null && !ReferenceEquals(next, _currentState))
                 {
+                    var left = _currentState;
+                    left.OnTransitionTo(next);
+                    left.OnStateLeave();
                     _currentState = next;
+                    next.Attach(this);
                     next = next.OnStateEnter();
                 }
             }

@@ -12,5 +12,18 @@ namespace UIAutomationClient.StandIn
         }
 
         public string CurrentValue => node.Value;
+
+        /// <summary>The application takes the new value as if the user had typed it.</summary>
+        public void SetValue(string val)
+        {
+            if (node.Text != null)
+            {
+                node.Text = val;
+            }
+            else
+            {
+                node.Value = val;
+            }
+        }
     }
 }

@@ -1,0 +1,28 @@
+using System;
+using Elvera.Common.Batteries.Events;
+using Elvera.Common.Data;
+using LanguageExt;
+
+namespace Elvera.Desktop.Attachment.EditField
+{
+    /// <summary>
+    /// Reads and edits the text of the other application's field the app is attached to.
+    /// </summary>
+    public interface IEditFieldController : IDisposable
+    {
+        IEditFieldText Text { get; }
+
+        /// <summary>
+        /// The selection, or the caret as an empty range; None when the field shows none.
+        /// </summary>
+        Option<Range> Selection { get; }
+
+        event Event SelectionChanged;
+
+        /// <summary>
+        /// Replaces the range of the field's text; false when the field's text no longer has it or
+        /// refuses the edit.
+        /// </summary>
+        bool Replace(Range range, string replacement);
+    }
+}

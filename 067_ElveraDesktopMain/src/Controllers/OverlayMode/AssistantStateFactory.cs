@@ -1,0 +1,44 @@
+using Elvera.Desktop.Main.Controllers.AssistantMode;
+using Elvera.Desktop.Main.Controllers.OverlayMode.States;
+using Elvera.Domain.Models.Suggestions;
+using Elvera.Domain.TextChecking.Cheetah.Models;
+using Elvera.Desktop.Gnar;
+using LanguageExt;
+using AssistantModeKind = Elvera.Desktop.Main.Controllers.AssistantMode.AssistantMode;
+
+namespace Elvera.Desktop.Main.Controllers.OverlayMode
+{
+    /// <summary>
+    /// Builds the assistant's state in the mode the field asks for.
+    /// </summary>
+    internal static class AssistantStateFactory
+    {
+        /// <summary>
+        /// The sidebar in the mode the assistant mode provider gives for the focused element:
+        /// cards, the SDUI feed or the long-form assistant.
+        /// </summary>
+        public static State CreateStateAssistant(OverlayModeContext context)
+        {
+            var mode = context.AssistantModeProvider.GetAssistantMode(
+                context.ElementFocusInfo.Info,
+                enrollInLongFormExperiment: true,
+                enrollInSduiFeedExperiment: context.FeatureAvailabilityProvider.IsSduiFeedEnabled);
+            return mode switch
+            {
+                AssistantModeKind.LongForm => new StateLongFormAssistant(context),
+                AssistantModeKind.ShortFormFeed => new StateAssistantFeed(context),
+                _ => new StateAssistant(context)
+            };
+        }
+
+        public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint) =>
+            CreateStateCheetah(context, entryPoint, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None);
+
+        /// <summary>
+        /// The AI writing card, natively drawn.
+        /// </summary>
+        public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint,
+            AssistantShowSource showSource, Option<RenderableAlert> initialAlert) =>
+            new StateCheetahNative(context, entryPoint, showSource);
+    }
+}
