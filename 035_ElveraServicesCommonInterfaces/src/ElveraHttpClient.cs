@@ -7,7 +7,7 @@ namespace Elvera.Services.Common.Interfaces
     /// Sends through one <see cref="HttpClient"/>; AuthorizeAndSendAsync first lets the session's
     /// request authorizer add its headers.
     /// </summary>
-    public class ElveraHttpClient : IElveraHttpClient
+    public class ElveraHttpClient : IElveraHttpClient, Elvera.Services.IxtaVia.IGBApiHttpClient
     {
         private readonly HttpClient _httpClient;
         private readonly IHttpRequestAuthorizer _requestAuthorizer;

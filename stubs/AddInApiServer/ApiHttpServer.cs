@@ -1,5 +1,5 @@
 // Stand-in for the add-in's HTTP services: a small HTTP server on 127.0.0.1 that hands each request to the
-// service whose path it starts with (UpdateFeed, ProofreadingOrders, Subscriptions) and answers with what
+// service whose path it starts with (UpdateFeed, ProofreadingOrders, Subscriptions, SupportTickets) and answers with what
 // that service computes from the request.
 using System;
 using System.Collections.Generic;
@@ -56,9 +56,11 @@ namespace AddInApiServer
             Feed = new UpdateFeed(BaseUrl);
             Orders = new ProofreadingOrders();
             Subscriptions = new Subscriptions();
+            Tickets = new SupportTickets();
             services["update"] = Feed.Handle;
             services["dox"] = Orders.Handle;
             services["subscriptions"] = Subscriptions.Handle;
+            services["gb"] = Tickets.Handle;
         }
 
         public Uri BaseUrl { get; }
@@ -68,6 +70,8 @@ namespace AddInApiServer
         public ProofreadingOrders Orders { get; }
 
         public Subscriptions Subscriptions { get; }
+
+        public SupportTickets Tickets { get; }
 
         public static int FreePort()
         {

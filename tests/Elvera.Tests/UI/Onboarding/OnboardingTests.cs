@@ -236,6 +236,7 @@ namespace Elvera.Tests.UI.Onboarding
             public Option<OnboardingType> ExperimentationOnboardingType => OnboardingType.Native;
 
             public bool IsWebView2Installed => true;
+            public bool EnableHighlightsExtraLogging { get; set; }
 
             public string ContainerId => "container-1";
 

@@ -14,5 +14,10 @@ namespace Elvera.Desktop.Core
         Option<OnboardingType> ExperimentationOnboardingType { get; }
 
         bool IsWebView2Installed { get; }
+
+        /// <summary>
+        /// When on, the highlights' drawing is written to the log in detail.
+        /// </summary>
+        bool EnableHighlightsExtraLogging { get; set; }
     }
 }
