@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Elvera.Services.Auth.Data;
+using Elvera.Services.OAuth2.Models;
+using Newtonsoft.Json;
+
+namespace Elvera.Desktop.Main.Settings
+{
+    /// <summary>
+    /// The desktop app's settings and what it keeps between runs, in one JSON file: the services'
+    /// addresses (127.0.0.1 unless the file says otherwise), the sign-in's tokens, the feature
+    /// switches and the user's choices. Missing values take their defaults.
+    /// </summary>
+    public sealed class DesktopSettings
+    {
+        private static readonly JsonSerializerSettings _json = new JsonSerializerSettings
+        {
+            ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
+            Formatting = Formatting.Indented,
+        };
+
+        private readonly object _lock = new object();
+
+        [JsonIgnore]
+        public string FilePath { get; private set; }
+
+        public string AuthServerUrl { get; set; } = "http://127.0.0.1:5871";
+
+        public string CapiUrl { get; set; } = "ws://127.0.0.1:5873/freews";
+
+        public string GnarUrl { get; set; } = "http://127.0.0.1:5870/gnar/";
+
+        /// <summary>
+        /// The add-in API stand-in's base: the update feed under update/, the business service under gb/.
+        /// </summary>
+        public string ApiUrl { get; set; } = "http://127.0.0.1:5872/";
+
+        public string BugReportingUrl { get; set; } = "http://127.0.0.1:5872/bugs";
+
+        public string ClientId { get; set; } = "desktop";
+
+        public string ClientVersion { get; set; } = "1.0.0.0";
+
+        public string ContainerId { get; set; } = Guid.NewGuid().ToString("N");
+
+        public UserAccountCredentials UserAccountCredentials { get; set; }
+
+        public OAuth2Tokens OAuth2Tokens { get; set; }
+
+        public DateTime LastSignOutTimestamp { get; set; }
+
+        public bool IsCapiLoggingEnabled { get; set; }
+
+        public bool EnableHighlightsExtraLogging { get; set; }
+
+        public bool IsTouchTypistEnabled { get; set; } = true;
+
+        public string PreferredBrowser { get; set; } = "";
+
+        /// <summary>
+        /// Feature gates by name, on or off; a gate not named is off.
+        /// </summary>
+        public Dictionary<string, bool> Features { get; set; } = new Dictionary<string, bool>();
+
+        public static DesktopSettings Load(string filePath)
+        {
+            var settings = File.Exists(filePath)
+                ? JsonConvert.DeserializeObject<DesktopSettings>(File.ReadAllText(filePath), _json) ?? new DesktopSettings()
+                : new DesktopSettings();
+            settings.FilePath = filePath;
+            return settings;
+        }
+
+        /// <summary>
+        /// Writes the file; settings loaded from nowhere stay in memory.
+        /// </summary>
+        public void Save()
+        {
+            if (FilePath == null)
+            {
+                return;
+            }
+
+            lock (_lock)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
+                File.WriteAllText(FilePath, JsonConvert.SerializeObject(this, _json));
+            }
+        }
+    }
+}

@@ -1,0 +1,129 @@
+using System;
+using Elvera.Desktop.Attachment.Settings;
+using Elvera.Desktop.Core;
+using Elvera.Services.Auth.Data;
+using Elvera.Services.Auth.Interfaces;
+using Elvera.Services.Common.Interfaces;
+using Elvera.Services.DataApi;
+using Elvera.Services.OAuth2.Models;
+using Elvera.Utils;
+using LanguageExt;
+using Microsoft.Win32;
+
+namespace Elvera.Desktop.Main.Settings
+{
+    /// <summary>
+    /// The services' settings as the desktop app's settings file gives them; what the services
+    /// store is written back to the file.
+    /// </summary>
+    public sealed class DesktopSettingsProvider : IAuthSettingsProvider, IDapiSettingsProvider, ICapiBasicSettingsProvider,
+        ICoreSettingsProvider, IAppIdentityProvider
+    {
+        private const string WebView2ClientKey =
+            @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
+
+        public DesktopSettingsProvider(DesktopSettings settings)
+        {
+            Settings = settings;
+        }
+
+        public DesktopSettings Settings { get; }
+
+        public string AuthBaseUrl => Settings.AuthServerUrl + "/auth";
+
+        public string SignInUrl => AuthBaseUrl + "/signin";
+
+        public string SignUpUrl => SignInUrl;
+
+        public string BlockedBaseUrl => Settings.AuthServerUrl + "/blocked";
+
+        public string OAuth2BaseUrl => Settings.AuthServerUrl + "/oauth2/";
+
+        public string DapiBaseUrl => Settings.AuthServerUrl + "/dapi/";
+
+        public string ClientId => Settings.ClientId;
+
+        public string Origin => "https://desktop.elvera.app";
+
+        public Version ClientVersion => Version.Parse(Settings.ClientVersion);
+
+        public string ContainerId => Settings.ContainerId;
+
+        public string Tdi => null;
+
+        public string ElveraEnrollmentToken => null;
+
+        public bool IsBramemexTokenMigrated => true;
+
+        public UserAccountCredentials UserAccountCredentials
+        {
+            get => Settings.UserAccountCredentials;
+            set
+            {
+                Settings.UserAccountCredentials = value;
+                Settings.Save();
+            }
+        }
+
+        public OAuth2Tokens OAuth2Tokens
+        {
+            get => Settings.OAuth2Tokens;
+            set
+            {
+                Settings.OAuth2Tokens = value;
+                Settings.Save();
+            }
+        }
+
+        public DateTime LastSignOutTimestamp
+        {
+            get => Settings.LastSignOutTimestamp;
+            set
+            {
+                Settings.LastSignOutTimestamp = value;
+                Settings.Save();
+            }
+        }
+
+        public bool IsCapiLoggingEnabled
+        {
+            get => Settings.IsCapiLoggingEnabled;
+            set
+            {
+                Settings.IsCapiLoggingEnabled = value;
+                Settings.Save();
+            }
+        }
+
+        public bool EnableHighlightsExtraLogging
+        {
+            get => Settings.EnableHighlightsExtraLogging;
+            set
+            {
+                Settings.EnableHighlightsExtraLogging = value;
+                Settings.Save();
+            }
+        }
+
+        /// <summary>
+        /// The desktop app shows its native onboarding.
+        /// </summary>
+        public Option<OnboardingType> ExperimentationOnboardingType => OnboardingType.Native;
+
+        public bool IsWebView2Installed
+        {
+            get
+            {
+                try
+                {
+                    using var key = Registry.LocalMachine.OpenSubKey(WebView2ClientKey);
+                    return !string.IsNullOrEmpty(key?.GetValue("pv") as string);
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
+        }
+    }
+}
