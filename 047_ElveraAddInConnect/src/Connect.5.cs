@@ -3,18 +3,14 @@ using System.Globalization;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Forms;
 using Extensibility;
 using Elvera.AddIn.Connect.ActiveX;
-using Elvera.AddIn.Connect.Installation;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Model;
 using Elvera.AddIn.Model.Checking;
-using Elvera.AddIn.Model.Infrastructure.Input;
-using Elvera.AddIn.Model.Infrastructure.Presence;
-using Elvera.AddIn.Model.MicrosoftApp;
-using Elvera.AddIn.Model.TextFormats;
 using Elvera.AddIn.UI.Properties;
 using Elvera.AddIn.UI.View;
 using Elvera.AddIn.UI.View.Helpers;
@@ -256,10 +252,10 @@ namespace Elvera.AddIn.Connect
                 else
                     switch (addInApp.UnifiedSigninType)
                     {
-                        case UnifiedSigninTypes.WordPress:
+                        case UnifiedSigninTypes.Separate:
                             hostApplicationEvents.ActivateSubject.OnNext(control);
                             break;
-                        case UnifiedSigninTypes.OAuth2:
+                        case UnifiedSigninTypes.OAuth:
                             settings.OAuthSignInOpenBrowser.Execute().Subscribe();
                             break;
                         default:
@@ -349,10 +345,10 @@ namespace Elvera.AddIn.Connect
                 {
                     switch (AddInApplication.UnifiedSigninType)
                     {
-                        case UnifiedSigninTypes.WordPress:
+                        case UnifiedSigninTypes.Separate:
                             hostApplicationEvents.ActivateSubject.OnNext(control);
                             break;
-                        case UnifiedSigninTypes.OAuth2:
+                        case UnifiedSigninTypes.OAuth:
                             settings.OAuthSignInOpenBrowser.Execute().Subscribe();
                             break;
                         default:
