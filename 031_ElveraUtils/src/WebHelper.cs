@@ -10,6 +10,20 @@ namespace Elvera.Utils
     public class WebHelper : IWebHelper
     {
         private static readonly ILogger _logger = LoggingManager.GetLogger<WebHelper>();
+        private readonly string _preferredBrowser;
+
+        public WebHelper()
+        {
+        }
+
+        /// <summary>
+        /// Opens addresses in the browser the user chose (its executable), or in the default one
+        /// when none is chosen.
+        /// </summary>
+        public WebHelper(string preferredBrowser)
+        {
+            _preferredBrowser = preferredBrowser;
+        }
 
         /// <summary>
         /// Hands the address to the system, which opens it in the default browser; false when no
@@ -19,7 +33,9 @@ namespace Elvera.Utils
         {
             try
             {
-                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+                Process.Start(string.IsNullOrEmpty(_preferredBrowser)
+                    ? new ProcessStartInfo(url) { UseShellExecute = true }
+                    : new ProcessStartInfo(_preferredBrowser, "\"" + url + "\"") { UseShellExecute = false });
                 return true;
             }
             catch (Exception ex)

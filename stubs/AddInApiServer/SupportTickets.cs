@@ -1,6 +1,7 @@
 // Stand-in for the business service's support tickets (POST <base>gb/zendesk/tickets, multipart form:
 // subject, comment, reportId, tags, isPublic and an attachment file): it keeps each ticket it accepts and
-// answers with its number; an unauthorized request or one without a subject is refused.
+// answers with its number; a request without the session (cookies, bearer or bramemex header) or without a
+// subject is refused.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -32,7 +33,7 @@ namespace AddInApiServer
         {
             if (request.Method != "POST" || request.Path != "zendesk/tickets")
                 return ApiReply.Json(404, "{}");
-            if (request.Cookies.Count == 0 && !request.Headers.ContainsKey("Authorization"))
+            if (request.Cookies.Count == 0 && !request.Headers.ContainsKey("Authorization") && !request.Headers.ContainsKey("bramemex"))
                 return ApiReply.Json(401, "{\"error\":\"not_authorized\"}");
             var ticket = new Ticket();
             foreach (var (name, fileName, content) in Parts(request))

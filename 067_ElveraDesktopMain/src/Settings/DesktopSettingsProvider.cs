@@ -1,6 +1,7 @@
 using System;
 using Elvera.Desktop.Attachment.Settings;
 using Elvera.Desktop.Core;
+using Elvera.Desktop.Services.AppUpdater;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.Services.Common.Interfaces;
@@ -17,14 +18,15 @@ namespace Elvera.Desktop.Main.Settings
     /// store is written back to the file.
     /// </summary>
     public sealed class DesktopSettingsProvider : IAuthSettingsProvider, IDapiSettingsProvider, ICapiBasicSettingsProvider,
-        ICoreSettingsProvider, IAppIdentityProvider
+        ICoreSettingsProvider, IAppIdentityProvider, IUpdaterSettingsProvider
     {
         private const string WebView2ClientKey =
             @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
 
-        public DesktopSettingsProvider(DesktopSettings settings)
+        public DesktopSettingsProvider(DesktopSettings settings, string dataFolder)
         {
             Settings = settings;
+            InstallerDownloadPath = System.IO.Path.Combine(dataFolder, "Updates");
         }
 
         public DesktopSettings Settings { get; }
@@ -109,6 +111,12 @@ namespace Elvera.Desktop.Main.Settings
         /// The desktop app shows its native onboarding.
         /// </summary>
         public Option<OnboardingType> ExperimentationOnboardingType => OnboardingType.Native;
+
+        public bool CheckForUpdates => Settings.CheckForUpdates;
+
+        public Uri LatestVersionFeedUrl => new Uri(new Uri(Settings.ApiUrl), "update/desktop");
+
+        public string InstallerDownloadPath { get; }
 
         public bool IsWebView2Installed
         {

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using AddInApiServer;
+using AuthServer;
+using Elvera.Desktop.Main;
+using Elvera.Desktop.Main.Settings;
+using Elvera.Tests.UI;
+using TrackingServer;
+
+namespace Elvera.Tests.DesktopMain
+{
+    /// <summary>
+    /// The desktop app's composition as the program makes it, with its settings pointing at the
+    /// stand-in servers, which run in the test's process; its data goes to a folder of its own.
+    /// </summary>
+    internal sealed class DesktopAppHost : IDisposable
+    {
+        public DesktopAppHost()
+        {
+            Auth = new AuthHttpServer(AuthHttpServer.FreePort());
+            Auth.Start();
+            Api = new ApiHttpServer(ApiHttpServer.FreePort());
+            Api.Start();
+            Tracking = new TrackingHttpServer(TrackingHttpServer.FreePort());
+            Tracking.Start();
+            DataFolder = Path.Combine(Path.GetTempPath(), "elvera-desktop-" + Guid.NewGuid().ToString("N"));
+            Settings = DesktopSettings.Load(Path.Combine(DataFolder, "settings.json"));
+            Settings.AuthServerUrl = Auth.BaseUrl;
+            Settings.ApiUrl = Api.BaseUrl.ToString();
+            Settings.GnarUrl = new Uri(Tracking.BaseUrl, "gnar/").ToString();
+            Settings.CheckForUpdates = false;
+            App = new DesktopComposition(Settings, new InlineDispatcher(), DataFolder);
+        }
+
+        public AuthHttpServer Auth { get; }
+
+        public ApiHttpServer Api { get; }
+
+        public TrackingHttpServer Tracking { get; }
+
+        public string DataFolder { get; }
+
+        public DesktopSettings Settings { get; }
+
+        public DesktopComposition App { get; }
+
+        public void Dispose()
+        {
+            App.Dispose();
+            Tracking.Dispose();
+            Api.Dispose();
+            Auth.Dispose();
+            try
+            {
+                Directory.Delete(DataFolder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
