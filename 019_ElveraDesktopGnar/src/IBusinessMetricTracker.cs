@@ -25,6 +25,11 @@ namespace Elvera.Desktop.Gnar
 
         void AutocorrectSettingsToggleClick(EnabledChoice choice);
 
+        /// <summary>
+        /// The user closed a notice that a long document is checked only in part.
+        /// </summary>
+        void LongDocumentNotificationClose(LongDocumentNotificationType notificationType, bool isLimitedDocumentRangeEnabled);
+
         void OnboardingAttempt(OnboardingType onboardingType);
 
         void OnboardingWelcome();
