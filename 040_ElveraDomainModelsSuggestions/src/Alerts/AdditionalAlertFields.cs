@@ -37,5 +37,33 @@ namespace Elvera.Domain.Models.Suggestions {
         /// "premium" or "trial" when the card's premium footer names one of them.
         /// </summary>
         public string PremiumYellowFooterVariant { get; init; }
+
+        /// <summary>
+        /// The short title of the alert's mini card.
+        /// </summary>
+        public string MinicardTitle { get; init; }
+
+        /// <summary>
+        /// The checking service's name of the alert's rule.
+        /// </summary>
+        public string PName { get; init; }
+
+        public bool IsStandWithUkraine { get; init; }
+
+        /// <summary>
+        /// A premium suggestion unlocked inline (on its underline) rather than on a card.
+        /// </summary>
+        public bool IsInlineFreePremium { get; init; }
+
+        /// <summary>
+        /// An alert that improves the text's tone, shown on the tone card rather than among the
+        /// suggestions.
+        /// </summary>
+        public bool IsToneImprovement { get; init; }
+
+        /// <summary>
+        /// The alert's word can be added to the user's dictionary.
+        /// </summary>
+        public bool HasAddToDictinary { get; init; }
     }
 }

@@ -1,5 +1,9 @@
 using System;
+using System.Linq;
+using Elvera.Common.Data;
+using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.TextChecking.Alerts;
+using LanguageExt;
 
 namespace Elvera.Domain.Models.Suggestions {
     /// <summary>
@@ -23,6 +27,22 @@ namespace Elvera.Domain.Models.Suggestions {
         public AlertId Id => Match(alert => alert.Id, alert => alert.Id);
 
         public AdditionalAlertFields Fields => Match(alert => alert.Fields, alert => alert.Fields);
+
+        public Option<SDUIComponent> Sdui => Match(alert => alert.Sdui, alert => alert.Sdui);
+
+        /// <summary>
+        /// The first underlined range: a text alert's, or a super alert's first sub-alert's.
+        /// </summary>
+        public Option<Range> FirstHighlightRange => Match(
+            alert => Option<Range>.Some(alert.HighlightRange),
+            alert => alert.SubAlerts.Select(subAlert => subAlert.HighlightRange).HeadOrNone());
+
+        /// <summary>
+        /// Where the alert starts in the text, which orders the alerts; 0 when it has no range.
+        /// </summary>
+        public int Location => FirstHighlightRange.Map(range => range.Start).IfNone(0);
+
+        public int Length => FirstHighlightRange.Map(range => range.Length).IfNone(0);
 
         public TResult Match<TResult>(Func<TextAlert, TResult> textAlert, Func<SuperAlert, TResult> superAlert) =>
             _textAlert != null ? textAlert(_textAlert) : superAlert(_superAlert);

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using Elvera.Desktop.Main.Alerts.SuperAlerts;
+using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.TextChecking.Alerts;
+using LanguageExt;
 
 namespace Elvera.Domain.Models.Suggestions {
     /// <summary>
@@ -14,5 +18,9 @@ namespace Elvera.Domain.Models.Suggestions {
         public AlertId Id { get; }
 
         public AdditionalAlertFields Fields { get; }
+
+        public IReadOnlyList<SubAlert> SubAlerts { get; init; } = new SubAlert[0];
+
+        public Option<SDUIComponent> Sdui { get; init; }
     }
 }

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using Elvera.Common.Data;
+using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.TextChecking.Alerts;
+using LanguageExt;
 
 namespace Elvera.Domain.Models.Suggestions {
     /// <summary>
@@ -18,5 +21,23 @@ namespace Elvera.Domain.Models.Suggestions {
         public AdditionalAlertFields Fields { get; }
 
         public IReadOnlyList<Suggestion> Suggestions { get; }
+
+        /// <summary>
+        /// Where the alert's range starts and ends in the text; None while the service hasn't
+        /// placed it.
+        /// </summary>
+        public Option<int> Begin { get; init; }
+
+        public Option<int> End { get; init; }
+
+        /// <summary>
+        /// The part of the text that is underlined.
+        /// </summary>
+        public Range HighlightRange { get; init; }
+
+        /// <summary>
+        /// The card the service described for the alert, when it sent one.
+        /// </summary>
+        public Option<SDUIComponent> Sdui { get; init; }
     }
 }

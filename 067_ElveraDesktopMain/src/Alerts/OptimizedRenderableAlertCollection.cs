@@ -8,6 +8,7 @@ using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.TextChecking.Suggestions;
 using LanguageExt;
 using static LanguageExt.Prelude;
+using Elvera.Domain.TextChecking.Alerts;
 
 namespace Elvera.Desktop.Main.Alerts;
 

@@ -42,6 +42,7 @@ using Elvera.Branding;
 using Elvera.Env.Utils.Clipboards;
 using Elvera.Domain.TextChecking.Suggestions;
 using Elvera.Common.Batteries.Events;
+using Elvera.Domain.TextChecking.Alerts;
 
 namespace Elvera.Desktop.Main.Controllers.Assistant;
 

@@ -2,6 +2,7 @@ using System.Windows;
 using Elvera.Common.Batteries.Events;
 using Elvera.Domain.TextChecking.Cheetah;
 using Elvera.UI.Classic.Cheetah.InProductOnboarding;
+using Elvera.UI.Classic.Cheetah;
 
 namespace Elvera.Desktop.Main.Controllers.InProductOnboarding;
 

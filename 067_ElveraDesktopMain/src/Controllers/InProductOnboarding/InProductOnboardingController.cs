@@ -16,6 +16,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;
 using NLog;
+using Elvera.Desktop.Features;
+using Elvera.UI.Classic.Cheetah;
 
 namespace Elvera.Desktop.Main.Controllers.InProductOnboarding;
 

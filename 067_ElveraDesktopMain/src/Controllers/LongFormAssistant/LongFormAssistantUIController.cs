@@ -81,6 +81,7 @@ using static Elvera.Utils.Disposable.Disposable;
 using static Elvera.UI.Classic.Common.Utils.CardTitleHelper;
 using static Elvera.UI.Classic.Properties.Resources;
 using static Elvera.Common.Reactive.Wrappers.ObservableX;
+using AlertId = Elvera.Domain.TextChecking.Alerts.AlertId;
 
 namespace Elvera.Desktop.Main.Controllers.LongFormAssistant;
 

@@ -68,6 +68,7 @@ using static Elvera.Desktop.Main.Controllers.InlineCard.InlineNativeCard;
 using static LanguageExt.Prelude;
 using Key = Elvera.Env.Keyboard.Key;
 using Window = System.Windows.Window;
+using Elvera.Domain.TextChecking.Cheetah.Models;
 
 namespace Elvera.Desktop.Main.Controllers.VBars
 {

@@ -11,6 +11,7 @@ using System.ComponentModel;
 using Elvera.Desktop.Core.Settings;
 using VBarsConfiguration = Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration;
 using static LanguageExt.Prelude;
+using Elvera.UI.Common.Views;
 
 namespace Elvera.Desktop.Main.UserInterface.Fluid
 {

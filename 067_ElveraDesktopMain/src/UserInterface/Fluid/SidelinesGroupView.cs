@@ -10,6 +10,7 @@ using Elvera.Utils.Disposable;
 using static LanguageExt.Prelude;
 using Elvera.Common.Diagnostics;
 using VBarsConfiguration = Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration;
+using Elvera.UI.Common.Views;
 
 namespace Elvera.Desktop.Main.UserInterface.Fluid
 {

@@ -12,6 +12,7 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.Linq;
 using static LanguageExt.Prelude;
+using Elvera.Desktop.Features;
 
 namespace Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration
 {

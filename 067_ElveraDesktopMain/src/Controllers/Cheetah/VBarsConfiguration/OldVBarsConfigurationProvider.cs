@@ -4,6 +4,7 @@ using Elvera.Desktop.Attachment.MsOffice;
 using Elvera.Desktop.Core;
 using Elvera.Desktop.Gnar;
 using Elvera.Services.Auth.Data;
+using Elvera.Desktop.Features;
 
 namespace Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration
 {

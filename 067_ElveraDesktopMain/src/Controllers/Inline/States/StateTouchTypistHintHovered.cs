@@ -7,6 +7,7 @@ using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using LanguageExt;
 using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.TextChecking.Suggestions.Feedback;
+using Elvera.UI.Common.Views;
 
 namespace Elvera.Desktop.Main.Controllers.Inline.States
 {

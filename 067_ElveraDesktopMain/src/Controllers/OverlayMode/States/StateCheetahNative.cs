@@ -32,6 +32,7 @@ using Elvera.Utils.Disposable;
 using Elvera.WebUI;
 using static LanguageExt.Prelude;
 using static Elvera.Utils.WebHelper;
+using Elvera.Utils.Dispatching;
 
 namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
 {

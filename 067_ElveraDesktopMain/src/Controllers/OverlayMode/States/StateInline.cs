@@ -23,7 +23,6 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
         {
             _context.Alerts.ShowAllAlerts();
             _inlineController = new InlineController(_context.CreateInlineContext());
-            _context.InlineController = _inlineController;
             _inlineController.OnStart();
             return null;
         }
@@ -31,7 +30,6 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
         public override void OnStateLeave()
         {
             _inlineController?.OnStop();
-            _context.InlineController = null;
         }
 
         public override State OnGButtonClick() => AssistantStateFactory.CreateStateAssistant(_context);

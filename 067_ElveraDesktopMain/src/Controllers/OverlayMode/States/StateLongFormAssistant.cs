@@ -11,6 +11,7 @@ using Elvera.Domain.TextChecking.Cheetah.Models;
 using Elvera.UI.Classic.LongForm.ViewModels;
 using Elvera.WebUI.ConnectorHostInboundNativeUX;
 using static LanguageExt.Prelude;
+using Elvera.Domain.TextChecking.Alerts;
 
 namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
 {

@@ -1,0 +1,18 @@
+using System.Windows;
+using Elvera.UI.Common.Utils.Commands;
+
+namespace Elvera.Desktop.Main.UserInterface.Fluid
+{
+    public class FluidWindowViewModel : ViewModelBase, IFluidWindowViewModel
+    {
+        private Rect _bounds;
+
+        public HighlightOverlayViewModel HighlightOverlayViewModel { get; } = new HighlightOverlayViewModel();
+
+        public Rect Bounds
+        {
+            get => _bounds;
+            set => SetProperty(ref _bounds, value);
+        }
+    }
+}

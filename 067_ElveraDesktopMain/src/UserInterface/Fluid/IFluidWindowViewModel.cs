@@ -1,0 +1,17 @@
+using System.Windows;
+
+namespace Elvera.Desktop.Main.UserInterface.Fluid
+{
+    /// <summary>
+    /// What the overlay window over the attached field shows and where it stands.
+    /// </summary>
+    public interface IFluidWindowViewModel
+    {
+        HighlightOverlayViewModel HighlightOverlayViewModel { get; }
+
+        /// <summary>
+        /// The window's bounds on the screen: those of the attached field.
+        /// </summary>
+        Rect Bounds { get; set; }
+    }
+}

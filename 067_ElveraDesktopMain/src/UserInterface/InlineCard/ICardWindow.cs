@@ -1,0 +1,16 @@
+using System.Threading.Tasks;
+
+namespace Elvera.Desktop.Main.UserInterface.InlineCard
+{
+    /// <summary>
+    /// A borderless window beside the attached field that shows one card.
+    /// </summary>
+    public interface ICardWindow
+    {
+        object DataContext { get; set; }
+
+        Task ShowAnimated();
+
+        void CloseAnimated();
+    }
+}
