@@ -6,6 +6,7 @@ namespace Elvera.Domain.Models.Suggestions
     public enum HighlightType
     {
         TouchTypist,
-        Sideline
+        Sideline,
+        Alert
     }
 }

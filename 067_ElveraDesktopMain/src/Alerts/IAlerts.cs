@@ -44,7 +44,27 @@ namespace Elvera.Desktop.Main.Alerts
         /// <summary>
         /// Removes the alert and tells the checking service it was dismissed.
         /// </summary>
-        void Dismiss(RenderableAlert alert, Elvera.Domain.TextChecking.Suggestions.Feedback.FeedbackOrigin origin);
+        void Dismiss(RenderableAlert alert, Elvera.Domain.TextChecking.Suggestions.Feedback.FeedbackOrigin? origin);
+
+        /// <summary>
+        /// Removes the alert here only: the service is told nothing.
+        /// </summary>
+        void Skip(RenderableAlert alert);
+
+        /// <summary>
+        /// Adds the alert's word to the user's dictionary, which removes the alert.
+        /// </summary>
+        void AddToDictionary(RenderableAlert alert);
+
+        /// <summary>
+        /// The user marked the alert as read (a key takeaway, a notice); acknowledged ones go away.
+        /// </summary>
+        void Acknowledge(RenderableAlert alert, bool wasAcknowledged);
+
+        /// <summary>
+        /// Passes a server-described card's user action to the checking service.
+        /// </summary>
+        void Notify(string controlId, string actionType);
 
         void SetCurrentAlert(RenderableAlert alert, AlertRelativePosition position = AlertRelativePosition.Current);
 

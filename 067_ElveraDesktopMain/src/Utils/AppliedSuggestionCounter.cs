@@ -7,9 +7,11 @@ namespace Elvera.Desktop.Main.Utils
         void Reset();
     }
 
-    class AppliedSuggestionCounter : IAppliedSuggestionCounter
+    class AppliedSuggestionCounter : IAppliedSuggestionCounter, IAddressedSuggestionCounter
     {
         public int AppliedSuggestionsCount { get; private set; } = 0;
+
+        int IAddressedSuggestionCounter.AddressedSuggestionsCount => AppliedSuggestionsCount;
         public void Increment()
         {
             // Unchecked int increment; past int.MaxValue it wraps to int.MinValue. Not

@@ -84,6 +84,27 @@ namespace Elvera.Desktop.Attachment.EditField
             }
         }
 
+        public System.Windows.Rect Bounds
+        {
+            get
+            {
+                var rect = _element.CurrentBoundingRectangle;
+                return new System.Windows.Rect(rect.left, rect.top, Math.Max(0, rect.right - rect.left), Math.Max(0, rect.bottom - rect.top));
+            }
+        }
+
+        public System.Collections.Generic.IReadOnlyList<System.Windows.Rect> GetTextBounds(Range range)
+        {
+            var textPattern = _element.GetCurrentPattern<IUIAutomationTextPattern>();
+            if (textPattern == null)
+            {
+                return new System.Windows.Rect[0];
+            }
+
+            return textPattern.GetTextRangeDeprecated(range.Start, range.Length).GetBoundingRects()
+                .ConvertAll(rect => new System.Windows.Rect(rect.left, rect.top, Math.Max(0, rect.right - rect.left), Math.Max(0, rect.bottom - rect.top)));
+        }
+
         public void Dispose()
         {
             _textChangedSubscription?.Dispose();

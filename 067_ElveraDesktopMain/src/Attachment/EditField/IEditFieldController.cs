@@ -24,5 +24,15 @@ namespace Elvera.Desktop.Attachment.EditField
         /// refuses the edit.
         /// </summary>
         bool Replace(Range range, string replacement);
+
+        /// <summary>
+        /// The field's bounds on the screen.
+        /// </summary>
+        System.Windows.Rect Bounds { get; }
+
+        /// <summary>
+        /// The screen rectangles of the range's text, one per line it spans.
+        /// </summary>
+        System.Collections.Generic.IReadOnlyList<System.Windows.Rect> GetTextBounds(Range range);
     }
 }

@@ -34,6 +34,7 @@ using Elvera.Utils.Dispatching;
 using static LanguageExt.Prelude;
 using Unit=LanguageExt.Unit;
 using static Elvera.Common.Reactive.ReactiveUtils;
+using Elvera.Services.CoreApi.CheckingService.Models;
 
 namespace Elvera.Desktop.Main.Controllers.Assistant
 {

@@ -22,6 +22,7 @@ using Elvera.Services.Auth.Interfaces;
 using Elvera.UI.Common.Utils.Assets;
 using Elvera.UI.SDUI;
 using Elvera.Utils.Dispatching;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 
 namespace Elvera.Desktop.Main.Controllers.Inline
 {

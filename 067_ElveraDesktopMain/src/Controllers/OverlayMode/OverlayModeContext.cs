@@ -34,6 +34,7 @@ using Elvera.UI.Common.Utils.Assets;
 using Elvera.UI.SDUI;
 using Elvera.UI.SDUI.Native;
 using Elvera.Utils.Dispatching;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 
 namespace Elvera.Desktop.Main.Controllers.OverlayMode
 {

@@ -7,6 +7,7 @@ namespace Elvera.UI.Classic.RevisionPopup.Enums
     {
         NoAnimation,
         CardSlide,
-        CheckmarkShow
+        CheckmarkShow,
+        None = NoAnimation
     }
 }

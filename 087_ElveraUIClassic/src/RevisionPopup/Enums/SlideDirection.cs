@@ -9,6 +9,7 @@ namespace Elvera.UI.Classic.RevisionPopup.Enums
         Forward,
         Back,
         RightToLeft = Forward,
-        LeftToRight = Back
+        LeftToRight = Back,
+        None
     }
 }

@@ -30,6 +30,7 @@ using LanguageExt;
 using Elvera.Desktop.Main.Utils;
 using Elvera.Utils.Disposable;
 using Elvera.WebUI;
+using ConnectorHostInboundNativeUX = Elvera.WebUI.ConnectorHostInboundNativeUX;
 using static LanguageExt.Prelude;
 using static Elvera.Utils.WebHelper;
 using Elvera.Utils.Dispatching;

@@ -1,7 +1,8 @@
 using System.Windows;
+using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.UI.Common.Utils.Commands;
 
-namespace Elvera.Desktop.Main.UserInterface.Fluid
+namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
 {
     public class FluidWindowViewModel : ViewModelBase, IFluidWindowViewModel
     {

@@ -1,7 +1,7 @@
-using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.UserInterface.InlineCard;
 
-namespace Elvera.Desktop.Main.UserInterface
+namespace Elvera.Desktop.Main.UserInterface.Fluid
 {
     /// <summary>
     /// Makes the app's windows, on the UI thread.

@@ -1,6 +1,7 @@
 using System.Windows;
+using Elvera.Desktop.Main.UserInterface.Fluid;
 
-namespace Elvera.Desktop.Main.UserInterface.Fluid
+namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
 {
     /// <summary>
     /// What the overlay window over the attached field shows and where it stands.

@@ -1,0 +1,9 @@
+namespace Elvera.Domain.Models.Suggestions
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public class AlertCounts
+    {
+    }
+}

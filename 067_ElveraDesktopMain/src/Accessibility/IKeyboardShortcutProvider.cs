@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Core.Accessibility
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IKeyboardShortcutProvider
+    {
+    }
+}

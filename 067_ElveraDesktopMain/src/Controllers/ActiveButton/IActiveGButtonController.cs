@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Controllers.ActiveButton
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IActiveGButtonController
+    {
+    }
+}

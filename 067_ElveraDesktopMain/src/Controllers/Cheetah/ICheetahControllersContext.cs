@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Controllers.Cheetah
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface ICheetahControllersContext
+    {
+    }
+}

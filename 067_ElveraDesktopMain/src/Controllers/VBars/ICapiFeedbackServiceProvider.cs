@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Controllers.VBars
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface ICapiFeedbackServiceProvider
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Domain
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IDomainAssistantViewModel
+    {
+    }
+}

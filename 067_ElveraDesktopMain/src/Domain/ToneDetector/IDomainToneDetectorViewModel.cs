@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Domain.ToneDetector
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IDomainToneDetectorViewModel
+    {
+    }
+}

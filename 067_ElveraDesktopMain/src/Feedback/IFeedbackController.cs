@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Feedback
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IFeedbackController
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IHotkeyController
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Core.InProductOnboarding
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IInProductOnboardingManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Premium
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface IPremiumManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Desktop.Main.Snippets
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface ISnippetManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.Domain.Application.View.Cheetah
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface ICheetahViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Elvera.UI.SDUI
+{
+    /// <summary>
+    /// TODO
+    /// </summary>
+    public interface ISDUIApplication
+    {
+    }
+}
