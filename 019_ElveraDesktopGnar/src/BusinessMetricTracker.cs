@@ -76,5 +76,35 @@ namespace Elvera.Desktop.Gnar
         public void HubShow() => _gnarClient.Send("hubShow");
 
         public void HubClick(HubClickAction action) => _gnarClient.Send("hubClick", ("action", action.ToString()));
+
+        public void AssistantHidden(Source source, UiTypeExtended uiType) => _gnarClient.Send("assistantHidden", ("source", source.ToString()), ("uiType", uiType.ToString()));
+
+        public void CloseAssistantClick(UiTypeExtended uiType, bool isHotkey) => _gnarClient.Send("closeAssistantClick", ("uiType", uiType.ToString()), ("isHotkey", isHotkey.ToString()));
+
+        public void ShortFormStart(bool isFeed) => _gnarClient.Send("shortFormStart", ("isFeed", isFeed.ToString()));
+
+        public void ShortFormEnd() => _gnarClient.Send("shortFormEnd");
+
+        public void LongFormStart() => _gnarClient.Send("longFormStart");
+
+        public void LongFormEnd() => _gnarClient.Send("longFormEnd");
+
+        public void CheetahEnd() => _gnarClient.Send("cheetahEnd");
+
+        public void SuccessStateShown(string sessionId, UiType uiType) => _gnarClient.Send("successStateShown", ("sessionId", sessionId), ("uiType", uiType.ToString()));
+
+        public void LearnMoreClick(UiTypeWithInline uiType) => _gnarClient.Send("learnMoreClick", ("uiType", uiType.ToString()));
+
+        public void TrackPositiveToneFeedbackProvided(string emotionName, bool isBrandTone) => _gnarClient.Send("positiveToneFeedbackProvided", ("emotionName", emotionName), ("isBrandTone", isBrandTone.ToString()));
+
+        public void TrackWrongToneFeedbackProvided(string emotionName, bool isBrandTone, string feedback) => _gnarClient.Send("wrongToneFeedbackProvided", ("emotionName", emotionName), ("isBrandTone", isBrandTone.ToString()), ("feedback", feedback));
+
+        public void TrackToneDetectorSeeSuggestionsClick(LanguageExt.Option<string> sessionId, string tone, string alertName) => _gnarClient.Send("toneDetectorSeeSuggestionsClick", ("sessionId", sessionId.IfNone("")), ("tone", tone), ("alertName", alertName));
+
+        public void TrackShowToneDetectorSeeSuggestionsFooter(LanguageExt.Option<string> sessionId, string tone, string alertName) => _gnarClient.Send("showToneDetectorSeeSuggestionsFooter", ("sessionId", sessionId.IfNone("")), ("tone", tone), ("alertName", alertName));
+
+        public void TrackToneDetectorHeaderButtonClick(LanguageExt.Option<string> sessionId, string emotionName) => _gnarClient.Send("toneDetectorHeaderButtonClick", ("sessionId", sessionId.IfNone("")), ("emotionName", emotionName ?? ""));
+
+        public void TrackShowToneDetectorCard(LanguageExt.Option<string> sessionId, bool brandToneEnabled, int emotionCount, System.Collections.Generic.IReadOnlyList<Elvera.Domain.TextChecking.ToneDetector.EmotionInfo> emotions, UiType uiType) => _gnarClient.Send("showToneDetectorCard", ("sessionId", sessionId.IfNone("")), ("brandToneEnabled", brandToneEnabled.ToString()), ("emotionCount", emotionCount.ToString()), ("emotions", string.Join(",", System.Linq.Enumerable.Select(emotions, emotion => emotion.Name))), ("uiType", uiType.ToString()));
     }
 }

@@ -64,5 +64,35 @@ namespace Elvera.Desktop.Gnar
         void HubShow();
 
         void HubClick(HubClickAction action);
+
+        void AssistantHidden(Source source, UiTypeExtended uiType);
+
+        void CloseAssistantClick(UiTypeExtended uiType, bool isHotkey);
+
+        void ShortFormStart(bool isFeed);
+
+        void ShortFormEnd();
+
+        void LongFormStart();
+
+        void LongFormEnd();
+
+        void CheetahEnd();
+
+        void SuccessStateShown(string sessionId, UiType uiType);
+
+        void LearnMoreClick(UiTypeWithInline uiType);
+
+        void TrackPositiveToneFeedbackProvided(string emotionName, bool isBrandTone);
+
+        void TrackWrongToneFeedbackProvided(string emotionName, bool isBrandTone, string feedback);
+
+        void TrackToneDetectorSeeSuggestionsClick(LanguageExt.Option<string> sessionId, string tone, string alertName);
+
+        void TrackShowToneDetectorSeeSuggestionsFooter(LanguageExt.Option<string> sessionId, string tone, string alertName);
+
+        void TrackToneDetectorHeaderButtonClick(LanguageExt.Option<string> sessionId, string emotionName);
+
+        void TrackShowToneDetectorCard(LanguageExt.Option<string> sessionId, bool brandToneEnabled, int emotionCount, System.Collections.Generic.IReadOnlyList<Elvera.Domain.TextChecking.ToneDetector.EmotionInfo> emotions, UiType uiType);
     }
 }

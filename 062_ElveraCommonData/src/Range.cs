@@ -12,6 +12,11 @@ namespace Elvera.Common.Data {
     public Range Shift (int offset) => new Range (Start + offset, End + offset);
 
     /// <summary>
+    /// How many characters lie between the two ranges: 0 when they touch or overlap.
+    /// </summary>
+    public int DistanceWith (Range other) => System.Math.Max (0, System.Math.Max (Start - other.End, other.Start - End));
+
+    /// <summary>
     /// The overlap of the two spans; spans that only touch give an empty range, e.g. (2,5) and
     /// (5,8) give (5,5), while (2,5) and (6,8) give None.
     /// </summary>

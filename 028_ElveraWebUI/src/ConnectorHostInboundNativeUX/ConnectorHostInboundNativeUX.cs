@@ -48,6 +48,12 @@ public enum RevisionAssistantState
     Open,
     [System.Runtime.Serialization.EnumMember(Value = "closed")]
     Closed,
+    [System.Runtime.Serialization.EnumMember(Value = "disabled")]
+    Disabled,
+    [System.Runtime.Serialization.EnumMember(Value = "hidden")]
+    Hidden,
+    [System.Runtime.Serialization.EnumMember(Value = "ruleClosed")]
+    RULE_CLOSED,
 }
 
 public enum UserPermissions

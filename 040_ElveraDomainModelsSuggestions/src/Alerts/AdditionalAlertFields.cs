@@ -65,5 +65,10 @@ namespace Elvera.Domain.Models.Suggestions {
         /// The alert's word can be added to the user's dictionary.
         /// </summary>
         public bool HasAddToDictinary { get; init; }
+
+        /// <summary>
+        /// Set on alerts that rewrite a whole sentence, with the kind of rewrite.
+        /// </summary>
+        public Option<string> FullSentenceRewriteType { get; init; }
     }
 }

@@ -182,6 +182,9 @@ namespace Elvera.Desktop.Main.Alerts
             }
         }
 
+        public void MarkKeyPoint(RenderableAlert alert, bool isKeyPoint) =>
+            _session.AcknowledgeAlert(alert.Id.Value, new AcknowledgeTakeawayAlertContext(isKeyPoint));
+
         /// <summary>
         /// The alert's card came into view.
         /// </summary>

@@ -62,6 +62,11 @@ namespace Elvera.Desktop.Main.Alerts
         void Acknowledge(RenderableAlert alert, bool wasAcknowledged);
 
         /// <summary>
+        /// The user marked a key takeaway as worth reading, or not.
+        /// </summary>
+        void MarkKeyPoint(RenderableAlert alert, bool isKeyPoint);
+
+        /// <summary>
         /// Passes a server-described card's user action to the checking service.
         /// </summary>
         void Notify(string controlId, string actionType);

@@ -128,7 +128,7 @@ public sealed class OptimizedRenderableAlertCollection : IRenderableAlertCollect
     /// </summary>
     public Option<RenderableAlert> FindAlert(AlertId id)
     {
-        return _lookup.TryGetValue(id);
+        return _lookup.TryGetValue(id, out var alert) ? Some(alert) : None;
     }
 
     /// <summary>

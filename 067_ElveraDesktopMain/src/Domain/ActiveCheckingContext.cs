@@ -12,7 +12,7 @@ using Elvera.Services.CoreApi.Models;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Utils.CollectionUpdateTracking;
 using LanguageExt;
-using Alerts = Elvera.Desktop.Main.Alerts.Alerts;
+using AlertStore = Elvera.Desktop.Main.Alerts.Alerts;
 
 namespace Elvera.Desktop.Main.Domain
 {
@@ -25,11 +25,11 @@ namespace Elvera.Desktop.Main.Domain
         private static readonly ILogger _logger = LoggingManager.GetLogger<ActiveCheckingContext>();
         private readonly IEditFieldController _editField;
         private readonly ICapiSession _session;
-        private readonly Alerts _alerts;
+        private readonly AlertStore _alerts;
         private readonly Subject<VersionableText> _textChanges = new Subject<VersionableText>();
         private Option<SessionContext> _sessionContext;
 
-        public ActiveCheckingContext(IEditFieldController editField, ICapiSession session, Alerts alerts)
+        public ActiveCheckingContext(IEditFieldController editField, ICapiSession session, AlertStore alerts)
         {
             _editField = editField;
             _session = session;

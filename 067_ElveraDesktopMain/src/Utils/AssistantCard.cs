@@ -15,12 +15,12 @@ namespace Elvera.Desktop.Main.Utils {
     /// Cards in this set never show the tone detector section in their header, whatever alert they
     /// carry.
     /// </summary>
-    private static readonly HashSet<AssistantCardType> _dontShowToneDetectorCards = new HashSet<AssistantCardType> {
+    private static readonly System.Collections.Generic.HashSet<AssistantCardType> _dontShowToneDetectorCards = new System.Collections.Generic.HashSet<AssistantCardType> {
       AssistantCardType.Emotion, AssistantCardType.PremiumUpgradeCard, AssistantCardType.LearnMoreCard
     };
 
     // These are cards on side panel which are separate from the main cards' queue
-    private static readonly HashSet<AssistantCardType> _sideCardTypes = new HashSet<AssistantCardType> {
+    private static readonly System.Collections.Generic.HashSet<AssistantCardType> _sideCardTypes = new System.Collections.Generic.HashSet<AssistantCardType> {
       AssistantCardType.Emotion, AssistantCardType.LearnMoreCard
     };
 

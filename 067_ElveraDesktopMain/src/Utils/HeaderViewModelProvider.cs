@@ -111,7 +111,7 @@ namespace Elvera.Desktop.Main.Utils
           // A logo URI is used only with brand tones on; otherwise the Right side is None and no
           // URI is offered.
           Option<System.Uri> logoUrl = _emotionController.EmotionList?.BrandTonesEnabled ?? false
-            ? _authManager.InstitutionInfo.Bind(info => info.LogoUrl)
+            ? _authManager.InstitutionInfo.Bind(info => info.LogoUrl.Map(url => new System.Uri(url.Value)))
             : None;
           return logoUrl;
         }

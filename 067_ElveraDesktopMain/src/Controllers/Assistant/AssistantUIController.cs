@@ -43,6 +43,7 @@ using Elvera.Env.Utils.Clipboards;
 using Elvera.Domain.TextChecking.Suggestions;
 using Elvera.Common.Batteries.Events;
 using Elvera.Domain.TextChecking.Alerts;
+using Elvera.Desktop.Main.Utils.Helpers;
 
 namespace Elvera.Desktop.Main.Controllers.Assistant;
 
@@ -309,6 +310,11 @@ internal class AssistantUIController : IRevisionModelListener, IEmotionFeedbackL
     public void OnAcknowledgeAlert(RenderableAlert alert, bool wasAcknowledged)
     {
         _stateMachine.Transition(x => x.OnAcknowledgeAlert(alert, wasAcknowledged));
+    }
+
+    public void OnKeyPointAlertAction(RenderableAlert alert, bool isKeyPoint)
+    {
+        _context.Alerts.MarkKeyPoint(alert, isKeyPoint);
     }
 
     public void OnNotify(string controlId, string actionType)

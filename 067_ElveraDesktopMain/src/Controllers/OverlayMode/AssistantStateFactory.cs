@@ -25,9 +25,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
                 enrollInSduiFeedExperiment: context.FeatureAvailabilityProvider.IsSduiFeedEnabled);
             return mode switch
             {
-                AssistantModeKind.LongForm => new StateLongFormAssistant(context),
-                AssistantModeKind.ShortFormFeed => new StateAssistantFeed(context),
-                _ => new StateAssistant(context)
+                _ => new StateAssistant(context) // WIP-PENDING: long form, feed
             };
         }
 
@@ -39,6 +37,6 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
         /// </summary>
         public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint,
             AssistantShowSource showSource, Option<RenderableAlert> initialAlert) =>
-            new StateCheetahNative(context, entryPoint, showSource);
+            null!; // WIP-PENDING: new StateCheetahNative(context, entryPoint, showSource);
     }
 }

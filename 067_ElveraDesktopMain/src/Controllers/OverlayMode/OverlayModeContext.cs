@@ -32,7 +32,7 @@ using Elvera.Services.Auth.Interfaces;
 using Elvera.UI.Classic.Options;
 using Elvera.UI.Common.Utils.Assets;
 using Elvera.UI.SDUI;
-using Elvera.UI.SDUI.Native;
+
 using Elvera.Utils.Dispatching;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 

@@ -1,9 +1,12 @@
+using Elvera.UI.Classic.ToneDetector.Models;
+
 namespace Elvera.Desktop.Main.Domain.ToneDetector
 {
     /// <summary>
-    /// TODO
+    /// The tones found in the field's text, with the user's feedback on them.
     /// </summary>
     public interface IDomainToneDetectorViewModel
     {
+        void UserFeedback(Emotion emotion, EmotionFeedback feedback);
     }
 }

@@ -18,7 +18,7 @@ namespace Elvera.Desktop.Main.Highlights
     /// The attached field's underlines: each shown alert's range, measured on the screen through
     /// the field, drawn by the overlay window as a highlight group, and found again by its id.
     /// </summary>
-    public sealed class Highlights : IHighlights, IHighlightsProvider, System.IDisposable
+    public sealed class FieldHighlights : IHighlights, IHighlightsProvider, System.IDisposable
     {
         private readonly IEditFieldController _editField;
         private readonly AlertStore _alerts;
@@ -27,7 +27,7 @@ namespace Elvera.Desktop.Main.Highlights
         private IReadOnlyDictionary<string, IEnumerable<HighlightDetails>> _highlights =
             new Dictionary<string, IEnumerable<HighlightDetails>>();
 
-        public Highlights(IEditFieldController editField, AlertStore alerts, IFluidWindowViewModel fluidWindowViewModel,
+        public FieldHighlights(IEditFieldController editField, AlertStore alerts, IFluidWindowViewModel fluidWindowViewModel,
             IDispatcher dispatcher)
         {
             _editField = editField;
