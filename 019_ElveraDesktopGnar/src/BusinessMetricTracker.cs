@@ -106,5 +106,9 @@ namespace Elvera.Desktop.Gnar
         public void TrackToneDetectorHeaderButtonClick(LanguageExt.Option<string> sessionId, string emotionName) => _gnarClient.Send("toneDetectorHeaderButtonClick", ("sessionId", sessionId.IfNone("")), ("emotionName", emotionName ?? ""));
 
         public void TrackShowToneDetectorCard(LanguageExt.Option<string> sessionId, bool brandToneEnabled, int emotionCount, System.Collections.Generic.IReadOnlyList<Elvera.Domain.TextChecking.ToneDetector.EmotionInfo> emotions, UiType uiType) => _gnarClient.Send("showToneDetectorCard", ("sessionId", sessionId.IfNone("")), ("brandToneEnabled", brandToneEnabled.ToString()), ("emotionCount", emotionCount.ToString()), ("emotions", string.Join(",", System.Linq.Enumerable.Select(emotions, emotion => emotion.Name))), ("uiType", uiType.ToString()));
+
+        public void PremiumCardShown(string cardType, bool isLongForm, LanguageExt.Option<string> sessionId) => _gnarClient.Send("premiumCardShown", ("cardType", cardType), ("isLongForm", isLongForm.ToString()), ("sessionId", sessionId.IfNone("")));
+
+        public void PremiumUpgradeRequested(string cardType, bool isLongForm, LanguageExt.Option<string> sessionId) => _gnarClient.Send("premiumUpgradeRequested", ("cardType", cardType), ("isLongForm", isLongForm.ToString()), ("sessionId", sessionId.IfNone("")));
     }
 }

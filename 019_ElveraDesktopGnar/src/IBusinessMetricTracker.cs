@@ -94,5 +94,9 @@ namespace Elvera.Desktop.Gnar
         void TrackToneDetectorHeaderButtonClick(LanguageExt.Option<string> sessionId, string emotionName);
 
         void TrackShowToneDetectorCard(LanguageExt.Option<string> sessionId, bool brandToneEnabled, int emotionCount, System.Collections.Generic.IReadOnlyList<Elvera.Domain.TextChecking.ToneDetector.EmotionInfo> emotions, UiType uiType);
+
+        void PremiumCardShown(string cardType, bool isLongForm, LanguageExt.Option<string> sessionId);
+
+        void PremiumUpgradeRequested(string cardType, bool isLongForm, LanguageExt.Option<string> sessionId);
     }
 }

@@ -86,6 +86,11 @@ namespace Elvera.Desktop.Main.Alerts
         }
 
         /// <summary>
+        /// The shown alerts by category, and how many alerts the user's plan hides.
+        /// </summary>
+        public (AlertCounts Visible, int Hidden) GetAlertCounts() => (AlertCounts.Of(RegularAlerts), HiddenAlerts.Count);
+
+        /// <summary>
         /// Takes what the session reports: new, moved and removed alerts.
         /// </summary>
         public void Update(CollectionUpdates<CapiAlert> updates)

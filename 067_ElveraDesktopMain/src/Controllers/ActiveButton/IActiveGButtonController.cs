@@ -1,9 +1,10 @@
 namespace Elvera.Desktop.Main.Controllers.ActiveButton
 {
     /// <summary>
-    /// TODO
+    /// The G button of the attached field.
     /// </summary>
     public interface IActiveGButtonController
     {
+        ActiveGButtonContext Context { get; }
     }
 }

@@ -15,5 +15,8 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid
         /// G button.
         /// </summary>
         IFluidWindow CreateFluidWindow(IFluidWindowViewModel viewModel);
+
+        Elvera.Desktop.Main.UserInterface.Assistant.IAssistantWindowBase CreateAssistantWindow(
+            Elvera.Desktop.Main.UserInterface.Assistant.ViewModels.AssistantWindowViewModel viewModel);
     }
 }

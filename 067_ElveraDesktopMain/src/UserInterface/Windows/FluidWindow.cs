@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Shapes;
+using Elvera.Common.Batteries.Events;
+using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.UI.Common.Views;
+using LanguageExt;
+
+namespace Elvera.Desktop.Main.UserInterface.Windows
+{
+    /// <summary>
+    /// The transparent window over the attached field: it underlines each highlight group's
+    /// rectangles and tells when the pointer enters, leaves or clicks them.
+    /// </summary>
+    public class FluidWindow : Window, IFluidWindow
+    {
+        private readonly IFluidWindowViewModel _viewModel;
+        private readonly Canvas _canvas = new Canvas();
+
+        public FluidWindow(IFluidWindowViewModel viewModel)
+        {
+            _viewModel = viewModel;
+            WindowStyle = WindowStyle.None;
+            AllowsTransparency = true;
+            Background = Brushes.Transparent;
+            ShowInTaskbar = false;
+            ShowActivated = false;
+            Topmost = true;
+            Content = _canvas;
+            _viewModel.HighlightOverlayViewModel.Groups.CollectionChanged += OnGroupsChanged;
+        }
+
+        public event Event<Option<HighlightGroupBaseViewModel>, IHighlightBoxView, IHighlightBoxView> AlertMouseEnter;
+
+        public event Event<Option<HighlightGroupBaseViewModel>> AlertMouseLeave;
+
+        public event Event<HighlightGroupAlertViewModel> AlertMouseClick;
+
+        public event Action TouchTypistHintMouseEnter;
+
+        public event Action TouchTypistHintMouseLeave;
+
+        private void OnGroupsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            var bounds = _viewModel.Bounds;
+            if (!bounds.IsEmpty)
+            {
+                Left = bounds.Left;
+                Top = bounds.Top;
+                Width = bounds.Width;
+                Height = bounds.Height;
+            }
+
+            _canvas.Children.Clear();
+            foreach (var group in _viewModel.HighlightOverlayViewModel.Groups.ToList())
+            {
+                foreach (var rect in group.ScaledRectangles)
+                {
+                    var box = new HighlightBox(group, rect);
+                    box.MouseEnter += (_, _) =>
+                    {
+                        if (group is TouchTypistHintViewModel)
+                        {
+                            TouchTypistHintMouseEnter?.Invoke();
+                        }
+
+                        AlertMouseEnter?.Invoke(Option<HighlightGroupBaseViewModel>.Some(group), box, box);
+                    };
+                    box.MouseLeave += (_, _) =>
+                    {
+                        if (group is TouchTypistHintViewModel)
+                        {
+                            TouchTypistHintMouseLeave?.Invoke();
+                        }
+
+                        AlertMouseLeave?.Invoke(Option<HighlightGroupBaseViewModel>.Some(group));
+                    };
+                    box.MouseLeftButtonUp += (_, _) =>
+                    {
+                        if (group is HighlightGroupAlertViewModel alertGroup)
+                        {
+                            AlertMouseClick?.Invoke(alertGroup);
+                        }
+                    };
+                    _canvas.Children.Add(box);
+                }
+            }
+        }
+
+        /// <summary>
+        /// One rectangle of a group, underlined.
+        /// </summary>
+        private sealed class HighlightBox : Border, IHighlightBoxView
+        {
+            public HighlightBox(HighlightGroupBaseViewModel group, Rect rect)
+            {
+                Width = rect.Width;
+                Height = rect.Height;
+                Canvas.SetLeft(this, rect.Left);
+                Canvas.SetTop(this, rect.Top);
+                Background = Brushes.Transparent;
+                BorderBrush = group is HighlightGroupAlertViewModel ? Brushes.Red : Brushes.Green;
+                BorderThickness = new Thickness(0, 0, 0, 2);
+            }
+        }
+    }
+}
