@@ -1,10 +1,40 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Elvera.Common.Abstractions;
 using Elvera.Common.Parallel.Tasks;
+using Elvera.Desktop.Attachment.EditField;
+using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Attachment.Interop;
+using Elvera.Desktop.Core.Onboarding;
+using Elvera.Desktop.LogsCollection.Services;
+using Elvera.Desktop.Main.Controllers.ActiveButton;
+using Elvera.Desktop.Main.Controllers.AssistantMode;
+using Elvera.Desktop.Main.Controllers.OverlayMode;
+using Elvera.Desktop.Main.Domain;
+using Elvera.Desktop.Main.Domain.ToneDetector;
+using Elvera.Desktop.Main.Feedback;
+using Elvera.Desktop.Main.Highlights;
+using Elvera.Desktop.Main.Premium;
+using Elvera.Desktop.Main.Snippets;
+using Elvera.Desktop.Main.UserInterface;
+using Elvera.Desktop.Main.UserInterface.Assistant;
+using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
+using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.Desktop.Main.Utils;
+using Elvera.Desktop.UI.Onboarding.WebOnboarding;
+using Elvera.Services.CoreApi.Session;
+using Elvera.Services.Premium;
+using Elvera.Services.Premium.ShowUpgradeCardStrategies;
+using Elvera.UI.Classic.Premium;
+using Elvera.UI.Common.Utils.Assets;
+using Elvera.Utils.Automation.UIAutomation;
+using Elvera.Utils.Disposable;
+using Elvera.Env.Utils.Clipboards;
 using Elvera.Desktop.Experimentation.Framework;
 using Elvera.Desktop.Features;
 using Elvera.Desktop.Gnar;
@@ -36,8 +66,11 @@ namespace Elvera.Desktop.Main
     {
         private const string Origin = "https://desktop.elvera.app";
 
-        public DesktopComposition(DesktopSettings settings, IDispatcher dispatcher, string dataFolder)
+        public DesktopComposition(DesktopSettings settings, IDispatcher dispatcher, string dataFolder,
+            IAutomationContext automationContext, IWindowFactory windowFactory, IAssetManager assetManager)
         {
+            _automationContext = automationContext;
+            _windowFactory = windowFactory;
             Settings = settings;
             SettingsProvider = new DesktopSettingsProvider(settings, dataFolder);
             Dispatcher = dispatcher;
@@ -67,6 +100,8 @@ namespace Elvera.Desktop.Main
             AuthSession.IdentityChanged += history.OnIdentityChanged;
             AuthManager = new AuthManager(new AuthController(AuthSession));
             ElveraHttpClient = new ElveraHttpClient(HttpClient, AuthSession.CreateHttpRequestAuthorizer(true));
+            _checkingAuthorizer = AuthSession.CreateHttpRequestAuthorizer(false);
+            AuthManager.IdentityChanged += (_, _) => RefreshCheckingCookiesAsync().DontAwait("checking cookies");
 
             Features = new FeatureAvailabilityProvider(settings.Features);
             LogCaptureController = new LogCaptureController(LoggingService, new ExperimentSettingsProvider(settings.Features),
@@ -76,6 +111,125 @@ namespace Elvera.Desktop.Main
             TicketCreator = new TicketCreator(new GBApiClient(ElveraHttpClient, new Uri(new Uri(settings.ApiUrl), "gb/")));
             BugReportingController = new JiraBugReportingController(new WebHelper(settings.PreferredBrowser), SettingsProvider,
                 new EnvironmentInformationProvider(), new BackendEnvironmentService(settings));
+            FeedbackController = new FeedbackController(windowFactory.CreateIssueReporter(TicketCreator,
+                new LogsCollector(Path.GetDirectoryName(LoggingService.LogFilePath), Path.Combine(dataFolder, "Reports")),
+                Path.Combine(dataFolder, "Reports")));
+
+            AssetManager = assetManager;
+            var upgradeCardStrategy = new ShowUpgradeCardAggregatedStrategy(SettingsProvider, Features);
+            PremiumManager = new PremiumManager(new PremiumController(upgradeCardStrategy), upgradeCardStrategy,
+                new PremiumUpgradeCardProvider(), BusinessMetricTracker);
+            AssistantModeProvider = new AssistantModeProvider(Features, new AssistantModeSettingsProvider(SettingsProvider));
+            AssistantWindowViewModel = new AssistantWindowViewModel();
+            WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
+            OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
+                Attach, dispatcher, TaskRunner);
+        }
+
+        private readonly IAutomationContext _automationContext;
+        private readonly IWindowFactory _windowFactory;
+        private readonly OptionsViewModelProvider _optionsViewModelProvider = new OptionsViewModelProvider();
+        private IAssistantWindowBase _assistantWindow;
+        private IHttpRequestAuthorizer _checkingAuthorizer;
+        private CookieContainer _checkingCookies = new CookieContainer();
+
+        public IFeedbackController FeedbackController { get; }
+
+        public IAssetManager AssetManager { get; }
+
+        public IPremiumManager PremiumManager { get; }
+
+        public IAssistantModeProvider AssistantModeProvider { get; }
+
+        public AssistantWindowViewModel AssistantWindowViewModel { get; }
+
+        public IWebOnboardingOperations WebOnboardingOperations { get; }
+
+        internal OverlayModeController OverlayModeController { get; }
+
+        /// <summary>
+        /// Makes what the app needs while it is attached to the focused field: the field's editing,
+        /// its checking session and alerts, its overlay window and underlines. Runs on the UI thread.
+        /// </summary>
+        private FieldAttachment Attach(FocusedElement element)
+        {
+            var resources = new DisposeBag();
+            var editField = new EditFieldController(element.Element, _automationContext);
+            editField.Start();
+            resources.Add(editField);
+            var session = new CapiSessionWithBatching(new CapiSession(AuthManager.AuthController, SettingsProvider,
+                new CapiMetricTracker(), _checkingCookies, TaskRunner, new CapiConnectionProvider()));
+            var alerts = new Alerts.Alerts(editField, session);
+            var checking = new ActiveCheckingContext(editField, session, alerts);
+            resources.Add(checking);
+            var fluidWindowViewModel = new FluidWindowViewModel();
+            var highlights = new FieldHighlights(editField, alerts, fluidWindowViewModel, Dispatcher);
+            resources.Add(highlights);
+            var gButton = new ActiveGButtonController(alerts, Dispatcher);
+            resources.Add(gButton);
+            var emotions = new EmotionController(checking, AssetManager, Dispatcher);
+            resources.Add(emotions);
+            var snippets = new SnippetManager(editField, session);
+            checking.SnippetsReceived += snippets.OnSnippetsReceived;
+            var fluidWindow = _windowFactory.CreateFluidWindow(fluidWindowViewModel);
+            fluidWindow.Show();
+            resources.Add(Disposable.Create(() => Dispatcher.InvokeAsync(fluidWindow.Hide)));
+            _assistantWindow ??= _windowFactory.CreateAssistantWindow(AssistantWindowViewModel);
+            var context = new OverlayModeContext
+            {
+                ElementFocusInfo = element,
+                EditFieldController = editField,
+                ActiveCheckingContext = checking,
+                Alerts = alerts,
+                HighlightsProvider = highlights,
+                Highlights = highlights,
+                FluidWindowViewModel = fluidWindowViewModel,
+                FluidWindow = fluidWindow,
+                ActiveGButtonController = gButton,
+                WindowFactory = _windowFactory,
+                AssistantWindow = _assistantWindow,
+                AssistantWindowViewModel = AssistantWindowViewModel,
+                OptionsViewModelProvider = _optionsViewModelProvider,
+                Dispatcher = Dispatcher,
+                TaskRunner = TaskRunner,
+                BusinessMetricTracker = BusinessMetricTracker,
+                FeatureAvailabilityProvider = Features,
+                AuthManager = AuthManager,
+                PremiumManager = PremiumManager,
+                WebOnboardingOperations = WebOnboardingOperations,
+                CommonSettingsProvider = SettingsProvider,
+                AssistantModeProvider = AssistantModeProvider,
+                AssetManager = AssetManager,
+                Clipboard = new Clipboard(),
+                EmotionController = emotions,
+                ToneDetectorViewModel = new DomainToneDetectorViewModel(emotions),
+                AddressedSuggestionsCounter = new AppliedSuggestionCounter(),
+                TextLengthProvider = new TextLengthProvider(checking),
+                FeedbackController = FeedbackController,
+                SnippetManager = snippets,
+                OverlayModeSwitcher = OverlayModeController,
+            };
+            checking.StartAsync().DontAwait("start checking");
+            return new FieldAttachment(context, resources);
+        }
+
+        /// <summary>
+        /// The checking service knows the user by the session's authorization, sent as cookies of
+        /// its connection; they are renewed with each identity the session takes.
+        /// </summary>
+        private async Task RefreshCheckingCookiesAsync()
+        {
+            var capi = new Uri(Settings.CapiUrl);
+            var address = new Uri("http://" + capi.Authority);
+            var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, address);
+            await _checkingAuthorizer.AddAuthHeaders(request);
+            var cookies = new CookieContainer();
+            foreach (var header in request.Headers)
+            {
+                cookies.Add(address, new Cookie(header.Key, Uri.EscapeDataString(string.Join(",", header.Value))));
+            }
+
+            _checkingCookies = cookies;
         }
 
         public DesktopSettings Settings { get; }
@@ -122,6 +276,7 @@ namespace Elvera.Desktop.Main
         {
             GlobalExceptionObserver.TrackExceptions(BusinessMetricTracker);
             var result = await AuthManager.StartAsync();
+            await RefreshCheckingCookiesAsync();
             if (!result.UserInfo.IsAnonymous)
             {
                 LogCaptureController.OnElveraAccountLoggedIn();
@@ -133,11 +288,13 @@ namespace Elvera.Desktop.Main
                     new ReleaseChannelConfiguration(null));
             }
 
+            Dispatcher.InvokeAsync(OverlayModeController.Start);
             return result;
         }
 
         public void Dispose()
         {
+            OverlayModeController.Dispose();
             UpdaterService?.Dispose();
             LogCaptureController.Dispose();
             ((IGnarClient)GnarClient).Flush().Wait(TimeSpan.FromSeconds(2));

@@ -1,5 +1,5 @@
 using Elvera.Desktop.Attachment.Focus;
-using Elvera.Desktop.LogsCollection.UI.Services;
+using Elvera.Desktop.Main.UserInterface;
 using Elvera.UI.Classic.Feedback;
 using LanguageExt;
 using NLog;
@@ -12,9 +12,9 @@ namespace Elvera.Desktop.Main.Feedback
     public sealed class FeedbackController : IFeedbackController
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
-        private readonly LogsCollectionWindowService _issueReporterWindow;
+        private readonly IIssueReporter _issueReporterWindow;
 
-        public FeedbackController(LogsCollectionWindowService issueReporterWindow)
+        public FeedbackController(IIssueReporter issueReporterWindow)
         {
             _issueReporterWindow = issueReporterWindow;
         }

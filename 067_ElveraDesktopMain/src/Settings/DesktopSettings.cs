@@ -60,6 +60,22 @@ namespace Elvera.Desktop.Main.Settings
 
         public string PreferredBrowser { get; set; } = "";
 
+        public int UpgradeCardDismissCount { get; set; }
+
+        /// <summary>
+        /// The assistant's mode the user chose, by "executable|domain".
+        /// </summary>
+        public Dictionary<string, string> AssistantModes { get; set; } = new Dictionary<string, string>();
+
+        public DateTime UpgradeCardDismissLastTime { get; set; }
+
+        public bool InlineFreePremiumUpgradeCardAcknowledged { get; set; }
+
+        /// <summary>
+        /// Where the assets (tone emoji, logos) are downloaded from.
+        /// </summary>
+        public string AssetsUrl { get; set; } = "http://127.0.0.1:5872/assets/";
+
         /// <summary>
         /// Feature gates by name, on or off; a gate not named is off.
         /// </summary>

@@ -1,10 +1,15 @@
 using System;
 using Elvera.Desktop.Attachment.Settings;
+using Elvera.Desktop.Attachment.BlockList;
 using Elvera.Desktop.Core;
+using Elvera.Desktop.Main.Controllers.AssistantMode;
 using Elvera.Desktop.Services.AppUpdater;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.Services.Common.Interfaces;
+using Elvera.Services.CoreApi.Interfaces;
+using Elvera.Services.IxtaVia.Models;
+using Elvera.Services.Premium;
 using Elvera.Services.DataApi;
 using Elvera.Services.OAuth2.Models;
 using Elvera.Utils;
@@ -18,7 +23,8 @@ namespace Elvera.Desktop.Main.Settings
     /// store is written back to the file.
     /// </summary>
     public sealed class DesktopSettingsProvider : IAuthSettingsProvider, IDapiSettingsProvider, ICapiBasicSettingsProvider,
-        ICoreSettingsProvider, IAppIdentityProvider, IUpdaterSettingsProvider
+        ICoreSettingsProvider, IAppIdentityProvider, IUpdaterSettingsProvider, ICapiSettingsProvider, ICommonSettingsProvider,
+        IPremiumSettingsProvider, IAssistantModeSettingsStorage
     {
         private const string WebView2ClientKey =
             @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
@@ -114,9 +120,64 @@ namespace Elvera.Desktop.Main.Settings
 
         public bool CheckForUpdates => Settings.CheckForUpdates;
 
+        public Uri CapiUrl => new Uri(Settings.CapiUrl);
+
+        public bool DlpEnabled => false;
+
+        public DlpConfiguration DlpConfiguration { get; } = new DlpConfiguration();
+
+        public string PreferredBrowser => Settings.PreferredBrowser;
+
+        /// <summary>
+        /// Kept in the file by "executable|domain".
+        /// </summary>
+        public System.Collections.Generic.IReadOnlyDictionary<ScopeKey, string> AssistantModes
+        {
+            get => System.Linq.Enumerable.ToDictionary(Settings.AssistantModes,
+                pair => new ScopeKey(NullIfEmpty(pair.Key.Split('|')[0]), NullIfEmpty(pair.Key.Split('|')[1])), pair => pair.Value);
+            set
+            {
+                Settings.AssistantModes = System.Linq.Enumerable.ToDictionary(value,
+                    pair => pair.Key.ExecutableName + "|" + pair.Key.Domain, pair => pair.Value);
+                Settings.Save();
+            }
+        }
+
+        public int UpgradeCardDismissCount
+        {
+            get => Settings.UpgradeCardDismissCount;
+            set
+            {
+                Settings.UpgradeCardDismissCount = value;
+                Settings.Save();
+            }
+        }
+
+        public DateTime UpgradeCardDismissLastTime
+        {
+            get => Settings.UpgradeCardDismissLastTime;
+            set
+            {
+                Settings.UpgradeCardDismissLastTime = value;
+                Settings.Save();
+            }
+        }
+
+        public bool InlineFreePremiumUpgradeCardAcknowledged
+        {
+            get => Settings.InlineFreePremiumUpgradeCardAcknowledged;
+            set
+            {
+                Settings.InlineFreePremiumUpgradeCardAcknowledged = value;
+                Settings.Save();
+            }
+        }
+
         public Uri LatestVersionFeedUrl => new Uri(new Uri(Settings.ApiUrl), "update/desktop");
 
         public string InstallerDownloadPath { get; }
+
+        private static string NullIfEmpty(string value) => string.IsNullOrEmpty(value) ? null : value;
 
         public bool IsWebView2Installed
         {

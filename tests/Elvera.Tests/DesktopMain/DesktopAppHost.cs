@@ -5,6 +5,7 @@ using AuthServer;
 using Elvera.Desktop.Main;
 using Elvera.Desktop.Main.Settings;
 using Elvera.Tests.UI;
+using Elvera.Utils.Automation.UIAutomation;
 using TrackingServer;
 
 namespace Elvera.Tests.DesktopMain
@@ -23,13 +24,17 @@ namespace Elvera.Tests.DesktopMain
             Api.Start();
             Tracking = new TrackingHttpServer(TrackingHttpServer.FreePort());
             Tracking.Start();
+            Checking = new CheckingServer.CheckingServer(CheckingServer.CheckingServer.FreePort());
+            Checking.Start();
             DataFolder = Path.Combine(Path.GetTempPath(), "elvera-desktop-" + Guid.NewGuid().ToString("N"));
             Settings = DesktopSettings.Load(Path.Combine(DataFolder, "settings.json"));
             Settings.AuthServerUrl = Auth.BaseUrl;
             Settings.ApiUrl = Api.BaseUrl.ToString();
             Settings.GnarUrl = new Uri(Tracking.BaseUrl, "gnar/").ToString();
+            Settings.CapiUrl = Checking.CapiUrl;
+            Settings.AssetsUrl = new Uri(Api.BaseUrl, "assets/").ToString();
             Settings.CheckForUpdates = false;
-            App = new DesktopComposition(Settings, new InlineDispatcher(), DataFolder);
+            App = new DesktopComposition(Settings, new InlineDispatcher(), DataFolder, AutomationContextInstance.WrapStatic(), Windows, null);
         }
 
         public AuthHttpServer Auth { get; }
@@ -37,6 +42,10 @@ namespace Elvera.Tests.DesktopMain
         public ApiHttpServer Api { get; }
 
         public TrackingHttpServer Tracking { get; }
+
+        public CheckingServer.CheckingServer Checking { get; }
+
+        public FakeWindows Windows { get; } = new FakeWindows();
 
         public string DataFolder { get; }
 
@@ -48,6 +57,7 @@ namespace Elvera.Tests.DesktopMain
         {
             App.Dispose();
             Tracking.Dispose();
+            Checking.Dispose();
             Api.Dispose();
             Auth.Dispose();
             try

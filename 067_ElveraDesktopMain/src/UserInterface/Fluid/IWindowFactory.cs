@@ -18,5 +18,11 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid
 
         Elvera.Desktop.Main.UserInterface.Assistant.IAssistantWindowBase CreateAssistantWindow(
             Elvera.Desktop.Main.UserInterface.Assistant.ViewModels.AssistantWindowViewModel viewModel);
+
+        /// <summary>
+        /// The issue reporter, whose tickets go to the ticket creator with the collected logs.
+        /// </summary>
+        IIssueReporter CreateIssueReporter(Elvera.Desktop.LogsCollection.Services.ITicketCreator ticketCreator,
+            Elvera.Desktop.LogsCollection.Services.ILogsCollector logsCollector, string workDirectory);
     }
 }

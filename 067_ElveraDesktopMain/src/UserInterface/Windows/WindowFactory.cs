@@ -1,4 +1,8 @@
+using Elvera.Desktop.LogsCollection.Services;
+using Elvera.Desktop.LogsCollection.UI.Services;
 using Elvera.Desktop.Main.UserInterface.Assistant;
+using Elvera.Utils.Dispatching;
+using ScreenCapture;
 using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
 using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
@@ -16,5 +20,28 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
         public IFluidWindow CreateFluidWindow(IFluidWindowViewModel viewModel) => new FluidWindow(viewModel);
 
         public IAssistantWindowBase CreateAssistantWindow(AssistantWindowViewModel viewModel) => new AssistantWindow(viewModel);
+
+        public IIssueReporter CreateIssueReporter(ITicketCreator ticketCreator, ILogsCollector logsCollector, string workDirectory) =>
+            new IssueReporter(new LogsCollectionWindowService(_dispatcher, new LogsCollectionMetricService(), ticketCreator,
+                logsCollector, new ScreenRecorder(), workDirectory));
+
+        private readonly IDispatcher _dispatcher;
+
+        public WindowFactory(IDispatcher dispatcher)
+        {
+            _dispatcher = dispatcher;
+        }
+
+        private sealed class IssueReporter : IIssueReporter
+        {
+            private readonly LogsCollectionWindowService _windowService;
+
+            public IssueReporter(LogsCollectionWindowService windowService)
+            {
+                _windowService = windowService;
+            }
+
+            public void Show() => _windowService.Show();
+        }
     }
 }

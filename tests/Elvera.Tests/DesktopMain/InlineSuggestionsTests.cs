@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Elvera.Desktop.Main.Controllers.OverlayMode;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.Desktop.Main.UserInterface.InlineCard;
+using UIAutomationClient;
+using UIAutomationClient.StandIn;
+using Xunit;
+
+namespace Elvera.Tests.DesktopMain
+{
+    /// <summary>
+    /// The inline cards over another application's text field, as the desktop app wires them: the
+    /// field's text is checked by the checking stand-in, a click on an alert's underline opens its
+    /// card, accepting a suggestion edits the field, dismissing takes the card and the alert away.
+    /// </summary>
+    public class InlineSuggestionsTests : IDisposable
+    {
+        private readonly DesktopAppHost _host = new DesktopAppHost();
+
+        public void Dispose() => _host.Dispose();
+
+        private static void WaitFor(Func<bool> condition, string what = "")
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition() && DateTime.UtcNow < deadline)
+            {
+                Thread.Sleep(20);
+            }
+
+            Assert.True(condition(), what);
+        }
+
+        private HighlightGroupAlertViewModel Underline() =>
+            _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null)?.FluidWindowViewModel
+                .HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().FirstOrDefault();
+
+        private InlineAlertCardViewModel OpenCard(HighlightGroupAlertViewModel underline)
+        {
+            _host.Windows.FluidWindow.Click(underline);
+            var window = _host.Windows.CardWindows.Last();
+            Assert.True(window.IsShown);
+            return Assert.IsType<InlineAlertCardViewModel>(window.Card);
+        }
+
+        [Fact]
+        public async Task AcceptedSuggestionEditsTheFieldAndDismissRemovesTheCard()
+        {
+            await _host.App.StartAsync();
+            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
+            var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
+            {
+                ProcessId = 1,
+                Text = "I saw the the cat.",
+                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
+            });
+            try
+            {
+                UiDesktop.Focus(field);
+                WaitFor(() => Underline() != null);
+
+                var card = OpenCard(Underline());
+                Assert.Equal("the the", card.Alert.Fields.HighlightText);
+                card.AcceptCommand.Execute(null);
+
+                Assert.Equal("I saw the cat.", field.Text);
+                Assert.False(_host.Windows.CardWindows.Last().IsShown);
+                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
+
+                field.Select(field.Text.Length, 0);
+                field.Type(" It is is late.");
+                WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
+                var second = OpenCard(Underline());
+                second.DismissCommand.Execute(null);
+
+                Assert.False(_host.Windows.CardWindows.Last().IsShown);
+                Assert.Null(Underline());
+                Assert.Equal("I saw the cat. It is is late.", field.Text);
+                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
+            }
+            finally
+            {
+                window.Remove(field);
+                UiDesktop.Root.Remove(window);
+            }
+        }
+    }
+}
