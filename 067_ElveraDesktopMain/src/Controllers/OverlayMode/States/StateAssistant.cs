@@ -101,6 +101,16 @@ internal class StateAssistant : State, SuggestionsModule.IAssistantControllerLis
             Option<SDUIComponentId>.None, withAdvancedIssues: true);
 
     /// <summary>
+    /// Opens the assistant on the initial alert, or on the alert of the initial card.
+    /// </summary>
+    public override State? OnStateEnter()
+    {
+        var initialAlert = _initialAlert.IsSome || _initialCard.IsNone ? _initialAlert : GetAlert();
+        _assistantUIController.OnStart(_assistantShowSource, initialAlert, _withEmotionCardOpened, _withAdvancedIssues);
+        return null;
+    }
+
+    /// <summary>
     /// Stops this instance's controller on leave, because the next state creates its own
     /// controller.
     /// </summary>
