@@ -8,6 +8,7 @@ using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.TextChecking.Suggestions;
 using LanguageExt;
 using static LanguageExt.Prelude;
+using Elvera.Domain.TextChecking.Alerts;
 
 namespace Elvera.Desktop.Main.Alerts;
 
@@ -127,7 +128,7 @@ public sealed class OptimizedRenderableAlertCollection : IRenderableAlertCollect
     /// </summary>
     public Option<RenderableAlert> FindAlert(AlertId id)
     {
-        return _lookup.TryGetValue(id);
+        return _lookup.TryGetValue(id, out var alert) ? Some(alert) : None;
     }
 
     /// <summary>

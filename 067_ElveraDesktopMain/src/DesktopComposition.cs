@@ -1,0 +1,304 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Elvera.Common.Abstractions;
+using Elvera.Common.Parallel.Tasks;
+using Elvera.Desktop.Attachment.EditField;
+using Elvera.Desktop.Attachment.Focus;
+using Elvera.Desktop.Attachment.Interop;
+using Elvera.Desktop.Core.Onboarding;
+using Elvera.Desktop.LogsCollection.Services;
+using Elvera.Desktop.Main.Controllers.ActiveButton;
+using Elvera.Desktop.Main.Controllers.AssistantMode;
+using Elvera.Desktop.Main.Controllers.OverlayMode;
+using Elvera.Desktop.Main.Domain;
+using Elvera.Desktop.Main.Domain.ToneDetector;
+using Elvera.Desktop.Main.Feedback;
+using Elvera.Desktop.Main.Highlights;
+using Elvera.Desktop.Main.Premium;
+using Elvera.Desktop.Main.Snippets;
+using Elvera.Desktop.Main.UserInterface;
+using Elvera.Desktop.Main.UserInterface.Assistant;
+using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
+using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.Desktop.Main.Utils;
+using Elvera.Desktop.UI.Onboarding.WebOnboarding;
+using Elvera.Services.CoreApi.Session;
+using Elvera.Services.Premium;
+using Elvera.Services.Premium.ShowUpgradeCardStrategies;
+using Elvera.UI.Classic.Premium;
+using Elvera.UI.Common.Utils.Assets;
+using Elvera.Utils.Automation.UIAutomation;
+using Elvera.Utils.Disposable;
+using Elvera.Env.Utils.Clipboards;
+using Elvera.Desktop.Experimentation.Framework;
+using Elvera.Desktop.Features;
+using Elvera.Desktop.Gnar;
+using Elvera.Desktop.Main.BugReporting;
+using Elvera.Desktop.Main.Controllers;
+using Elvera.Desktop.Main.Settings;
+using Elvera.Desktop.Services.AppUpdater;
+using Elvera.Desktop.Services.BackendEnvironment;
+using Elvera.Desktop.Services.Logging;
+using Elvera.Services.Auth;
+using Elvera.Services.Auth.Data;
+using Elvera.Services.Common.Interfaces;
+using Elvera.Services.IxtaVia;
+using Elvera.Services.OAuth2;
+using Elvera.Tracking;
+using Elvera.Tracking.Gnar;
+using Elvera.Utils;
+using Elvera.Utils.Dispatching;
+using Elvera.Utils.Pipes;
+
+namespace Elvera.Desktop.Main
+{
+    /// <summary>
+    /// The desktop app's composition: it creates the services with their settings and the
+    /// controllers over them, and starts them. The program makes one over the UI thread's
+    /// dispatcher; nothing here needs a window until a controller shows one.
+    /// </summary>
+    public sealed class DesktopComposition : IDisposable
+    {
+        private const string Origin = "https://desktop.elvera.app";
+
+        public DesktopComposition(DesktopSettings settings, IDispatcher dispatcher, string dataFolder,
+            IAutomationContext automationContext, IWindowFactory windowFactory, IAssetManager assetManager)
+        {
+            _automationContext = automationContext;
+            _windowFactory = windowFactory;
+            Settings = settings;
+            SettingsProvider = new DesktopSettingsProvider(settings, dataFolder);
+            Dispatcher = dispatcher;
+            TaskRunner = new TaskRunner();
+            DateTimeProvider = new DateTimeProvider();
+            LoggingService = new LoggingService(Path.Combine(dataFolder, "Logs"));
+            InfoStorage = new InfoStorage();
+            HttpClient = new HttpClient();
+
+            GnarClient = new GnarClient(
+                GnarClientEnvironment.createForNewInstance(ContainerId.deriveFromString(settings.ContainerId), "desktop",
+                    settings.ClientVersion, false),
+                GnarConfig.FromBaseUrl(new Uri(settings.GnarUrl), Origin));
+            var gnar = new WinExtensionGnarClient(GnarClient);
+            BusinessMetricTracker = new BusinessMetricTracker(gnar);
+            var authMetrics = new AuthMetricTracker(gnar);
+
+            var bramemexTokens = new BramemexTokenManager(SettingsProvider, authMetrics);
+            var history = new AuthHistoryTracker();
+            var authSession = new AuthSession(SettingsProvider, new AuthHttpClientBuilder(), HttpClient, authMetrics, authMetrics,
+                history, TaskRunner, InfoStorage, bramemexTokens, DateTimeProvider, new NamedPipeServerStreamFactory());
+            var oAuth2Service = new OAuth2AuthorizationService(SettingsProvider, HttpClient);
+            var oAuth2Session = new OAuth2AuthSession(authMetrics, SettingsProvider, TaskRunner, InfoStorage,
+                new OAuth2TokensManager(oAuth2Service, authMetrics), oAuth2Service, DateTimeProvider);
+            AuthSession = new OAuth2FallbackSession(authMetrics, SettingsProvider, oAuth2Session, authSession, TaskRunner,
+                InfoStorage, oAuth2Service, bramemexTokens, DateTimeProvider);
+            AuthSession.IdentityChanged += history.OnIdentityChanged;
+            AuthManager = new AuthManager(new AuthController(AuthSession));
+            ElveraHttpClient = new ElveraHttpClient(HttpClient, AuthSession.CreateHttpRequestAuthorizer(true));
+            _checkingAuthorizer = AuthSession.CreateHttpRequestAuthorizer(false);
+            AuthManager.IdentityChanged += (_, _) => RefreshCheckingCookiesAsync().DontAwait("checking cookies");
+
+            Features = new FeatureAvailabilityProvider(settings.Features);
+            LogCaptureController = new LogCaptureController(LoggingService, new ExperimentSettingsProvider(settings.Features),
+                new DetailedSystemInformationService(new EnvironmentInformationProvider()),
+                new UserInformationService(AuthManager), new CrashEventLogsService("Elvera.Desktop.exe", TimeSpan.FromDays(7)),
+                new NativeInteropFactory(), SettingsProvider, SettingsProvider);
+            TicketCreator = new TicketCreator(new GBApiClient(ElveraHttpClient, new Uri(new Uri(settings.ApiUrl), "gb/")));
+            BugReportingController = new JiraBugReportingController(new WebHelper(settings.PreferredBrowser), SettingsProvider,
+                new EnvironmentInformationProvider(), new BackendEnvironmentService(settings));
+            FeedbackController = new FeedbackController(windowFactory.CreateIssueReporter(TicketCreator,
+                new LogsCollector(Path.GetDirectoryName(LoggingService.LogFilePath), Path.Combine(dataFolder, "Reports")),
+                Path.Combine(dataFolder, "Reports")));
+
+            AssetManager = assetManager;
+            var upgradeCardStrategy = new ShowUpgradeCardAggregatedStrategy(SettingsProvider, Features);
+            PremiumManager = new PremiumManager(new PremiumController(upgradeCardStrategy), upgradeCardStrategy,
+                new PremiumUpgradeCardProvider(), BusinessMetricTracker);
+            AssistantModeProvider = new AssistantModeProvider(Features, new AssistantModeSettingsProvider(SettingsProvider));
+            AssistantWindowViewModel = new AssistantWindowViewModel();
+            WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
+            OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
+                Attach, dispatcher, TaskRunner);
+        }
+
+        private readonly IAutomationContext _automationContext;
+        private readonly IWindowFactory _windowFactory;
+        private readonly OptionsViewModelProvider _optionsViewModelProvider = new OptionsViewModelProvider();
+        private IAssistantWindowBase _assistantWindow;
+        private IHttpRequestAuthorizer _checkingAuthorizer;
+        private CookieContainer _checkingCookies = new CookieContainer();
+
+        public IFeedbackController FeedbackController { get; }
+
+        public IAssetManager AssetManager { get; }
+
+        public IPremiumManager PremiumManager { get; }
+
+        public IAssistantModeProvider AssistantModeProvider { get; }
+
+        public AssistantWindowViewModel AssistantWindowViewModel { get; }
+
+        public IWebOnboardingOperations WebOnboardingOperations { get; }
+
+        internal OverlayModeController OverlayModeController { get; }
+
+        /// <summary>
+        /// Makes what the app needs while it is attached to the focused field: the field's editing,
+        /// its checking session and alerts, its overlay window and underlines. Runs on the UI thread.
+        /// </summary>
+        private FieldAttachment Attach(FocusedElement element)
+        {
+            var resources = new DisposeBag();
+            var editField = new EditFieldController(element.Element, _automationContext);
+            editField.Start();
+            resources.Add(editField);
+            var session = new CapiSessionWithBatching(new CapiSession(AuthManager.AuthController, SettingsProvider,
+                new CapiMetricTracker(), _checkingCookies, TaskRunner, new CapiConnectionProvider()));
+            var alerts = new Alerts.Alerts(editField, session);
+            var checking = new ActiveCheckingContext(editField, session, alerts);
+            resources.Add(checking);
+            var fluidWindowViewModel = new FluidWindowViewModel();
+            var highlights = new FieldHighlights(editField, alerts, fluidWindowViewModel, Dispatcher);
+            resources.Add(highlights);
+            var gButton = new ActiveGButtonController(alerts, Dispatcher);
+            resources.Add(gButton);
+            var emotions = new EmotionController(checking, AssetManager, Dispatcher);
+            resources.Add(emotions);
+            var snippets = new SnippetManager(editField, session);
+            checking.SnippetsReceived += snippets.OnSnippetsReceived;
+            var fluidWindow = _windowFactory.CreateFluidWindow(fluidWindowViewModel);
+            fluidWindow.Show();
+            resources.Add(Disposable.Create(() => Dispatcher.InvokeAsync(fluidWindow.Hide)));
+            _assistantWindow ??= _windowFactory.CreateAssistantWindow(AssistantWindowViewModel);
+            var context = new OverlayModeContext
+            {
+                ElementFocusInfo = element,
+                EditFieldController = editField,
+                ActiveCheckingContext = checking,
+                Alerts = alerts,
+                HighlightsProvider = highlights,
+                Highlights = highlights,
+                FluidWindowViewModel = fluidWindowViewModel,
+                FluidWindow = fluidWindow,
+                ActiveGButtonController = gButton,
+                WindowFactory = _windowFactory,
+                AssistantWindow = _assistantWindow,
+                AssistantWindowViewModel = AssistantWindowViewModel,
+                OptionsViewModelProvider = _optionsViewModelProvider,
+                Dispatcher = Dispatcher,
+                TaskRunner = TaskRunner,
+                BusinessMetricTracker = BusinessMetricTracker,
+                FeatureAvailabilityProvider = Features,
+                AuthManager = AuthManager,
+                PremiumManager = PremiumManager,
+                WebOnboardingOperations = WebOnboardingOperations,
+                CommonSettingsProvider = SettingsProvider,
+                AssistantModeProvider = AssistantModeProvider,
+                AssetManager = AssetManager,
+                Clipboard = new Clipboard(),
+                EmotionController = emotions,
+                ToneDetectorViewModel = new DomainToneDetectorViewModel(emotions),
+                AddressedSuggestionsCounter = new AppliedSuggestionCounter(),
+                TextLengthProvider = new TextLengthProvider(checking),
+                FeedbackController = FeedbackController,
+                SnippetManager = snippets,
+                OverlayModeSwitcher = OverlayModeController,
+            };
+            checking.StartAsync().DontAwait("start checking");
+            return new FieldAttachment(context, resources);
+        }
+
+        /// <summary>
+        /// The checking service knows the user by the session's authorization, sent as cookies of
+        /// its connection; they are renewed with each identity the session takes.
+        /// </summary>
+        private async Task RefreshCheckingCookiesAsync()
+        {
+            var capi = new Uri(Settings.CapiUrl);
+            var address = new Uri("http://" + capi.Authority);
+            var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get, address);
+            await _checkingAuthorizer.AddAuthHeaders(request);
+            var cookies = new CookieContainer();
+            foreach (var header in request.Headers)
+            {
+                cookies.Add(address, new Cookie(header.Key, Uri.EscapeDataString(string.Join(",", header.Value))));
+            }
+
+            _checkingCookies = cookies;
+        }
+
+        public DesktopSettings Settings { get; }
+
+        public DesktopSettingsProvider SettingsProvider { get; }
+
+        public IDispatcher Dispatcher { get; }
+
+        public ITaskRunner TaskRunner { get; }
+
+        public IDateTimeProvider DateTimeProvider { get; }
+
+        public LoggingService LoggingService { get; }
+
+        public IInfoStorage InfoStorage { get; }
+
+        public HttpClient HttpClient { get; }
+
+        public GnarClient GnarClient { get; }
+
+        public BusinessMetricTracker BusinessMetricTracker { get; }
+
+        public OAuth2FallbackSession AuthSession { get; }
+
+        public AuthManager AuthManager { get; }
+
+        public ElveraHttpClient ElveraHttpClient { get; }
+
+        public FeatureAvailabilityProvider Features { get; }
+
+        public IUpdaterService UpdaterService { get; private set; }
+
+        internal LogCaptureController LogCaptureController { get; }
+
+        public TicketCreator TicketCreator { get; }
+
+        public IBugReportingController BugReportingController { get; }
+
+        /// <summary>
+        /// Opens the stored session (an anonymous one when none is stored), then starts the
+        /// update checks.
+        /// </summary>
+        public async Task<AuthResult> StartAsync()
+        {
+            GlobalExceptionObserver.TrackExceptions(BusinessMetricTracker);
+            var result = await AuthManager.StartAsync();
+            await RefreshCheckingCookiesAsync();
+            if (!result.UserInfo.IsAnonymous)
+            {
+                LogCaptureController.OnElveraAccountLoggedIn();
+            }
+
+            if (SettingsProvider.CheckForUpdates)
+            {
+                UpdaterService = new UpdaterServiceSlim(SettingsProvider, new ListenerCollection<IAppUpdaterListener>(),
+                    new ReleaseChannelConfiguration(null));
+            }
+
+            Dispatcher.InvokeAsync(OverlayModeController.Start);
+            return result;
+        }
+
+        public void Dispose()
+        {
+            OverlayModeController.Dispose();
+            UpdaterService?.Dispose();
+            LogCaptureController.Dispose();
+            ((IGnarClient)GnarClient).Flush().Wait(TimeSpan.FromSeconds(2));
+            GnarClient.Dispose();
+        }
+    }
+}
