@@ -69,11 +69,15 @@ namespace AddInApiServer
             {
                 ["words"] = words,
                 ["priceOfferId"] = offer,
-                ["options"] = new JArray(Turnarounds.Select(t => Option(t, words, t.PerWord))),
-                ["clarityOptions"] = new JArray(Turnarounds.Select(t => Option(t, words, t.PerWord + ClarityPerWord))),
+                ["options"] = new JArray(Offered(words).Select(t => Option(t, words, t.PerWord))),
+                ["clarityOptions"] = new JArray(Offered(words).Select(t => Option(t, words, t.PerWord + ClarityPerWord))),
                 ["userInputs"] = new JObject()
             }.ToString());
         }
+
+        /// <summary>The order form shows three turnarounds: the three cheapest that take the word count.</summary>
+        private static IEnumerable<(string Type, string Label, int Hours, double PerWord, int MaxWords)> Offered(int words) =>
+            Turnarounds.Where(t => words <= t.MaxWords).OrderBy(t => t.PerWord).Take(3);
 
         private static JObject Option((string Type, string Label, int Hours, double PerWord, int MaxWords) t, int words, double perWord) => new JObject
         {

@@ -40,20 +40,22 @@ namespace Elvera.Tests.Api
 
             TurnaroundOptionsResponse options = Assert.IsType<ProofitTurnaroundOptions.Success>(offered).Item;
             Assert.Equal(400, options.WordsCount);
-            Assert.False(options.Options.Instant.Value.IsAvailable);
-            Assert.True(options.Options.ThreeHours.Value.IsAvailable);
-            Assert.Equal(24.0, options.Options.ThreeHours.Value.Price);
+            // Three turnarounds are offered: the cheapest three that take 400 words.
+            Assert.Null(options.Options.Instant);
+            Assert.Null(options.Options.ThreeHours);
+            Assert.True(options.Options.SixHours.Value.IsAvailable);
+            Assert.Equal(20.0, options.Options.SixHours.Value.Price);
 
-            var job = new DoxApiCreateJobOptions(400, options.PriceOfferId, TurnaroundOptionType.ThreeHours, new FileInfo(document), new UserInputs(null, null, null, null), false);
+            var job = new DoxApiCreateJobOptions(400, options.PriceOfferId, TurnaroundOptionType.SixHours, new FileInfo(document), new UserInputs(null, null, null, null), false);
             ProofitCreateJob created = FSharpAsync.RunSynchronously(Client().CreateJob(job, auth), null, null);
 
             ProofitCreateJobSuccess success = Assert.IsType<ProofitCreateJob.Success>(created).Item;
-            Assert.Equal(3.0, (success.DueDate - success.EstimatedDate).TotalHours, 1);
-            Assert.Equal("ThreeHours", server.Orders.Jobs.Single().Turnaround);
+            Assert.Equal(6.0, (success.DueDate - success.EstimatedDate).TotalHours, 1);
+            Assert.Equal("SixHours", server.Orders.Jobs.Single().Turnaround);
 
             // The same offer for a document of another length is refused as a word-count discrepancy.
             File.WriteAllText(document, "only three words");
-            var wrong = new DoxApiCreateJobOptions(400, options.PriceOfferId, TurnaroundOptionType.ThreeHours, new FileInfo(document), new UserInputs(null, null, null, null), false);
+            var wrong = new DoxApiCreateJobOptions(400, options.PriceOfferId, TurnaroundOptionType.SixHours, new FileInfo(document), new UserInputs(null, null, null, null), false);
             Assert.True(FSharpAsync.RunSynchronously(Client().CreateJob(wrong, auth), null, null).IsWordCountDiscrepancy);
         }
     }
