@@ -42,6 +42,7 @@ using Elvera.Desktop.Main.BugReporting;
 using Elvera.Desktop.Main.Controllers;
 using Elvera.Desktop.Main.Settings;
 using Elvera.Desktop.Services.AppUpdater;
+using Elvera.Desktop.Services.ApplicationRecovery;
 using Elvera.Desktop.Services.BackendEnvironment;
 using Elvera.Desktop.Services.Logging;
 using Elvera.Services.Auth;
@@ -67,7 +68,8 @@ namespace Elvera.Desktop.Main
         private const string Origin = "https://desktop.elvera.app";
 
         public DesktopComposition(DesktopSettings settings, IDispatcher dispatcher, string dataFolder,
-            IAutomationContext automationContext, IWindowFactory windowFactory, IAssetManager assetManager)
+            IAutomationContext automationContext, IWindowFactory windowFactory, IAssetManager assetManager,
+            LoggingService loggingService = null, ApplicationRecoveryService recoveryService = null)
         {
             _automationContext = automationContext;
             _windowFactory = windowFactory;
@@ -76,7 +78,7 @@ namespace Elvera.Desktop.Main
             Dispatcher = dispatcher;
             TaskRunner = new TaskRunner();
             DateTimeProvider = new DateTimeProvider();
-            LoggingService = new LoggingService(Path.Combine(dataFolder, "Logs"));
+            LoggingService = loggingService ?? new LoggingService(Path.Combine(dataFolder, "Logs"));
             InfoStorage = new InfoStorage();
             HttpClient = new HttpClient();
 
@@ -104,6 +106,8 @@ namespace Elvera.Desktop.Main
             AuthManager.IdentityChanged += (_, _) => RefreshCheckingCookiesAsync().DontAwait("checking cookies");
 
             Features = new FeatureAvailabilityProvider(settings.Features);
+            // The crash observer restarts the app only while the feature switches allow it.
+            recoveryService?.SetFeatureAvailabilityProvider(Features);
             LogCaptureController = new LogCaptureController(LoggingService, new ExperimentSettingsProvider(settings.Features),
                 new DetailedSystemInformationService(new EnvironmentInformationProvider()),
                 new UserInformationService(AuthManager), new CrashEventLogsService("Elvera.Desktop.exe", TimeSpan.FromDays(7)),

@@ -4,6 +4,7 @@ using AddInApiServer;
 using AuthServer;
 using Elvera.Desktop.Main;
 using Elvera.Desktop.Main.Settings;
+using Elvera.Desktop.Services.ApplicationRecovery;
 using Elvera.Tests.UI;
 using Elvera.Utils.Automation.UIAutomation;
 using TrackingServer;
@@ -27,14 +28,23 @@ namespace Elvera.Tests.DesktopMain
             Checking = new CheckingServer.CheckingServer(CheckingServer.CheckingServer.FreePort());
             Checking.Start();
             DataFolder = Path.Combine(Path.GetTempPath(), "elvera-desktop-" + Guid.NewGuid().ToString("N"));
-            Settings = DesktopSettings.Load(Path.Combine(DataFolder, "settings.json"));
-            Settings.AuthServerUrl = Auth.BaseUrl;
-            Settings.ApiUrl = Api.BaseUrl.ToString();
-            Settings.GnarUrl = new Uri(Tracking.BaseUrl, "gnar/").ToString();
-            Settings.CapiUrl = Checking.CapiUrl;
-            Settings.AssetsUrl = new Uri(Api.BaseUrl, "assets/").ToString();
-            Settings.CheckForUpdates = false;
-            App = new DesktopComposition(Settings, new InlineDispatcher(), DataFolder, AutomationContextInstance.WrapStatic(), Windows, null);
+            var settings = DesktopSettings.Load(Path.Combine(DataFolder, "settings.json"));
+            settings.AuthServerUrl = Auth.BaseUrl;
+            settings.ApiUrl = Api.BaseUrl.ToString();
+            settings.GnarUrl = new Uri(Tracking.BaseUrl, "gnar/").ToString();
+            settings.CapiUrl = Checking.CapiUrl;
+            settings.AssetsUrl = new Uri(Api.BaseUrl, "assets/").ToString();
+            settings.CheckForUpdates = false;
+            settings.Save();
+
+            // As the program starts: the guard (named per host), the settings file, the composition.
+            Start = new DesktopStart(new string[0], DataFolder, new NoRestart(), "Elvera.Desktop.Test." + Guid.NewGuid().ToString("N"));
+            if (!Start.TryBegin(observeCrashes: false))
+            {
+                throw new InvalidOperationException("The start did not take its guard");
+            }
+
+            App = Start.Compose(new InlineDispatcher(), AutomationContextInstance.WrapStatic(), Windows, null);
         }
 
         public AuthHttpServer Auth { get; }
@@ -49,13 +59,26 @@ namespace Elvera.Tests.DesktopMain
 
         public string DataFolder { get; }
 
-        public DesktopSettings Settings { get; }
+        public DesktopSettings Settings => Start.Settings;
+
+        public DesktopStart Start { get; }
 
         public DesktopComposition App { get; }
+
+        /// <summary>
+        /// The crash observer is not attached in tests, so nothing restarts.
+        /// </summary>
+        internal sealed class NoRestart : IRestartApplicationHandler
+        {
+            public void StartNewApplication(string fileName, string arguments) => throw new InvalidOperationException(fileName);
+
+            public void ShutdownApplication() => throw new InvalidOperationException("shutdown");
+        }
 
         public void Dispose()
         {
             App.Dispose();
+            Start.Dispose();
             Tracking.Dispose();
             Checking.Dispose();
             Api.Dispose();

@@ -39,8 +39,10 @@ namespace Elvera.Tests.DesktopMain
 
         public IAssistantWindowBase CreateAssistantWindow(AssistantWindowViewModel viewModel) => null;
 
+        public FakeIssueReporter IssueReporter { get; } = new FakeIssueReporter();
+
         public IIssueReporter CreateIssueReporter(ITicketCreator ticketCreator, ILogsCollector logsCollector, string workDirectory) =>
-            new FakeIssueReporter();
+            IssueReporter;
     }
 
     internal sealed class FakeIssueReporter : IIssueReporter

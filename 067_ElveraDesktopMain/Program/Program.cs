@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Elvera.Desktop.Main;
+using Elvera.Desktop.Services.ApplicationRecovery;
+using Elvera.Desktop.Main.UserInterface.Windows;
+using Elvera.UI.Common.Utils.Assets;
+using Elvera.Utils.Automation.UIAutomation;
+using Elvera.Utils.Dispatching;
+using NLog;
+
+namespace Elvera.Desktop.Program
+{
+    /// <summary>
+    /// The desktop app's entry. Arguments: "recovery-restart restartErrorType=… restartReason=…"
+    /// when the crash observer restarts it; "--data=&lt;folder&gt;" to keep settings and logs
+    /// elsewhere than %AppData%\Elvera.
+    /// </summary>
+    public static class Program
+    {
+        private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            var dataArg = args.FirstOrDefault(arg => arg.StartsWith("--data=", StringComparison.Ordinal));
+            var dataFolder = dataArg != null
+                ? dataArg.Substring("--data=".Length)
+                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Elvera");
+
+            var start = new DesktopStart(args, dataFolder, new RestartApplicationHandler());
+            if (!start.TryBegin())
+            {
+                return 0;
+            }
+
+            var app = new App();
+            app.InitializeComponent();
+            var dispatcher = new DispatcherWrapper(app.Dispatcher);
+            using (var composition = start.Compose(dispatcher, AutomationContextInstance.WrapStatic(),
+                       new WindowFactory(dispatcher), new AssetManager(new Uri(start.Settings.AssetsUrl), new HttpClient())))
+            using (var icon = new NotificationIcon(new Main.UserInterface.IconMenu.IconMenu(composition, app.Shutdown)))
+            {
+                app.Startup += (_, _) => StartAsync(composition);
+                return app.Run();
+            }
+        }
+
+        private static async void StartAsync(DesktopComposition composition)
+        {
+            try
+            {
+                var result = await composition.StartAsync();
+                _logger.Info("Started, signed in as {0}", result.UserInfo.IsAnonymous ? "anonymous" : result.UserInfo.Email);
+            }
+            catch (Exception exception)
+            {
+                _logger.Error(exception, "The app could not start its services");
+            }
+        }
+    }
+}

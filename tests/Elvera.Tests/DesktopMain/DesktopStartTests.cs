@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Elvera.Desktop.Main;
+using Elvera.Desktop.Main.UserInterface.IconMenu;
+using Xunit;
+
+namespace Elvera.Tests.DesktopMain
+{
+    /// <summary>
+    /// The program's start as far as it runs without WPF: the one-instance guard, the settings file,
+    /// the composition started against the stand-ins, and the icon menu over it.
+    /// </summary>
+    public class DesktopStartTests : IDisposable
+    {
+        private readonly DesktopAppHost _host = new DesktopAppHost();
+
+        public void Dispose() => _host.Dispose();
+
+        [Fact]
+        public async Task StartTakesTheGuardReadsItsSettingsAndStartsTheServicesAgainstTheStandIns()
+        {
+            Assert.Equal(Path.Combine(_host.DataFolder, "settings.json"), _host.Settings.FilePath);
+            Assert.Equal(_host.Checking.CapiUrl, _host.Settings.CapiUrl);
+
+            var result = await _host.App.StartAsync();
+
+            Assert.True(result.UserInfo.IsAnonymous);
+            Assert.Equal(Elvera.Services.Auth.Data.AuthStatus.Anonymous, _host.App.AuthManager.AuthStatus);
+
+            // A second instance under the same guard name, started from another thread, ends at once.
+            var guardName = "Elvera.Desktop.Test." + Guid.NewGuid().ToString("N");
+            using (var first = new DesktopStart(new string[0], _host.DataFolder, new DesktopAppHost.NoRestart(), guardName))
+            {
+                Assert.True(first.TryBegin(observeCrashes: false));
+                var secondBegan = await Task.Run(() =>
+                {
+                    using (var second = new DesktopStart(new string[0], _host.DataFolder, new DesktopAppHost.NoRestart(), guardName))
+                    {
+                        return second.TryBegin(observeCrashes: false);
+                    }
+                });
+                Assert.False(secondBegan);
+            }
+        }
+
+        [Fact]
+        public async Task IconMenuTogglesLogCaptureAndOpensTheIssueReporter()
+        {
+            await _host.App.StartAsync();
+            var quit = 0;
+            var menu = new IconMenu(_host.App, () => quit++);
+            IconMenuItem Item(string title) => menu.Items.Single(item => item.Title().StartsWith(title, StringComparison.Ordinal));
+
+            Assert.Equal("Sign in…", menu.Items[0].Title());
+            Assert.False(Item("Sign out").IsEnabled());
+
+            var capture = Item("Capture logs");
+            Assert.False(capture.IsChecked());
+            capture.Click();
+            Assert.True(capture.IsChecked());
+            Assert.True(_host.App.LoggingService.IsFileLoggingEnabled);
+            capture.Click();
+            Assert.False(capture.IsChecked());
+            Assert.False(_host.App.LoggingService.IsFileLoggingEnabled);
+
+            Item("Report an issue").Click();
+            Assert.Equal(1, _host.Windows.IssueReporter.Shown);
+
+            Item("Quit").Click();
+            Assert.Equal(1, quit);
+        }
+    }
+}
