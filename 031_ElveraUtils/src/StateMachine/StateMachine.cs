@@ -25,6 +25,11 @@ namespace Elvera.Utils.StateMachine
         private TState _currentState;
 
         /// <summary>
+        /// The state the machine is in now (read by hosts and tests; moves only by transitions).
+        /// </summary>
+        public TState CurrentState => _currentState;
+
+        /// <summary>
         /// Applies the event to the current state; a returned state is entered, and so is each
         /// state that entering returns. The state left hears of it first.
         /// </summary>

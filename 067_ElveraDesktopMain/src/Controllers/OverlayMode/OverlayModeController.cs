@@ -40,6 +40,11 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
         /// </summary>
         public Option<OverlayModeContext> Context => _attachment.Map(attachment => attachment.Context);
 
+        /// <summary>
+        /// The overlay's mode now: inline, assistant, Cheetah, disabled, or final while detached.
+        /// </summary>
+        internal State CurrentState => _stateMachine.CurrentState;
+
         public void Start()
         {
             _focusTracker.FocusedElementChanged += OnFocusedElementChanged;

@@ -85,6 +85,11 @@ internal class StateAssistant : State, SuggestionsModule.IAssistantControllerLis
             _context.SDUIActionsProvider, _context.Clipboard, _context.Brand);
     }
 
+    /// <summary>
+    /// The panel's controller, which the assistant's cards act through.
+    /// </summary>
+    internal SuggestionsModule.AssistantUIController Controller => _assistantUIController;
+
     public static StateAssistant CreateAssistantWithEmotionCardOpened(OverlayModeContext context)
         => new StateAssistant(context, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None,
             Option<SDUIComponentId>.None, withAdvancedIssues: true);

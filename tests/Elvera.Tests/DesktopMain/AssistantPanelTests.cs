@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Elvera.Desktop.Main.Controllers.OverlayMode;
+using Elvera.Desktop.Main.Controllers.OverlayMode.States;
+using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using UIAutomationClient;
+using UIAutomationClient.StandIn;
+using Xunit;
+
+namespace Elvera.Tests.DesktopMain
+{
+    /// <summary>
+    /// The assistant panel over a stand-in text field: the G button opens it on the field's first
+    /// alert, the card's actions apply and dismiss through the panel's controller (the card views,
+    /// WPF objects, are not made here), and hiding it returns to the inline underlines.
+    /// </summary>
+    public class AssistantPanelTests : IDisposable
+    {
+        private readonly DesktopAppHost _host = new DesktopAppHost();
+
+        public void Dispose() => _host.Dispose();
+
+        private static void WaitFor(Func<bool> condition, string what = "")
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!condition() && DateTime.UtcNow < deadline)
+            {
+                Thread.Sleep(20);
+            }
+
+            Assert.True(condition(), what);
+        }
+
+        private OverlayModeContext Context => _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
+
+        private int Underlines() =>
+            Context?.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().Count() ?? 0;
+
+        [Fact]
+        public async Task GButtonOpensThePanelWhoseCardsApplyAndDismissAndHideReturnsInline()
+        {
+            await _host.App.StartAsync();
+            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
+            var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
+            {
+                ProcessId = 1,
+                Text = "I saw the the cat. It is is late.",
+                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
+            });
+            try
+            {
+                UiDesktop.Focus(field);
+                WaitFor(() => Underlines() == 2, "two underlines");
+                Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
+
+                _host.App.OverlayModeController.OnGButtonClick();
+                var assistant = Assert.IsType<StateAssistant>(_host.App.OverlayModeController.CurrentState);
+                var panel = _host.App.AssistantWindowViewModel;
+                Assert.True(panel.IsOpen);
+                var revision = Assert.IsType<RevisionViewModel>(panel.AssistantContent);
+
+                // The deck opens on the first alert; its card's accept applies the suggestion.
+                var first = assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null);
+                Assert.Equal("the the", first.Fields.HighlightText);
+                Assert.True(assistant.Controller.OnApplySuggestion(first.Id, 0));
+                Assert.Equal("I saw the cat. It is is late.", field.Text);
+                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
+
+                // The card view plays its transition and says when it is over; the next card shows.
+                Assert.NotNull(revision.TransitionArgs);
+                revision.TransitionArgs.TransitionOver?.Invoke();
+                WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
+
+                assistant.Controller.OnDismissAlert();
+                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
+                Assert.Equal("I saw the cat. It is is late.", field.Text);
+
+                _host.App.OverlayModeController.OnAssistantHide();
+                Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
+                Assert.False(panel.IsOpen);
+                Assert.Null(panel.AssistantContent);
+                WaitFor(() => Underlines() == 0, "no underlines left");
+            }
+            finally
+            {
+                window.Remove(field);
+                UiDesktop.Root.Remove(window);
+            }
+        }
+    }
+}
