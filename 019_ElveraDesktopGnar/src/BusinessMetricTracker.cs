@@ -81,6 +81,10 @@ namespace Elvera.Desktop.Gnar
 
         public void CloseAssistantClick(UiTypeExtended uiType, bool isHotkey) => _gnarClient.Send("closeAssistantClick", ("uiType", uiType.ToString()), ("isHotkey", isHotkey.ToString()));
 
+        public void CloseAssistantClick(UiType uiType) => _gnarClient.Send("closeAssistantClick", ("uiType", uiType.ToString()));
+
+        public void FeedbackButtonClick() => _gnarClient.Send("feedbackButtonClick");
+
         public void ShortFormStart(bool isFeed) => _gnarClient.Send("shortFormStart", ("isFeed", isFeed.ToString()));
 
         public void ShortFormEnd() => _gnarClient.Send("shortFormEnd");

@@ -69,6 +69,10 @@ namespace Elvera.Desktop.Gnar
 
         void CloseAssistantClick(UiTypeExtended uiType, bool isHotkey);
 
+        void CloseAssistantClick(UiType uiType);
+
+        void FeedbackButtonClick();
+
         void ShortFormStart(bool isFeed);
 
         void ShortFormEnd();

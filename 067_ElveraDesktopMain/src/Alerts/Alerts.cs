@@ -4,6 +4,7 @@ using System.Linq;
 using DynamicData;
 using Elvera.Common.Batteries.Events;
 using Elvera.Desktop.Attachment.EditField;
+using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.TextChecking.Alerts;
 using Elvera.Domain.TextChecking.Suggestions;
@@ -199,6 +200,23 @@ namespace Elvera.Desktop.Main.Alerts
         /// The checking session carries no card actions, so they go to the log.
         /// </summary>
         public void Notify(string controlId, string actionType) => _logger.Debug("Card action {0} on {1}", actionType, controlId);
+
+        /// <summary>
+        /// Removes the alerts whose card the given SDUI root built.
+        /// </summary>
+        public void RemoveCard(SDUIComponentId sduiRootId)
+        {
+            foreach (var alert in AllRenderableAlerts.Where(alert => alert.Sdui.Exists(card => card.Id == sduiRootId)).ToList())
+            {
+                Remove(alert);
+            }
+        }
+
+        /// <summary>
+        /// A card that failed to show; the checking session carries no such report, so it goes to the log.
+        /// </summary>
+        public void SendSduiDebugReport(string alertId, string errorMessage) =>
+            _logger.Error("Card of alert {0} failed: {1}", alertId, errorMessage);
 
         public void SetCurrentAlert(RenderableAlert alert, AlertRelativePosition position = AlertRelativePosition.Current)
         {

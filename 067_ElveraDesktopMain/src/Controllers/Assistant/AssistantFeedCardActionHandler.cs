@@ -7,6 +7,7 @@ using Elvera.Desktop.Main.Alerts;
 using Elvera.Desktop.Main.Feedback;
 using Elvera.Domain.Models.SDUI;
 using Elvera.Domain.Models.Suggestions;
+using Elvera.Domain.TextChecking.Alerts;
 using Elvera.SDUI.Core;
 using Elvera.UI.SDUI;
 using Elvera.Utils;
