@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Elvera.UI.Common.Utils.Commands;
 using Elvera.UI.Classic.Common.Formatting;
 using System.Linq.Expressions;
-using Elvera.UI.Common.Utils.Drawaing;
 using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.TextChecking.Editor;
 using Elvera.Utils.Disposable;

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Elvera.Desktop.Core.UserSettings;
 
 namespace Elvera.Desktop.Main.UserInterface.Fluid
 {

@@ -128,7 +128,7 @@ namespace Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration
 
         private bool IsElementAllowed(IElementInfo contextElementInfo)
         {
-            return _configuration.IsEnabled(IntegrationKind.Sudio, contextElementInfo.DewebviewfiedExecutableName(), contextElementInfo.Domain);
+            return _configuration.IsEnabled(IntegrationKind.Sudio, contextElementInfo.DewebviewfiedExecutableName, contextElementInfo.Domain);
         }
 
         private void Refresh()

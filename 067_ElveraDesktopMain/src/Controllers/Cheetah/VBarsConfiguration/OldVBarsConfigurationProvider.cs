@@ -1,6 +1,7 @@
 using Elvera.Desktop.Attachment;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Attachment.MsOffice;
+using Elvera.Utils.Automation.UIAutomation;
 using Elvera.Desktop.Core;
 using Elvera.Desktop.Gnar;
 using Elvera.Services.Auth.Data;
