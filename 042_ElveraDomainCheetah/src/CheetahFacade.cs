@@ -6,7 +6,7 @@ namespace Elvera.Domain.Cheetah
     // The type, not the namespace Elvera.Domain.QuillDelta that this namespace would find first.
     using QuillDelta = Elvera.Domain.Models.Transforms.QuillDelta;
 
-    public class CheetahFacade : ICheetahFacade
+    public class CheetahFacade : ICheetahFacade, Elvera.Domain.Application.View.Cheetah.ICheetahViewModel
     {
         private readonly ICheetahService _cheetahService;
 
