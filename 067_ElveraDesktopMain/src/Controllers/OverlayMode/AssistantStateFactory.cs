@@ -37,6 +37,8 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
         /// </summary>
         public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint,
             AssistantShowSource showSource, Option<RenderableAlert> initialAlert) =>
-            null!; // WIP-PENDING: new StateCheetahNative(context, entryPoint, showSource);
+            // The native AI writing card (StateCheetahNative) stays out of the build (see the README):
+            // null keeps the current state.
+            null!;
     }
 }
