@@ -8,5 +8,19 @@ namespace Elvera.UI.Classic.Cheetah
         void TrackUsageClick();
 
         void TrackUsageHover();
+
+        void TrackOnboardingPopupShow();
+
+        void TrackOnboardingPopupSkip();
+
+        void TrackOnboardingPopupNext();
+
+        void TrackOnboardingPromptTooltip();
+
+        void TrackOnboardingReviewTextTooltip();
+
+        void TrackOnboardingRewriteTooltip();
+
+        void TrackOnboardingKhInGoTooltip();
     }
 }

@@ -66,16 +66,16 @@ public class InProductOnboardingController : IInProductOnboardingController
         // Show only steps that have not been seen yet, provided their prerequisites are met
         if (!HasSeenStep(step))
         {
-            if (step == InProductOnboardingStep.CheetahRewriteStep)
+            if (step == InProductOnboardingStep.ElveraGoRewrite)
             {
                 // Show rewrite step only if initial step has been completed
-                return HasCompletedStep(InProductOnboardingStep.CheetahInitialStep);
+                return HasCompletedStep(InProductOnboardingStep.ElveraGoInitial);
             }
 
-            // KhInGgoStep waits for the review step to be completed; every other eligible, unseen
+            // KhInElveraGo waits for the review step to be completed; every other eligible, unseen
             // step has no prerequisite here.
-            return step != InProductOnboardingStep.KhInGgoStep
-                || HasCompletedStep(InProductOnboardingStep.CheetahReviewStep);
+            return step != InProductOnboardingStep.KhInElveraGo
+                || HasCompletedStep(InProductOnboardingStep.ElveraGoReview);
         }
 
         // A step already seen is not shown again, even if it was never completed.
@@ -127,7 +127,7 @@ public class InProductOnboardingController : IInProductOnboardingController
     {
         if (IsKhInGgoOnboarding(step))
         {
-            // KhInGgoStep is also a Cheetah step, so it is checked first to require both features.
+            // KhInElveraGo is also a Cheetah step, so it is checked first to require both features.
             return _isCheetahOn && _isKhOn;
         }
 
@@ -143,7 +143,7 @@ public class InProductOnboardingController : IInProductOnboardingController
 
     /// <summary>
     /// With useCompletedState, the four Cheetah steps count as completed and no remote read
-    /// happens; KhInGgoStep is not in that set, so it can still be shown.
+    /// happens; KhInElveraGo is not in that set, so it can still be shown.
     /// </summary>
     public void InitCheetahOnboardingState(bool useCompletedState = false)
     {
@@ -175,18 +175,18 @@ public class InProductOnboardingController : IInProductOnboardingController
     private static bool IsCheetahOnboardingStep(InProductOnboardingStep step) =>
         step switch
         {
-            InProductOnboardingStep.CheetahInitialStep
-                or InProductOnboardingStep.CheetahPromptStep
-                or InProductOnboardingStep.CheetahReviewStep
-                or InProductOnboardingStep.CheetahRewriteStep
-                or InProductOnboardingStep.KhInGgoStep => true,
+            InProductOnboardingStep.ElveraGoInitial
+                or InProductOnboardingStep.ElveraGoPrompts
+                or InProductOnboardingStep.ElveraGoReview
+                or InProductOnboardingStep.ElveraGoRewrite
+                or InProductOnboardingStep.KhInElveraGo => true,
             _ => false
         };
 
     private static bool IsKhInGgoOnboarding(InProductOnboardingStep step) =>
         step switch
         {
-            InProductOnboardingStep.KhInGgoStep => true,
+            InProductOnboardingStep.KhInElveraGo => true,
             _ => false
         };
 
@@ -205,7 +205,7 @@ public class InProductOnboardingController : IInProductOnboardingController
         StepViewModelBase targetViewModel = null;
         switch (step)
         {
-            case InProductOnboardingStep.CheetahInitialStep:
+            case InProductOnboardingStep.ElveraGoInitial:
             {
                 // The small popup wins over the example popup when both flags are on.
                 if (_featureAvailabilityProvider.IsCheetahSmallOnboardingPopupEnabled)
@@ -238,7 +238,7 @@ public class InProductOnboardingController : IInProductOnboardingController
 
                 break;
             }
-            case InProductOnboardingStep.CheetahPromptStep:
+            case InProductOnboardingStep.ElveraGoPrompts:
                 targetViewModel = new InProductOnboardingGreenPopupViewModel(
                     step,
                     targetElement,
@@ -248,7 +248,7 @@ public class InProductOnboardingController : IInProductOnboardingController
                 );
 
                 break;
-            case InProductOnboardingStep.CheetahReviewStep:
+            case InProductOnboardingStep.ElveraGoReview:
                 targetViewModel = new InProductOnboardingGreenPopupViewModel(
                     step,
                     targetElement,
@@ -258,7 +258,7 @@ public class InProductOnboardingController : IInProductOnboardingController
                 );
 
                 break;
-            case InProductOnboardingStep.CheetahRewriteStep:
+            case InProductOnboardingStep.ElveraGoRewrite:
                 targetViewModel = new InProductOnboardingGreenPopupViewModel(
                     step,
                     targetElement,
@@ -268,7 +268,7 @@ public class InProductOnboardingController : IInProductOnboardingController
                 );
 
                 break;
-            case InProductOnboardingStep.KhInGgoStep:
+            case InProductOnboardingStep.KhInElveraGo:
                 targetViewModel = new InProductOnboardingGreenPopupViewModel(
                     step,
                     targetElement,
@@ -353,19 +353,19 @@ public class InProductOnboardingController : IInProductOnboardingController
     {
         switch (step)
         {
-            case InProductOnboardingStep.CheetahInitialStep:
+            case InProductOnboardingStep.ElveraGoInitial:
                 _uxInteractionTracker.TrackOnboardingPopupShow();
                 break;
-            case InProductOnboardingStep.CheetahPromptStep:
+            case InProductOnboardingStep.ElveraGoPrompts:
                 _uxInteractionTracker.TrackOnboardingPromptTooltip();
                 break;
-            case InProductOnboardingStep.CheetahReviewStep:
+            case InProductOnboardingStep.ElveraGoReview:
                 _uxInteractionTracker.TrackOnboardingReviewTextTooltip();
                 break;
-            case InProductOnboardingStep.CheetahRewriteStep:
+            case InProductOnboardingStep.ElveraGoRewrite:
                 _uxInteractionTracker.TrackOnboardingRewriteTooltip();
                 break;
-            case InProductOnboardingStep.KhInGgoStep:
+            case InProductOnboardingStep.KhInElveraGo:
                 _uxInteractionTracker.TrackOnboardingKhInGoTooltip();
                 break;
         }
@@ -373,7 +373,7 @@ public class InProductOnboardingController : IInProductOnboardingController
 
     private void OnStepClosed(InProductOnboardingStep step)
     {
-        if (step == InProductOnboardingStep.CheetahInitialStep)
+        if (step == InProductOnboardingStep.ElveraGoInitial)
         {
             _uxInteractionTracker.TrackOnboardingPopupSkip();
         }
@@ -384,7 +384,7 @@ public class InProductOnboardingController : IInProductOnboardingController
 
     private void OnStepCompleted(InProductOnboardingStep step)
     {
-        if (step == InProductOnboardingStep.CheetahInitialStep)
+        if (step == InProductOnboardingStep.ElveraGoInitial)
         {
             _uxInteractionTracker.TrackOnboardingPopupNext();
             // Completing the initial tip is the user's choice to try the feature, so subscribers
@@ -421,7 +421,7 @@ internal class CheetahOnboardingState
     private readonly JsonSerializerSettings _serializerSettings;
 
     private readonly Dictionary<InProductOnboardingStep, long> _stepsToLastSeenTime;
-    private readonly HashSet<InProductOnboardingStep> _completedSteps;
+    private readonly System.Collections.Generic.HashSet<InProductOnboardingStep> _completedSteps;
 
     public CheetahOnboardingState()
     {
@@ -433,11 +433,11 @@ internal class CheetahOnboardingState
                 new StringEnumConverter(new CamelCaseNamingStrategy(), true),
             ],
         };
-        _completedSteps = new HashSet<InProductOnboardingStep>();
+        _completedSteps = new System.Collections.Generic.HashSet<InProductOnboardingStep>();
         _stepsToLastSeenTime = new Dictionary<InProductOnboardingStep, long>();
     }
 
-    private CheetahOnboardingState(HashSet<InProductOnboardingStep> completedSteps, Dictionary<InProductOnboardingStep, long> lastSeenSteps)
+    private CheetahOnboardingState(System.Collections.Generic.HashSet<InProductOnboardingStep> completedSteps, Dictionary<InProductOnboardingStep, long> lastSeenSteps)
     {
         _serializerSettings = new JsonSerializerSettings
         {
@@ -451,18 +451,18 @@ internal class CheetahOnboardingState
         _stepsToLastSeenTime = lastSeenSteps;
     }
 
-    private HashSet<InProductOnboardingStep> CompletedSteps => _completedSteps;
+    private System.Collections.Generic.HashSet<InProductOnboardingStep> CompletedSteps => _completedSteps;
 
     private IDictionary<InProductOnboardingStep, long> SeenSteps => _stepsToLastSeenTime;
 
     public static CheetahOnboardingState GetCompletedCheetahOnboardingState() =>
         new CheetahOnboardingState(
-            new HashSet<InProductOnboardingStep>
+            new System.Collections.Generic.HashSet<InProductOnboardingStep>
             {
-                InProductOnboardingStep.CheetahInitialStep,
-                InProductOnboardingStep.CheetahPromptStep,
-                InProductOnboardingStep.CheetahReviewStep,
-                InProductOnboardingStep.CheetahRewriteStep
+                InProductOnboardingStep.ElveraGoInitial,
+                InProductOnboardingStep.ElveraGoPrompts,
+                InProductOnboardingStep.ElveraGoReview,
+                InProductOnboardingStep.ElveraGoRewrite
             },
             new Dictionary<InProductOnboardingStep, long>());
 
@@ -482,7 +482,7 @@ internal class CheetahOnboardingState
             // The stored value is URL-escaped JSON; entries look like "step|client" for completed
             // and "step|client|seconds" for last seen, and only the step and last field are read.
             var serializable = JsonConvert.DeserializeObject<CheetahOnboardingStateSerializable>(Uri.UnescapeDataString(dapiState));
-            var completedSteps = new HashSet<InProductOnboardingStep>(
+            var completedSteps = new System.Collections.Generic.HashSet<InProductOnboardingStep>(
                 serializable.Completed
                     .Map(s => s.Split('|').First())
                     .Map(InProductOnboardingStepConverter.FromString)

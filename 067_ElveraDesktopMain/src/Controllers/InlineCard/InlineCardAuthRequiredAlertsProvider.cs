@@ -7,9 +7,9 @@ namespace Elvera.Desktop.Main.Controllers.InlineCard
 {
     public class InlineCardAuthRequiredAlertsProvider : IAlertCountProvider, IDisposable
     {
-        private readonly Alerts _alerts;
+        private readonly Alerts.Alerts _alerts;
 
-        public InlineCardAuthRequiredAlertsProvider(Alerts alerts)
+        public InlineCardAuthRequiredAlertsProvider(Alerts.Alerts alerts)
         {
             _alerts = alerts;
             // Subscribed for the provider's lifetime; Dispose must be called to release the
