@@ -13,6 +13,7 @@ using Elvera.Desktop.Core.Onboarding;
 using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.Controllers.ActiveButton;
 using Elvera.Desktop.Main.Controllers.AssistantMode;
+using Elvera.Desktop.Main.Controllers.InProductOnboarding;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Domain;
 using Elvera.Desktop.Main.Domain.ToneDetector;
@@ -44,10 +45,12 @@ using Elvera.Desktop.Main.Settings;
 using Elvera.Desktop.Services.AppUpdater;
 using Elvera.Desktop.Services.ApplicationRecovery;
 using Elvera.Desktop.Services.BackendEnvironment;
+using Elvera.Desktop.Services.DapiPropertiesProvider;
 using Elvera.Desktop.Services.Logging;
 using Elvera.Services.Auth;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Common.Interfaces;
+using Elvera.Services.DataApi;
 using Elvera.Services.IxtaVia;
 using Elvera.Services.OAuth2;
 using Elvera.Tracking;
@@ -126,6 +129,8 @@ namespace Elvera.Desktop.Main
             AssistantModeProvider = new AssistantModeProvider(Features, new AssistantModeSettingsProvider(SettingsProvider));
             AssistantWindowViewModel = new AssistantWindowViewModel();
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
+            DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
+            InProductOnboarding = new InProductOnboardingController(DapiProperties, SettingsProvider, Features);
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
@@ -148,6 +153,10 @@ namespace Elvera.Desktop.Main
         public AssistantWindowViewModel AssistantWindowViewModel { get; }
 
         public IWebOnboardingOperations WebOnboardingOperations { get; }
+
+        public DapiPropertiesProvider DapiProperties { get; }
+
+        public IInProductOnboardingController InProductOnboarding { get; }
 
         internal OverlayModeController OverlayModeController { get; }
 
@@ -201,6 +210,7 @@ namespace Elvera.Desktop.Main
                 AuthManager = AuthManager,
                 PremiumManager = PremiumManager,
                 WebOnboardingOperations = WebOnboardingOperations,
+                InProductOnboardingManager = InProductOnboarding,
                 CommonSettingsProvider = SettingsProvider,
                 AssistantModeProvider = AssistantModeProvider,
                 AssetManager = AssetManager,
@@ -281,6 +291,7 @@ namespace Elvera.Desktop.Main
             GlobalExceptionObserver.TrackExceptions(BusinessMetricTracker);
             var result = await AuthManager.StartAsync();
             await RefreshCheckingCookiesAsync();
+            await DapiProperties.FetchAllAsync();
             if (!result.UserInfo.IsAnonymous)
             {
                 LogCaptureController.OnElveraAccountLoggedIn();

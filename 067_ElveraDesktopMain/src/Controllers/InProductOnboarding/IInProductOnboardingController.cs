@@ -1,12 +1,13 @@
 using System.Windows;
 using Elvera.Common.Batteries.Events;
+using Elvera.Desktop.Core.InProductOnboarding;
 using Elvera.Domain.TextChecking.Cheetah;
 using Elvera.UI.Classic.Cheetah.InProductOnboarding;
 using Elvera.UI.Classic.Cheetah;
 
 namespace Elvera.Desktop.Main.Controllers.InProductOnboarding;
 
-public interface IInProductOnboardingController
+public interface IInProductOnboardingController : IInProductOnboardingManager
 {
     InProductOnboardingViewModel InProductOnboardingViewModel { get; }
 

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
-using Elvera.Desktop.Main.OverlayMode.Managers;
 using Elvera.UI.Classic.RevisionPopup.ViewModels;
 using Elvera.UI.Classic.SpecialStateCards.ViewModels;
 using Elvera.UI.Common.Utils.Commands;
