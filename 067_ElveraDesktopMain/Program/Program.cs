@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Elvera.Desktop.Main;
+using Elvera.Desktop.Main.Controllers.InProductOnboarding;
 using Elvera.Desktop.Services.ApplicationRecovery;
 using Elvera.Desktop.Main.UserInterface.Windows;
 using Elvera.UI.Common.Utils.Assets;
@@ -43,6 +44,8 @@ namespace Elvera.Desktop.Program
                        new WindowFactory(dispatcher), new AssetManager(new Uri(start.Settings.AssetsUrl), new HttpClient())))
             using (var icon = new NotificationIcon(new Main.UserInterface.IconMenu.IconMenu(composition, app.Shutdown)))
             {
+                composition.InProductOnboarding = new InProductOnboardingController(composition.DapiProperties,
+                    composition.SettingsProvider, composition.Features);
                 app.Startup += (_, _) => StartAsync(composition);
                 return app.Run();
             }

@@ -13,7 +13,7 @@ using Elvera.Desktop.Core.Onboarding;
 using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.Controllers.ActiveButton;
 using Elvera.Desktop.Main.Controllers.AssistantMode;
-using Elvera.Desktop.Main.Controllers.InProductOnboarding;
+using Elvera.Desktop.Core.InProductOnboarding;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Domain;
 using Elvera.Desktop.Main.Domain.ToneDetector;
@@ -130,7 +130,6 @@ namespace Elvera.Desktop.Main
             AssistantWindowViewModel = new AssistantWindowViewModel();
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
             DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
-            InProductOnboarding = new InProductOnboardingController(DapiProperties, SettingsProvider, Features);
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
@@ -156,7 +155,11 @@ namespace Elvera.Desktop.Main
 
         public DapiPropertiesProvider DapiProperties { get; }
 
-        public IInProductOnboardingController InProductOnboarding { get; }
+        /// <summary>
+        /// The in-product onboarding tips over the user's properties; the program makes it
+        /// (InProductOnboardingController, whose tips are WPF popups) before the start.
+        /// </summary>
+        public IInProductOnboardingManager InProductOnboarding { get; set; }
 
         internal OverlayModeController OverlayModeController { get; }
 
