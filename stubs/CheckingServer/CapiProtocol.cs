@@ -23,7 +23,7 @@ namespace CheckingServer
         private readonly Dictionary<string, string> options = new Dictionary<string, string>();
         private readonly HashSet<string> mutedCategories = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly HashSet<string> dictionary = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        private readonly HashSet<int> ignoredAlerts = new HashSet<int>();
+        private readonly Dictionary<int, TextRules.Finding> ignoredAlerts = new Dictionary<int, TextRules.Finding>();
         private readonly Dictionary<int, TextRules.Finding> openAlerts = new Dictionary<int, TextRules.Finding>();
         private string sid;
         private JObject startMessage;
@@ -136,15 +136,31 @@ namespace CheckingServer
             {
                 var position = ToInt(op["pos"]);
                 if (op["insert"] != null)
+                {
                     document.Insert(position, (string) op["insert"]);
+                    Shift(position, ((string) op["insert"]).Length);
+                }
                 else if (op["delete"] != null && !document.Delete(position, (string) op["delete"]))
                 {
                     Error("bad_request");
                     return;
                 }
+                else if (op["delete"] != null)
+                    Shift(position, -((string) op["delete"]).Length);
             }
             Reply("submit_ot", id, new JObject { ["rev"] = rev });
             Check(rev);
+        }
+
+        /// <summary>Moves the places of the open and the ignored alerts after an edit at <paramref name="position"/>, as the text moves.</summary>
+        private void Shift(int position, int delta)
+        {
+            int Move(int x) => delta > 0 ? (x >= position ? x + delta : x) : (x >= position - delta ? x + delta : Math.Min(x, position));
+            foreach (var finding in openAlerts.Values.Concat(ignoredAlerts.Values))
+            {
+                finding.Begin = Move(finding.Begin);
+                finding.End = Move(finding.End);
+            }
         }
 
         /// <summary>Sends the alerts of the text that are new, removes those that are gone, then the emotions and "finished".</summary>
@@ -160,9 +176,9 @@ namespace CheckingServer
             }
             foreach (var finding in findings)
             {
-                if (openAlerts.Any(a => a.Value.Same(finding)))
+                if (openAlerts.Values.Concat(ignoredAlerts.Values).Any(a => a.Same(finding)))
                     continue;
-                var alertId = openAlerts.Keys.Concat(ignoredAlerts).DefaultIfEmpty(0).Max() + 1;
+                var alertId = openAlerts.Keys.Concat(ignoredAlerts.Keys).DefaultIfEmpty(0).Max() + 1;
                 openAlerts[alertId] = finding;
                 Send(TextRules.Alert(alertId, rev, finding));
             }
@@ -203,8 +219,8 @@ namespace CheckingServer
             }
             else if (int.TryParse((string) message["alertId"], out var alertId) && (type == "IGNORE" || type == "ACCEPTED" || type == "IGNORE_ALL"))
             {
-                if (type != "ACCEPTED")
-                    ignoredAlerts.Add(alertId);
+                if (type != "ACCEPTED" && openAlerts.TryGetValue(alertId, out var ignored))
+                    ignoredAlerts[alertId] = ignored;
                 if (openAlerts.Remove(alertId))
                     Send(new JObject { ["action"] = "remove", ["id"] = alertId.ToString(), ["hint"] = type == "ACCEPTED" ? "OK" : "NOT_FIXED" });
             }

@@ -42,7 +42,7 @@ namespace Elvera.Tests.DesktopMain
         [Fact]
         public async Task GButtonOpensThePanelWhoseCardsApplyAndDismissAndHideReturnsInline()
         {
-            await _host.App.StartAsync();
+            await _host.StartAsync();
             var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
             var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
             {

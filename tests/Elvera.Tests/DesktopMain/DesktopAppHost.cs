@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
+using Elvera.Common.Parallel.Tasks;
 using AddInApiServer;
 using AuthServer;
 using Elvera.Desktop.Main;
@@ -44,7 +46,21 @@ namespace Elvera.Tests.DesktopMain
                 throw new InvalidOperationException("The start did not take its guard");
             }
 
-            App = Start.Compose(new InlineDispatcher(), AutomationContextInstance.WrapStatic(), Windows, null);
+            App = Start.Compose(new InlineDispatcher(), _automation, Windows, null);
+        }
+
+        private readonly AutomationContextInstance _automation = AutomationContextInstance.WrapStatic();
+
+        /// <summary>
+        /// Starts the app and waits until its focus subscription stands: UI Automation takes it on
+        /// its worker thread, after the start returns, and a focus change before that is not heard.
+        /// </summary>
+        public async Task StartAsync()
+        {
+            await App.StartAsync();
+            var subscribed = new TaskCompletionSource<bool>();
+            _automation.WorkerThread.Post(() => subscribed.SetResult(true), Priority.Critical);
+            await subscribed.Task;
         }
 
         public AuthHttpServer Auth { get; }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Desktop.Main;
 using Elvera.Desktop.Main.UserInterface.IconMenu;
@@ -29,18 +30,21 @@ namespace Elvera.Tests.DesktopMain
             Assert.True(result.UserInfo.IsAnonymous);
             Assert.Equal(Elvera.Services.Auth.Data.AuthStatus.Anonymous, _host.App.AuthManager.AuthStatus);
 
-            // A second instance under the same guard name, started from another thread, ends at once.
+            // A second instance under the same guard name, started from another thread (a mutex is its owner thread's again), ends at once.
             var guardName = "Elvera.Desktop.Test." + Guid.NewGuid().ToString("N");
             using (var first = new DesktopStart(new string[0], _host.DataFolder, new DesktopAppHost.NoRestart(), guardName))
             {
                 Assert.True(first.TryBegin(observeCrashes: false));
-                var secondBegan = await Task.Run(() =>
+                var secondBegan = true;
+                var other = new Thread(() =>
                 {
                     using (var second = new DesktopStart(new string[0], _host.DataFolder, new DesktopAppHost.NoRestart(), guardName))
                     {
-                        return second.TryBegin(observeCrashes: false);
+                        secondBegan = second.TryBegin(observeCrashes: false);
                     }
                 });
+                other.Start();
+                other.Join();
                 Assert.False(secondBegan);
             }
         }
