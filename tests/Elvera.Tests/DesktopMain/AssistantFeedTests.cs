@@ -29,17 +29,6 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose() => _host.Dispose();
 
-        private static void WaitFor(Func<bool> condition, string what = "")
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition() && DateTime.UtcNow < deadline)
-            {
-                Thread.Sleep(20);
-            }
-
-            Assert.True(condition(), what);
-        }
-
         private OverlayModeContext Context => _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
 
         private int Underlines() =>
@@ -48,7 +37,7 @@ namespace Elvera.Tests.DesktopMain
         [Fact]
         public async Task CardActionsRemoveTheirAlertAndCloseTheFeed()
         {
-            await _host.App.StartAsync();
+            await _host.StartAsync();
             var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
             var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
             {
@@ -59,7 +48,7 @@ namespace Elvera.Tests.DesktopMain
             try
             {
                 UiDesktop.Focus(field);
-                WaitFor(() => Underlines() == 2, "two underlines");
+                DesktopAppHost.WaitFor(() => Underlines() == 2, "two underlines");
                 var alerts = (FieldAlerts)Context.Alerts;
                 var handler = new AssistantFeedCardActionHandler(null, _host.App.FeedbackController,
                     _host.App.BusinessMetricTracker, new WebHelper(), alerts);
@@ -71,7 +60,7 @@ namespace Elvera.Tests.DesktopMain
 
                 var first = alerts.AllRenderableAlerts.Single(alert => alert.Fields.HighlightText == "the the");
                 Assert.True(handler.OnRemoveAlert(first.Id.Value));
-                WaitFor(() => Underlines() == 1, "one underline left");
+                DesktopAppHost.WaitFor(() => Underlines() == 1, "one underline left");
                 Assert.Equal("is is", alerts.AllRenderableAlerts.Single().Fields.HighlightText);
                 Assert.Equal("I saw the the cat. It is is late.", field.Text);
 

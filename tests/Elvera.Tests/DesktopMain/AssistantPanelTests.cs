@@ -23,17 +23,6 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose() => _host.Dispose();
 
-        private static void WaitFor(Func<bool> condition, string what = "")
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition() && DateTime.UtcNow < deadline)
-            {
-                Thread.Sleep(20);
-            }
-
-            Assert.True(condition(), what);
-        }
-
         private OverlayModeContext Context => _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
 
         private int Underlines() =>
@@ -53,7 +42,7 @@ namespace Elvera.Tests.DesktopMain
             try
             {
                 UiDesktop.Focus(field);
-                WaitFor(() => Underlines() == 2, "two underlines");
+                DesktopAppHost.WaitFor(() => Underlines() == 2, "two underlines");
                 Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
 
                 _host.App.OverlayModeController.OnGButtonClick();
@@ -67,22 +56,22 @@ namespace Elvera.Tests.DesktopMain
                 Assert.Equal("the the", first.Fields.HighlightText);
                 Assert.True(assistant.Controller.OnApplySuggestion(first.Id, 0));
                 Assert.Equal("I saw the cat. It is is late.", field.Text);
-                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
+                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
 
                 // The card view plays its transition and says when it is over; the next card shows.
                 Assert.NotNull(revision.TransitionArgs);
                 revision.TransitionArgs.TransitionOver?.Invoke();
-                WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
+                DesktopAppHost.WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
 
                 assistant.Controller.OnDismissAlert();
-                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
+                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
                 Assert.Equal("I saw the cat. It is is late.", field.Text);
 
                 _host.App.OverlayModeController.OnAssistantHide();
                 Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
                 Assert.False(panel.IsOpen);
                 Assert.Null(panel.AssistantContent);
-                WaitFor(() => Underlines() == 0, "no underlines left");
+                DesktopAppHost.WaitFor(() => Underlines() == 0, "no underlines left");
             }
             finally
             {

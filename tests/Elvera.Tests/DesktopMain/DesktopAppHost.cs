@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Common.Parallel.Tasks;
 using AddInApiServer;
@@ -10,6 +11,7 @@ using Elvera.Desktop.Services.ApplicationRecovery;
 using Elvera.Tests.UI;
 using Elvera.Utils.Automation.UIAutomation;
 using TrackingServer;
+using Xunit;
 
 namespace Elvera.Tests.DesktopMain
 {
@@ -61,6 +63,33 @@ namespace Elvera.Tests.DesktopMain
             var subscribed = new TaskCompletionSource<bool>();
             _automation.WorkerThread.Post(() => subscribed.SetResult(true), Priority.Critical);
             await subscribed.Task;
+        }
+
+        /// <summary>
+        /// Waits up to 20 s for condition. The app's view models change on the threads its events
+        /// come on (the test's dispatcher runs inline), so a read that meets a change is tried again.
+        /// </summary>
+        public static void WaitFor(Func<bool> condition, string what = "")
+        {
+            bool Holds()
+            {
+                try
+                {
+                    return condition();
+                }
+                catch (InvalidOperationException)
+                {
+                    return false;
+                }
+            }
+
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (!Holds() && DateTime.UtcNow < deadline)
+            {
+                Thread.Sleep(20);
+            }
+
+            Assert.True(Holds(), what);
         }
 
         public AuthHttpServer Auth { get; }

@@ -22,17 +22,6 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose() => _host.Dispose();
 
-        private static void WaitFor(Func<bool> condition, string what = "")
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!condition() && DateTime.UtcNow < deadline)
-            {
-                Thread.Sleep(20);
-            }
-
-            Assert.True(condition(), what);
-        }
-
         private HighlightGroupAlertViewModel Underline() =>
             _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null)?.FluidWindowViewModel
                 .HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().FirstOrDefault();
@@ -59,7 +48,7 @@ namespace Elvera.Tests.DesktopMain
             try
             {
                 UiDesktop.Focus(field);
-                WaitFor(() => Underline() != null);
+                DesktopAppHost.WaitFor(() => Underline() != null);
 
                 var card = OpenCard(Underline());
                 Assert.Equal("the the", card.Alert.Fields.HighlightText);
@@ -67,18 +56,18 @@ namespace Elvera.Tests.DesktopMain
 
                 Assert.Equal("I saw the cat.", field.Text);
                 Assert.False(_host.Windows.CardWindows.Last().IsShown);
-                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
+                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
 
                 field.Select(field.Text.Length, 0);
                 field.Type(" It is is late.");
-                WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
+                DesktopAppHost.WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
                 var second = OpenCard(Underline());
                 second.DismissCommand.Execute(null);
 
                 Assert.False(_host.Windows.CardWindows.Last().IsShown);
                 Assert.Null(Underline());
                 Assert.Equal("I saw the cat. It is is late.", field.Text);
-                WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
+                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
             }
             finally
             {
