@@ -56,6 +56,8 @@ namespace Elvera.Desktop.Main.Settings
 
         public bool IsTouchTypistEnabled { get; set; } = true;
 
+        public uint TouchTypistAccessibilityAnnouncements { get; set; }
+
         public bool CheckForUpdates { get; set; } = true;
 
         public string PreferredBrowser { get; set; } = "";

@@ -37,7 +37,7 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility
             return _fluidWindowViewModel
                 .Map(fluidWindowViewModel =>
                 {
-                    TwoStageReviewCardPosition cardPosition = _cardPositioner.PositionTwoStageReviewCard(fluidWindowViewModel.FrameInPixels);
+                    TwoStageReviewCardPosition cardPosition = _cardPositioner.PositionTwoStageReviewCard(fluidWindowViewModel.Bounds);
                     // The scope must lie inside the paragraph, or Substring throws. The text in
                     // this range is what gets compared against the replacement.
                     string oldText = currentParagraphText.Substring(scopeOfReplacement.Start, scopeOfReplacement.Length);
@@ -50,7 +50,7 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility
                     // paragraph ends. For example, a scope ending at index 10 of a 10-character
                     // paragraph gives None.
                     Option<string> maybeUnchangedTextAfter = scopeOfReplacement.End < currentParagraphText.Length
-                        ? Option<string>.Some(currentParagraphText[scopeOfReplacement.End..])
+                        ? Option<string>.Some(currentParagraphText.Substring(scopeOfReplacement.End))
                         : Option<string>.None;
                     var viewModel = new TwoStageReviewViewModel
                     {
@@ -63,7 +63,7 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility
                         VerticalAnchoringEdge = cardPosition.VerticalAnchoringEdge,
                         AcceptHotkey = new AccessibilityNotificationHotkey
                         {
-                            Key = KeyInterop.KeyFromVirtualKey((int)_keyboardShortcutProvider.TouchTypistApplyShortcut.Key),
+                            Key = _keyboardShortcutProvider.TouchTypistApplyShortcut.Key,
                             Modifiers = _keyboardShortcutProvider.TouchTypistApplyShortcut.Modifiers,
                             Command = new ActionCommand(_ =>
                             {

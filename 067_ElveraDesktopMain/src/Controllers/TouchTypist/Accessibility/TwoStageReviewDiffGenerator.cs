@@ -140,7 +140,7 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility
                 TextOperation last = compressed.Last();
                 if (next.Type == last.Type && next.Position == last.Position + last.Text.Length)
                 {
-                    compressed[compressed.Count - 1] = last with { Text = last.Text + next.Text };
+                    compressed[compressed.Count - 1] = new TextOperation { Type = last.Type, Position = last.Position, Text = last.Text + next.Text };
                 }
                 else
                 {

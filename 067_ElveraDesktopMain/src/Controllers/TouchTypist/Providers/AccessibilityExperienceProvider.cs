@@ -122,7 +122,7 @@ public class AccessibilityExperienceProvider
     {
         // If plain Enter already applies suggestions, Shift+Return replays the sound so the two
         // keys do not clash; otherwise plain Return is used.
-        if (_keyboardShortcutProvider.TouchTypistApplyShortcut.Key.Equals(Env.Keyboard.Key.Enter))
+        if (_keyboardShortcutProvider.TouchTypistApplyShortcut.Key.Equals(Key.Enter))
         {
             if (_keyboardShortcutProvider.TouchTypistApplyShortcut.Modifiers.Equals(ModifierKeys.None))
             {
