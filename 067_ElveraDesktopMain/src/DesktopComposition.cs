@@ -9,11 +9,16 @@ using Elvera.Common.Parallel.Tasks;
 using Elvera.Desktop.Attachment.EditField;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Attachment.Interop;
+using Elvera.Desktop.Core.Accessibility;
 using Elvera.Desktop.Core.Onboarding;
 using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.Controllers.ActiveButton;
 using Elvera.Desktop.Main.Controllers.AssistantMode;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
+using Elvera.Desktop.Main.Controllers.TouchTypist;
+using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
+using Elvera.Desktop.Main.Controllers.TouchTypist.Providers;
+using Elvera.Env.Audio.Playback;
 using Elvera.Desktop.Main.Domain;
 using Elvera.Desktop.Main.Domain.ToneDetector;
 using Elvera.Desktop.Main.Feedback;
@@ -126,6 +131,8 @@ namespace Elvera.Desktop.Main
             AssistantModeProvider = new AssistantModeProvider(Features, new AssistantModeSettingsProvider(SettingsProvider));
             AssistantWindowViewModel = new AssistantWindowViewModel();
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
+            _touchTypistSettings = new TouchTypistSettings(settings, Features);
+            _accessibilityMessageCreator = new AccessibilityMessageCreator(_keyboardShortcutProvider);
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
@@ -136,6 +143,15 @@ namespace Elvera.Desktop.Main
         private IAssistantWindowBase _assistantWindow;
         private IHttpRequestAuthorizer _checkingAuthorizer;
         private CookieContainer _checkingCookies = new CookieContainer();
+        private readonly IKeyboardShortcutProvider _keyboardShortcutProvider = new KeyboardShortcutProvider();
+        private readonly IAudioPlayer _audioPlayer = new AudioPlayer();
+        private AccessibilityMessageCreator _accessibilityMessageCreator;
+        private TouchTypistSettings _touchTypistSettings;
+
+        /// <summary>
+        /// The hotkeys the controllers add; the system-wide keyboard hook would report the presses.
+        /// </summary>
+        public HotkeyNotifier HotkeyNotifier { get; } = new HotkeyNotifier();
 
         public IFeedbackController FeedbackController { get; }
 
@@ -179,6 +195,8 @@ namespace Elvera.Desktop.Main
             fluidWindow.Show();
             resources.Add(Disposable.Create(() => Dispatcher.InvokeAsync(fluidWindow.Hide)));
             _assistantWindow ??= _windowFactory.CreateAssistantWindow(AssistantWindowViewModel);
+            var touchTypist = CreateTouchTypist(fluidWindowViewModel);
+            resources.Add(touchTypist);
             var context = new OverlayModeContext
             {
                 ElementFocusInfo = element,
@@ -212,10 +230,25 @@ namespace Elvera.Desktop.Main
                 FeedbackController = FeedbackController,
                 SnippetManager = snippets,
                 OverlayModeSwitcher = OverlayModeController,
+                TouchTypistController = touchTypist,
             };
             checking.StartAsync().DontAwait("start checking");
             return new FieldAttachment(context, resources);
         }
+
+        /// <summary>
+        /// The field's touch typist; the older generation's controller is not built (its settings
+        /// always pick the newer one).
+        /// </summary>
+        private EitherTouchTypistControllerFactory CreateTouchTypist(IFluidWindowViewModel fluidWindowViewModel) =>
+            new EitherTouchTypistControllerFactory(() => throw new NotSupportedException("TouchTypistControllerOld is not built"),
+                () => new TouchTypistController(Dispatcher, HotkeyNotifier, _keyboardShortcutProvider, new TouchTypistHintViewModel(),
+                    fluidWindowViewModel, new TouchTypistControllerSettings(Features),
+                    new AccessibilityExperienceProvider(_audioPlayer, new AccessibilityStateProvider(),
+                        _windowFactory.CreateAccessibilityAnnouncementNotification(_audioPlayer), _touchTypistSettings,
+                        _keyboardShortcutProvider, _accessibilityMessageCreator),
+                    _windowFactory.CreateTwoStageReview(fluidWindowViewModel, _keyboardShortcutProvider, _accessibilityMessageCreator)),
+                _touchTypistSettings);
 
         /// <summary>
         /// The checking service knows the user by the session's authorization, sent as cookies of

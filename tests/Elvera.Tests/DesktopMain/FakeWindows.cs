@@ -2,6 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
+using Elvera.Desktop.Core.Accessibility;
+using Elvera.Desktop.Main.Controllers.TouchTypist;
+using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
+using Elvera.Env.Audio.Playback;
 using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.UserInterface;
 using Elvera.Desktop.Main.UserInterface.Assistant;
@@ -43,6 +47,55 @@ namespace Elvera.Tests.DesktopMain
 
         public IIssueReporter CreateIssueReporter(ITicketCreator ticketCreator, ILogsCollector logsCollector, string workDirectory) =>
             IssueReporter;
+
+        public FakeTwoStageReview TwoStageReview { get; } = new FakeTwoStageReview();
+
+        public ITwoStageReview CreateTwoStageReview(IFluidWindowViewModel fluidWindowViewModel, IKeyboardShortcutProvider keyboardShortcutProvider,
+            IAccessibilityMessageCreator messageCreator) => TwoStageReview;
+
+        public List<string> Announcements { get; } = new List<string>();
+
+        public IAccessibilityAnnouncementNotification CreateAccessibilityAnnouncementNotification(IAudioPlayer audioPlayer) =>
+            new FakeAnnouncement(Announcements);
+    }
+
+    /// <summary>
+    /// The review card as the user answers it: it keeps what it was shown and answers Accept.
+    /// </summary>
+    internal sealed class FakeTwoStageReview : ITwoStageReview
+    {
+        public bool Accept { get; set; }
+
+        public List<(string Replacement, string Paragraph, Elvera.Common.Data.Range Scope)> Shown { get; } =
+            new List<(string, string, Elvera.Common.Data.Range)>();
+
+        public bool Show(string replacementText, string currentParagraphText, Elvera.Common.Data.Range scopeOfReplacement)
+        {
+            Shown.Add((replacementText, currentParagraphText, scopeOfReplacement));
+            return Accept;
+        }
+
+        public void Stop()
+        {
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    internal sealed class FakeAnnouncement : IAccessibilityAnnouncementNotification
+    {
+        private readonly List<string> _announcements;
+
+        public FakeAnnouncement(List<string> announcements) => _announcements = announcements;
+
+        public void Announce(string message, AudioResource audioToPlay, System.Windows.Input.Key keyToPlaySound,
+            System.Windows.Input.ModifierKeys modifiersToPlaySound) => _announcements.Add(message);
+
+        public void CloseIfOpened()
+        {
+        }
     }
 
     internal sealed class FakeIssueReporter : IIssueReporter

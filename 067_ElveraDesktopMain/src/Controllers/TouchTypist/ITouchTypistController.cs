@@ -1,4 +1,5 @@
 using System;
+using Elvera.Domain.TextChecking.TouchTypist;
 
 namespace Elvera.Desktop.Main.Controllers.TouchTypist
 {
@@ -7,5 +8,11 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
     /// </summary>
     public interface ITouchTypistController : IDisposable
     {
+        /// <summary>
+        /// Follows the attached field's touch typist until Stop.
+        /// </summary>
+        void Start(ITouchTypistFacade facade);
+
+        void Stop();
     }
 }

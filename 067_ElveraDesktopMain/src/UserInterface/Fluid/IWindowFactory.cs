@@ -24,5 +24,18 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid
         /// </summary>
         IIssueReporter CreateIssueReporter(Elvera.Desktop.LogsCollection.Services.ITicketCreator ticketCreator,
             Elvera.Desktop.LogsCollection.Services.ILogsCollector logsCollector, string workDirectory);
+
+        /// <summary>
+        /// The touch typist's accessible review of a rewrite, in a card beside the attached field.
+        /// </summary>
+        Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility.ITwoStageReview CreateTwoStageReview(IFluidWindowViewModel fluidWindowViewModel,
+            Elvera.Desktop.Core.Accessibility.IKeyboardShortcutProvider keyboardShortcutProvider,
+            Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility.IAccessibilityMessageCreator messageCreator);
+
+        /// <summary>
+        /// The dialog a screen reader announces, whose hotkey replays the sound.
+        /// </summary>
+        Elvera.Desktop.Main.Controllers.TouchTypist.IAccessibilityAnnouncementNotification CreateAccessibilityAnnouncementNotification(
+            Elvera.Env.Audio.Playback.IAudioPlayer audioPlayer);
     }
 }

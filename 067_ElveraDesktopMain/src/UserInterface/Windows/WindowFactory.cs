@@ -1,4 +1,9 @@
+using Elvera.Desktop.Core.Accessibility;
 using Elvera.Desktop.LogsCollection.Services;
+using Elvera.Desktop.Main.Controllers.TouchTypist;
+using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
+using Elvera.Env.Audio.Playback;
+using Elvera.UI.Classic.AccessibilityNotification;
 using Elvera.Desktop.LogsCollection.UI.Services;
 using Elvera.Desktop.Main.UserInterface.Assistant;
 using Elvera.Utils.Dispatching;
@@ -24,6 +29,15 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
         public IIssueReporter CreateIssueReporter(ITicketCreator ticketCreator, ILogsCollector logsCollector, string workDirectory) =>
             new IssueReporter(new LogsCollectionWindowService(_dispatcher, new LogsCollectionMetricService(), ticketCreator,
                 logsCollector, new ScreenRecorder(), workDirectory));
+
+        public ITwoStageReview CreateTwoStageReview(IFluidWindowViewModel fluidWindowViewModel, IKeyboardShortcutProvider keyboardShortcutProvider,
+            IAccessibilityMessageCreator messageCreator) =>
+            new TwoStageReview(new SimpleActivationStrategy(), keyboardShortcutProvider,
+                new TwoStageReviewCardPositioner(System.Windows.SystemParameters.WorkArea), new TwoStageReviewDiffGenerator(), messageCreator,
+                fluidWindowViewModel);
+
+        public IAccessibilityAnnouncementNotification CreateAccessibilityAnnouncementNotification(IAudioPlayer audioPlayer) =>
+            new AccessibilityAnnouncementNotification(_dispatcher, audioPlayer);
 
         private readonly IDispatcher _dispatcher;
 
