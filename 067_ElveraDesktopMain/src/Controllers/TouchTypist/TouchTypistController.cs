@@ -165,12 +165,12 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
         }
 
         /// <summary>
-        /// The hint sits at the field's bottom right corner, in the fluid window over the field.
+        /// The hint sits in the field's bottom right corner, inside the fluid window over the field.
         /// </summary>
         private void ShowOnOverlay()
         {
             var bounds = _fluidWindowViewModel.Bounds;
-            _hintViewModel.Location = bounds.IsEmpty ? new Point() : new Point(Math.Max(0, bounds.Width - HintWidth), bounds.Height);
+            _hintViewModel.Location = bounds.IsEmpty ? new Point() : new Point(Math.Max(0, bounds.Width - HintWidth), Math.Max(0, bounds.Height - HintHeight));
             _hintViewModel.SetRectangles(new[] { new Rect(_hintViewModel.Location, new Size(HintWidth, HintHeight)) });
             _hintViewModel.IsVisible = true;
             var groups = _fluidWindowViewModel.HighlightOverlayViewModel.Groups;

@@ -7,6 +7,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Elvera.Common.Batteries.Events;
 using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.Fluid.TouchTypist;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.UI.Common.Views;
 using LanguageExt;
@@ -61,7 +62,7 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
             {
                 foreach (var rect in group.ScaledRectangles)
                 {
-                    var box = new HighlightBox(group, rect);
+                    var box = group is TouchTypistHintViewModel ? HintContent(group, rect) : (FrameworkElement)new HighlightBox(group, rect);
                     box.MouseEnter += (_, _) =>
                     {
                         if (group is TouchTypistHintViewModel)
@@ -69,7 +70,7 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
                             TouchTypistHintMouseEnter?.Invoke();
                         }
 
-                        AlertMouseEnter?.Invoke(Option<HighlightGroupBaseViewModel>.Some(group), box, box);
+                        AlertMouseEnter?.Invoke(Option<HighlightGroupBaseViewModel>.Some(group), (IHighlightBoxView)box, (IHighlightBoxView)box);
                     };
                     box.MouseLeave += (_, _) =>
                     {
@@ -90,6 +91,17 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
                     _canvas.Children.Add(box);
                 }
             }
+        }
+
+        /// <summary>
+        /// The touch typist's hint, at its rectangle.
+        /// </summary>
+        private static FrameworkElement HintContent(HighlightGroupBaseViewModel hint, Rect rect)
+        {
+            var content = new TouchTypistHintContent { DataContext = hint, MinWidth = rect.Width, MinHeight = rect.Height };
+            Canvas.SetLeft(content, rect.Left);
+            Canvas.SetTop(content, rect.Top);
+            return content;
         }
 
         /// <summary>
