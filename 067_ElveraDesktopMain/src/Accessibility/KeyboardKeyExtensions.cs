@@ -1,4 +1,4 @@
-using System.Globalization;
+using System.Collections.Generic;
 using System.Windows.Input;
 using Elvera.Env.Keyboard;
 
@@ -11,10 +11,14 @@ namespace Elvera.Desktop.Core.Accessibility
         /// </summary>
         public static string ToGestureString(this KeyboardKey key)
         {
-            var keyName = new KeyConverter().ConvertToString(null, CultureInfo.CurrentCulture, key.Key);
-            return key.Modifiers == ModifierKeys.None
-                ? keyName
-                : new ModifierKeysConverter().ConvertToString(null, CultureInfo.CurrentCulture, key.Modifiers) + "+" + keyName;
+            var parts = new List<string>();
+            if (key.Modifiers.HasFlag(ModifierKeys.Control)) parts.Add("Ctrl");
+            if (key.Modifiers.HasFlag(ModifierKeys.Alt)) parts.Add("Alt");
+            if (key.Modifiers.HasFlag(ModifierKeys.Shift)) parts.Add("Shift");
+            if (key.Modifiers.HasFlag(ModifierKeys.Windows)) parts.Add("Win");
+            // Enter and Return are one key; its name is Enter.
+            parts.Add(key.Key == Key.Enter ? "Enter" : key.Key.ToString());
+            return string.Join("+", parts);
         }
     }
 }

@@ -5,6 +5,10 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Elvera.Common.Reactive;
+using Elvera.Desktop.Core.Accessibility;
+using Elvera.Desktop.Main.Controllers.TouchTypist.Providers;
+using Elvera.Desktop.Main.Settings;
+using Elvera.Env.Audio.Playback;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Controllers.TouchTypist;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
@@ -142,6 +146,49 @@ namespace Elvera.Tests.DesktopMain
 
             Assert.Equal(new[] { "Copy 0 \"I saw \"", "Delete 6 \"teh\"", "Insert 9 \"the\"", "Copy 9 \" \"", "Delete 10 \"cat\"", "Insert 13 \"big\"", "Copy 13 \".\"" },
                 operations.Select(operation => operation.ToString()));
+        }
+
+        [Fact]
+        public void AScreenReaderHearsFourAnnouncementsThenOnlyTheSounds()
+        {
+            var sounds = new List<AudioResource>();
+            var settings = new TouchTypistSettings(_host.Settings, _host.App.Features) { TouchTypistAccessibilityAnnouncements = 2 };
+            var announcement = _host.Windows.CreateAccessibilityAnnouncementNotification(null);
+            var shortcuts = new KeyboardShortcutProvider();
+            var provider = new AccessibilityExperienceProvider(new Sounds(sounds), new ScreenReader(), announcement, settings, shortcuts,
+                new AccessibilityMessageCreator(shortcuts));
+
+            // Applied with nothing announced as available: no announcement.
+            provider.MarkHotkeyApplied();
+            provider.MarkSuggestionsAvailable(0);
+            Assert.Empty(_host.Windows.Announcements);
+
+            provider.MarkSuggestionsAvailable(3);
+            provider.MarkHotkeyApplied();
+            Assert.Equal(2, _host.Windows.Announcements.Count);
+            Assert.Contains("3", _host.Windows.Announcements[1]);
+            Assert.Equal(3u, DesktopSettings.Load(_host.Settings.FilePath).TouchTypistAccessibilityAnnouncements);
+
+            provider.MarkSuggestionsAvailable(1);
+            provider.MarkHotkeyApplied();
+            provider.MarkSuggestionsAvailable(1);
+            provider.MarkHotkeyApplied();
+            Assert.Equal(4, _host.Windows.Announcements.Count);
+            Assert.Equal(new[] { AudioResource.TouchTypistAvailable, AudioResource.TouchTypistApplied }, sounds.ToArray());
+        }
+
+        private sealed class ScreenReader : IAccessibilityStateProvider
+        {
+            public bool IsScreenReaderEnabled => true;
+        }
+
+        private sealed class Sounds : IAudioPlayer
+        {
+            private readonly List<AudioResource> _played;
+
+            public Sounds(List<AudioResource> played) => _played = played;
+
+            public void PlaySound(AudioResource audio) => _played.Add(audio);
         }
 
         /// <summary>
