@@ -111,6 +111,8 @@ namespace Elvera.Desktop.Main
             AuthManager.IdentityChanged += (_, _) => RefreshCheckingCookiesAsync().DontAwait("checking cookies");
 
             Features = new FeatureAvailabilityProvider(settings.Features);
+            _touchTypistSettings = new TouchTypistSettings(settings, Features);
+            _accessibilityMessageCreator = new AccessibilityMessageCreator(_keyboardShortcutProvider);
             // The crash observer restarts the app only while the feature switches allow it.
             recoveryService?.SetFeatureAvailabilityProvider(Features);
             LogCaptureController = new LogCaptureController(LoggingService, new ExperimentSettingsProvider(settings.Features),
@@ -131,8 +133,6 @@ namespace Elvera.Desktop.Main
             AssistantModeProvider = new AssistantModeProvider(Features, new AssistantModeSettingsProvider(SettingsProvider));
             AssistantWindowViewModel = new AssistantWindowViewModel();
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
-            _touchTypistSettings = new TouchTypistSettings(settings, Features);
-            _accessibilityMessageCreator = new AccessibilityMessageCreator(_keyboardShortcutProvider);
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
