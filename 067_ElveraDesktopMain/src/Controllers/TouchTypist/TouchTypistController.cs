@@ -87,6 +87,8 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
         {
             Stop();
             _subs.Dispose();
+            // Closes a review card still open; the review shows no card after this.
+            _twoStageReview.Stop();
             _twoStageReview.Dispose();
         }
 
