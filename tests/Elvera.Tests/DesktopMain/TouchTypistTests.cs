@@ -55,7 +55,7 @@ namespace Elvera.Tests.DesktopMain
 
         private async Task<OverlayModeContext> AttachAsync()
         {
-            await _host.App.StartAsync();
+            await _host.StartAsync();
             _window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
             _field = _window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
             {
