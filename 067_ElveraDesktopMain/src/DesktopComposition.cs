@@ -5,7 +5,11 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Elvera.Common.Abstractions;
+using Elvera.Common.Parallel;
 using Elvera.Common.Parallel.Tasks;
+using Elvera.Common.Reactive;
+using Elvera.Domain.TextChecking.Storage;
+using Elvera.Domain.TextChecking.TouchTypist;
 using Elvera.Desktop.Attachment.EditField;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Attachment.Interop;
@@ -115,6 +119,7 @@ namespace Elvera.Desktop.Main
 
             Features = new FeatureAvailabilityProvider(settings.Features);
             _touchTypistSettings = new TouchTypistSettings(settings, Features);
+            _persistentStorage = new CommonPersistentStorageFactory(Path.Combine(dataFolder, "Storage"));
             _accessibilityMessageCreator = new AccessibilityMessageCreator(_keyboardShortcutProvider);
             // The crash observer restarts the app only while the feature switches allow it.
             recoveryService?.SetFeatureAvailabilityProvider(Features);
@@ -151,6 +156,8 @@ namespace Elvera.Desktop.Main
         private readonly IAudioPlayer _audioPlayer = new AudioPlayer();
         private AccessibilityMessageCreator _accessibilityMessageCreator;
         private TouchTypistSettings _touchTypistSettings;
+        private readonly IObservableGlobals _observableGlobals = new ObservableGlobals();
+        private ICommonPersistentStorageFactory _persistentStorage;
 
         /// <summary>
         /// The hotkeys the controllers add; the system-wide keyboard hook would report the presses.
@@ -209,6 +216,9 @@ namespace Elvera.Desktop.Main
             _assistantWindow ??= _windowFactory.CreateAssistantWindow(AssistantWindowViewModel);
             var touchTypist = CreateTouchTypist(fluidWindowViewModel);
             resources.Add(touchTypist);
+            var touchTypistFacade = CreateTouchTypistFacade(element, editField, checking);
+            resources.Add(touchTypistFacade);
+            touchTypist.Instance.IfRight(controller => controller.Start(touchTypistFacade));
             var context = new OverlayModeContext
             {
                 ElementFocusInfo = element,
@@ -262,6 +272,16 @@ namespace Elvera.Desktop.Main
                         _keyboardShortcutProvider, _accessibilityMessageCreator),
                     _windowFactory.CreateTwoStageReview(fluidWindowViewModel, _keyboardShortcutProvider, _accessibilityMessageCreator)),
                 _touchTypistSettings);
+
+        /// <summary>
+        /// The field's touch typist over its checking session, following the text as the session
+        /// sends it.
+        /// </summary>
+        private ITouchTypistFacade CreateTouchTypistFacade(FocusedElement element, EditFieldController editField,
+            ActiveCheckingContext checking) =>
+            new TouchTypistFacade(new EditFieldEditor(editField), element, new TouchTypistService(checking.Session, checking.TextChanges),
+                new EditFieldRangesPatcher(), checking.TextChanges.AsDisposableProperty(checking.CurrentText), _observableGlobals,
+                _persistentStorage, DateTimeProvider, TaskRunner, _touchTypistSettings);
 
         /// <summary>
         /// The checking service knows the user by the session's authorization, sent as cookies of

@@ -4,7 +4,8 @@
 // "emotions" and "finished"; it takes "feedback" (alert feedback, mutes), "add_to_dict", "synonyms",
 // "plagiarism" and "ping". Each call is answered with its "id"; an error is sent without one. The desktop's
 // additions (DesktopRules): a "heatmap" with each revision, a word-count card ("sdui_add"/"sdui_update"/
-// "sdui_remove") for a client whose start names text cards, and "get_snippets_list".
+// "sdui_remove") for a client whose start names text cards, and "get_snippets_list"; the touch typist's
+// "touch_typist:trigger" is answered with the rewrite of its range (TouchTypistRules), its other actions are taken.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +30,7 @@ namespace CheckingServer
         private JObject startMessage;
         private List<int> heatlineIds = new List<int>();
         private bool cardShown;
+        private int touchTypistId;
 
         public CapiProtocol(CheckingServer server)
         {
@@ -111,10 +113,25 @@ namespace CheckingServer
                     Reply(action, id, new JObject { ["rev"] = rev });
                     Send(Finished(rev));
                     break;
+                case "touch_typist:trigger":
+                    TouchTypistTrigger(message);
+                    break;
+                case var touchTypist when touchTypist.StartsWith("touch_typist:"):
+                    break;
                 default:
                     Error("bad_request");
                     break;
             }
+        }
+
+        /// <summary>The touch typist's rewrite of the trigger's range of the text (TouchTypistRules).</summary>
+        private void TouchTypistTrigger(JObject message)
+        {
+            var scope = message["textScope"];
+            var text = document.Text;
+            var begin = Math.Max(0, Math.Min(ToInt(scope?["s"]), text.Length));
+            var end = Math.Max(begin, Math.Min(ToInt(scope?["e"]), text.Length));
+            Send(TouchTypistRules.Result(ToInt(message["id"]), ++touchTypistId, (string) message["correlationId"], text, begin, end));
         }
 
         private void Start(string id)

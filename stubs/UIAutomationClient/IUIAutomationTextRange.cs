@@ -21,5 +21,10 @@ namespace UIAutomationClient
         int MoveEndpointByUnit(TextPatternRangeEndpoint endpoint, TextUnit unit, int count);
 
         void MoveEndpointByRange(TextPatternRangeEndpoint srcEndPoint, IUIAutomationTextRange range, TextPatternRangeEndpoint targetEndPoint);
+
+        /// <summary>
+        /// Makes the range the field's selection (an empty one puts the caret).
+        /// </summary>
+        void Select();
     }
 }

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Services.CoreApi.Enums;
+using Elvera.Services.CoreApi.Messages;
 using Elvera.Services.CoreApi.Messages.Feedback;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Utils.CollectionUpdateTracking;
+using Newtonsoft.Json.Linq;
 using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 
 namespace Elvera.Services.CoreApi.Interfaces
@@ -26,6 +28,11 @@ namespace Elvera.Services.CoreApi.Interfaces
         event Event<SDUIAdd> SduiAddReceived;
         event Event<SDUIRemove> SduiRemoveReceived;
         event Event<SDUIUpdate> SduiUpdateReceived;
+
+        /// <summary>
+        /// The touch typist's messages from the service (its "touch_typist:" actions).
+        /// </summary>
+        event Event<JObject> TouchTypistMessageReceived;
 
         ICapiSessionListener Listener { get; set; }
 
@@ -66,5 +73,7 @@ namespace Elvera.Services.CoreApi.Interfaces
         void SendAutocorrectFeedback(AutocorrectFeedbackOption type, string before, string after, string context);
 
         void SendSnippetAccepted(string snippetId);
+
+        void SendTouchTypistMessage(TouchTypistMessage message);
     }
 }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Services.CoreApi.Enums;
 using Elvera.Services.CoreApi.Interfaces;
+using Elvera.Services.CoreApi.Messages;
 using Elvera.Services.CoreApi.Messages.Feedback;
+using Newtonsoft.Json.Linq;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Utils;
 using Elvera.Utils.CollectionUpdateTracking;
@@ -69,6 +71,12 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIRemove> SduiRemoveReceived;
         public event Event<SDUIUpdate> SduiUpdateReceived;
 
+        public event Event<JObject> TouchTypistMessageReceived
+        {
+            add => _session.TouchTypistMessageReceived += value;
+            remove => _session.TouchTypistMessageReceived -= value;
+        }
+
         public ICapiSessionListener Listener { get; set; }
 
         public object InternalLockDoNotUseUnlessYouKnowWhatYouAreDoing => _session.InternalLockDoNotUseUnlessYouKnowWhatYouAreDoing;
@@ -123,6 +131,11 @@ namespace Elvera.Services.CoreApi.Session
         public void AddToDictionary(string alertId)
         {
             _session.AddToDictionary(alertId);
+        }
+
+        public void SendTouchTypistMessage(TouchTypistMessage message)
+        {
+            _session.SendTouchTypistMessage(message);
         }
 
         public void RequestSnippets()

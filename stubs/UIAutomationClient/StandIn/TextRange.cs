@@ -28,6 +28,9 @@ namespace UIAutomationClient.StandIn
 
         public IUIAutomationTextRange Clone() => new TextRange(node, start, end);
 
+        public void Select() => node.Select(Get(TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start),
+            Get(TextPatternRangeEndpoint.TextPatternRangeEndpoint_End) - Get(TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start));
+
         public int CompareEndpoints(TextPatternRangeEndpoint srcEndPoint, IUIAutomationTextRange range, TextPatternRangeEndpoint targetEndPoint) =>
             Get(srcEndPoint) - Other(range).Get(targetEndPoint);
 

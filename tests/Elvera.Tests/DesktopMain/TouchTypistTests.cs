@@ -28,15 +28,15 @@ using Range = Elvera.Common.Data.Range;
 namespace Elvera.Tests.DesktopMain
 {
     /// <summary>
-    /// The touch typist of an attached stand-in field, as the composition makes it: the hint shows
-    /// while a rewrite is suggested and its hotkey applies the rewrite, with the accessibility
-    /// experience on only once the two-stage review is accepted. The field's facade is played by the
-    /// test (the program makes none yet), the review card by the fake window factory and the
-    /// keyboard hook by pressing through the app's hotkey notifier.
+    /// The touch typist of an attached stand-in field, as the composition makes it: typing in the
+    /// field triggers a rewrite of its paragraph from the checking stand-in, the hint shows while it
+    /// is suggested and its hotkey applies the rewrite to the field, with the accessibility
+    /// experience only once the two-stage review is accepted. The review card is played by the fake
+    /// window factory and the keyboard hook by pressing through the app's hotkey notifier.
     /// </summary>
     public class TouchTypistTests : IDisposable
     {
-        private static readonly KeyboardKey Tab = new KeyboardKey(Key.Tab, ModifierKeys.None);
+        private static readonly KeyboardKey ApplyKey = new KeyboardShortcutProvider().TouchTypistApplyShortcut;
 
         private readonly DesktopAppHost _host = new DesktopAppHost();
         private UiNode _window;
@@ -53,88 +53,64 @@ namespace Elvera.Tests.DesktopMain
             _host.Dispose();
         }
 
-        private async Task<OverlayModeContext> AttachAsync()
+        /// <summary>
+        /// Attaches to a field and types its paragraph's end, until the rewrite's hint shows.
+        /// </summary>
+        private async Task<TouchTypistHintViewModel> TypeUntilTheHintShowsAsync()
         {
+            _host.Settings.Features["IsAnyTouchTypistGateEnabled"] = true;
             await _host.StartAsync();
             _window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
             _field = _window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
             {
                 ProcessId = 1,
-                Text = "I saw teh cat.",
+                Text = "i saw the the cat",
                 BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
             });
+            _field.Select(_field.Text.Length, 0);
             UiDesktop.Focus(_field);
-            var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (_host.App.OverlayModeController.Context.IsNone && DateTime.UtcNow < deadline)
-            {
-                Thread.Sleep(20);
-            }
-
-            return _host.App.OverlayModeController.Context.IfNoneUnsafe(() => throw new TimeoutException("not attached"));
+            DesktopAppHost.WaitFor(() => _host.App.OverlayModeController.Context.IsSome, "attached");
+            var context = _host.App.OverlayModeController.Context.IfNoneUnsafe(() => null);
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Any(), "text sent");
+            _field.Type(".");
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Count == 2, "first key sent");
+            _field.Type(" ");
+            DesktopAppHost.WaitFor(() => Hint(context)?.IsHintVisible == true, "hint");
+            return Hint(context);
         }
-
-        private static TouchTypistSuggestedState Suggested() =>
-            new TouchTypistSuggestedState(new TouchTypistCorrelationId("c1"), new ObservableProperty<string>("the"),
-                new ObservableProperty<string>("I saw teh cat."), new Range(6, 9));
 
         private static TouchTypistHintViewModel Hint(OverlayModeContext context) =>
             context.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<TouchTypistHintViewModel>().SingleOrDefault();
 
         [Fact]
-        public async Task HotkeyAppliesTheRewriteOnlyOnceTheTwoStageReviewIsAccepted()
+        public async Task HotkeyAppliesTheStandInsRewriteOnlyOnceTheTwoStageReviewIsAccepted()
         {
             _host.Settings.Features["IsTouchTypistAccessibilityExperienceEnabled"] = true;
-            var context = await AttachAsync();
-            var controller = context.TouchTypistController.Instance.RightToSeq().Single();
-            var facade = new Facade();
-            controller.Start(facade);
-
-            facade.State.Set(new TouchTypistTriggeredState(new TouchTypistCorrelationId("c1")));
-            Assert.True(Hint(context).IsLoadingAnimationVisible);
-            facade.Previews.Set(2);
-            facade.State.Set(Suggested());
-            var hint = Hint(context);
-            Assert.True(hint.IsHintVisible);
-            Assert.Equal(2u, hint.NumberOfFixes);
+            var hint = await TypeUntilTheHintShowsAsync();
+            DesktopAppHost.WaitFor(() => hint.NumberOfFixes == 2u, "the stand-in's two fixes");
+            Assert.Single(_host.Checking.ReceivedOf("touch_typist:trigger"));
 
             // Cancelled in the review: nothing applied, the hint and its hotkey stay.
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(Tab));
-            Assert.Equal(("the", "I saw teh cat.", new Range(6, 9)), _host.Windows.TwoStageReview.Shown.Single());
-            Assert.Equal(0, facade.Applied);
+            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            Assert.Equal(("I saw the cat.", "i saw the the cat. ", new Range(0, 18)), _host.Windows.TwoStageReview.Shown.Single());
+            Assert.Equal("i saw the the cat. ", _field.Text);
             Assert.True(hint.IsHintVisible);
 
             _host.Windows.TwoStageReview.Accept = true;
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(Tab));
+            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Equal(2, _host.Windows.TwoStageReview.Shown.Count);
-            Assert.Equal(1, facade.Applied);
-            Assert.True(hint.IsCheckVisible);
-            Assert.Single(facade.Feedback.OfType<ApplyPayload>());
-            Assert.False(_host.App.HotkeyNotifier.OnKeyPressed(Tab));
-
-            facade.State.Set(new TouchTypistIdleState());
-            Assert.Null(Hint(context));
-            controller.Stop();
-            Assert.True(facade.Stopped);
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("touch_typist:apply").Any(), "apply reported");
+            Assert.False(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
         }
 
         [Fact]
-        public async Task WithoutTheAccessibilityExperienceTheHotkeyAppliesAtOnceAndARefusedRewriteKeepsTheHint()
+        public async Task WithoutTheAccessibilityExperienceTheHotkeyAppliesAtOnce()
         {
-            var context = await AttachAsync();
-            var controller = context.TouchTypistController.Instance.RightToSeq().Single();
-            var facade = new Facade { FieldTakes = false };
-            controller.Start(facade);
-            facade.State.Set(Suggested());
+            await TypeUntilTheHintShowsAsync();
 
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(Tab));
-            Assert.Equal(1, facade.Applied);
-            Assert.True(Hint(context).IsHintVisible);
-            Assert.False(Hint(context).IsCheckVisible);
-
-            facade.FieldTakes = true;
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(Tab));
-            Assert.Equal(2, facade.Applied);
-            Assert.True(Hint(context).IsCheckVisible);
+            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Empty(_host.Windows.TwoStageReview.Shown);
         }
 
@@ -189,64 +165,6 @@ namespace Elvera.Tests.DesktopMain
             public Sounds(List<AudioResource> played) => _played = played;
 
             public void PlaySound(AudioResource audio) => _played.Add(audio);
-        }
-
-        /// <summary>
-        /// The field's touch typist as the test plays it.
-        /// </summary>
-        private sealed class Facade : ITouchTypistFacade
-        {
-            public ObservableProperty<TouchTypistState> State { get; } = new ObservableProperty<TouchTypistState>(new TouchTypistIdleState());
-
-            public ObservableProperty<uint> Previews { get; } = new ObservableProperty<uint>(0u);
-
-            public bool FieldTakes { get; set; } = true;
-
-            public int Applied { get; private set; }
-
-            public bool Stopped { get; private set; }
-
-            public List<TouchTypistActionPayload> Feedback { get; } = new List<TouchTypistActionPayload>();
-
-            public IObservableProperty<TouchTypistState> TouchTypistState => State;
-
-            public IObservableProperty<VersionableText> EditingTextChanges => null;
-
-            public IObservableProperty<uint> PreviewCount => Previews;
-
-            public bool IsEnabled => true;
-
-            public void Start()
-            {
-            }
-
-            public void Stop() => Stopped = true;
-
-            public void Snooze()
-            {
-            }
-
-            public void DisableInApp()
-            {
-            }
-
-            public void SendTouchTypistActionFeedback(TouchTypistActionPayload payload) => Feedback.Add(payload);
-
-            public Task<bool> ApplyText()
-            {
-                Applied++;
-                return Task.FromResult(FieldTakes);
-            }
-
-            public Task<Either<string, Unit>> ApplyPreview(TouchTypistPreview preview) => throw new NotSupportedException();
-
-            public Task<Either<string, Unit>> ApplyReversion(TouchTypistRevert reversion) => throw new NotSupportedException();
-
-            public void DismissPreview(TouchTypistPreview preview) => throw new NotSupportedException();
-
-            public void Dispose()
-            {
-            }
         }
     }
 }

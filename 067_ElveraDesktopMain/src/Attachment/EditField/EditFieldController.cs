@@ -24,6 +24,7 @@ namespace Elvera.Desktop.Attachment.EditField
         private IDisposable _textChangedSubscription;
         private VersionableText _currentText;
         private Option<Range> _selection;
+        private TextChangeOrigin _pendingOrigin;
 
         public EditFieldController(IUIAutomationElement element, IAutomationContext automationContext)
         {
@@ -58,7 +59,7 @@ namespace Elvera.Desktop.Attachment.EditField
                 UIA_EventIds.UIA_Text_TextChangedEventId, null, (_, _) => OnTextChanged());
         }
 
-        public bool Replace(Range range, string replacement)
+        public bool Replace(Range range, string replacement, TextChangeOrigin origin = null)
         {
             var text = CurrentText.Value;
             if (range.Start < 0 || range.End > text.Length || range.Start > range.End)
@@ -74,6 +75,7 @@ namespace Elvera.Desktop.Attachment.EditField
 
             try
             {
+                _pendingOrigin = origin;
                 valuePattern.SetValue(text.Substring(0, range.Start) + replacement + text.Substring(range.End));
                 return true;
             }
@@ -82,6 +84,20 @@ namespace Elvera.Desktop.Attachment.EditField
                 _logger.Warn(e, "The field refused the edit");
                 return false;
             }
+        }
+
+        public bool Select(Range range)
+        {
+            var textPattern = _element.GetCurrentPattern<IUIAutomationTextPattern>();
+            if (textPattern == null || range.Start < 0 || range.End > CurrentText.Value.Length)
+            {
+                return false;
+            }
+
+            textPattern.GetTextRangeDeprecated(range.Start, range.Length).Select();
+            _selection = range;
+            SelectionChanged?.Invoke();
+            return true;
         }
 
         public System.Windows.Rect Bounds
@@ -123,7 +139,8 @@ namespace Elvera.Desktop.Attachment.EditField
                 }
 
                 _currentText = new VersionableText(text, new TextRevision(_currentText.Revision.Version + 1),
-                    new TextChangeOriginByUser());
+                    _pendingOrigin ?? new TextChangeOriginByUser());
+                _pendingOrigin = null;
                 changed = _currentText;
             }
 

@@ -1,6 +1,7 @@
 using System;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Data;
+using Elvera.Domain.TextChecking.Editor;
 using LanguageExt;
 
 namespace Elvera.Desktop.Attachment.EditField
@@ -21,9 +22,15 @@ namespace Elvera.Desktop.Attachment.EditField
 
         /// <summary>
         /// Replaces the range of the field's text; false when the field's text no longer has it or
-        /// refuses the edit.
+        /// refuses the edit. The change that follows is marked as the origin's (default: the user's).
         /// </summary>
-        bool Replace(Range range, string replacement);
+        bool Replace(Range range, string replacement, TextChangeOrigin origin = null);
+
+        /// <summary>
+        /// Selects the range of the field's text (an empty range puts the caret); false when the
+        /// field cannot.
+        /// </summary>
+        bool Select(Range range);
 
         /// <summary>
         /// The field's bounds on the screen.
