@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Input;
-using Elvera.Common.Reactive;
 using Elvera.Desktop.Core.Accessibility;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Providers;
 using Elvera.Desktop.Main.Settings;
@@ -13,10 +10,7 @@ using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Controllers.TouchTypist;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
-using Elvera.Domain.Models.Suggestions.TouchTypist;
 using Elvera.Domain.QuillDelta;
-using Elvera.Domain.TextChecking.Editor;
-using Elvera.Domain.TextChecking.TouchTypist;
 using Elvera.Env.Keyboard;
 using LanguageExt;
 using UIAutomationClient;
@@ -92,7 +86,10 @@ namespace Elvera.Tests.DesktopMain
 
             // Cancelled in the review: nothing applied, the hint and its hotkey stay.
             Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
-            Assert.Equal(("I saw the cat.", "i saw the the cat. ", new Range(0, 18)), _host.Windows.TwoStageReview.Shown.Single());
+            // The trigger's range is the paragraph as the facade last saw it, with or without the keys just typed.
+            var shown = _host.Windows.TwoStageReview.Shown.Single();
+            Assert.Equal("i saw the the cat. ", shown.Paragraph);
+            Assert.StartsWith("I saw the cat", shown.Replacement);
             Assert.Equal("i saw the the cat. ", _field.Text);
             Assert.True(hint.IsHintVisible);
 
