@@ -33,12 +33,13 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
             CreateStateCheetah(context, entryPoint, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None);
 
         /// <summary>
-        /// The AI writing card, natively drawn.
+        /// The AI writing card.
         /// </summary>
         public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint,
             AssistantShowSource showSource, Option<RenderableAlert> initialAlert) =>
-            // The native AI writing card (StateCheetahNative) stays out of the build (see the README):
-            // null keeps the current state.
+            // Both AI writing cards, the native one (StateCheetahNative) and the web one
+            // (StateCheetahExperimental, web-drawn when IsWebViewElveraGoEnabled is on), stay out of the build
+            // (see the README): null keeps the current state.
             null!;
     }
 }
