@@ -14,6 +14,10 @@ using Elvera.Desktop.Core.Onboarding;
 using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.Controllers.ActiveButton;
 using Elvera.Desktop.Main.Controllers.AssistantMode;
+using Elvera.Desktop.Main.Controllers.Cheetah;
+using Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration;
+using Elvera.Desktop.Main.Domain.Cheetah;
+using Elvera.Domain.Application.View.Cheetah;
 using Elvera.Desktop.Core.InProductOnboarding;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Controllers.TouchTypist;
@@ -137,6 +141,7 @@ namespace Elvera.Desktop.Main
             AssistantWindowViewModel = new AssistantWindowViewModel();
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
             DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
+            VBars = new CheetahVBarsController(dispatcher, new OldVBarsConfigurationProvider(Features));
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
@@ -180,6 +185,12 @@ namespace Elvera.Desktop.Main
         internal OverlayModeController OverlayModeController { get; }
 
         /// <summary>
+        /// Shows the attached field's sidelines where the feature switches, the application and the
+        /// sign-in allow them.
+        /// </summary>
+        internal CheetahVBarsController VBars { get; }
+
+        /// <summary>
         /// Makes what the app needs while it is attached to the focused field: the field's editing,
         /// its checking session and alerts, its overlay window and underlines. Runs on the UI thread.
         /// </summary>
@@ -209,6 +220,11 @@ namespace Elvera.Desktop.Main
             _assistantWindow ??= _windowFactory.CreateAssistantWindow(AssistantWindowViewModel);
             var touchTypist = CreateTouchTypist(fluidWindowViewModel);
             resources.Add(touchTypist);
+            var sidelinesFacade = new SidelinesFacade(session, editField);
+            resources.Add(sidelinesFacade);
+            var sidelines = new SidelinesController(sidelinesFacade);
+            VBars.Start(sidelines, element.Info, AuthManager.AuthStatus);
+            resources.Add(Disposable.Create(VBars.Stop));
             var context = new OverlayModeContext
             {
                 ElementFocusInfo = element,
@@ -244,6 +260,7 @@ namespace Elvera.Desktop.Main
                 SnippetManager = snippets,
                 OverlayModeSwitcher = OverlayModeController,
                 TouchTypistController = touchTypist,
+                SidelinesController = sidelines,
             };
             checking.StartAsync().DontAwait("start checking");
             return new FieldAttachment(context, resources);

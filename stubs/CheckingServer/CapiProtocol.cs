@@ -4,7 +4,8 @@
 // "emotions" and "finished"; it takes "feedback" (alert feedback, mutes), "add_to_dict", "synonyms",
 // "plagiarism" and "ping". Each call is answered with its "id"; an error is sent without one. The desktop's
 // additions (DesktopRules): a "heatmap" with each revision, a word-count card ("sdui_add"/"sdui_update"/
-// "sdui_remove") for a client whose start names text cards, and "get_snippets_list".
+// "sdui_remove") for a client whose start names text cards, "get_snippets_list", and the rewrites of the
+// sidelines ("text_actions:invokeRewrite").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -105,6 +106,9 @@ namespace CheckingServer
                     break;
                 case "synonyms":
                     Synonyms(id, ToInt(message["rev"]), ToInt(message["begin"]));
+                    break;
+                case "text_actions:invokeRewrite":
+                    Send(DesktopRules.Rewrite(message, document.Text));
                     break;
                 case "plagiarism":
                     var rev = ToInt(message["rev"]);

@@ -2,7 +2,8 @@
 // the text: a heatmap (one heatline per sentence, its intensity the sentence's share of long words), a
 // server-built card with the text's word count for clients that can show text cards, and snippets (the
 // document's sentences, the first word naming each). Feedback on tones, autocorrections and snippets is
-// taken as "feedback" and kept with the rest of what the clients sent.
+// taken as "feedback" and kept with the rest of what the clients sent. A text-actions rewrite of a range of
+// the text leaves out its filler words.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,7 @@ namespace CheckingServer
     {
         private static readonly Regex Sentence = new Regex(@"[^.!?\n]*\w[^.!?\n]*[.!?]?");
         private static readonly Regex Word = new Regex(@"\w+");
+        private static readonly Regex Filler = new Regex(@"\b(really|very|just|actually|basically)\s+", RegexOptions.IgnoreCase);
 
         public sealed class Heatline
         {
@@ -81,5 +83,31 @@ namespace CheckingServer
             })),
             ["userShortcuts"] = new JObject { ["snippetsTrigger"] = "\\", ["createSnippetTrigger"] = "+" },
         };
+
+        /// <summary>
+        /// The final rewrite of the request's range of the text (all of it without a range), the
+        /// request's correlation id kept and its kind named in the metadata.
+        /// </summary>
+        public static JObject Rewrite(JObject request, string text)
+        {
+            var range = request["scope"]?["range"];
+            var begin = Math.Min(Math.Max(0, (int?) range?["start"] ?? 0), text.Length);
+            var end = Math.Min(Math.Max(begin, (int?) range?["end"] ?? text.Length), text.Length);
+            var kind = (string) request["kind"]?["kind"] ?? "default";
+            return new JObject
+            {
+                ["action"] = "text_actions:rewriteResult",
+                ["id"] = request["id"],
+                ["correlationId"] = request["correlationId"],
+                ["metadata"] = new JObject { ["promptType"] = new JObject { ["json"] = JsonString(kind) } },
+                ["kind"] = "final",
+                ["actionId"] = new JObject { ["id"] = kind },
+                ["extraProperties"] = new JObject(),
+                ["rewrite"] = Filler.Replace(text.Substring(begin, end - begin), ""),
+                ["explanation"] = "Filler words left out.",
+            };
+        }
+
+        private static string JsonString(string value) => new JValue(value).ToString(Newtonsoft.Json.Formatting.None);
     }
 }

@@ -27,6 +27,11 @@ namespace Elvera.Services.CoreApi.Interfaces
         event Event<SDUIRemove> SduiRemoveReceived;
         event Event<SDUIUpdate> SduiUpdateReceived;
 
+        /// <summary>
+        /// A text-actions reply ("text_actions:..." action), as the service wrote it.
+        /// </summary>
+        event Event<string> TextActionReceived;
+
         ICapiSessionListener Listener { get; set; }
 
         object InternalLockDoNotUseUnlessYouKnowWhatYouAreDoing { get; }
@@ -66,5 +71,10 @@ namespace Elvera.Services.CoreApi.Interfaces
         void SendAutocorrectFeedback(AutocorrectFeedbackOption type, string before, string after, string context);
 
         void SendSnippetAccepted(string snippetId);
+
+        /// <summary>
+        /// Sends a text-actions request, given as its JSON; dropped while the session is not started.
+        /// </summary>
+        void SendTextAction(string json);
     }
 }

@@ -118,6 +118,7 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIAdd> SduiAddReceived;
         public event Event<SDUIRemove> SduiRemoveReceived;
         public event Event<SDUIUpdate> SduiUpdateReceived;
+        public event Event<string> TextActionReceived;
 
         public ICapiSessionListener Listener { get; set; }
 
@@ -287,6 +288,14 @@ namespace Elvera.Services.CoreApi.Session
             }
         }
 
+        public void SendTextAction(string json)
+        {
+            lock (_lock)
+            {
+                SendIfStarted(new TextActionMessage(JObject.Parse(json)));
+            }
+        }
+
         private bool Transit(Transition transition)
         {
             if (!_fsm.TransitionWith(transition, out var state))
@@ -403,6 +412,9 @@ namespace Elvera.Services.CoreApi.Session
                         break;
                     case "error":
                         _logger.Warn("The checking service reported an error: {0}", message.ToString(Formatting.None));
+                        break;
+                    case string textAction when textAction.StartsWith("text_actions:"):
+                        TextActionReceived?.Invoke(message.ToString(Formatting.None));
                         break;
                     default:
                         _metricTracker.UnknownAction(action);

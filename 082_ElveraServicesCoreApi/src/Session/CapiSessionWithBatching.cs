@@ -38,6 +38,7 @@ namespace Elvera.Services.CoreApi.Session
             _session.SduiAddReceived += OnSduiAddReceived;
             _session.SduiRemoveReceived += OnSduiRemoveReceived;
             _session.SduiUpdateReceived += OnSduiUpdateReceived;
+            _session.TextActionReceived += OnTextActionReceived;
 
             _batcher.Event += OnFlush;
 
@@ -55,6 +56,7 @@ namespace Elvera.Services.CoreApi.Session
                     _session.SduiAddReceived -= OnSduiAddReceived;
                     _session.SduiRemoveReceived -= OnSduiRemoveReceived;
                     _session.SduiUpdateReceived -= OnSduiUpdateReceived;
+                    _session.TextActionReceived -= OnTextActionReceived;
                 }));
         }
 
@@ -68,6 +70,7 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIAdd> SduiAddReceived;
         public event Event<SDUIRemove> SduiRemoveReceived;
         public event Event<SDUIUpdate> SduiUpdateReceived;
+        public event Event<string> TextActionReceived;
 
         public ICapiSessionListener Listener { get; set; }
 
@@ -143,6 +146,11 @@ namespace Elvera.Services.CoreApi.Session
         public void SendSnippetAccepted(string snippetId)
         {
             _session.SendSnippetAccepted(snippetId);
+        }
+
+        public void SendTextAction(string json)
+        {
+            _session.SendTextAction(json);
         }
 
         void ICapiSessionListener.OnTextCheckStarted()
@@ -248,6 +256,11 @@ namespace Elvera.Services.CoreApi.Session
         private void OnSduiUpdateReceived(SDUIUpdate sduiUpdate)
         {
             SduiUpdateReceived?.Invoke(sduiUpdate);
+        }
+
+        private void OnTextActionReceived(string json)
+        {
+            TextActionReceived?.Invoke(json);
         }
 
         #endregion

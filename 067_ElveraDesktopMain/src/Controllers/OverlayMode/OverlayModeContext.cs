@@ -1,4 +1,5 @@
 using Elvera.Branding;
+using Elvera.Domain.Application.View.Cheetah;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Desktop.Attachment.EditField;
 using Elvera.Desktop.Attachment.Focus;
@@ -104,6 +105,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
         public IVBarsController VBarsController { get; init; }
         public ICapiFeedbackServiceProvider CapiFeedbackServiceProvider { get; init; }
         public EitherTouchTypistControllerFactory TouchTypistController { get; init; }
+        public ISidelinesController SidelinesController { get; init; }
 
         public InlineContext CreateInlineContext() => new InlineContext
         {
