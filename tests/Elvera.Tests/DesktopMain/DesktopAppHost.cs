@@ -21,7 +21,8 @@ namespace Elvera.Tests.DesktopMain
     /// </summary>
     internal sealed class DesktopAppHost : IDisposable
     {
-        public DesktopAppHost()
+        /// <param name="prepare">Changes the stored settings before the app reads them.</param>
+        public DesktopAppHost(Action<DesktopAppHost, DesktopSettings> prepare = null)
         {
             Auth = new AuthHttpServer(AuthHttpServer.FreePort());
             Auth.Start();
@@ -39,6 +40,7 @@ namespace Elvera.Tests.DesktopMain
             settings.CapiUrl = Checking.CapiUrl;
             settings.AssetsUrl = new Uri(Api.BaseUrl, "assets/").ToString();
             settings.CheckForUpdates = false;
+            prepare?.Invoke(this, settings);
             settings.Save();
 
             // As the program starts: the guard (named per host), the settings file, the composition.

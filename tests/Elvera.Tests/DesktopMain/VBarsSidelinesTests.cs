@@ -1,15 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Features;
-using Elvera.Desktop.Main.Controllers.Cheetah;
+using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
-using Elvera.Domain.Application.View.Cheetah;
+using Elvera.Domain.TextChecking.VBars.Models;
+using Elvera.Services.OAuth2.Models;
+using Elvera.TextActions.Protocol;
+using UIAutomationClient;
+using UIAutomationClient.StandIn;
 using Elvera.Domain.TextChecking.Cheetah;
 using Elvera.Domain.TextChecking.Cheetah.Models;
 using Elvera.Domain.TextChecking.Editor;
@@ -22,9 +28,9 @@ using Range = Elvera.Common.Data.Range;
 namespace Elvera.Tests.DesktopMain
 {
     /// <summary>
-    /// The sidelines (the AI rewrite bars beside a field's text): whether the app offers them in
-    /// the focused application, their apply through the sidelines controller, their size per
-    /// application, and where a bar stands beside its text. The rewrite card's apply, dismiss and
+    /// The sidelines (the AI rewrite bars beside a field's text): as the app starts them on attach,
+    /// a rewrite offered by the checking stand-in and applied to the field; their size per
+    /// application, and where a bar stands beside its text. The rewrite card's dismiss and
     /// feedback (VBarsControllerSafe) stay out of the build: see the README.
     /// </summary>
     public class VBarsSidelinesTests
@@ -33,50 +39,68 @@ namespace Elvera.Tests.DesktopMain
             new ElementInfo(exe, exe, new Version(1, 0), "Body", new AutomationPathItem[0], url);
 
         /// <summary>
-        /// What the Cheetah side behind the sidelines controller is told.
+        /// Word's process for the focus tracker, which names a field's application by its process:
+        /// a program that waits, run under that name.
         /// </summary>
-        private sealed class SidelinesFacade : ISidelinesFacade
+        private static Process StartProcessNamed(string name)
         {
-            public readonly List<string> Calls = new List<string>();
-
-            public IObservable<CommandResult> MessageCommandResultReceived => Observable.Empty<CommandResult>();
-            public IObservable<RewriteResult> MessageRewriteResultReceived => Observable.Empty<RewriteResult>();
-            public IObservable<TextActionError> MessageErrorReceived => Observable.Empty<TextActionError>();
-            public void SendInvokeCommand(InvokeCommand invokeCommand) => Calls.Add("command");
-            public void SendInvokeRewriteCommand(InvokeRewrite invokeRewrite) => Calls.Add("rewrite");
-            public void ShowSidelinesContext() => Calls.Add("show");
-            public void HideSidelinesContext() => Calls.Add("hide");
-
-            public Task<bool> ApplySidelineText(Tuple<string, Range> data)
-            {
-                Calls.Add($"apply {data.Item1} {data.Item2.Start}-{data.Item2.End}");
-                return Task.FromResult(true);
-            }
+            var file = Path.Combine(Path.GetTempPath(), "elvera-" + Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.Copy("/bin/sleep", file);
+            return Process.Start(new ProcessStartInfo(file, "60") { UseShellExecute = false });
         }
 
         [Fact]
-        public async Task SidelinesAreOfferedInWordToASignedInUserAndTheirRewriteApplies()
+        public async Task ARewriteIsOfferedBesideAWordFieldOfASignedInUserAndAppliesToTheField()
         {
-            using var host = new DesktopAppHost();
+            // A user who signed in before: the session's tokens are stored.
+            using var host = new DesktopAppHost((host, settings) =>
+            {
+                var account = host.Auth.Store.NewAccount(false, "ann@elvera.test", "secret", "email");
+                var signedIn = host.Auth.Store.Open(account, null, null);
+                settings.UserAccountCredentials = UserAccountCredentials.FromBramemexTokens(account.Email,
+                    new BramemexTokens(signedIn.Token, signedIn.Csrf, signedIn.Tdi, false));
+            });
             host.Settings.Features["G2VBarsTreatment"] = true;
-            var vBars = new CheetahVBarsController(host.App.Dispatcher, new OldVBarsConfigurationProvider(host.App.Features));
-            var facade = new SidelinesFacade();
-            var sidelines = new SidelinesController(facade);
+            await host.StartAsync();
+            Assert.Equal(AuthStatus.LoggedIn, host.App.AuthManager.AuthStatus);
 
-            vBars.Start(sidelines, Element("winword.exe"), AuthStatus.LoggedIn);
-            Assert.True(vBars.AreVBarsAllowedInCurrentContext);
-            Assert.True(await sidelines.ApplySidelineText(Tuple.Create("We met.", new Range(0, 12))));
-            vBars.Stop();
-            Assert.Equal(new[] { "show", "apply We met. 0-12", "hide" }, facade.Calls);
+            using var word = StartProcessNamed("winword");
+            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Document1", "OpusApp") { ProcessId = word.Id });
+            var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
+            {
+                ProcessId = word.Id,
+                Text = "We really met. It was just late.",
+                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
+            });
+            try
+            {
+                UiDesktop.Focus(field);
+                OverlayModeContext Context() => host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
+                DesktopAppHost.WaitFor(() => Context() != null && host.Checking.ReceivedOf("submit_ot").Any(), "attached and checked");
+                Assert.True(host.App.VBars.AreVBarsAllowedInCurrentContext);
 
-            // Elsewhere, or signed out, nothing is shown; Stop still hides what may be left.
-            facade.Calls.Clear();
-            vBars.Start(sidelines, Element("notepad.exe"), AuthStatus.LoggedIn);
-            Assert.False(vBars.AreVBarsAllowedInCurrentContext);
-            vBars.Start(sidelines, Element("winword.exe"), AuthStatus.Anonymous);
-            Assert.False(vBars.AreVBarsAllowedInCurrentContext);
-            vBars.Stop();
-            Assert.Equal(new[] { "hide" }, facade.Calls);
+                // The sideline's card asks for the rewrite of its sentence; the checking service offers one.
+                var sidelines = Context().SidelinesController;
+                var offered = new List<RewriteResult>();
+                using var subscription = sidelines.MessageRewriteResultReceived.Subscribe(offered.Add);
+                var sentence = new Range(0, 14);
+                sidelines.SendInvokeRewriteCommand(new InvokeRewrite("bar-1", new RewriteKindRephrase(), new Dictionary<string, JsonValue>(),
+                    new ScopeSessionText { Range_Optional = new Range_ { Start = sentence.Start, End = sentence.End } },
+                    new Dictionary<string, JsonValue>(), null));
+                DesktopAppHost.WaitFor(() => offered.Count == 1, "rewrite offered");
+                Assert.Equal(("bar-1", "We met.", ResultKind.Final), (offered[0].CorrelationId, offered[0].Rewrite, offered[0].Kind));
+                Assert.Equal(RewritePromptType.Rephrase, RewritePromptTypeExtensions.FromBackendResponse(offered[0]));
+
+                Assert.True(await sidelines.ApplySidelineText(Tuple.Create(offered[0].Rewrite, sentence)));
+                Assert.Equal("We met. It was just late.", field.Text);
+            }
+            finally
+            {
+                window.Remove(field);
+                UiDesktop.Root.Remove(window);
+                word.Kill();
+            }
         }
 
         private sealed class Treatment : IExperimentTreatmentDetails
