@@ -100,6 +100,8 @@ namespace Elvera.Tests.DesktopMain
                 window.Remove(field);
                 UiDesktop.Root.Remove(window);
                 word.Kill();
+                word.WaitForExit();
+                Directory.Delete(Path.GetDirectoryName(word.StartInfo.FileName), true);
             }
         }
 
