@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Elvera.Desktop.Main;
 using Elvera.Desktop.Main.Controllers.InProductOnboarding;
@@ -37,6 +38,25 @@ namespace Elvera.Desktop.Program
                 return 0;
             }
 
+            try
+            {
+                return Run(start);
+            }
+            catch (FileNotFoundException e) when (e.FileName?.StartsWith("PresentationFramework", StringComparison.Ordinal) == true)
+            {
+                // Mono has no WPF: the start goes as far as the app's windows, then ends.
+                _logger.Error("WPF is not on this machine; the app's windows cannot be made.");
+                return 2;
+            }
+        }
+
+        /// <summary>
+        /// The WPF part of the start, in a method of its own so that loading WPF fails here, after
+        /// the guard, the log and the settings, where a machine has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int Run(DesktopStart start)
+        {
             var app = new App();
             app.InitializeComponent();
             var dispatcher = new DispatcherWrapper(app.Dispatcher);
