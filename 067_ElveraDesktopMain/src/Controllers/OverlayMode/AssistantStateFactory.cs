@@ -23,9 +23,11 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
                 context.ElementFocusInfo.Info,
                 enrollInLongFormExperiment: true,
                 enrollInSduiFeedExperiment: context.FeatureAvailabilityProvider.IsSduiFeedEnabled);
+            // The provider answers short form for every field, so the feed's and the long-form
+            // assistant's states (out of the build, see the README) are never asked for.
             return mode switch
             {
-                _ => new StateAssistant(context) // WIP-PENDING: long form, feed
+                _ => new StateAssistant(context)
             };
         }
 
