@@ -12,10 +12,8 @@ using Elvera.Domain.TextChecking.Editor;
 using Elvera.Domain.TextChecking.TouchTypist;
 using Elvera.Domain.TextChecking.TouchTypist.Enums;
 using Elvera.Services.CoreApi.Interfaces;
-using Elvera.Services.CoreApi.Messages;
 using Elvera.TouchTypist.Protocol;
 using LanguageExt;
-using Newtonsoft.Json.Linq;
 using static LanguageExt.Prelude;
 using Range = Elvera.Common.Data.Range;
 using Protocol = Elvera.TouchTypist.Protocol;
@@ -103,12 +101,12 @@ namespace Elvera.Desktop.Main.Domain
 
         private void Send(Protocol.Message message)
         {
-            _session.SendTouchTypistMessage(new TouchTypistMessage(JObject.Parse(System.Text.Json.JsonSerializer.Serialize(message))));
+            _session.SendTouchTypistMessage(System.Text.Json.JsonSerializer.Serialize(message));
         }
 
-        private void OnMessage(JObject message)
+        private void OnMessage(string json)
         {
-            if (System.Text.Json.JsonSerializer.Deserialize<Protocol.Message>(message.ToString()) is not MessageResult result)
+            if (System.Text.Json.JsonSerializer.Deserialize<Protocol.Message>(json) is not MessageResult result)
             {
                 return;
             }

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using Elvera.Common.Batteries.Events;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Services.CoreApi.Enums;
-using Elvera.Services.CoreApi.Messages;
 using Elvera.Services.CoreApi.Messages.Feedback;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Utils.CollectionUpdateTracking;
-using Newtonsoft.Json.Linq;
 using TextOperation = Elvera.Services.CoreApi.Models.CapiTextOperation;
 
 namespace Elvera.Services.CoreApi.Interfaces
@@ -30,9 +28,14 @@ namespace Elvera.Services.CoreApi.Interfaces
         event Event<SDUIUpdate> SduiUpdateReceived;
 
         /// <summary>
-        /// The touch typist's messages from the service (its "touch_typist:" actions).
+        /// The touch typist's messages from the service ("touch_typist:..." actions), as the service wrote them.
         /// </summary>
-        event Event<JObject> TouchTypistMessageReceived;
+        event Event<string> TouchTypistMessageReceived;
+
+        /// <summary>
+        /// A text-actions reply ("text_actions:..." action), as the service wrote it.
+        /// </summary>
+        event Event<string> TextActionReceived;
 
         ICapiSessionListener Listener { get; set; }
 
@@ -74,6 +77,14 @@ namespace Elvera.Services.CoreApi.Interfaces
 
         void SendSnippetAccepted(string snippetId);
 
-        void SendTouchTypistMessage(TouchTypistMessage message);
+        /// <summary>
+        /// Sends a touch typist's message, given as its JSON; dropped while the session is not started.
+        /// </summary>
+        void SendTouchTypistMessage(string json);
+
+        /// <summary>
+        /// Sends a text-actions request, given as its JSON; dropped while the session is not started.
+        /// </summary>
+        void SendTextAction(string json);
     }
 }

@@ -118,7 +118,8 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIAdd> SduiAddReceived;
         public event Event<SDUIRemove> SduiRemoveReceived;
         public event Event<SDUIUpdate> SduiUpdateReceived;
-        public event Event<JObject> TouchTypistMessageReceived;
+        public event Event<string> TouchTypistMessageReceived;
+        public event Event<string> TextActionReceived;
 
         public ICapiSessionListener Listener { get; set; }
 
@@ -288,11 +289,19 @@ namespace Elvera.Services.CoreApi.Session
             }
         }
 
-        public void SendTouchTypistMessage(TouchTypistMessage message)
+        public void SendTouchTypistMessage(string json)
         {
             lock (_lock)
             {
-                SendIfStarted(message);
+                SendIfStarted(new TextActionMessage(JObject.Parse(json)));
+            }
+        }
+
+        public void SendTextAction(string json)
+        {
+            lock (_lock)
+            {
+                SendIfStarted(new TextActionMessage(JObject.Parse(json)));
             }
         }
 
@@ -413,8 +422,11 @@ namespace Elvera.Services.CoreApi.Session
                     case "error":
                         _logger.Warn("The checking service reported an error: {0}", message.ToString(Formatting.None));
                         break;
-                    case { } touchTypist when touchTypist.StartsWith("touch_typist:"):
-                        TouchTypistMessageReceived?.Invoke(message);
+                    case string touchTypist when touchTypist.StartsWith("touch_typist:"):
+                        TouchTypistMessageReceived?.Invoke(message.ToString(Formatting.None));
+                        break;
+                    case string textAction when textAction.StartsWith("text_actions:"):
+                        TextActionReceived?.Invoke(message.ToString(Formatting.None));
                         break;
                     default:
                         _metricTracker.UnknownAction(action);

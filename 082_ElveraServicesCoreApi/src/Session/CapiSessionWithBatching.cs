@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Services.CoreApi.Enums;
 using Elvera.Services.CoreApi.Interfaces;
-using Elvera.Services.CoreApi.Messages;
 using Elvera.Services.CoreApi.Messages.Feedback;
-using Newtonsoft.Json.Linq;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Utils;
 using Elvera.Utils.CollectionUpdateTracking;
@@ -40,6 +38,7 @@ namespace Elvera.Services.CoreApi.Session
             _session.SduiAddReceived += OnSduiAddReceived;
             _session.SduiRemoveReceived += OnSduiRemoveReceived;
             _session.SduiUpdateReceived += OnSduiUpdateReceived;
+            _session.TextActionReceived += OnTextActionReceived;
 
             _batcher.Event += OnFlush;
 
@@ -57,6 +56,7 @@ namespace Elvera.Services.CoreApi.Session
                     _session.SduiAddReceived -= OnSduiAddReceived;
                     _session.SduiRemoveReceived -= OnSduiRemoveReceived;
                     _session.SduiUpdateReceived -= OnSduiUpdateReceived;
+                    _session.TextActionReceived -= OnTextActionReceived;
                 }));
         }
 
@@ -70,8 +70,9 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIAdd> SduiAddReceived;
         public event Event<SDUIRemove> SduiRemoveReceived;
         public event Event<SDUIUpdate> SduiUpdateReceived;
+        public event Event<string> TextActionReceived;
 
-        public event Event<JObject> TouchTypistMessageReceived
+        public event Event<string> TouchTypistMessageReceived
         {
             add => _session.TouchTypistMessageReceived += value;
             remove => _session.TouchTypistMessageReceived -= value;
@@ -133,9 +134,9 @@ namespace Elvera.Services.CoreApi.Session
             _session.AddToDictionary(alertId);
         }
 
-        public void SendTouchTypistMessage(TouchTypistMessage message)
+        public void SendTouchTypistMessage(string json)
         {
-            _session.SendTouchTypistMessage(message);
+            _session.SendTouchTypistMessage(json);
         }
 
         public void RequestSnippets()
@@ -156,6 +157,11 @@ namespace Elvera.Services.CoreApi.Session
         public void SendSnippetAccepted(string snippetId)
         {
             _session.SendSnippetAccepted(snippetId);
+        }
+
+        public void SendTextAction(string json)
+        {
+            _session.SendTextAction(json);
         }
 
         void ICapiSessionListener.OnTextCheckStarted()
@@ -261,6 +267,11 @@ namespace Elvera.Services.CoreApi.Session
         private void OnSduiUpdateReceived(SDUIUpdate sduiUpdate)
         {
             SduiUpdateReceived?.Invoke(sduiUpdate);
+        }
+
+        private void OnTextActionReceived(string json)
+        {
+            TextActionReceived?.Invoke(json);
         }
 
         #endregion

@@ -23,9 +23,11 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
                 context.ElementFocusInfo.Info,
                 enrollInLongFormExperiment: true,
                 enrollInSduiFeedExperiment: context.FeatureAvailabilityProvider.IsSduiFeedEnabled);
+            // The provider answers short form for every field, so the feed's and the long-form
+            // assistant's states (out of the build, see the README) are never asked for.
             return mode switch
             {
-                _ => new StateAssistant(context) // WIP-PENDING: long form, feed
+                _ => new StateAssistant(context)
             };
         }
 
@@ -33,12 +35,13 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
             CreateStateCheetah(context, entryPoint, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None);
 
         /// <summary>
-        /// The AI writing card, natively drawn.
+        /// The AI writing card.
         /// </summary>
         public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint,
             AssistantShowSource showSource, Option<RenderableAlert> initialAlert) =>
-            // The native AI writing card (StateCheetahNative) stays out of the build (see the README):
-            // null keeps the current state.
+            // Both AI writing cards, the native one (StateCheetahNative) and the web one
+            // (StateCheetahExperimental, web-drawn when IsWebViewElveraGoEnabled is on), stay out of the build
+            // (see the README): null keeps the current state.
             null!;
     }
 }
