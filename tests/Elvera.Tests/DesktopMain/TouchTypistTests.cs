@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Elvera.Desktop.Attachment.EditField;
 using Elvera.Desktop.Core.Accessibility;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Providers;
 using Elvera.Desktop.Main.Settings;
@@ -11,6 +12,7 @@ using Elvera.Desktop.Main.Controllers.TouchTypist;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Domain.QuillDelta;
+using Elvera.Domain.TextChecking.Editor;
 using Elvera.Env.Keyboard;
 using LanguageExt;
 using UIAutomationClient;
@@ -47,10 +49,7 @@ namespace Elvera.Tests.DesktopMain
             _host.Dispose();
         }
 
-        /// <summary>
-        /// Attaches to a field and types its paragraph's end, until the rewrite's hint shows.
-        /// </summary>
-        private async Task<TouchTypistHintViewModel> TypeUntilTheHintShowsAsync()
+        private async Task<OverlayModeContext> AttachAsync()
         {
             _host.Settings.Features["IsAnyTouchTypistGateEnabled"] = true;
             await _host.StartAsync();
@@ -64,8 +63,16 @@ namespace Elvera.Tests.DesktopMain
             _field.Select(_field.Text.Length, 0);
             UiDesktop.Focus(_field);
             DesktopAppHost.WaitFor(() => _host.App.OverlayModeController.Context.IsSome, "attached");
-            var context = _host.App.OverlayModeController.Context.IfNoneUnsafe(() => null);
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Any(), "text sent");
+            return _host.App.OverlayModeController.Context.IfNoneUnsafe(() => null);
+        }
+
+        /// <summary>
+        /// Attaches to the field and types its paragraph's end, until the rewrite's hint shows.
+        /// </summary>
+        private async Task<TouchTypistHintViewModel> TypeUntilTheHintShowsAsync()
+        {
+            var context = await AttachAsync();
             _field.Type(".");
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Count == 2, "first key sent");
             _field.Type(" ");
@@ -109,6 +116,21 @@ namespace Elvera.Tests.DesktopMain
             Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
             DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Empty(_host.Windows.TwoStageReview.Shown);
+        }
+
+        [Fact]
+        public async Task ARewriteMadeForAnEarlierTextIsNotWrittenIntoTheField()
+        {
+            var context = await AttachAsync();
+            var editor = new EditFieldEditor(context.EditFieldController);
+            var revision = context.EditFieldController.Text.CurrentText.Revision;
+            _field.Type(".");
+            DesktopAppHost.WaitFor(() => context.EditFieldController.Text.CurrentText.Revision != revision, "typed");
+
+            var result = await editor.ReplaceTextRange("I", revision, new Range(0, 1), ApplyChangesSource.TouchTypistHotkey);
+
+            Assert.True(result.IsLeft);
+            Assert.Equal("i saw the the cat.", _field.Text);
         }
 
         [Fact]
