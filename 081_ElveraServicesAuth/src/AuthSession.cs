@@ -428,7 +428,8 @@ namespace Elvera.Services.Auth
             if (response.AuthStatus != AuthStatus.Failure)
             {
                 // Tokens are stored only when the response carries them. The user info is still
-                // replaced either way.
+                // replaced either way. An anonymous user has no e-mail: its tokens are kept under the
+                // session's own (empty) user name.
                 if (response.AuthTokens != null)
                 {
                     await _bramemexTokenManager.StoreCredentials(
@@ -437,7 +438,7 @@ namespace Elvera.Services.Auth
                             response.AuthTokens.CsrfToken,
                             response.AuthTokens.TdiToken,
                             response.AuthTokens.IsAnonymous),
-                        response.UserInfo.UserInfo.Email);
+                        response.UserInfo.UserInfo.Email ?? response.UserInfo.UserCredentials.Username);
                 }
 
                 UserInfo = response.UserInfo.UserInfo;

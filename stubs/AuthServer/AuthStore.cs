@@ -74,9 +74,10 @@ namespace AuthServer
             return account;
         }
 
+        /// <summary>A new session of the account, on the device tdi names (a device that sends none, or an empty one, gets one).</summary>
         public Session Open(Account account, string tdi, string policy)
         {
-            var session = new Session { Token = NewToken(), Csrf = NewToken(), Tdi = tdi ?? NewToken(), Policy = policy ?? "standard", Account = account, Expires = Now + TokenLifetime };
+            var session = new Session { Token = NewToken(), Csrf = NewToken(), Tdi = string.IsNullOrEmpty(tdi) ? NewToken() : tdi, Policy = policy ?? "standard", Account = account, Expires = Now + TokenLifetime };
             sessions[session.Token] = session;
             return session;
         }

@@ -1,11 +1,6 @@
 using System;
-using System.Net.Http;
 using System.Threading.Tasks;
-using Elvera.Common.Abstractions;
 using Elvera.Desktop.Main.Controllers.InProductOnboarding;
-using Elvera.Desktop.Services.DapiPropertiesProvider;
-using Elvera.Services.Common.Interfaces;
-using Elvera.Services.DataApi;
 using Elvera.UI.Classic.Cheetah.InProductOnboarding;
 using Xunit;
 
@@ -30,12 +25,14 @@ namespace Elvera.Tests.DesktopMain
         [Fact]
         public async Task StepsDoneHereAndOnOtherClientsAddUpInTheUsersProperty()
         {
-            // The user's properties as the composition makes them, over a session opened at the
-            // stand-in (the app's own start leaves the test's session unauthenticated, with no
-            // token the data API takes).
-            var account = _host.Auth.Store.NewAccount(false, "tip@elvera.test", "secret", "email");
-            var properties = new DapiPropertiesProvider(new DapiClient(_host.App.SettingsProvider,
-                new SessionHttpClient(_host.Auth.Store.Open(account, null, null).Token)), new DateTimeProvider());
+            // The user's properties as the composition makes them and fetches them at its start,
+            // over the anonymous session that the start opened at the stand-in.
+            await _host.StartAsync();
+            var properties = _host.App.DapiProperties;
+            var session = _host.Auth.Store.Find(_host.Settings.UserAccountCredentials.AuthToken);
+            Assert.NotNull(session);
+            var account = session.Account;
+            Assert.True(account.Anonymous);
             Assert.True((await properties.FetchPropertyAsync(Property)).IsNone);
             Assert.True(properties.GetElapsedTimeSinceLastFetch(Property).IsNone);
 
@@ -60,22 +57,6 @@ namespace Elvera.Tests.DesktopMain
             Assert.False(saved.IsStepSeen(InProductOnboardingStep.ElveraGoRewrite));
             Assert.Equal(account.Props[Property], properties.GetPropertyByKey(Property).IfNone(""));
             Assert.True(properties.GetElapsedTimeSinceLastFetch(Property).Exists(elapsed => elapsed < TimeSpan.FromSeconds(60)));
-        }
-
-        private sealed class SessionHttpClient : IElveraHttpClient
-        {
-            private readonly HttpClient _http = new HttpClient();
-            private readonly string _token;
-
-            public SessionHttpClient(string token) => _token = token;
-
-            public Task<HttpResponseMessage> AuthorizeAndSendAsync(HttpRequestMessage requestMessage)
-            {
-                requestMessage.Headers.Add("bramemex", _token);
-                return _http.SendAsync(requestMessage);
-            }
-
-            public Task<HttpResponseMessage> SendAsync(HttpRequestMessage requestMessage) => _http.SendAsync(requestMessage);
         }
 
         [Fact]
