@@ -47,7 +47,14 @@ namespace Elvera.Tests.DesktopMain
             var file = Path.Combine(Path.GetTempPath(), "elvera-" + Guid.NewGuid().ToString("N"), name);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.Copy("/bin/sleep", file);
-            return Process.Start(new ProcessStartInfo(file, "60") { UseShellExecute = false });
+            var process = Process.Start(new ProcessStartInfo(file, "60") { UseShellExecute = false });
+            // Until the new process has run its program, it goes by its parent's name.
+            DesktopAppHost.WaitFor(() =>
+            {
+                using var started = Process.GetProcessById(process.Id);
+                return started.ProcessName == name;
+            }, name + " started");
+            return process;
         }
 
         [Fact]
