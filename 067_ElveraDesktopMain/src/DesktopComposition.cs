@@ -70,6 +70,7 @@ using Elvera.Tracking;
 using Elvera.Tracking.Gnar;
 using Elvera.Utils;
 using Elvera.Utils.Dispatching;
+using Elvera.Utils.NativeWorkerThread;
 using Elvera.Utils.Pipes;
 
 namespace Elvera.Desktop.Main
@@ -163,9 +164,10 @@ namespace Elvera.Desktop.Main
         private TouchTypistSettings _touchTypistSettings;
         private readonly IObservableGlobals _observableGlobals = new ObservableGlobals();
         private ICommonPersistentStorageFactory _persistentStorage;
+        private KeyboardHook _keyboardHook;
 
         /// <summary>
-        /// The hotkeys the controllers add; the system-wide keyboard hook would report the presses.
+        /// The hotkeys the controllers add; the system-wide keyboard hook reports the presses.
         /// </summary>
         public HotkeyNotifier HotkeyNotifier { get; } = new HotkeyNotifier();
 
@@ -376,12 +378,14 @@ namespace Elvera.Desktop.Main
                     new ReleaseChannelConfiguration(null));
             }
 
+            _keyboardHook = new KeyboardHook(new NamedWorkerThreadFactory(), HotkeyNotifier);
             Dispatcher.InvokeAsync(OverlayModeController.Start);
             return result;
         }
 
         public void Dispose()
         {
+            _keyboardHook?.Dispose();
             OverlayModeController.Dispose();
             UpdaterService?.Dispose();
             LogCaptureController.Dispose();

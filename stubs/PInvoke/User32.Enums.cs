@@ -18,9 +18,18 @@ namespace PInvoke
             WINEVENT_OUTOFCONTEXT = 0x0000,
         }
 
+        public enum WindowsHookType
+        {
+            WH_KEYBOARD_LL = 13,
+        }
+
         public enum WindowMessage : uint
         {
             WM_GETOBJECT = 0x003D,
+            WM_KEYDOWN = 0x0100,
+            WM_KEYUP = 0x0101,
+            WM_SYSKEYDOWN = 0x0104,
+            WM_SYSKEYUP = 0x0105,
         }
 
         public enum WindowLongIndexFlags

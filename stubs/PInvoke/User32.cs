@@ -74,6 +74,24 @@ namespace PInvoke
         public static void NotifyWinEvent(WindowsEventHookType @event, IntPtr hwnd, int idObject, int idChild) =>
             WindowManager.Raise(@event, hwnd, idObject, idChild);
 
+        /// <summary>
+        /// Sets a low-level keyboard hook (the only kind the stand-in has): lpfn gets each key the
+        /// user presses, newest hook first, on the thread that set it, before the focused window does.
+        /// </summary>
+        public static IntPtr SetWindowsHookEx(WindowsHookType idHook, WindowsHookDelegate lpfn, IntPtr hMod, int dwThreadId) =>
+            idHook == WindowsHookType.WH_KEYBOARD_LL ? WindowManager.AddKeyboardHook(lpfn) : IntPtr.Zero;
+
+        public static bool UnhookWindowsHookEx(IntPtr hhk) => WindowManager.RemoveHook(hhk);
+
+        /// <summary>Passes the key on to the next hook, or to the focused window after the last one.</summary>
+        public static int CallNextHookEx(IntPtr hhk, int nCode, IntPtr wParam, IntPtr lParam) =>
+            WindowManager.CallNextKeyboardHook(nCode, wParam, lParam);
+
+        /// <summary>The high bit is set while the key (a virtual-key code) is down.</summary>
+        public static short GetAsyncKeyState(int vKey) => WindowManager.IsKeyDown(vKey) ? unchecked((short)0x8000) : (short)0;
+
+        public delegate int WindowsHookDelegate(int nCode, IntPtr wParam, IntPtr lParam);
+
         public delegate void WinEventProc(IntPtr hWinEventHook, WindowsEventHookType @event, IntPtr hwnd, int idObject, int idChild, int dwEventThread, uint dwmsEventTime);
     }
 }

@@ -7,8 +7,7 @@ namespace Elvera.Desktop.Core.Accessibility
 {
     /// <summary>
     /// The added hotkeys and their handlers; each key press the keyboard hook reports calls the
-    /// handlers added for that key. The system-wide keyboard hook itself, a device of the OS, is
-    /// not in this tree: nothing reports presses to OnKeyPressed in the program yet.
+    /// handlers added for that key.
     /// </summary>
     public class HotkeyNotifier : IHotkeyNotifier
     {

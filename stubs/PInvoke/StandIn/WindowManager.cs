@@ -1,8 +1,10 @@
-// Stand-in for the Windows host API: the desktop's windows and WinEvent hooks, held in memory. A
-// test or example opens windows and raises events as other applications do.
+// Stand-in for the Windows host API: the desktop's windows, WinEvent hooks and keyboard hooks, held
+// in memory. A test or example opens windows, raises events and presses keys as other applications
+// and the user do.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using static PInvoke.User32;
 
@@ -10,13 +12,19 @@ namespace PInvoke.StandIn
 {
     /// <summary>
     /// The windows of the desktop, top-level or children of another, in the order they were
-    /// opened, and the WinEvent hooks set on it.
+    /// opened, the WinEvent hooks set on it and the low-level keyboard hooks, newest first.
     /// </summary>
     public static class WindowManager
     {
         private static readonly object sync = new object();
         private static readonly List<Window> windows = new List<Window>();
         private static readonly List<Hook> hooks = new List<Hook>();
+        private static readonly List<(IntPtr Handle, WindowsHookDelegate Proc, SynchronizationContext Context)> keyboardHooks =
+            new List<(IntPtr, WindowsHookDelegate, SynchronizationContext)>();
+        private static readonly object keyboard = new object();
+        private static int[] heldKeys = new int[0];
+        private static int nextKeyboardHook;
+        private static bool reachedWindow;
         private static int lastHandle = 0x10000;
 
         public static IntPtr Foreground { get; internal set; }
@@ -85,7 +93,99 @@ namespace PInvoke.StandIn
         {
             lock (sync)
             {
-                return hooks.RemoveAll(h => h.Handle == handle) > 0;
+                return hooks.RemoveAll(h => h.Handle == handle) + keyboardHooks.RemoveAll(h => h.Handle == handle) > 0;
+            }
+        }
+
+        internal static IntPtr AddKeyboardHook(WindowsHookDelegate proc)
+        {
+            lock (sync)
+            {
+                var handle = (IntPtr)(lastHandle += 4);
+                keyboardHooks.Insert(0, (handle, proc, SynchronizationContext.Current));
+                return handle;
+            }
+        }
+
+        /// <summary>
+        /// Presses the key (a virtual-key code) while the held keys (e.g. 0x11, Ctrl) are down, as
+        /// the user does: its key-down, then its key-up, goes to the keyboard hooks, each called on
+        /// the thread that set it (through its synchronization context, waiting for its answer) and
+        /// passing the key on with CallNextHookEx. True when the key-down reached the focused
+        /// window, false when a hook kept it.
+        /// </summary>
+        public static bool PressKey(int vk, params int[] held)
+        {
+            lock (keyboard)
+            {
+                heldKeys = held;
+                try
+                {
+                    var alt = held.Contains(0x12);
+                    var reached = Deliver(vk, alt ? WindowMessage.WM_SYSKEYDOWN : WindowMessage.WM_KEYDOWN);
+                    Deliver(vk, alt ? WindowMessage.WM_SYSKEYUP : WindowMessage.WM_KEYUP);
+                    return reached;
+                }
+                finally
+                {
+                    heldKeys = new int[0];
+                }
+            }
+        }
+
+        internal static bool IsKeyDown(int vk) => Array.IndexOf(heldKeys, vk) >= 0;
+
+        /// <summary>
+        /// Calls the next hook of the key's chain; after the last one, the key reaches the window.
+        /// </summary>
+        internal static int CallNextKeyboardHook(int nCode, IntPtr wParam, IntPtr lParam)
+        {
+            (IntPtr Handle, WindowsHookDelegate Proc, SynchronizationContext Context) hook;
+            lock (sync)
+            {
+                if (nextKeyboardHook >= keyboardHooks.Count)
+                {
+                    reachedWindow = true;
+                    return 0;
+                }
+
+                hook = keyboardHooks[nextKeyboardHook++];
+            }
+
+            var result = 0;
+            if (hook.Context != null)
+            {
+                hook.Context.Send(_ => result = hook.Proc(nCode, wParam, lParam), null);
+            }
+            else
+            {
+                result = hook.Proc(nCode, wParam, lParam);
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// A hook that answers nonzero keeps the key from the window, even when it passed it on.
+        /// </summary>
+        private static bool Deliver(int vk, WindowMessage message)
+        {
+            // lParam points to a KBDLLHOOKSTRUCT (six ints wide): the virtual-key code first, the rest zero here.
+            var info = GCHandle.Alloc(new[] { vk, 0, 0, 0, 0, 0 }, GCHandleType.Pinned);
+            try
+            {
+                lock (sync)
+                {
+                    nextKeyboardHook = 0;
+                    reachedWindow = false;
+                }
+
+                var result = CallNextKeyboardHook(0, (IntPtr)(int)message, info.AddrOfPinnedObject());
+                return reachedWindow && result == 0;
+            }
+            finally
+            {
+                info.Free();
             }
         }
 

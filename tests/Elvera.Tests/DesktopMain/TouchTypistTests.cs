@@ -15,10 +15,13 @@ using Elvera.Domain.QuillDelta;
 using Elvera.Domain.TextChecking.Editor;
 using Elvera.Env.Keyboard;
 using LanguageExt;
+using PInvoke.StandIn;
 using UIAutomationClient;
 using UIAutomationClient.StandIn;
 using Xunit;
 using static LanguageExt.Prelude;
+using Keys = System.Windows.Forms.Keys;
+using ModifierKeys = System.Windows.Input.ModifierKeys;
 using Range = Elvera.Common.Data.Range;
 
 namespace Elvera.Tests.DesktopMain
@@ -28,11 +31,13 @@ namespace Elvera.Tests.DesktopMain
     /// field triggers a rewrite of its paragraph from the checking stand-in, the hint shows while it
     /// is suggested and its hotkey applies the rewrite to the field, with the accessibility
     /// experience only once the two-stage review is accepted. The review card is played by the fake
-    /// window factory and the keyboard hook by pressing through the app's hotkey notifier.
+    /// window factory; the hotkey is pressed on the stand-in keyboard, through the app's keyboard hook.
     /// </summary>
     public class TouchTypistTests : IDisposable
     {
         private static readonly KeyboardKey ApplyKey = new KeyboardShortcutProvider().TouchTypistApplyShortcut;
+        private static readonly (ModifierKeys Modifier, Keys Key)[] ModifierKeysDown =
+            { (ModifierKeys.Alt, Keys.Menu), (ModifierKeys.Control, Keys.ControlKey), (ModifierKeys.Shift, Keys.ShiftKey), (ModifierKeys.Windows, Keys.LWin) };
 
         private readonly DesktopAppHost _host = new DesktopAppHost();
         private UiNode _window;
@@ -80,6 +85,14 @@ namespace Elvera.Tests.DesktopMain
             return Hint(context);
         }
 
+        /// <summary>
+        /// Presses the apply shortcut, with the other keys held too; true when the app kept it from the field's app.
+        /// </summary>
+        private static bool PressApplyKey(params Keys[] alsoHeld) =>
+            !WindowManager.PressKey((int)Enum.Parse(typeof(Keys), ApplyKey.Key.ToString()), ModifierKeysDown
+                .Where(modifier => ApplyKey.Modifiers.HasFlag(modifier.Modifier)).Select(modifier => modifier.Key)
+                .Concat(alsoHeld).Select(key => (int)key).ToArray());
+
         private static TouchTypistHintViewModel Hint(OverlayModeContext context) =>
             context.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<TouchTypistHintViewModel>().SingleOrDefault();
 
@@ -92,7 +105,7 @@ namespace Elvera.Tests.DesktopMain
             Assert.Single(_host.Checking.ReceivedOf("touch_typist:trigger"));
 
             // Cancelled in the review: nothing applied, the hint and its hotkey stay.
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            Assert.True(PressApplyKey());
             // The trigger's range is the paragraph as the facade last saw it, with or without the keys just typed.
             var shown = _host.Windows.TwoStageReview.Shown.Single();
             Assert.Equal("i saw the the cat. ", shown.Paragraph);
@@ -101,11 +114,11 @@ namespace Elvera.Tests.DesktopMain
             Assert.True(hint.IsHintVisible);
 
             _host.Windows.TwoStageReview.Accept = true;
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            Assert.True(PressApplyKey());
             DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Equal(2, _host.Windows.TwoStageReview.Shown.Count);
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("touch_typist:apply").Any(), "apply reported");
-            Assert.False(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            Assert.False(PressApplyKey());
         }
 
         [Fact]
@@ -113,7 +126,9 @@ namespace Elvera.Tests.DesktopMain
         {
             await TypeUntilTheHintShowsAsync();
 
-            Assert.True(_host.App.HotkeyNotifier.OnKeyPressed(ApplyKey));
+            // With Ctrl held it is another key, which the field's app gets.
+            Assert.False(PressApplyKey(Keys.ControlKey));
+            Assert.True(PressApplyKey());
             DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Empty(_host.Windows.TwoStageReview.Shown);
         }
