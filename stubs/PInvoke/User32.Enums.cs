@@ -1,5 +1,5 @@
 // Stand-in for the Windows host API: User32 as the PInvoke package declares it, which this machine
-// lacks; the calls the desktop app makes, over the windows of PInvoke.StandIn.
+// lacks; the calls the desktop app makes, over the windows and keyboard of PInvoke.StandIn.
 using System;
 
 namespace PInvoke
