@@ -1,5 +1,5 @@
 // Stand-in for the Windows host API: User32 as the PInvoke package declares it, which this machine
-// lacks; the calls the desktop app makes, over the windows of PInvoke.StandIn.
+// lacks; the calls the desktop app makes, over the windows and keyboard of PInvoke.StandIn.
 using System;
 
 namespace PInvoke
@@ -18,9 +18,18 @@ namespace PInvoke
             WINEVENT_OUTOFCONTEXT = 0x0000,
         }
 
+        public enum WindowsHookType
+        {
+            WH_KEYBOARD_LL = 13,
+        }
+
         public enum WindowMessage : uint
         {
             WM_GETOBJECT = 0x003D,
+            WM_KEYDOWN = 0x0100,
+            WM_KEYUP = 0x0101,
+            WM_SYSKEYDOWN = 0x0104,
+            WM_SYSKEYUP = 0x0105,
         }
 
         public enum WindowLongIndexFlags
