@@ -29,55 +29,36 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose() => _host.Dispose();
 
-        private OverlayModeContext Context => _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
-
-        private int Underlines() =>
-            Context?.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().Count() ?? 0;
-
         [Fact]
         public async Task CardActionsRemoveTheirAlertAndCloseTheFeed()
         {
             await _host.StartAsync();
-            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
-            var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
-            {
-                ProcessId = 1,
-                Text = "I saw the the cat. It is is late.",
-                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
-            });
-            try
-            {
-                UiDesktop.Focus(field);
-                DesktopAppHost.WaitFor(() => Underlines() == 2, "two underlines");
-                var alerts = (FieldAlerts)Context.Alerts;
-                var handler = new AssistantFeedCardActionHandler(null, _host.App.FeedbackController,
-                    _host.App.BusinessMetricTracker, new WebHelper(), alerts);
-                var closeRequests = 0;
-                handler.CloseRequested += () => closeRequests++;
+            var field = _host.AddField("I saw the the cat. It is is late.");
+            UiDesktop.Focus(field);
+            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
+            var alerts = (FieldAlerts)_host.Context.Alerts;
+            var handler = new AssistantFeedCardActionHandler(null, _host.App.FeedbackController,
+                _host.App.BusinessMetricTracker, new WebHelper(), alerts);
+            var closeRequests = 0;
+            handler.CloseRequested += () => closeRequests++;
 
-                Assert.True(handler.OnRemoveAlert("no-such-alert"));
-                Assert.Equal(2, alerts.AllRenderableAlerts.Count);
+            Assert.True(handler.OnRemoveAlert("no-such-alert"));
+            Assert.Equal(2, alerts.AllRenderableAlerts.Count);
 
-                var first = alerts.AllRenderableAlerts.Single(alert => alert.Fields.HighlightText == "the the");
-                Assert.True(handler.OnRemoveAlert(first.Id.Value));
-                DesktopAppHost.WaitFor(() => Underlines() == 1, "one underline left");
-                Assert.Equal("is is", alerts.AllRenderableAlerts.Single().Fields.HighlightText);
-                Assert.Equal("I saw the the cat. It is is late.", field.Text);
+            var first = alerts.AllRenderableAlerts.Single(alert => alert.Fields.HighlightText == "the the");
+            Assert.True(handler.OnRemoveAlert(first.Id.Value));
+            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 1, "one underline left");
+            Assert.Equal("is is", alerts.AllRenderableAlerts.Single().Fields.HighlightText);
+            Assert.Equal("I saw the the cat. It is is late.", field.Text);
 
-                Assert.True(handler.OnCloseCard());
-                Assert.Equal(1, closeRequests);
-                Assert.True(await ((IGnarClient)_host.App.GnarClient).Flush());
-                var close = _host.Tracking.Received
-                    .Where(r => r.Service == GnarEndpoints.Service && r.Path == "/gnar/events")
-                    .SelectMany(r => (JArray)JObject.Parse(r.Body)["events"])
-                    .Single(e => (string)e["eventName"] == "closeAssistantClick");
-                Assert.Equal("Card", (string)close["uiType"]);
-            }
-            finally
-            {
-                window.Remove(field);
-                UiDesktop.Root.Remove(window);
-            }
+            Assert.True(handler.OnCloseCard());
+            Assert.Equal(1, closeRequests);
+            Assert.True(await ((IGnarClient)_host.App.GnarClient).Flush());
+            var close = _host.Tracking.Received
+                .Where(r => r.Service == GnarEndpoints.Service && r.Path == "/gnar/events")
+                .SelectMany(r => (JArray)JObject.Parse(r.Body)["events"])
+                .Single(e => (string)e["eventName"] == "closeAssistantClick");
+            Assert.Equal("Card", (string)close["uiType"]);
         }
     }
 }

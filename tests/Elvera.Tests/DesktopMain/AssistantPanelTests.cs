@@ -23,61 +23,42 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose() => _host.Dispose();
 
-        private OverlayModeContext Context => _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
-
-        private int Underlines() =>
-            Context?.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().Count() ?? 0;
-
         [Fact]
         public async Task GButtonOpensThePanelWhoseCardsApplyAndDismissAndHideReturnsInline()
         {
             await _host.StartAsync();
-            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
-            var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
-            {
-                ProcessId = 1,
-                Text = "I saw the the cat. It is is late.",
-                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
-            });
-            try
-            {
-                UiDesktop.Focus(field);
-                DesktopAppHost.WaitFor(() => Underlines() == 2, "two underlines");
-                Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
+            var field = _host.AddField("I saw the the cat. It is is late.");
+            UiDesktop.Focus(field);
+            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
+            Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
 
-                _host.App.OverlayModeController.OnGButtonClick();
-                var assistant = Assert.IsType<StateAssistant>(_host.App.OverlayModeController.CurrentState);
-                var panel = _host.App.AssistantWindowViewModel;
-                Assert.True(panel.IsOpen);
-                var revision = Assert.IsType<RevisionViewModel>(panel.AssistantContent);
+            _host.App.OverlayModeController.OnGButtonClick();
+            var assistant = Assert.IsType<StateAssistant>(_host.App.OverlayModeController.CurrentState);
+            var panel = _host.App.AssistantWindowViewModel;
+            Assert.True(panel.IsOpen);
+            var revision = Assert.IsType<RevisionViewModel>(panel.AssistantContent);
 
-                // The deck opens on the first alert; its card's accept applies the suggestion.
-                var first = assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null);
-                Assert.Equal("the the", first.Fields.HighlightText);
-                Assert.True(assistant.Controller.OnApplySuggestion(first.Id, 0));
-                Assert.Equal("I saw the cat. It is is late.", field.Text);
-                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
+            // The deck opens on the first alert; its card's accept applies the suggestion.
+            var first = assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null);
+            Assert.Equal("the the", first.Fields.HighlightText);
+            Assert.True(assistant.Controller.OnApplySuggestion(first.Id, 0));
+            Assert.Equal("I saw the cat. It is is late.", field.Text);
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
 
-                // The card view plays its transition and says when it is over; the next card shows.
-                Assert.NotNull(revision.TransitionArgs);
-                revision.TransitionArgs.TransitionOver?.Invoke();
-                DesktopAppHost.WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
+            // The card view plays its transition and says when it is over; the next card shows.
+            Assert.NotNull(revision.TransitionArgs);
+            revision.TransitionArgs.TransitionOver?.Invoke();
+            DesktopAppHost.WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
 
-                assistant.Controller.OnDismissAlert();
-                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
-                Assert.Equal("I saw the cat. It is is late.", field.Text);
+            assistant.Controller.OnDismissAlert();
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
+            Assert.Equal("I saw the cat. It is is late.", field.Text);
 
-                _host.App.OverlayModeController.OnAssistantHide();
-                Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
-                Assert.False(panel.IsOpen);
-                Assert.Null(panel.AssistantContent);
-                DesktopAppHost.WaitFor(() => Underlines() == 0, "no underlines left");
-            }
-            finally
-            {
-                window.Remove(field);
-                UiDesktop.Root.Remove(window);
-            }
+            _host.App.OverlayModeController.OnAssistantHide();
+            Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
+            Assert.False(panel.IsOpen);
+            Assert.Null(panel.AssistantContent);
+            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 0, "no underlines left");
         }
     }
 }

@@ -1,16 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Common.Parallel.Tasks;
 using AddInApiServer;
 using AuthServer;
 using Elvera.Desktop.Main;
+using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Settings;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Services.ApplicationRecovery;
 using Elvera.Tests.UI;
 using Elvera.Utils.Automation.UIAutomation;
 using TrackingServer;
+using UIAutomationClient;
+using UIAutomationClient.StandIn;
 using Xunit;
 
 namespace Elvera.Tests.DesktopMain
@@ -94,6 +100,31 @@ namespace Elvera.Tests.DesktopMain
             Assert.True(Holds(), what);
         }
 
+        private readonly List<UiNode> _windows = new List<UiNode>();
+
+        /// <summary>
+        /// Another app's window with a text field holding text, on the stand-in desktop until the host is disposed.
+        /// </summary>
+        public UiNode AddField(string text)
+        {
+            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
+            _windows.Add(window);
+            return window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
+            {
+                ProcessId = 1,
+                Text = text,
+                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
+            });
+        }
+
+        /// <summary>The overlay's context while a field is attached, else null.</summary>
+        public OverlayModeContext Context => App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
+
+        /// <summary>The alerts' underlines drawn over the attached field.</summary>
+        public IEnumerable<HighlightGroupAlertViewModel> Underlines() =>
+            Context?.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().ToList()
+            ?? new List<HighlightGroupAlertViewModel>();
+
         public AuthHttpServer Auth { get; }
 
         public ApiHttpServer Api { get; }
@@ -124,6 +155,7 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose()
         {
+            _windows.ForEach(window => UiDesktop.Root.Remove(window));
             App.Dispose();
             Start.Dispose();
             Tracking.Dispose();

@@ -22,9 +22,7 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose() => _host.Dispose();
 
-        private HighlightGroupAlertViewModel Underline() =>
-            _host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null)?.FluidWindowViewModel
-                .HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>().FirstOrDefault();
+        private HighlightGroupAlertViewModel Underline() => _host.Underlines().FirstOrDefault();
 
         private InlineAlertCardViewModel OpenCard(HighlightGroupAlertViewModel underline)
         {
@@ -38,42 +36,28 @@ namespace Elvera.Tests.DesktopMain
         public async Task AcceptedSuggestionEditsTheFieldAndDismissRemovesTheCard()
         {
             await _host.StartAsync();
-            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
-            var field = window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
-            {
-                ProcessId = 1,
-                Text = "I saw the the cat.",
-                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
-            });
-            try
-            {
-                UiDesktop.Focus(field);
-                DesktopAppHost.WaitFor(() => Underline() != null);
+            var field = _host.AddField("I saw the the cat.");
+            UiDesktop.Focus(field);
+            DesktopAppHost.WaitFor(() => Underline() != null);
 
-                var card = OpenCard(Underline());
-                Assert.Equal("the the", card.Alert.Fields.HighlightText);
-                card.AcceptCommand.Execute(null);
+            var card = OpenCard(Underline());
+            Assert.Equal("the the", card.Alert.Fields.HighlightText);
+            card.AcceptCommand.Execute(null);
 
-                Assert.Equal("I saw the cat.", field.Text);
-                Assert.False(_host.Windows.CardWindows.Last().IsShown);
-                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
+            Assert.Equal("I saw the cat.", field.Text);
+            Assert.False(_host.Windows.CardWindows.Last().IsShown);
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
 
-                field.Select(field.Text.Length, 0);
-                field.Type(" It is is late.");
-                DesktopAppHost.WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
-                var second = OpenCard(Underline());
-                second.DismissCommand.Execute(null);
+            field.Select(field.Text.Length, 0);
+            field.Type(" It is is late.");
+            DesktopAppHost.WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
+            var second = OpenCard(Underline());
+            second.DismissCommand.Execute(null);
 
-                Assert.False(_host.Windows.CardWindows.Last().IsShown);
-                Assert.Null(Underline());
-                Assert.Equal("I saw the cat. It is is late.", field.Text);
-                DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
-            }
-            finally
-            {
-                window.Remove(field);
-                UiDesktop.Root.Remove(window);
-            }
+            Assert.False(_host.Windows.CardWindows.Last().IsShown);
+            Assert.Null(Underline());
+            Assert.Equal("I saw the cat. It is is late.", field.Text);
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
         }
     }
 }
