@@ -289,13 +289,8 @@ namespace Elvera.Services.CoreApi.Session
             }
         }
 
-        public void SendTouchTypistMessage(string json)
-        {
-            lock (_lock)
-            {
-                SendIfStarted(new TextActionMessage(JObject.Parse(json)));
-            }
-        }
+        // Both protocols' messages go out the same way (see TextActionMessage).
+        public void SendTouchTypistMessage(string json) => SendTextAction(json);
 
         public void SendTextAction(string json)
         {

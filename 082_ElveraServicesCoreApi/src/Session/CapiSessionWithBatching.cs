@@ -38,7 +38,6 @@ namespace Elvera.Services.CoreApi.Session
             _session.SduiAddReceived += OnSduiAddReceived;
             _session.SduiRemoveReceived += OnSduiRemoveReceived;
             _session.SduiUpdateReceived += OnSduiUpdateReceived;
-            _session.TextActionReceived += OnTextActionReceived;
 
             _batcher.Event += OnFlush;
 
@@ -56,7 +55,6 @@ namespace Elvera.Services.CoreApi.Session
                     _session.SduiAddReceived -= OnSduiAddReceived;
                     _session.SduiRemoveReceived -= OnSduiRemoveReceived;
                     _session.SduiUpdateReceived -= OnSduiUpdateReceived;
-                    _session.TextActionReceived -= OnTextActionReceived;
                 }));
         }
 
@@ -70,7 +68,11 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIAdd> SduiAddReceived;
         public event Event<SDUIRemove> SduiRemoveReceived;
         public event Event<SDUIUpdate> SduiUpdateReceived;
-        public event Event<string> TextActionReceived;
+        public event Event<string> TextActionReceived
+        {
+            add => _session.TextActionReceived += value;
+            remove => _session.TextActionReceived -= value;
+        }
 
         public event Event<string> TouchTypistMessageReceived
         {
@@ -267,11 +269,6 @@ namespace Elvera.Services.CoreApi.Session
         private void OnSduiUpdateReceived(SDUIUpdate sduiUpdate)
         {
             SduiUpdateReceived?.Invoke(sduiUpdate);
-        }
-
-        private void OnTextActionReceived(string json)
-        {
-            TextActionReceived?.Invoke(json);
         }
 
         #endregion
