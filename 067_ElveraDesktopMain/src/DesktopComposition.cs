@@ -160,10 +160,10 @@ namespace Elvera.Desktop.Main
         private CookieContainer _checkingCookies = new CookieContainer();
         private readonly IKeyboardShortcutProvider _keyboardShortcutProvider = new KeyboardShortcutProvider();
         private readonly IAudioPlayer _audioPlayer = new AudioPlayer();
-        private AccessibilityMessageCreator _accessibilityMessageCreator;
-        private TouchTypistSettings _touchTypistSettings;
+        private readonly AccessibilityMessageCreator _accessibilityMessageCreator;
+        private readonly TouchTypistSettings _touchTypistSettings;
         private readonly IObservableGlobals _observableGlobals = new ObservableGlobals();
-        private ICommonPersistentStorageFactory _persistentStorage;
+        private readonly ICommonPersistentStorageFactory _persistentStorage;
         private KeyboardHook _keyboardHook;
 
         /// <summary>

@@ -40,31 +40,15 @@ namespace Elvera.Tests.DesktopMain
             { (ModifierKeys.Alt, Keys.Menu), (ModifierKeys.Control, Keys.ControlKey), (ModifierKeys.Shift, Keys.ShiftKey), (ModifierKeys.Windows, Keys.LWin) };
 
         private readonly DesktopAppHost _host = new DesktopAppHost();
-        private UiNode _window;
         private UiNode _field;
 
-        public void Dispose()
-        {
-            if (_window != null)
-            {
-                _window.Remove(_field);
-                UiDesktop.Root.Remove(_window);
-            }
-
-            _host.Dispose();
-        }
+        public void Dispose() => _host.Dispose();
 
         private async Task<OverlayModeContext> AttachAsync()
         {
             _host.Settings.Features["IsAnyTouchTypistGateEnabled"] = true;
             await _host.StartAsync();
-            _window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "NotesWindow") { ProcessId = 1 });
-            _field = _window.Add(new UiNode(UIA_ControlTypeIds.UIA_EditControlTypeId, "Body", "Edit")
-            {
-                ProcessId = 1,
-                Text = "i saw the the cat",
-                BoundingRectangle = new tagRECT { left = 100, top = 100, right = 500, bottom = 140 },
-            });
+            _field = _host.AddField("i saw the the cat");
             _field.Select(_field.Text.Length, 0);
             UiDesktop.Focus(_field);
             DesktopAppHost.WaitFor(() => _host.App.OverlayModeController.Context.IsSome, "attached");
