@@ -11,7 +11,6 @@ using Elvera.Auth.DapiApi;
 using Elvera.Auth.Interfaces;
 using Elvera.Http;
 using LanguageExt;
-using Microsoft.FSharp.Core;
 
 namespace Elvera.AddIn.Connect
 {
@@ -40,7 +39,7 @@ namespace Elvera.AddIn.Connect
             string containerId,
             Option<string> elveraEnrollmentToken)
         {
-            var token = elveraEnrollmentToken.Match(FSharpOption<string>.Some, () => null);
+            var token = LanguageExt.FSharp.fs(elveraEnrollmentToken);
             IHttpClient Http(string origin) =>
                 IHttpClientEx.WithOriginHeader(new ApiHttpClient(), addInVersionProvider.AddInVersion.ToString(), containerId, origin, token);
 

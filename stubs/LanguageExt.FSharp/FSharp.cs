@@ -17,7 +17,7 @@ namespace LanguageExt
         /// <summary>An F# Some of the value, an F# None (null) for None.</summary>
         public static FSharpOption<T> fs<T>(Option<T> option)
         {
-            return option.Match(FSharpOption<T>.Some, () => null);
+            return option.MatchUnsafe(FSharpOption<T>.Some, () => null);
         }
     }
 
