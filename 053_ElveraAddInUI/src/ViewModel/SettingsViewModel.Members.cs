@@ -1,7 +1,6 @@
 using System;
 using System.Reactive;
 using System.Reactive.Linq;
-using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Elvera.AddIn.Interfaces;
@@ -386,7 +385,13 @@ namespace Elvera.AddIn.UI.ViewModel
         private async Task OAuthSignInOpenBrowserCommand(object _)
         {
             ClearError();
-            var codes = CreateOAuthCodes();
+            OAuthCodesVerifier codes;
+            using (var oauth = new Elvera.Auth.OAuth())
+            {
+                var verifier = oauth.GenerateRandomCodeVerifier();
+                codes = new OAuthCodesVerifier(verifier, oauth.CalculateCodeChallenge(verifier));
+            }
+
             oauthCodes.OnNext(codes);
             platformService.OpenUrlInBrowser(await signinUrlProvider.GetSignInOAuthUrl(codes.CodeChallenge, true));
         }
@@ -410,10 +415,26 @@ namespace Elvera.AddIn.UI.ViewModel
 
         private void SilentCheckForUpdatesCommand(bool _) => AutomaticUpdateCheck();
 
-        /// <summary>Keeps the verifier of the browser sign-in in progress; a signed-in user ends it.</summary>
+        /// <summary>
+        /// Keeps the verifier of the browser sign-in in progress, and listens on the pipe that its
+        /// challenge names, where the elvera:// URL handler writes the code and the challenge it was
+        /// given: a code for this challenge is exchanged with the verifier (OAuthSignIn). A new
+        /// sign-in or Cancel stops the listening; a signed-in user ends the sign-in.
+        /// </summary>
         private IDisposable InitOAuth(IAddInApplication application) =>
             new System.Reactive.Disposables.CompositeDisposable(
                 oauthCodes.Subscribe(codes => pendingOAuthCodes = codes),
+                oauthCodes
+                    .Select(codes => codes == null
+                        ? Observable.Empty<Tuple<string, string>>()
+                        : Observable.Using(
+                                () => new Elvera.Auth.OAuthPipeServer(codes.Value.CodeChallenge),
+                                server => Observable.FromAsync(token => server.WaitForMessage(token)))
+                            .Where(received => received?.CodeChallenge == codes.Value.CodeChallenge)
+                            .Select(received => Tuple.Create(received.Value.Code, codes.Value.CodeVerifier)))
+                    .Switch()
+                    .ObserveOn(dispatcherScheduler)
+                    .Subscribe(codeAndVerifier => OAuthSignIn.Execute(codeAndVerifier).Subscribe()),
                 application.UserProfile.Where(profile => profile != null).Subscribe(_ => pendingOAuthCodes = null));
 
         private void UserSignedInSubscribeCommand((SigninType signInType, IUserProfile userProfile) signedIn)
@@ -475,24 +496,6 @@ namespace Elvera.AddIn.UI.ViewModel
                 AddInVersion,
                 Microsoft.FSharp.Collections.ListModule.OfSeq(data?.ExperimentalGroups ?? new string[0]));
         }
-
-        private static OAuthCodesVerifier CreateOAuthCodes()
-        {
-            var bytes = new byte[32];
-            using (var random = RandomNumberGenerator.Create())
-            {
-                random.GetBytes(bytes);
-            }
-
-            var verifier = Base64Url(bytes);
-            using (var sha = SHA256.Create())
-            {
-                return new OAuthCodesVerifier(verifier, Base64Url(sha.ComputeHash(System.Text.Encoding.ASCII.GetBytes(verifier))));
-            }
-        }
-
-        private static string Base64Url(byte[] bytes) =>
-            Convert.ToBase64String(bytes).TrimEnd('=').Replace('+', '-').Replace('/', '_');
 
         private sealed partial class CommandHandlers
         {

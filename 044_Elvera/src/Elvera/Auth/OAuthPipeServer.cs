@@ -27,15 +27,18 @@ namespace Elvera.Auth
                 AccessControlType.Allow);
             pipeSecurity.AddAccessRule(rule);
 
+            // Off Windows (Mono) a named pipe takes neither message mode nor access rules: there it
+            // is a byte stream with the platform's access; the handler's lines read the same.
+            var onWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
             pipeServer = new NamedPipeServerStream(
                                 OAuthHelper.GetPipeName(codeChallenge),
                                 PipeDirection.In,
                                 1,
-                                PipeTransmissionMode.Message,
+                                onWindows ? PipeTransmissionMode.Message : PipeTransmissionMode.Byte,
                                 PipeOptions.Asynchronous,
                                 _bufferSize,
                                 _bufferSize,
-                                pipeSecurity);
+                                onWindows ? pipeSecurity : null);
         }
 
         public async Task<OAuthCodes?> WaitForMessage()
