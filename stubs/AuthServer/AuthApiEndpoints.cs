@@ -1,7 +1,7 @@
 // Stand-in for the auth service (the add-in's AuthApiConfig.CreateFromBaseUrl paths under /auth):
 // anonymous sessions, sign-in by password, Google token or browser code, the user's JSON, sign-out,
 // groups, the limited login key and the desktop's custom user data (user/sync); the sign-in page
-// of browser sign-in; and the desktop's blocked-country notice (/blocked). A session is its
+// of browser sign-in and of the add-in's Google/Facebook sign-in window; and the desktop's blocked-country notice (/blocked). A session is its
 // cookies: bramemex (the token), csrf-token (to be sent back as the X-CSRF-Token header of each
 // POST), tdi (the device) and elvera-auth-policy.
 using System;
@@ -168,6 +168,9 @@ namespace AuthServer
         /// </summary>
         private static Reply SignInPage(AuthStore store, ReceivedRequest r)
         {
+            var provider = r.Query["provider"];
+            if (provider == "google" || provider == "facebook")
+                return SocialSignInPage(store, r, provider);
             var challenge = r.Query["code_challenge"];
             var redirect = r.Query["redirect_uri"] ?? "elvera://oauth";
             var email = r.Query["email"];
@@ -179,6 +182,24 @@ namespace AuthServer
             var code = store.NewCode(account, challenge, r.Query["client_id"]);
             var location = redirect + (redirect.Contains("?") ? "&" : "?") + "code=" + Uri.EscapeDataString(code) + "&code_challenge=" + Uri.EscapeDataString(challenge);
             return new Reply(302, "", "text/plain") { Location = location };
+        }
+
+        /// <summary>
+        /// The same page in the add-in's Google/Facebook sign-in window (provider), after the user's
+        /// step at the provider: the e-mail of their account there (a new one signs up). It ends at
+        /// elvera://social, where the window reads the result: for Google the account's access token
+        /// (the token the login's google_login stands for), for Facebook the session the service
+        /// opened for the account (its bramemex, csrf-token and tdi).
+        /// </summary>
+        private static Reply SocialSignInPage(AuthStore store, ReceivedRequest r, string provider)
+        {
+            var email = r.Query["email"];
+            if (string.IsNullOrEmpty(email))
+                return new Reply(400, "email is needed", "text/plain");
+            var account = store.Accounts.FirstOrDefault(a => a.LoginType == provider && a.Email == email) ?? store.NewAccount(false, email, AuthStore.NewToken(), provider);
+            var session = provider == "google" ? null : store.Open(account, r.Cookie("tdi"), null);
+            var result = session == null ? "access_token=" + account.Password : "bramemex=" + session.Token + "&csrf-token=" + session.Csrf + "&tdi=" + session.Tdi;
+            return new Reply(302, "", "text/plain") { Location = "elvera://social?" + result };
         }
 
         /// <summary>The desktop's notice that a user of a blocked country signed in: its tokens come as headers.</summary>

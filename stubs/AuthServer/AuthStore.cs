@@ -15,7 +15,7 @@ namespace AuthServer
         public bool Anonymous { get; set; }
         public string Email { get; set; }
         public string Password { get; set; }
-        /// <summary>How the account signs in: "email", "google" or "oauth"; null when anonymous.</summary>
+        /// <summary>How the account signs in: "email", "google", "facebook" or "oauth"; null when anonymous.</summary>
         public string LoginType { get; set; }
         public List<string> Groups { get; } = new List<string>();
         public List<string> ExperimentGroups { get; } = new List<string>();

@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
+using System.Windows.Navigation;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.UI.ViewModel;
 
@@ -8,7 +10,8 @@ namespace Elvera.AddIn.UI.View
 {
     /// <summary>
     /// Sign-in with Google or Facebook in an embedded browser, on the sign-in page of the add-in's
-    /// settings (OAuthSigninUrl) for the chosen provider. The window closes once a user is logged in.
+    /// settings (OAuthSigninUrl) for the chosen provider. The page ends at elvera://social with its
+    /// result, which the window reads and signs in with. The window closes once a user is logged in.
     /// </summary>
     public partial class SocialSigninWindow : Window
     {
@@ -31,6 +34,8 @@ namespace Elvera.AddIn.UI.View
                 notifying.PropertyChanged += onChanged;
                 Closed += (s, e) => notifying.PropertyChanged -= onChanged;
             }
+
+            Browser.Navigating += (s, e) => ReadResult(viewModel, e);
         }
 
         public void Navigate(SocialSigninType signinType)
@@ -38,6 +43,31 @@ namespace Elvera.AddIn.UI.View
             var signinUrl = appSettings.OAuthSigninUrl;
             var separator = string.IsNullOrEmpty(signinUrl.Query) ? "?" : "&";
             Browser.Navigate(new Uri(signinUrl + separator + "provider=" + signinType.ToString().ToLowerInvariant()));
+        }
+
+        /// <summary>
+        /// The page's result: a Google account's access token, which the auth service signs in with
+        /// (SocialSignInGoogle), or the cookies of the session the service opened (SocialSignIn).
+        /// </summary>
+        private static void ReadResult(ISettingsViewModel viewModel, NavigatingCancelEventArgs e)
+        {
+            if (e.Uri == null || e.Uri.Scheme != "elvera" || e.Uri.Host != "social")
+            {
+                return;
+            }
+
+            e.Cancel = true;
+            var pairs = e.Uri.Query.TrimStart('?').Split('&').Select(pair => pair.Split(new[] { '=' }, 2)).Where(pair => pair.Length == 2).ToList();
+            string Value(string name) => pairs.Where(pair => pair[0] == name).Select(pair => Uri.UnescapeDataString(pair[1])).FirstOrDefault();
+
+            if (Value("access_token") != null)
+            {
+                viewModel.SocialSignInGoogle.Execute(Value("access_token")).Subscribe();
+            }
+            else
+            {
+                viewModel.SocialSignIn.Execute(Tuple.Create(Value("bramemex"), Value("csrf-token"), Value("tdi"), SigninType.SignInWindow)).Subscribe();
+            }
         }
     }
 }
