@@ -217,10 +217,11 @@ namespace Elvera.Desktop.Main
             var fluidWindowViewModel = new FluidWindowViewModel();
             var highlights = new FieldHighlights(editField, alerts, fluidWindowViewModel, Dispatcher);
             resources.Add(highlights);
-            var gButton = new ActiveGButtonController(alerts, Dispatcher);
-            resources.Add(gButton);
             var emotions = new EmotionController(checking, AssetManager, Dispatcher);
             resources.Add(emotions);
+            var gButton = new ActiveGButtonController(alerts, emotions, Dispatcher);
+            resources.Add(gButton);
+            fluidWindowViewModel.ActiveGButtonViewModel = gButton.Context.ActiveGButtonViewModel;
             var snippets = new SnippetManager(editField, session);
             checking.SnippetsReceived += snippets.OnSnippetsReceived;
             var fluidWindow = _windowFactory.CreateFluidWindow(fluidWindowViewModel);

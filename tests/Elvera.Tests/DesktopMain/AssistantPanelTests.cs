@@ -13,9 +13,10 @@ using Xunit;
 namespace Elvera.Tests.DesktopMain
 {
     /// <summary>
-    /// The assistant panel over a stand-in text field: the G button opens it on the field's first
-    /// alert, the card's actions apply and dismiss through the panel's controller (the card views,
-    /// WPF objects, are not made here), and hiding it returns to the inline underlines.
+    /// The assistant panel over a stand-in text field: the G button (its command, as the fluid
+    /// window's view binds it) opens it on the field's first alert, the card's actions apply and
+    /// dismiss through the panel's controller (the card views, WPF objects, are not made here), and
+    /// hiding it returns to the inline underlines.
     /// </summary>
     public class AssistantPanelTests : IDisposable
     {
@@ -32,7 +33,8 @@ namespace Elvera.Tests.DesktopMain
             DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
 
-            _host.App.OverlayModeController.OnGButtonClick();
+            Assert.Equal(2, _host.Windows.FluidWindow.GButton.AlertCounts.Total);
+            _host.Windows.FluidWindow.GButton.ClickCommand.Execute(null);
             var assistant = Assert.IsType<StateAssistant>(_host.App.OverlayModeController.CurrentState);
             var panel = _host.App.AssistantWindowViewModel;
             Assert.True(panel.IsOpen);

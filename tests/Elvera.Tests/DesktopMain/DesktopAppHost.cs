@@ -155,8 +155,9 @@ namespace Elvera.Tests.DesktopMain
 
         public void Dispose()
         {
-            _windows.ForEach(window => UiDesktop.Root.Remove(window));
+            // The app detaches from a field that still stands (the assistant's leave re-measures it).
             App.Dispose();
+            _windows.ForEach(window => UiDesktop.Root.Remove(window));
             Start.Dispose();
             Tracking.Dispose();
             Checking.Dispose();

@@ -10,6 +10,7 @@ using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.UserInterface;
 using Elvera.Desktop.Main.UserInterface.Assistant;
 using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
+using Elvera.Desktop.Main.UserInterface.FloatingButton;
 using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.UserInterface.InlineCard;
@@ -39,7 +40,7 @@ namespace Elvera.Tests.DesktopMain
             return window;
         }
 
-        public IFluidWindow CreateFluidWindow(IFluidWindowViewModel viewModel) => FluidWindow = new FakeFluidWindow();
+        public IFluidWindow CreateFluidWindow(IFluidWindowViewModel viewModel) => FluidWindow = new FakeFluidWindow(viewModel);
 
         public IAssistantWindowBase CreateAssistantWindow(AssistantWindowViewModel viewModel) => null;
 
@@ -124,6 +125,13 @@ namespace Elvera.Tests.DesktopMain
 
     internal sealed class FakeFluidWindow : IFluidWindow
     {
+        public FakeFluidWindow(IFluidWindowViewModel viewModel) => ViewModel = viewModel;
+
+        public IFluidWindowViewModel ViewModel { get; }
+
+        /// <summary>The G button the window shows, as its view binds it.</summary>
+        public ActiveGButtonViewModel GButton => ViewModel.ActiveGButtonViewModel;
+
         public event Event<Option<HighlightGroupBaseViewModel>, IHighlightBoxView, IHighlightBoxView> AlertMouseEnter;
 
         public event Event<Option<HighlightGroupBaseViewModel>> AlertMouseLeave;

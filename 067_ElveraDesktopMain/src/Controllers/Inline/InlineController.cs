@@ -1,3 +1,4 @@
+using System.Linq;
 using Elvera.Desktop.Main.Controllers.Inline.States;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Domain.Models.Suggestions;
@@ -8,8 +9,9 @@ using LanguageExt;
 namespace Elvera.Desktop.Main.Controllers.Inline
 {
     /// <summary>
-    /// The inline cards over the attached field: the pointer's moves over the underlines and the
-    /// alerts' changes go to the inline state machine, which opens and closes the cards.
+    /// The inline cards over the attached field: the pointer's moves over the underlines, the
+    /// clicks the overlay hands on and the alerts' changes go to the inline state machine, which
+    /// opens and closes the cards.
     /// </summary>
     internal sealed class InlineController
     {
@@ -26,7 +28,6 @@ namespace Elvera.Desktop.Main.Controllers.Inline
         {
             _context.FluidWindow.AlertMouseEnter += OnAlertMouseEnter;
             _context.FluidWindow.AlertMouseLeave += OnAlertMouseLeave;
-            _context.FluidWindow.AlertMouseClick += OnAlertMouseClick;
             _context.HighlightsProvider.HighlightsChanged += OnHighlightsChanged;
             _stateMachine.Transition(_ => new StateIdle(_context));
         }
@@ -35,22 +36,27 @@ namespace Elvera.Desktop.Main.Controllers.Inline
         {
             _context.FluidWindow.AlertMouseEnter -= OnAlertMouseEnter;
             _context.FluidWindow.AlertMouseLeave -= OnAlertMouseLeave;
-            _context.FluidWindow.AlertMouseClick -= OnAlertMouseClick;
             _context.HighlightsProvider.HighlightsChanged -= OnHighlightsChanged;
             _stateMachine.Transition(x => x.OnStop());
         }
 
+        /// <summary>
+        /// An alert picked through the overlay: the click on its underline, when the underline is
+        /// drawn, else as picked elsewhere.
+        /// </summary>
         public void OnAlertClicked(RenderableAlert alert) =>
-            _context.Dispatcher.InvokeAsync(() => _stateMachine.Transition(x => x.OnAlertClicked(alert)));
+            _context.Dispatcher.InvokeAsync(() =>
+            {
+                var underline = _context.FluidWindowViewModel.HighlightOverlayViewModel.Groups.OfType<HighlightGroupAlertViewModel>()
+                    .FirstOrDefault(group => group.Alert.Id == alert.Id);
+                _stateMachine.Transition(x => underline != null ? x.OnAlertMouseClick(underline) : x.OnAlertClicked(alert));
+            });
 
         private void OnAlertMouseEnter(Option<HighlightGroupBaseViewModel> group, IHighlightBoxView box, IHighlightBoxView groupView) =>
             _context.Dispatcher.InvokeAsync(() => _stateMachine.Transition(x => x.OnAlertMouseEnter(group, box, groupView)));
 
         private void OnAlertMouseLeave(Option<HighlightGroupBaseViewModel> group) =>
             _context.Dispatcher.InvokeAsync(() => _stateMachine.Transition(x => x.OnAlertMouseLeave(group)));
-
-        private void OnAlertMouseClick(HighlightGroupAlertViewModel group) =>
-            _context.Dispatcher.InvokeAsync(() => _stateMachine.Transition(x => x.OnAlertMouseClick(group)));
 
         private void OnHighlightsChanged() =>
             _context.Dispatcher.InvokeAsync(() => _stateMachine.Transition(x => x.OnHighlightsChanged(_context.HighlightsProvider.Highlights)));

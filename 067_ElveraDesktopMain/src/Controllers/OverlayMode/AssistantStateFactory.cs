@@ -31,8 +31,12 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
             };
         }
 
+        /// <summary>
+        /// The AI writing card as the G button's AI writing button opens it.
+        /// </summary>
         public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint) =>
-            CreateStateCheetah(context, entryPoint, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None);
+            CreateStateCheetah(context, entryPoint, context.ActiveGButtonController.Context.ActiveGButtonViewModel.ShowSource,
+                Option<RenderableAlert>.None);
 
         /// <summary>
         /// The AI writing card.

@@ -3,7 +3,9 @@ using Elvera.Common.Logging;
 using Elvera.Common.Parallel.Tasks;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Main.Controllers.OverlayMode.States;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Domain.Models.Suggestions;
+using Elvera.Utils.Disposable;
 using Elvera.Utils.Dispatching;
 using Elvera.Utils.StateMachine;
 using Elvera.WebUI.ConnectorHostInboundNativeUX;
@@ -94,6 +96,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
             try
             {
                 var attachment = _attach(element);
+                attachment.Resources.Add(ListenToControls(attachment.Context));
                 _attachment = attachment;
                 _stateMachine.Transition(_ => new StateInline(attachment.Context));
             }
@@ -102,6 +105,30 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
                 _logger.Error(e, "Cannot attach to the focused field");
             }
         }
+
+        /// <summary>
+        /// The overlay's own controls over the field: the G button and the buttons beside it, the
+        /// underlines' clicks.
+        /// </summary>
+        private IDisposable ListenToControls(OverlayModeContext context)
+        {
+            var gButton = context.ActiveGButtonController.Context.ActiveGButtonViewModel;
+            gButton.Clicked += OnGButtonClick;
+            gButton.EmotionClicked += OnEmotionButtonClick;
+            gButton.CheetahClicked += OnCheetahButtonClick;
+            gButton.DisableClicked += OnDisableAssistantButtonClick;
+            context.FluidWindow.AlertMouseClick += OnAlertMouseClick;
+            return Disposable.Create(() =>
+            {
+                gButton.Clicked -= OnGButtonClick;
+                gButton.EmotionClicked -= OnEmotionButtonClick;
+                gButton.CheetahClicked -= OnCheetahButtonClick;
+                gButton.DisableClicked -= OnDisableAssistantButtonClick;
+                context.FluidWindow.AlertMouseClick -= OnAlertMouseClick;
+            });
+        }
+
+        private void OnAlertMouseClick(HighlightGroupAlertViewModel group) => OnAlertClicked(group.Alert);
 
         private void Detach()
         {

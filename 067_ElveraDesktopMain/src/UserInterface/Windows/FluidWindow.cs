@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Elvera.Common.Batteries.Events;
+using Elvera.Desktop.Main.UserInterface.FloatingButton;
 using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.TouchTypist;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
@@ -16,7 +19,8 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
 {
     /// <summary>
     /// The transparent window over the attached field: it underlines each highlight group's
-    /// rectangles and tells when the pointer enters, leaves or clicks them.
+    /// rectangles and tells when the pointer enters, leaves or clicks them; the G button stands in
+    /// its bottom right corner.
     /// </summary>
     public class FluidWindow : Window, IFluidWindow
     {
@@ -32,8 +36,20 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
             ShowInTaskbar = false;
             ShowActivated = false;
             Topmost = true;
-            Content = _canvas;
+            var gButton = new ActiveGButtonView { HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom };
+            gButton.SetBinding(DataContextProperty, new Binding(nameof(IFluidWindowViewModel.ActiveGButtonViewModel)) { Source = viewModel });
+            Content = new Grid { Children = { _canvas, gButton } };
             _viewModel.HighlightOverlayViewModel.Groups.CollectionChanged += OnGroupsChanged;
+            if (_viewModel is INotifyPropertyChanged changing)
+            {
+                changing.PropertyChanged += (_, args) =>
+                {
+                    if (args.PropertyName == nameof(IFluidWindowViewModel.Bounds))
+                    {
+                        Place();
+                    }
+                };
+            }
         }
 
         public event Event<Option<HighlightGroupBaseViewModel>, IHighlightBoxView, IHighlightBoxView> AlertMouseEnter;
@@ -46,7 +62,7 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
 
         public event Action TouchTypistHintMouseLeave;
 
-        private void OnGroupsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void Place()
         {
             var bounds = _viewModel.Bounds;
             if (!bounds.IsEmpty)
@@ -56,7 +72,11 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
                 Width = bounds.Width;
                 Height = bounds.Height;
             }
+        }
 
+        private void OnGroupsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Place();
             _canvas.Children.Clear();
             foreach (var group in _viewModel.HighlightOverlayViewModel.Groups.ToList())
             {

@@ -17,7 +17,11 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
 
         public virtual State? OnGButtonClick() => null;
 
-        public virtual State? OnEmotionButtonClick() => null;
+        /// <summary>
+        /// The G button showing a tone was clicked; where the tone means nothing else, it is the G
+        /// button's click.
+        /// </summary>
+        public virtual State? OnEmotionButtonClick() => OnGButtonClick();
 
         public virtual State? OnDisableAssistantButtonClick() => null;
 

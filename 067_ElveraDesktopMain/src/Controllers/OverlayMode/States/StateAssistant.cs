@@ -92,7 +92,7 @@ internal class StateAssistant : State, SuggestionsModule.IAssistantControllerLis
 
     public static StateAssistant CreateAssistantWithEmotionCardOpened(OverlayModeContext context)
         => new StateAssistant(context, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None,
-            Option<SDUIComponentId>.None, withAdvancedIssues: true);
+            Option<SDUIComponentId>.None, withEmotionCardOpened: true);
 
     /// <summary>
     /// Records Keyboard as the show source, and no initial alert or card is set.

@@ -34,6 +34,11 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
 
         public override State OnGButtonClick() => AssistantStateFactory.CreateStateAssistant(_context);
 
+        /// <summary>
+        /// The G button showing a tone opens the assistant on the tone card.
+        /// </summary>
+        public override State OnEmotionButtonClick() => StateAssistant.CreateAssistantWithEmotionCardOpened(_context);
+
         public override State OnDisableAssistantButtonClick() => new StateDisable(_context);
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Windows;
 using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.FloatingButton;
 using Elvera.UI.Common.Utils.Commands;
 
 namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
@@ -7,6 +8,7 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
     public class FluidWindowViewModel : ViewModelBase, IFluidWindowViewModel
     {
         private Rect _bounds;
+        private ActiveGButtonViewModel _activeGButtonViewModel;
 
         public HighlightOverlayViewModel HighlightOverlayViewModel { get; } = new HighlightOverlayViewModel();
 
@@ -14,6 +16,12 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
         {
             get => _bounds;
             set => SetProperty(ref _bounds, value);
+        }
+
+        public ActiveGButtonViewModel ActiveGButtonViewModel
+        {
+            get => _activeGButtonViewModel;
+            set => SetProperty(ref _activeGButtonViewModel, value);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Windows;
 using Elvera.Desktop.Main.UserInterface.Fluid;
+using Elvera.Desktop.Main.UserInterface.FloatingButton;
 
 namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
 {
@@ -14,5 +15,10 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
         /// The window's bounds on the screen: those of the attached field.
         /// </summary>
         Rect Bounds { get; set; }
+
+        /// <summary>
+        /// The G button the window shows at the field's corner.
+        /// </summary>
+        ActiveGButtonViewModel ActiveGButtonViewModel { get; set; }
     }
 }

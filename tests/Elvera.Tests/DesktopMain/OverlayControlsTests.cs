@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Elvera.Desktop.Main.Controllers.OverlayMode.States;
+using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using UIAutomationClient.StandIn;
+using Xunit;
+
+namespace Elvera.Tests.DesktopMain
+{
+    /// <summary>
+    /// The overlay's own controls over a stand-in field, pressed as their views bind them: the G
+    /// button and the disable choice beside it, the underlines' clicks.
+    /// </summary>
+    public class OverlayControlsTests : IDisposable
+    {
+        private readonly DesktopAppHost _host = new DesktopAppHost();
+
+        public void Dispose() => _host.Dispose();
+
+        private State Mode => _host.App.OverlayModeController.CurrentState;
+
+        private async Task<UiNode> AttachAsync(string text, int underlines)
+        {
+            await _host.StartAsync();
+            var field = _host.AddField(text);
+            UiDesktop.Focus(field);
+            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == underlines, underlines + " underlines");
+            return field;
+        }
+
+        private HighlightGroupAlertViewModel Underline(string text) =>
+            _host.Underlines().Single(underline => underline.Alert.Fields.HighlightText == text);
+
+        [Fact]
+        public async Task DisableChoiceHidesTheUnderlinesUntilTheGButtonAndTheToneLookOpensThePanel()
+        {
+            await AttachAsync("I saw the the cat.", 1);
+            var gButton = _host.Windows.FluidWindow.GButton;
+
+            gButton.DisableCommand.Execute(null);
+            Assert.IsType<StateDisable>(Mode);
+            DesktopAppHost.WaitFor(() => !_host.Underlines().Any(), "no underlines");
+
+            // The tone look (the tones' pictures need WPF, so the test sets it): still the G button.
+            gButton.IsEmotionDetectedState = true;
+            gButton.ClickCommand.Execute(null);
+            Assert.IsType<StateInline>(Mode);
+            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 1, "the underline back");
+
+            gButton.ClickCommand.Execute(null);
+            Assert.IsType<StateAssistant>(Mode);
+            Assert.True(_host.App.AssistantWindowViewModel.IsOpen);
+        }
+
+        [Fact]
+        public async Task UnderlineClickWhileThePanelIsOpenSelectsItsCard()
+        {
+            await AttachAsync("I saw the the cat. It is is late.", 2);
+            _host.Windows.FluidWindow.GButton.ClickCommand.Execute(null);
+            var assistant = Assert.IsType<StateAssistant>(Mode);
+            Assert.Equal("the the", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
+
+            _host.Windows.FluidWindow.Click(Underline("is is"));
+
+            Assert.Same(assistant, Mode);
+            Assert.Equal("is is", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
+            Assert.Empty(_host.Windows.CardWindows);
+        }
+    }
+}
