@@ -64,6 +64,7 @@ namespace Elvera.Desktop.Program
                        new WindowFactory(dispatcher), new AssetManager(new Uri(start.Settings.AssetsUrl), new HttpClient())))
             using (var icon = new NotificationIcon(new Main.UserInterface.IconMenu.IconMenu(composition, app.Shutdown)))
             {
+                composition.QuitRequested += app.Shutdown;
                 composition.InProductOnboarding = new InProductOnboardingController(composition.DapiProperties,
                     composition.SettingsProvider, composition.Features);
                 app.Startup += (_, _) => StartAsync(composition);

@@ -148,6 +148,7 @@ namespace Elvera.Desktop.Main
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
             DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
             VBars = new CheetahVBarsController(dispatcher, new OldVBarsConfigurationProvider(Features));
+            _optionsViewModelProvider.OptionsViewModel.QuitClicked += () => QuitRequested?.Invoke();
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
@@ -172,6 +173,11 @@ namespace Elvera.Desktop.Main
         public HotkeyNotifier HotkeyNotifier { get; } = new HotkeyNotifier();
 
         public IFeedbackController FeedbackController { get; }
+
+        /// <summary>
+        /// The user chose Quit in the assistant's options menu; the program ends.
+        /// </summary>
+        public event Action QuitRequested;
 
         public IAssetManager AssetManager { get; }
 

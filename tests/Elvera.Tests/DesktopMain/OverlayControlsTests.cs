@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Elvera.Desktop.Main.Controllers.OverlayMode.States;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.Desktop.Main.UserInterface.InlineCard;
 using UIAutomationClient.StandIn;
 using Xunit;
 
@@ -10,7 +11,8 @@ namespace Elvera.Tests.DesktopMain
 {
     /// <summary>
     /// The overlay's own controls over a stand-in field, pressed as their views bind them: the G
-    /// button and the disable choice beside it, the underlines' clicks.
+    /// button and the disable choice beside it, the underlines' clicks, the inline card's way into
+    /// the assistant, the options menu's quit.
     /// </summary>
     public class OverlayControlsTests : IDisposable
     {
@@ -66,6 +68,35 @@ namespace Elvera.Tests.DesktopMain
             Assert.Same(assistant, Mode);
             Assert.Equal("is is", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
             Assert.Empty(_host.Windows.CardWindows);
+        }
+
+        [Fact]
+        public async Task InlineCardOpensTheAssistantOnItsAlert()
+        {
+            await AttachAsync("I saw the the cat. It is is late.", 2);
+            _host.Windows.FluidWindow.Click(Underline("is is"));
+            var card = Assert.IsType<InlineAlertCardViewModel>(_host.Windows.CardWindows.Single().Card);
+
+            card.OpenAssistantCommand.Execute(null);
+
+            var assistant = Assert.IsType<StateAssistant>(Mode);
+            Assert.Equal("is is", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
+            Assert.False(_host.Windows.CardWindows.Single().IsShown);
+        }
+
+        [Fact]
+        public async Task QuitInTheOptionsMenuEndsTheProgram()
+        {
+            await AttachAsync("I saw the the cat.", 1);
+            var quits = 0;
+            _host.App.QuitRequested += () => quits++;
+            var options = _host.Context.OptionsViewModelProvider.OptionsViewModel;
+            options.IsOpen = true;
+
+            options.QuitCommand.Execute(null);
+
+            Assert.Equal(1, quits);
+            Assert.False(options.IsOpen);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using Elvera.Branding;
 using Elvera.Common.Parallel.Tasks;
@@ -27,7 +28,9 @@ using Elvera.Env.PInvoke;
 using Elvera.Env.Utils.Clipboards;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.Services.CoreApi.CheckingService.Models;
+using Elvera.UI.Classic.InlineCard.ViewModels;
 using Elvera.UI.Common.Utils.Assets;
+using Elvera.UI.Common.Utils.Commands;
 using Elvera.UI.Common.Views;
 using Elvera.UI.SDUI;
 using Elvera.Utils;
@@ -38,7 +41,9 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
 {
     /// <summary>
     /// Opens the inline card of the hovered or clicked alert in a card window under its underline,
-    /// and hands the user's actions on it to the listener, which then ends the card.
+    /// and hands the user's actions on it to the listener, which then ends the card; the card's way
+    /// into the assistant switches the overlay. Over the touch typist's hint, the card shows the
+    /// hint's rewrite, which the touch typist applies or puts away.
     /// </summary>
     internal sealed class InlineAlertController : IInlineAlertController
     {
@@ -47,6 +52,8 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
         private readonly HighlightGroupBaseViewModel _hoveredGroup;
         private readonly IWindowFactory _windowFactory;
         private readonly IDispatcher _dispatcher;
+        private readonly IOverlayModeSwitcher _overlayModeSwitcher;
+        private readonly EitherTouchTypistControllerFactory _touchTypistController;
         private ICardWindow? _window;
         private InlineAlertCardViewModel? _card;
 
@@ -91,6 +98,8 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
             _fluidWindowViewModel = fluidWindowViewModel;
             _hoveredGroup = hoveredGroup;
             _windowFactory = windowFactory;
+            _overlayModeSwitcher = overlayModeSwitcher;
+            _touchTypistController = touchTypistController;
         }
 
         /// <summary>
@@ -100,6 +109,12 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
 
         public void OnStart()
         {
+            if (_hoveredGroup is TouchTypistHintViewModel hint)
+            {
+                _touchTypistController.Instance.IfRight(controller => ShowRewrite(hint, controller));
+                return;
+            }
+
             if (_hoveredGroup is not HighlightGroupAlertViewModel alertGroup)
             {
                 return;
@@ -109,13 +124,8 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
             _card.Accepted += OnAccepted;
             _card.Dismissed += OnDismissed;
             _card.AddedToDictionary += OnAddedToDictionary;
-            var windowViewModel = new CardWindowViewModel { Location = CardLocation(), CardContentViewModel = _card };
-            _dispatcher.InvokeAsync(() =>
-            {
-                _window = _windowFactory.CreateCardWindow();
-                _window.DataContext = windowViewModel;
-                _window.ShowAnimated();
-            });
+            _card.AssistantRequested += OnAssistantRequested;
+            ShowCard(_card);
         }
 
         public void OnStop()
@@ -125,13 +135,51 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
                 _card.Accepted -= OnAccepted;
                 _card.Dismissed -= OnDismissed;
                 _card.AddedToDictionary -= OnAddedToDictionary;
+                _card.AssistantRequested -= OnAssistantRequested;
                 _card = null;
+            }
+
+            if (_hoveredGroup is TouchTypistHintViewModel hint)
+            {
+                hint.IsExtendedHint = false;
             }
 
             _dispatcher.InvokeAsync(() =>
             {
                 _window?.CloseAnimated();
                 _window = null;
+            });
+        }
+
+        /// <summary>
+        /// The hint grows while the pointer is over it, and its card shows the rewrite (087's view
+        /// model, which holds WPF text).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowRewrite(TouchTypistHintViewModel hint, ITouchTypistController controller) =>
+            controller.Rewrite.Iter(rewrite =>
+            {
+                hint.UserEngaged = true;
+                hint.IsExtendedHint = true;
+                ShowCard(new TouchTypistViewModel(rewrite,
+                    new ActionCommand(() => Finish(controller.Apply)),
+                    new ActionCommand(() => Finish(controller.Dismiss))));
+            });
+
+        private void Finish(System.Action touchTypistAction)
+        {
+            touchTypistAction();
+            _listener.OnFinished();
+        }
+
+        private void ShowCard(object card)
+        {
+            var windowViewModel = new CardWindowViewModel { Location = CardLocation(), CardContentViewModel = card };
+            _dispatcher.InvokeAsync(() =>
+            {
+                _window = _windowFactory.CreateCardWindow();
+                _window.DataContext = windowViewModel;
+                _window.ShowAnimated();
             });
         }
 
@@ -166,5 +214,10 @@ namespace Elvera.Desktop.Main.Controllers.InlineAlert
             _listener.OnAddToDictionary(_card!.Alert);
             _listener.OnFinished();
         }
+
+        /// <summary>
+        /// The overlay leaves the inline cards for the assistant, which closes this card.
+        /// </summary>
+        private void OnAssistantRequested() => _overlayModeSwitcher.OpenAssistant(_card!.Alert);
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using Elvera.Domain.Models.Suggestions.TouchTypist;
 using Elvera.Domain.TextChecking.TouchTypist;
+using LanguageExt;
 
 namespace Elvera.Desktop.Main.Controllers.TouchTypist
 {
@@ -14,5 +16,20 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
         void Start(ITouchTypistFacade facade);
 
         void Stop();
+
+        /// <summary>
+        /// The rewrite the hint offers, as one preview over the paragraph; none while no hint shows.
+        /// </summary>
+        Option<TouchTypistPreview> Rewrite { get; }
+
+        /// <summary>
+        /// Applies the rewrite the hint offers, as its hotkey does.
+        /// </summary>
+        void Apply();
+
+        /// <summary>
+        /// Puts the hint away, the rewrite skipped.
+        /// </summary>
+        void Dismiss();
     }
 }

@@ -8,6 +8,9 @@ using Elvera.Desktop.Core.Accessibility;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Providers;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.Domain.Models.Suggestions.TouchTypist;
+using Elvera.Domain.Models.Transforms;
+using Elvera.Domain.QuillDelta;
 using Elvera.Domain.TextChecking.TouchTypist;
 using Elvera.Domain.TextChecking.TouchTypist.Enums;
 using Elvera.Utils.Dispatching;
@@ -22,7 +25,8 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
     /// is asked for, then the hint with the number of fixes, whose hotkey applies the rewrite. With
     /// the accessibility experience on, the hotkey first opens the two-stage review, and the rewrite
     /// is applied only once the user accepts it there; a screen reader hears when fixes are ready
-    /// and when they were applied.
+    /// and when they were applied. The inline card over the hint shows the rewrite, applies it or
+    /// puts it away.
     /// </summary>
     public class TouchTypistController : ITouchTypistController
     {
@@ -90,6 +94,40 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
             // Closes a review card still open; the review shows no card after this.
             _twoStageReview.Stop();
             _twoStageReview.Dispose();
+        }
+
+        public Option<TouchTypistPreview> Rewrite =>
+            _currentState is TouchTypistSuggestedState suggested ? Some(RewriteOf(suggested)) : None;
+
+        public void Apply() => OnApplyHotkey();
+
+        public void Dismiss()
+        {
+            _timingsCollector.Skipped();
+            ReportTimings(timings => new SkippedPayload(timings), TouchTypistEvent.SuggestionSkipped);
+            HideOverlay();
+        }
+
+        /// <summary>
+        /// The paragraph's text in the scope turned into the replacement, word by word.
+        /// </summary>
+        private static TouchTypistPreview RewriteOf(TouchTypistSuggestedState suggested)
+        {
+            var scope = suggested.ScopeOfReplacement;
+            var original = suggested.CurrentParagraphText.Value.Substring(scope.Start, scope.Length);
+            var replacement = suggested.ReplacementText.Value;
+            var delta = new QuillDelta
+            {
+                Operations = Diff.CalculateTextDiff(original, replacement, isCleanUp: true)
+                    .Select(operation => new QuillOperation(operation.Type switch
+                    {
+                        TextOperation.OperationType.Insert => QuillOperationType.Insert,
+                        TextOperation.OperationType.Delete => QuillOperationType.Delete,
+                        _ => QuillOperationType.Retain,
+                    }, operation.Text))
+                    .ToList(),
+            };
+            return new TouchTypistPreview(0, scope.Start, scope.End, replacement, delta, None, None);
         }
 
         private void OnStateChanged(TouchTypistState state)

@@ -7,14 +7,15 @@ using Elvera.UI.Common.Utils.Commands;
 namespace Elvera.Desktop.Main.UserInterface.InlineCard
 {
     /// <summary>
-    /// The inline card of one alert: its title, what it explains, its suggestions to accept, and
-    /// dismiss.
+    /// The inline card of one alert: its title, what it explains, its suggestions to accept,
+    /// dismiss, and the way into the assistant on the alert.
     /// </summary>
     public class InlineAlertCardViewModel : ViewModelBase
     {
         private ICommand _acceptCommand;
         private ICommand _dismissCommand;
         private ICommand _addToDictionaryCommand;
+        private ICommand _openAssistantCommand;
 
         public InlineAlertCardViewModel(RenderableAlert alert)
         {
@@ -27,6 +28,8 @@ namespace Elvera.Desktop.Main.UserInterface.InlineCard
         public event Event Dismissed;
 
         public event Event AddedToDictionary;
+
+        public event Event AssistantRequested;
 
         public RenderableAlert Alert { get; }
 
@@ -53,5 +56,7 @@ namespace Elvera.Desktop.Main.UserInterface.InlineCard
         public ICommand DismissCommand => GetCommand(ref _dismissCommand, () => Dismissed?.Invoke());
 
         public ICommand AddToDictionaryCommand => GetCommand(ref _addToDictionaryCommand, () => AddedToDictionary?.Invoke());
+
+        public ICommand OpenAssistantCommand => GetCommand(ref _openAssistantCommand, () => AssistantRequested?.Invoke());
     }
 }

@@ -3,6 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using Elvera.Desktop.Main.UserInterface.InlineCard;
+using Elvera.UI.Classic.InlineCard;
+using Elvera.UI.Classic.InlineCard.ViewModels;
 
 namespace Elvera.Desktop.Main.UserInterface.Windows
 {
@@ -21,6 +23,10 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
             Topmost = true;
             var content = new ContentControl();
             content.SetBinding(ContentControl.ContentProperty, new Binding(nameof(CardWindowViewModel.CardContentViewModel)));
+            content.Resources.Add(new DataTemplateKey(typeof(InlineAlertCardViewModel)),
+                new DataTemplate(typeof(InlineAlertCardViewModel)) { VisualTree = new FrameworkElementFactory(typeof(InlineAlertCardView)) });
+            content.Resources.Add(new DataTemplateKey(typeof(TouchTypistViewModel)),
+                new DataTemplate(typeof(TouchTypistViewModel)) { VisualTree = new FrameworkElementFactory(typeof(TouchTypistCardView)) });
             Content = content;
             SetBinding(LeftProperty, new Binding("Location.X"));
             SetBinding(TopProperty, new Binding("Location.Y"));
