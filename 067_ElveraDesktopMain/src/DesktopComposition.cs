@@ -41,6 +41,7 @@ using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.Utils;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding;
+using Elvera.Services.CoreApi.CheckingService;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Services.Premium;
 using Elvera.Services.Premium.ShowUpgradeCardStrategies;
@@ -165,6 +166,7 @@ namespace Elvera.Desktop.Main
         private readonly TouchTypistSettings _touchTypistSettings;
         private readonly IObservableGlobals _observableGlobals = new ObservableGlobals();
         private readonly ICommonPersistentStorageFactory _persistentStorage;
+        private readonly SnippetServiceProvider _snippetServices = new SnippetServiceProvider();
         private KeyboardHook _keyboardHook;
 
         /// <summary>
@@ -228,7 +230,9 @@ namespace Elvera.Desktop.Main
             var gButton = new ActiveGButtonController(alerts, emotions, Dispatcher);
             resources.Add(gButton);
             fluidWindowViewModel.ActiveGButtonViewModel = gButton.Context.ActiveGButtonViewModel;
-            var snippets = new SnippetManager(editField, session);
+            _snippetServices.RegisterCapiSession(session);
+            var snippets = new SnippetManager(editField, session, _snippetServices);
+            resources.Add(snippets);
             checking.SnippetsReceived += snippets.OnSnippetsReceived;
             var fluidWindow = _windowFactory.CreateFluidWindow(fluidWindowViewModel);
             fluidWindow.Show();
@@ -394,6 +398,7 @@ namespace Elvera.Desktop.Main
         {
             _keyboardHook?.Dispose();
             OverlayModeController.Dispose();
+            _snippetServices.Dispose();
             UpdaterService?.Dispose();
             LogCaptureController.Dispose();
             ((IGnarClient)GnarClient).Flush().Wait(TimeSpan.FromSeconds(2));

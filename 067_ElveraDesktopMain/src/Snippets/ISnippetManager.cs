@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Elvera.Common.Batteries.Events;
 using Elvera.Services.CoreApi.Models;
 
 namespace Elvera.Desktop.Main.Snippets
@@ -9,6 +10,11 @@ namespace Elvera.Desktop.Main.Snippets
     /// </summary>
     public interface ISnippetManager
     {
+        /// <summary>
+        /// The user typed the trigger at the position (first argument), then the search (second).
+        /// </summary>
+        event Event<int, string> SnippetTriggered;
+
         IReadOnlyList<RawSnippet> Find(string searchPattern);
 
         /// <summary>

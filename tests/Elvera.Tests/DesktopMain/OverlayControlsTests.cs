@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Elvera.Desktop.Main.Controllers.OverlayMode.States;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.UserInterface.InlineCard;
+using Elvera.Desktop.Main.UserInterface.Snippets;
 using UIAutomationClient.StandIn;
 using Xunit;
 
@@ -12,7 +13,7 @@ namespace Elvera.Tests.DesktopMain
     /// <summary>
     /// The overlay's own controls over a stand-in field, pressed as their views bind them: the G
     /// button and the disable choice beside it, the underlines' clicks, the inline card's way into
-    /// the assistant, the options menu's quit.
+    /// the assistant, the options menu's quit, and the snippets typed in the field.
     /// </summary>
     public class OverlayControlsTests : IDisposable
     {
@@ -97,6 +98,28 @@ namespace Elvera.Tests.DesktopMain
 
             Assert.Equal(1, quits);
             Assert.False(options.IsOpen);
+        }
+
+        [Fact]
+        public async Task TypedTriggerListsTheMatchingSnippetsAndThePickedOneIsInserted()
+        {
+            var field = await AttachAsync("Thanks for writing. Best regards from us.", 0);
+            DesktopAppHost.WaitFor(() => _host.Context?.SnippetManager.Find("").Count == 2, "the snippets list");
+
+            field.Select(field.Text.Length, 0);
+            field.Type(" \\be");
+            DesktopAppHost.WaitFor(() => Mode is StateSnippet, "the snippets offered");
+            var snippets = Assert.IsType<SnippetsViewModel>(_host.App.AssistantWindowViewModel.AssistantContent);
+            var best = Assert.Single(snippets.Snippets);
+            Assert.Equal("Best", best.Name);
+
+            snippets.SelectCommand.Execute(best);
+
+            Assert.Equal("Thanks for writing. Best regards from us. Best regards from us.", field.Text);
+            Assert.IsType<StateInline>(Mode);
+            Assert.False(_host.App.AssistantWindowViewModel.IsOpen);
+            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback")
+                .Any(f => (string)f["type"] == "SNIPPET_ACCEPTED" && (string)f["snippetId"] == best.Id), "accepted");
         }
     }
 }

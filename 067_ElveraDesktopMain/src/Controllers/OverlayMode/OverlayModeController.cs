@@ -108,7 +108,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
 
         /// <summary>
         /// The overlay's own controls over the field: the G button and the buttons beside it, the
-        /// underlines' clicks.
+        /// underlines' clicks, the snippet trigger typed in the field.
         /// </summary>
         private IDisposable ListenToControls(OverlayModeContext context)
         {
@@ -118,6 +118,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
             gButton.CheetahClicked += OnCheetahButtonClick;
             gButton.DisableClicked += OnDisableAssistantButtonClick;
             context.FluidWindow.AlertMouseClick += OnAlertMouseClick;
+            context.SnippetManager.SnippetTriggered += OnSnippetTrigger;
             return Disposable.Create(() =>
             {
                 gButton.Clicked -= OnGButtonClick;
@@ -125,6 +126,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
                 gButton.CheetahClicked -= OnCheetahButtonClick;
                 gButton.DisableClicked -= OnDisableAssistantButtonClick;
                 context.FluidWindow.AlertMouseClick -= OnAlertMouseClick;
+                context.SnippetManager.SnippetTriggered -= OnSnippetTrigger;
             });
         }
 

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Elvera.Desktop.Main.UserInterface.Assistant;
 using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
+using Elvera.Desktop.Main.UserInterface.Snippets;
 using Elvera.UI.Classic.RevisionPopup.Controls;
 using LanguageExt;
 
@@ -30,6 +31,8 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
             var cards = new DataTemplate(typeof(RevisionViewModel)) { VisualTree = new FrameworkElementFactory(typeof(TransitionControl)) };
             cards.VisualTree.SetBinding(TransitionControl.TransitionArgsProperty, new Binding(nameof(RevisionViewModel.TransitionArgs)));
             content.Resources.Add(new DataTemplateKey(typeof(RevisionViewModel)), cards);
+            content.Resources.Add(new DataTemplateKey(typeof(SnippetsViewModel)),
+                new DataTemplate(typeof(SnippetsViewModel)) { VisualTree = new FrameworkElementFactory(typeof(SnippetsView)) });
             Content = content;
             _viewModel.PropertyChanged += (_, args) =>
             {
