@@ -41,6 +41,7 @@ using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.Utils;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding;
+using Elvera.Services.CoreApi.CheckingService;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Services.Premium;
 using Elvera.Services.Premium.ShowUpgradeCardStrategies;
@@ -148,6 +149,7 @@ namespace Elvera.Desktop.Main
             WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
             DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
             VBars = new CheetahVBarsController(dispatcher, new OldVBarsConfigurationProvider(Features));
+            _optionsViewModelProvider.OptionsViewModel.QuitClicked += () => QuitRequested?.Invoke();
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
         }
@@ -164,6 +166,7 @@ namespace Elvera.Desktop.Main
         private readonly TouchTypistSettings _touchTypistSettings;
         private readonly IObservableGlobals _observableGlobals = new ObservableGlobals();
         private readonly ICommonPersistentStorageFactory _persistentStorage;
+        private readonly SnippetServiceProvider _snippetServices = new SnippetServiceProvider();
         private KeyboardHook _keyboardHook;
 
         /// <summary>
@@ -172,6 +175,11 @@ namespace Elvera.Desktop.Main
         public HotkeyNotifier HotkeyNotifier { get; } = new HotkeyNotifier();
 
         public IFeedbackController FeedbackController { get; }
+
+        /// <summary>
+        /// The user chose Quit in the assistant's options menu; the program ends.
+        /// </summary>
+        public event Action QuitRequested;
 
         public IAssetManager AssetManager { get; }
 
@@ -217,11 +225,14 @@ namespace Elvera.Desktop.Main
             var fluidWindowViewModel = new FluidWindowViewModel();
             var highlights = new FieldHighlights(editField, alerts, fluidWindowViewModel, Dispatcher);
             resources.Add(highlights);
-            var gButton = new ActiveGButtonController(alerts, Dispatcher);
-            resources.Add(gButton);
             var emotions = new EmotionController(checking, AssetManager, Dispatcher);
             resources.Add(emotions);
-            var snippets = new SnippetManager(editField, session);
+            var gButton = new ActiveGButtonController(alerts, emotions, Dispatcher);
+            resources.Add(gButton);
+            fluidWindowViewModel.ActiveGButtonViewModel = gButton.Context.ActiveGButtonViewModel;
+            _snippetServices.RegisterCapiSession(session);
+            var snippets = new SnippetManager(editField, session, _snippetServices);
+            resources.Add(snippets);
             checking.SnippetsReceived += snippets.OnSnippetsReceived;
             var fluidWindow = _windowFactory.CreateFluidWindow(fluidWindowViewModel);
             fluidWindow.Show();
@@ -387,6 +398,7 @@ namespace Elvera.Desktop.Main
         {
             _keyboardHook?.Dispose();
             OverlayModeController.Dispose();
+            _snippetServices.Dispose();
             UpdaterService?.Dispose();
             LogCaptureController.Dispose();
             ((IGnarClient)GnarClient).Flush().Wait(TimeSpan.FromSeconds(2));
