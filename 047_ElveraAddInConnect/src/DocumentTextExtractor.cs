@@ -7,11 +7,12 @@ using System.Windows.Threading;
 using Elvera.AddIn.Interfaces;
 using LanguageExt;
 using NetOffice.WordApi;
+using NetOffice.WordApi.Enums;
 
 namespace Elvera.AddIn.Connect
 {
     /// <summary>
-    /// Reads a document's text on Office's thread: for the idle check (up to a length, without the
+    /// Reads a document on Office's thread: its text for the idle check (up to a length, without the
     /// quoted mail that a reply carries), the word count and a copy for a proofreading order.
     /// </summary>
     public class DocumentTextExtractor : IDocumentTextExtractor
@@ -44,13 +45,16 @@ namespace Elvera.AddIn.Connect
             return OnOfficeThread(() => Word.Matches(underlyingDocument.Range().Text ?? string.Empty).Count);
         }
 
-        /// <summary>A copy of the document's text in a file of its own, deleted on disposal.</summary>
+        /// <summary>
+        /// A copy of the document with its comments, which Word saves as a document file of its own
+        /// (the whole story exported as a fragment), deleted on disposal.
+        /// </summary>
         public Task<Tuple<FileInfo, IDisposable>> GetDocumentFile()
         {
             return OnOfficeThread(() =>
             {
-                var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".txt");
-                File.WriteAllText(path, underlyingDocument.Range().Text ?? string.Empty);
+                var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".docx");
+                underlyingDocument.Range().ExportFragment(path, WdSaveFormat.wdFormatDocumentDefault);
                 return Tuple.Create(new FileInfo(path), Disposable.Create(() => File.Delete(path)));
             });
         }
@@ -61,7 +65,19 @@ namespace Elvera.AddIn.Connect
 
         private Task<T> OnOfficeThread<T>(Func<T> read)
         {
-            return applicationCurrentDispatcher.InvokeAsync(read).Task;
+            var result = new TaskCompletionSource<T>();
+            applicationCurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+            {
+                try
+                {
+                    result.SetResult(read());
+                }
+                catch (Exception e)
+                {
+                    result.SetException(e);
+                }
+            }));
+            return result.Task;
         }
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the proofreading-order service: for a word count it offers turnarounds priced by the word
 // (the faster, the dearer; the fastest only for short texts) under a price offer; a job is made from a
-// multipart upload when its offer, word count and turnaround hold for the document it carries.
+// multipart upload when its offer, word count and turnaround hold for the Word document (.docx) it carries,
+// whose text and comments the job keeps.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace AddInApiServer
@@ -37,6 +40,7 @@ namespace AddInApiServer
             public string UserInputs;
             public string FileName;
             public string Text;
+            public List<string> Comments;
             public DateTime Due;
         }
 
@@ -94,7 +98,7 @@ namespace AddInApiServer
             var words = int.Parse(form.Field("words_file") ?? "0");
             var offer = form.Field("priceOfferId");
             var turnaround = Turnarounds.FirstOrDefault(t => t.Type == form.Field("turnaround_file"));
-            var text = form.FileText("source_file");
+            var (text, comments) = ReadDocument(form.File("source_file"));
             string status;
             lock (offers)
             {
@@ -117,7 +121,7 @@ namespace AddInApiServer
                     jobs.Add(new Job
                     {
                         Words = words, PriceOfferId = offer, Turnaround = turnaround.Type, Clarity = request.Query.TryGetValue("clarity", out var c) && bool.Parse(c),
-                        UserInputs = form.Field("userInputs_file"), FileName = form.FileName("source_file"), Text = text, Due = due
+                        UserInputs = form.Field("userInputs_file"), FileName = form.FileName("source_file"), Text = text, Comments = comments, Due = due
                     });
                 reply["estimatedDate"] = now.ToString("yyyy-MM-ddTHH:mm:ssZ");
                 reply["dueDate"] = due.ToString("yyyy-MM-ddTHH:mm:ssZ");
@@ -126,6 +130,27 @@ namespace AddInApiServer
         }
 
         public static int CountWords(string text) => Regex.Matches(text ?? "", @"\w+").Count;
+
+        /// <summary>A Word document's text (a line a paragraph) and its comments; no text when the file is none.</summary>
+        private static (string Text, List<string> Comments) ReadDocument(byte[] file)
+        {
+            XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+            string TextOf(XElement e) => string.Concat(e.Descendants(w + "t").Select(t => t.Value));
+            try
+            {
+                using (var zip = new ZipArchive(new MemoryStream(file ?? new byte[0])))
+                {
+                    var body = XDocument.Load(zip.GetEntry("word/document.xml").Open());
+                    var comments = zip.GetEntry("word/comments.xml");
+                    return (string.Join("\r\n", body.Descendants(w + "p").Select(TextOf)),
+                        comments == null ? new List<string>() : XDocument.Load(comments.Open()).Descendants(w + "comment").Select(TextOf).ToList());
+                }
+            }
+            catch (InvalidDataException)
+            {
+                return (null, new List<string>());
+            }
+        }
 
         /// <summary>A multipart/form-data body: its fields and files by name.</summary>
         private sealed class Multipart
@@ -157,7 +182,7 @@ namespace AddInApiServer
 
             public string FileName(string name) => parts.TryGetValue(name, out var p) ? p.FileName : null;
 
-            public string FileText(string name) => Field(name);
+            public byte[] File(string name) => parts.TryGetValue(name, out var p) ? p.Content : null;
         }
     }
 }

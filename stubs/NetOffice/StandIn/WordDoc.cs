@@ -1,5 +1,5 @@
 // Stand-in for Office's object model: an in-memory Word document (its main story, the character
-// formatting, paragraphs and words, variables, properties, hyperlinks and HTML divisions).
+// formatting, paragraphs and words, variables, properties, hyperlinks, comments and HTML divisions).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,6 +110,12 @@ namespace NetOffice.StandIn
             Hyperlinks.Add(new HyperlinkModel(NewSpan(start, end), address));
         }
 
+        /// <summary>Comments the text between start and end, as a reviewer does with Word's New Comment.</summary>
+        public void AddComment(int start, int end, string comment)
+        {
+            Comments.Add((NewSpan(start, end), comment));
+        }
+
         /// <summary>Marks the text between start and end as a table of contents.</summary>
         public void AddTableOfContents(int start, int end)
         {
@@ -128,6 +134,8 @@ namespace NetOffice.StandIn
 
         internal List<Span> HtmlDivisions { get; } = new List<Span>();
 
+        internal List<(Span Span, string Text)> Comments { get; } = new List<(Span, string)>();
+
         internal ParagraphFormatModel ParagraphFormat { get; } = new ParagraphFormatModel();
 
         internal bool Closed { get; set; }
@@ -144,6 +152,17 @@ namespace NetOffice.StandIn
         }
 
         internal float SizeAt(int position) => formats[position].FontSize;
+
+        /// <summary>Saves the text between start and end, with the comments within it, as a Word document file.</summary>
+        internal void Export(int start, int end, string path)
+        {
+            lock (sync)
+            {
+                var comments = Comments.Where(c => c.Span.Start >= start && c.Span.End <= end)
+                    .Select(c => (c.Span.Start - start, c.Span.End - start, c.Text)).ToList();
+                DocxPackage.Write(path, TextOf(start, end), comments);
+            }
+        }
 
         internal void UndoClear() => undo.Clear();
 
@@ -215,6 +234,7 @@ namespace NetOffice.StandIn
                 HtmlDivisions.RemoveAll(d => d.Collapsed);
                 TablesOfContents.RemoveAll(t => t.Collapsed);
                 Hyperlinks.RemoveAll(h => h.Span.Collapsed);
+                Comments.RemoveAll(c => c.Span.Collapsed);
                 Saved = false;
                 // Edits within one custom undo record are undone together.
                 var record = Host.OpenUndoRecord;

@@ -126,6 +126,9 @@ namespace NetOffice.WordApi
             window.Selection.SetRange(Span.Start, Span.End);
         }
 
+        /// <summary>Saves the range, with the comments within it, as a Word document of its own (a .docx whatever the format).</summary>
+        public void ExportFragment(string fileName, WdSaveFormat format) => Doc.Export(Span.Start, Span.End, fileName);
+
         /// <summary>
         /// Calculates the arithmetic expression the range holds (numbers, + - * / and brackets);
         /// text that is no expression gives 0.
