@@ -23,7 +23,9 @@ namespace Elvera.AddIn.Model
 	/// Measures where the visible alerts stand on screen, for the marks drawn over the document:
 	/// for each highlight of an alert (a hidden one aside) the rectangles of its lines, as the
 	/// active window's GetPoint reports them, marked as words, an insertion point (caret) or the
-	/// focused part; the alert's top is that of its first rectangle.
+	/// focused part; the alert's top is that of its first rectangle. Paragraph spacing in points
+	/// becomes pixels at the Office window's DPI. While that window scrolls or moves, the alerts
+	/// are not measured: they are once it has settled.
 	/// </summary>
 	internal class OnTopWindowPositionManager : IAlertPositionManager, IDisposable
 	{
@@ -32,6 +34,9 @@ namespace Elvera.AddIn.Model
 		private readonly Subject<Unit> alertPositionChanged = new Subject<Unit>();
 		private readonly Func<Window> GetActiveWindow;
 		private readonly IAlertCollection visibleAlerts;
+		private readonly IOfficeWindow officeWindow;
+		private readonly PointF dpi;
+		private readonly int alertsSplitCount;
 		private const int AlertsSplitCount = 20;
 
 		private Dictionary<Tuple<string, int>, PositionInfoData> alertsPositionCache = new Dictionary<Tuple<string, int>, PositionInfoData>();
@@ -44,8 +49,11 @@ namespace Elvera.AddIn.Model
 
 		public OnTopWindowPositionManager(IOfficeWindow officeWindow, Func<Window> getActiveWindow, PointF dpi, IAlertCollection visibleAlerts, int alertsSplitCount = AlertsSplitCount)
 		{
+			this.officeWindow = officeWindow;
 			this.GetActiveWindow = getActiveWindow;
+			this.dpi = dpi;
 			this.visibleAlerts = visibleAlerts;
+			this.alertsSplitCount = alertsSplitCount;
 		}
 
 		public void SetWdDontUseHTMLParagraphAutoSpacing(bool value)
@@ -143,10 +151,17 @@ namespace Elvera.AddIn.Model
 
 		public IEnumerable<Unit> UpdateAlertTopsYield(int visibleRangeStart, int visibleRangeEnd)
 		{
+			// The window's flag drops half a second after its last scroll or move.
+			if (officeWindow.ScrollOrPositionChanging.Value)
+			{
+				yield return Unit.Default;
+				yield break;
+			}
+
 			// Keys seen in this pass are collected so that after the last batch any cache entry
 			// for an alert no longer measured is evicted.
 			visibleAlertsSet.Clear();
-			int takeCount = AlertsSplitCount;
+			int takeCount = alertsSplitCount;
 			var alerts = visibleAlerts.ToArray();
 			Window wnd = null;
 			// Alerts are measured in batches of AlertsSplitCount, yielding between batches so the
@@ -277,7 +292,7 @@ namespace Elvera.AddIn.Model
 				log.WarnException("Can't create font", e);
 				return 0;
 			}
-			int fontHeight = font?.Height ?? 0;
+			int fontHeight = (int) Math.Ceiling(font?.GetHeight(dpi.Y) ?? 0);
 
 			if (lineSpacingRule == WdLineSpacing.wdLineSpaceMultiple || lineSpacingRule == WdLineSpacing.wdLineSpaceDouble || lineSpacingRule == WdLineSpacing.wdLineSpace1pt5)
 			{
@@ -320,7 +335,7 @@ namespace Elvera.AddIn.Model
 							paragraphFormatDup.SpaceAfter
 							: DontUseHTMLParagraphAutoSpacing ? 5 : 13;
 
-						paragraphInfo.spaceAfter = spaceAfterOrAfterAuto > 0 ? wnd.Application.PointsToPixels(spaceAfterOrAfterAuto, true) : 0;
+						paragraphInfo.spaceAfter = spaceAfterOrAfterAuto > 0 ? spaceAfterOrAfterAuto / 72f * dpi.Y : 0;
 
 						paragraphInfo.paragraphLineSpacingRule = paragraphFormatDup.LineSpacingRule;
 

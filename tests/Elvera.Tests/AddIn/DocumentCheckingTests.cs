@@ -1,7 +1,14 @@
+using System.Drawing;
 using System.Linq;
 using Elvera.AddIn.Interfaces;
+using Elvera.AddIn.Interfaces.Office;
 using Elvera.AddIn.Model;
+using Elvera.AddIn.Model.AlertVisibility;
+using Elvera.AddIn.Model.Factory;
+using Elvera.AddIn.Model.Office;
+using Elvera.Batteries;
 using LanguageExt;
+using Moq;
 using NetOffice.OutlookApi.Enums;
 using NetOffice.StandIn;
 using Xunit;
@@ -28,6 +35,10 @@ namespace Elvera.Tests.AddIn
         [Fact]
         public void IgnoringAnAlertRemovesItAndMutingRemovesItsCategory() =>
             AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(IgnoreAndMute));
+
+        [Fact]
+        public void VisibleAlertsAreMeasuredOnScreenAtTheWindowsDpiOnceItStopsScrolling() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(MeasureVisibleAlerts));
 
         [Fact]
         public void AnOutlookReplyIsCheckedWithoutTheQuotedMail() =>
@@ -87,6 +98,46 @@ namespace Elvera.Tests.AddIn
                 checking.Alerts.Mute(alerts[1]);
                 checking.Alerts.CommitLastAction();
                 Assert.Empty(checking.Alerts.Alerts);
+            }
+        }
+
+        public static void MeasureVisibleAlerts()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New(Text)))
+            {
+                checking.Submit();
+                // As DocChecker places an alert: its ranges in the document, within its unit.
+                foreach (var alert in checking.PlaceReceivedAlerts())
+                    foreach (var alertRange in alert.GetAllAlertRanges())
+                        XAlertTag.CreateTagForAlertRange(alert, alertRange, ((XWordUnit) XAlert.GetAlertRangeUnit(alert)).Range.GetRangeIgnoreFormattingImproved(alertRange.Start, alertRange.Length));
+                // The Office window of the document, at 144 DPI; the text starts 128 pixels down, a line 17.6 high.
+                var scrolling = new ObservableProperty<bool>(false);
+                var officeWindow = Mock.Of<IOfficeWindow>(w => w.Dpi == new PointF(144, 144) && w.Width == 960 && w.ScrollOrPositionChanging == scrolling);
+                var word = new NetOffice.WordApi.Application(null, checking.Document.Host);
+                var windows = new OfficeWindows(Mock.Of<IDocumentProvider>(p => p.GetCurrentDocument() == word.ActiveDocument),
+                    Mock.Of<ICurrentWindowProvider>(p => p.GetCurrentWindow() == officeWindow));
+                var manager = new AlertVisibilityManagerFactory(windows, new AlertVisibilityPriority()).Create(checking.Alerts);
+                manager.OnTextAreaBoundsChanged(160, 720);
+                void Measure() => manager.DoNextTaskYield().ToList();
+
+                Measure();
+                Assert.Equal(2, manager.VisibleAlerts.Count);
+                var second = manager.VisibleAlerts.Single(a => a.HighlightText == "second second");
+                var line = Assert.Single(second.PositionInfo);
+                Assert.Equal(146, second.Top);
+                Assert.Equal(146, line.Position.Y);
+                // Word's 8 points after a paragraph, in the window's pixels.
+                Assert.Equal(16, line.SpaceAfter);
+
+                // Scrolled a line down: measured once the window has settled.
+                scrolling.Set(true);
+                word.ActiveDocument.ActiveWindow.SmallScroll(1);
+                Measure();
+                Assert.Equal(146, second.Top);
+                scrolling.Set(false);
+                Measure();
+                Assert.Equal(128, second.Top);
+                Assert.Equal(new[] { second }, manager.VisibleAlerts);
             }
         }
 
