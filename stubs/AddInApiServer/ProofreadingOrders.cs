@@ -1,7 +1,7 @@
 // Stand-in for the proofreading-order service: for a word count it offers turnarounds priced by the word
 // (the faster, the dearer; the fastest only for short texts) under a price offer; a job is made from a
-// multipart upload when its offer, word count and turnaround hold for the Word document (.docx) it carries,
-// whose text and comments the job keeps.
+// multipart upload when its offer, word count and turnaround hold for the document it carries: a Word
+// document (.docx), whose text and comments the job keeps, or plain text.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,7 +131,7 @@ namespace AddInApiServer
 
         public static int CountWords(string text) => Regex.Matches(text ?? "", @"\w+").Count;
 
-        /// <summary>A Word document's text (a line a paragraph) and its comments; no text when the file is none.</summary>
+        /// <summary>A Word document's text (a line a paragraph) and its comments, or a plain text file's text.</summary>
         private static (string Text, List<string> Comments) ReadDocument(byte[] file)
         {
             XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
@@ -148,7 +148,7 @@ namespace AddInApiServer
             }
             catch (InvalidDataException)
             {
-                return (null, new List<string>());
+                return (file == null ? null : Encoding.UTF8.GetString(file), new List<string>());
             }
         }
 
