@@ -1,10 +1,14 @@
+using System.Text.Json.Serialization;
+
 namespace Elvera.CheetahClient.Protocol
 {
     /// <summary>
-    /// The error of a failed request, sent with a result.
-    /// No caller reads its fields, so none are declared; unknown fields are skipped on reading.
+    /// The error of a failed request, sent with a result: what the user is told.
+    /// Unknown fields are skipped on reading.
     /// </summary>
     public class Error
     {
+        [JsonPropertyName("message")]
+        public string Message { get; set; }
     }
 }

@@ -6,7 +6,9 @@
 // additions (DesktopRules): a "heatmap" with each revision, a word-count card ("sdui_add"/"sdui_update"/
 // "sdui_remove") for a client whose start names text cards, "get_snippets_list", the rewrites of the
 // sidelines ("text_actions:invokeRewrite"), and the touch typist's "touch_typist:trigger", answered with the
-// rewrite of its range (TouchTypistRules); its other actions are taken.
+// rewrite of its range (TouchTypistRules); its other actions are taken. The AI writing's "cheetah:startSession" and
+// "cheetah:generate" are answered by CheetahRules, its "interrupt", "setVoice" and "feedback" are taken, and any
+// other "cheetah:" action is answered with its error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,6 +34,7 @@ namespace CheckingServer
         private List<int> heatlineIds = new List<int>();
         private bool cardShown;
         private int touchTypistId;
+        private int cheetahPrompts;
 
         public CapiProtocol(CheckingServer server)
         {
@@ -122,6 +125,9 @@ namespace CheckingServer
                     break;
                 case var touchTypist when touchTypist.StartsWith("touch_typist:"):
                     break;
+                case var cheetah when cheetah.StartsWith("cheetah:"):
+                    Cheetah(action, message);
+                    break;
                 default:
                     Error("bad_request");
                     break;
@@ -136,6 +142,30 @@ namespace CheckingServer
             var begin = Math.Max(0, Math.Min(ToInt(scope?["s"]), text.Length));
             var end = Math.Max(begin, Math.Min(ToInt(scope?["e"]), text.Length));
             Send(TouchTypistRules.Result(ToInt(message["id"]), ++touchTypistId, (string) message["correlationId"], text, begin, end));
+        }
+
+        /// <summary>The AI writing's messages, by the session's prompts used so far (CheetahRules).</summary>
+        private void Cheetah(string action, JObject message)
+        {
+            var id = ToInt(message["id"]);
+            switch (action)
+            {
+                case "cheetah:startSession":
+                    Send(new JObject { ["action"] = "cheetah:usageInfo", ["id"] = id, ["usage"] = CheetahRules.Usage(cheetahPrompts) });
+                    Send(CheetahRules.StartContext(id, document.Text, message["selectedRange"], cheetahPrompts));
+                    break;
+                case "cheetah:generate":
+                    foreach (var reply in CheetahRules.Generate(message, document.Text, ref cheetahPrompts))
+                        Send(reply);
+                    break;
+                case "cheetah:interrupt":
+                case "cheetah:setVoice":
+                case "cheetah:feedback":
+                    break;
+                default:
+                    Send(CheetahRules.Error(id, "Unknown action " + action, cheetahPrompts));
+                    break;
+            }
         }
 
         private void Start(string id)

@@ -37,6 +37,11 @@ namespace Elvera.Services.CoreApi.Interfaces
         /// </summary>
         event Event<string> TextActionReceived;
 
+        /// <summary>
+        /// An AI writing reply ("cheetah:..." action), as the service wrote it.
+        /// </summary>
+        event Event<string> CheetahMessageReceived;
+
         ICapiSessionListener Listener { get; set; }
 
         object InternalLockDoNotUseUnlessYouKnowWhatYouAreDoing { get; }
@@ -86,5 +91,12 @@ namespace Elvera.Services.CoreApi.Interfaces
         /// Sends a text-actions request, given as its JSON; dropped while the session is not started.
         /// </summary>
         void SendTextAction(string json);
+
+        /// <summary>
+        /// Sends an AI writing message, given as its JSON; returns the id the connection numbered it
+        /// with, which the service's replies name as their prompt's, or 0 while the session is not
+        /// started (it is dropped then).
+        /// </summary>
+        int SendCheetahMessage(string json);
     }
 }

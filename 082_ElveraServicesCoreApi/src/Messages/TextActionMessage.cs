@@ -6,8 +6,9 @@ using Newtonsoft.Json.Linq;
 namespace Elvera.Services.CoreApi.Messages
 {
     /// <summary>
-    /// A text-actions request ("text_actions:...") or a touch typist's message ("touch_typist:..."),
-    /// written by its own protocol's serializer; the connection numbers it like every other message.
+    /// A text-actions request ("text_actions:..."), a touch typist's message ("touch_typist:...") or an
+    /// AI writing message ("cheetah:..."), written by its own protocol's serializer; the connection
+    /// numbers it like every other message.
     /// </summary>
     public class TextActionMessage : CapiMessage
     {

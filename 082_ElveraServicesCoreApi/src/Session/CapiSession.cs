@@ -120,6 +120,7 @@ namespace Elvera.Services.CoreApi.Session
         public event Event<SDUIUpdate> SduiUpdateReceived;
         public event Event<string> TouchTypistMessageReceived;
         public event Event<string> TextActionReceived;
+        public event Event<string> CheetahMessageReceived;
 
         public ICapiSessionListener Listener { get; set; }
 
@@ -300,6 +301,14 @@ namespace Elvera.Services.CoreApi.Session
             }
         }
 
+        public int SendCheetahMessage(string json)
+        {
+            lock (_lock)
+            {
+                return IsStarted ? _connection.Send(new TextActionMessage(JObject.Parse(json))) : 0;
+            }
+        }
+
         private bool Transit(Transition transition)
         {
             if (!_fsm.TransitionWith(transition, out var state))
@@ -422,6 +431,9 @@ namespace Elvera.Services.CoreApi.Session
                         break;
                     case string textAction when textAction.StartsWith("text_actions:"):
                         TextActionReceived?.Invoke(message.ToString(Formatting.None));
+                        break;
+                    case string cheetah when cheetah.StartsWith("cheetah:"):
+                        CheetahMessageReceived?.Invoke(message.ToString(Formatting.None));
                         break;
                     default:
                         _metricTracker.UnknownAction(action);

@@ -74,6 +74,12 @@ namespace Elvera.Services.CoreApi.Session
             remove => _session.TextActionReceived -= value;
         }
 
+        public event Event<string> CheetahMessageReceived
+        {
+            add => _session.CheetahMessageReceived += value;
+            remove => _session.CheetahMessageReceived -= value;
+        }
+
         public event Event<string> TouchTypistMessageReceived
         {
             add => _session.TouchTypistMessageReceived += value;
@@ -165,6 +171,8 @@ namespace Elvera.Services.CoreApi.Session
         {
             _session.SendTextAction(json);
         }
+
+        public int SendCheetahMessage(string json) => _session.SendCheetahMessage(json);
 
         void ICapiSessionListener.OnTextCheckStarted()
         {
