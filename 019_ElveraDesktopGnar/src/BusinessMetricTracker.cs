@@ -1,10 +1,15 @@
+using Elvera.Domain.Application.View.Cheetah;
+using Elvera.Domain.TextChecking.Cheetah.Models;
+using Elvera.UI.Classic.Cheetah;
+
 namespace Elvera.Desktop.Gnar
 {
     /// <summary>
     /// The business metrics: events go to Gnar, the session's counters are kept here and sent with
-    /// the session's metrics. The UI state is set by the app as it changes.
+    /// the session's metrics. The UI state is set by the app as it changes. The AI writing's clicks
+    /// and outcomes go to Gnar the same way.
     /// </summary>
-    public class BusinessMetricTracker : IBusinessMetricTracker
+    public class BusinessMetricTracker : IBusinessMetricTracker, ICheetahUXInteractionTracker, ICheetahMetricsTracker
     {
         private readonly WinExtensionGnarClient _gnarClient;
 
@@ -94,6 +99,62 @@ namespace Elvera.Desktop.Gnar
         public void LongFormEnd() => _gnarClient.Send("longFormEnd");
 
         public void CheetahEnd() => _gnarClient.Send("cheetahEnd");
+
+        public void AssistantShow(int alertsCount, AssistantShowSource source, UiTypeExtended uiType, LanguageExt.Option<string> sessionId,
+            int engagementCount, int styleGuideCount, int clarityCount, int deliveryCount, int correctnessCount,
+            bool isPastFirstCorrectnessScore, bool isCheetahOpenedAfterCorrectnessFirstLSCheck, LanguageExt.Option<string> pluginId) =>
+            _gnarClient.Send("assistantShow", ("alertsCount", alertsCount.ToString()), ("source", source.ToString()), ("uiType", uiType.ToString()),
+                ("sessionId", sessionId.IfNone("")), ("engagementCount", engagementCount.ToString()), ("styleGuideCount", styleGuideCount.ToString()),
+                ("clarityCount", clarityCount.ToString()), ("deliveryCount", deliveryCount.ToString()), ("correctnessCount", correctnessCount.ToString()),
+                ("isPastFirstCorrectnessScore", isPastFirstCorrectnessScore.ToString()),
+                ("isCheetahOpenedAfterCorrectnessFirstLSCheck", isCheetahOpenedAfterCorrectnessFirstLSCheck.ToString()), ("pluginId", pluginId.IfNone("")));
+
+        public void GButtonOpenAssistantClicked(int alertsCount, UiTypeExtended uiType, int engagementCount, int styleGuideCount,
+            int clarityCount, int deliveryCount, int correctnessCount, bool isEmotionDetected, string sessionId, string pluginId) =>
+            _gnarClient.Send("gButtonOpenAssistantClick", ("alertsCount", alertsCount.ToString()), ("uiType", uiType.ToString()),
+                ("engagementCount", engagementCount.ToString()), ("styleGuideCount", styleGuideCount.ToString()), ("clarityCount", clarityCount.ToString()),
+                ("deliveryCount", deliveryCount.ToString()), ("correctnessCount", correctnessCount.ToString()),
+                ("isEmotionDetected", isEmotionDetected.ToString()), ("sessionId", sessionId ?? ""), ("pluginId", pluginId ?? ""));
+
+        public void GetPremiumButtonClick(MaybeUiType uiType, GetPremiumPlacement placement, MaybeRenderEngine renderEngine,
+            GetPremiumBannerType bannerType, LanguageExt.Option<string> sessionId, LanguageExt.Option<string> upgradeSlot) =>
+            _gnarClient.Send("getPremiumButtonClick", ("uiType", uiType.ToString()), ("placement", placement.ToString()),
+                ("renderEngine", renderEngine.ToString()), ("bannerType", bannerType.ToString()), ("sessionId", sessionId.IfNone("")),
+                ("upgradeSlot", upgradeSlot.IfNone("")));
+
+        public void TrackUsageClick() => _gnarClient.Send("cheetahUsageClick");
+
+        public void TrackUsageHover() => _gnarClient.Send("cheetahUsageHover");
+
+        public void TrackOnboardingPopupShow() => _gnarClient.Send("cheetahOnboardingPopupShow");
+
+        public void TrackOnboardingPopupSkip() => _gnarClient.Send("cheetahOnboardingPopupSkip");
+
+        public void TrackOnboardingPopupNext() => _gnarClient.Send("cheetahOnboardingPopupNext");
+
+        public void TrackOnboardingPromptTooltip() => _gnarClient.Send("cheetahOnboardingPromptTooltip");
+
+        public void TrackOnboardingReviewTextTooltip() => _gnarClient.Send("cheetahOnboardingReviewTextTooltip");
+
+        public void TrackOnboardingRewriteTooltip() => _gnarClient.Send("cheetahOnboardingRewriteTooltip");
+
+        public void TrackOnboardingKhInGoTooltip() => _gnarClient.Send("cheetahOnboardingKhInGoTooltip");
+
+        public void TrackEntryPointClicked(CheetahEntryPoint entryPoint) => _gnarClient.Send("cheetahEntryPointClick", ("entryPoint", entryPoint.ToString()));
+
+        public void TrackClose() => _gnarClient.Send("cheetahClose");
+
+        public void TrackVoiceOpen() => _gnarClient.Send("cheetahVoiceOpen");
+
+        public void TrackVoiceOpenFromBanner() => _gnarClient.Send("cheetahVoiceOpenFromBanner");
+
+        public void TrackVoiceSkip() => _gnarClient.Send("cheetahVoiceSkip");
+
+        public void TrackOffensive(string contextId) => _gnarClient.Send("cheetahReportOffensive", ("contextId", contextId ?? ""));
+
+        public void TrackCopy(string contextId) => _gnarClient.Send("cheetahCopy", ("contextId", contextId ?? ""));
+
+        public void CopyResult(string result) => _gnarClient.Send("cheetahCopyResult", ("result", result));
 
         public void SuccessStateShown(string sessionId, UiType uiType) => _gnarClient.Send("successStateShown", ("sessionId", sessionId), ("uiType", uiType.ToString()));
 

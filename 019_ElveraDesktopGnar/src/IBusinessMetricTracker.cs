@@ -83,6 +83,22 @@ namespace Elvera.Desktop.Gnar
 
         void CheetahEnd();
 
+        /// <summary>
+        /// The assistant showed, opened with the alerts counted so far.
+        /// </summary>
+        void AssistantShow(int alertsCount, AssistantShowSource source, UiTypeExtended uiType, LanguageExt.Option<string> sessionId,
+            int engagementCount, int styleGuideCount, int clarityCount, int deliveryCount, int correctnessCount,
+            bool isPastFirstCorrectnessScore, bool isCheetahOpenedAfterCorrectnessFirstLSCheck, LanguageExt.Option<string> pluginId);
+
+        /// <summary>
+        /// The G button's alert count opened the assistant.
+        /// </summary>
+        void GButtonOpenAssistantClicked(int alertsCount, UiTypeExtended uiType, int engagementCount, int styleGuideCount,
+            int clarityCount, int deliveryCount, int correctnessCount, bool isEmotionDetected, string sessionId, string pluginId);
+
+        void GetPremiumButtonClick(MaybeUiType uiType, GetPremiumPlacement placement, MaybeRenderEngine renderEngine,
+            GetPremiumBannerType bannerType, LanguageExt.Option<string> sessionId, LanguageExt.Option<string> upgradeSlot);
+
         void SuccessStateShown(string sessionId, UiType uiType);
 
         void LearnMoreClick(UiTypeWithInline uiType);

@@ -27,6 +27,10 @@ namespace Elvera.Desktop.Gnar
 		SessionMetric AlertsIgnoredInline { get; }
 		SessionMetric AlertsAcceptedRevision { get; }
 		SessionMetric AlertsIgnoredRevision { get; }
+		/// <summary>
+		/// The AI writing's texts the user asked to insert.
+		/// </summary>
+		SessionMetric AlertsAcceptedGGOInserts { get; }
 		SessionMetric EmotionsShown { get; }
 		SessionMetric EmotionsClicked { get; }
 		SessionMetric FinalTextLength { get; }
@@ -139,6 +143,7 @@ namespace Elvera.Desktop.Gnar
 		ApplyStatusNotSuccessCount,
 		Accessible2KeyboardSimulationSelectionCount,
 		Accessible2LongKeyboardSimulationSelectionCount,
+		AlertsAcceptedGGOInserts,
 	}
 
 	internal enum UserInteractionMetric

@@ -103,6 +103,8 @@ namespace Elvera.Desktop.Gnar
 
         public SessionMetric AlertsIgnoredRevision => _sessionMetrics[SessionMetricType.AlertsIgnoredRevision];
 
+        public SessionMetric AlertsAcceptedGGOInserts => _sessionMetrics[SessionMetricType.AlertsAcceptedGGOInserts];
+
         public SessionMetric EmotionsShown => _sessionMetrics[SessionMetricType.EmotionsShown];
 
         public SessionMetric EmotionsClicked => _sessionMetrics[SessionMetricType.EmotionClicked];

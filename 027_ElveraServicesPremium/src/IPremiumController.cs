@@ -34,7 +34,7 @@ namespace Elvera.Services.Premium
         /// </summary>
         Task RequestUpgrade(Uri uri, bool forcedUpgrade, bool withOneTimeToken);
 
-        void OpenUpgradeWithOneTimeToken(Uri url);
+        void OpenUpgradeWithOneTimeToken(string url);
 
         bool ShouldShowUpgradeCard();
     }

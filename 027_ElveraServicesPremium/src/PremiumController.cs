@@ -40,7 +40,7 @@ namespace Elvera.Services.Premium
 
         public Task RequestUpgrade(Uri uri, bool forcedUpgrade, bool withOneTimeToken) => new Task(() => { });
 
-        public void OpenUpgradeWithOneTimeToken(Uri url)
+        public void OpenUpgradeWithOneTimeToken(string url)
         {
         }
 

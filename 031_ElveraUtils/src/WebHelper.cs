@@ -46,5 +46,33 @@ namespace Elvera.Utils
         }
 
         public bool OpenUriInBrowser(Uri uri) => OpenUrlInBrowser(uri.AbsoluteUri);
+
+        /// <summary>
+        /// An upgrade hook's link: its query names upHook as its source.
+        /// </summary>
+        public static bool IsUpHookUrl(string url) =>
+            Uri.TryCreate(url, UriKind.Absolute, out var uri) && HasQueryParameter(uri, "utm_source=upHook");
+
+        /// <summary>
+        /// A link into the purchase flow: the plans page.
+        /// </summary>
+        public static bool IsPurchaseFlowUrl(string url) =>
+            Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.AbsolutePath.TrimEnd('/').EndsWith("/plans", StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The link with the signed-in user's id added to its query; an anonymous user's is left as it is.
+        /// </summary>
+        public static string GetUrlWithUid(string url, bool isAnonymous, string userId)
+        {
+            if (isAnonymous || string.IsNullOrEmpty(userId))
+            {
+                return url;
+            }
+
+            return url + (url.Contains("?") ? "&" : "?") + "uid=" + Uri.EscapeDataString(userId);
+        }
+
+        private static bool HasQueryParameter(Uri uri, string parameter) =>
+            Array.Exists(uri.Query.TrimStart('?').Split('&'), pair => string.Equals(pair, parameter, StringComparison.OrdinalIgnoreCase));
     }
 }

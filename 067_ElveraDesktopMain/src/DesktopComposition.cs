@@ -40,6 +40,9 @@ using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
 using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.Utils;
+using Elvera.Desktop.Main.UserInterface.Popup;
+using Elvera.Branding;
+using Elvera.Domain.Cheetah;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Services.Premium;
@@ -155,6 +158,7 @@ namespace Elvera.Desktop.Main
         private readonly IAutomationContext _automationContext;
         private readonly IWindowFactory _windowFactory;
         private readonly OptionsViewModelProvider _optionsViewModelProvider = new OptionsViewModelProvider();
+        private readonly IBrand _brand = new Brand();
         private IAssistantWindowBase _assistantWindow;
         private IHttpRequestAuthorizer _checkingAuthorizer;
         private CookieContainer _checkingCookies = new CookieContainer();
@@ -237,6 +241,15 @@ namespace Elvera.Desktop.Main
             var sidelines = new SidelinesController(sidelinesFacade);
             VBars.Start(sidelines, element.Info, AuthManager.AuthStatus);
             resources.Add(Disposable.Create(VBars.Stop));
+            var cheetahService = new CheetahService(session, editField);
+            var cheetah = new CheetahFacade(cheetahService, BusinessMetricTracker, BusinessMetricTracker);
+            resources.Add(cheetah, cheetahService);
+            var cheetahViewModels = new CheetahViewModelInitializer();
+            cheetahViewModels.Initialize(cheetah, sidelines, touchTypistFacade);
+            // The inline prompt card is the field's AI writing pin, placed at the field.
+            var bounds = editField.Bounds;
+            var cheetahPins = new CheetahInlineController(new CardPopupService(_windowFactory),
+                new Elvera.Common.Data.Rect(bounds.X, bounds.Y, bounds.Width, bounds.Height));
             var context = new OverlayModeContext
             {
                 ElementFocusInfo = element,
@@ -273,6 +286,9 @@ namespace Elvera.Desktop.Main
                 OverlayModeSwitcher = OverlayModeController,
                 TouchTypistController = touchTypist,
                 SidelinesController = sidelines,
+                CheetahControllersContext = new CheetahControllersContext(cheetahViewModels, cheetahPins),
+                DialectViewModel = SettingsProvider,
+                Brand = _brand,
             };
             checking.StartAsync().DontAwait("start checking");
             return new FieldAttachment(context, resources);

@@ -74,6 +74,11 @@ namespace Elvera.Desktop.Main.Settings
         public bool InlineFreePremiumUpgradeCardAcknowledged { get; set; }
 
         /// <summary>
+        /// The English the user writes in.
+        /// </summary>
+        public Elvera.Services.CoreApi.Enums.Dialect Dialect { get; set; }
+
+        /// <summary>
         /// Where the assets (tone emoji, logos) are downloaded from.
         /// </summary>
         public string AssetsUrl { get; set; } = "http://127.0.0.1:5872/assets/";

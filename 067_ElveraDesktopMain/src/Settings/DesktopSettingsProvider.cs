@@ -7,9 +7,11 @@ using Elvera.Desktop.Services.AppUpdater;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.Services.Common.Interfaces;
+using Elvera.Services.CoreApi.Enums;
 using Elvera.Services.CoreApi.Interfaces;
 using Elvera.Services.IxtaVia.Models;
 using Elvera.Services.Premium;
+using Elvera.UI.Classic.Settings.Interfaces;
 using Elvera.Services.DataApi;
 using Elvera.Services.OAuth2.Models;
 using Elvera.Utils;
@@ -24,7 +26,7 @@ namespace Elvera.Desktop.Main.Settings
     /// </summary>
     public sealed class DesktopSettingsProvider : IAuthSettingsProvider, IDapiSettingsProvider, ICapiBasicSettingsProvider,
         ICoreSettingsProvider, IAppIdentityProvider, IUpdaterSettingsProvider, ICapiSettingsProvider, ICommonSettingsProvider,
-        IPremiumSettingsProvider, IAssistantModeSettingsStorage
+        IPremiumSettingsProvider, IAssistantModeSettingsStorage, IDialectViewModel
     {
         private const string WebView2ClientKey =
             @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
@@ -172,6 +174,19 @@ namespace Elvera.Desktop.Main.Settings
                 Settings.Save();
             }
         }
+
+        public Dialect Dialect
+        {
+            get => Settings.Dialect;
+            set
+            {
+                Settings.Dialect = value;
+                Settings.Save();
+            }
+        }
+
+        public System.Collections.Generic.IEnumerable<Dialect> ValidDialects =>
+            (Dialect[])Enum.GetValues(typeof(Dialect));
 
         public Uri LatestVersionFeedUrl => new Uri(new Uri(Settings.ApiUrl), "update/desktop");
 

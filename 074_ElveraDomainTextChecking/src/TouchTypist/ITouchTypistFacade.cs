@@ -9,9 +9,10 @@ namespace Elvera.Domain.TextChecking.TouchTypist
 {
     /// <summary>
     /// The touch typist of one text field: it proposes rewrites of the paragraph being typed,
-    /// shown as previews, and applies or reverts them.
+    /// shown as previews, and applies or reverts them. It is the wiring the Cheetah's initializer
+    /// holds for the touch typist.
     /// </summary>
-    public interface ITouchTypistFacade : IDisposable
+    public interface ITouchTypistFacade : IDisposable, Elvera.Domain.Application.View.TouchTypist.ITouchTypistWiringController
     {
         IObservableProperty<TouchTypistState> TouchTypistState { get; }
 

@@ -1,3 +1,5 @@
+using Elvera.Domain.TextChecking.Cheetah.Models;
+
 namespace Elvera.UI.Classic.Cheetah
 {
     /// <summary>
@@ -22,5 +24,22 @@ namespace Elvera.UI.Classic.Cheetah
         void TrackOnboardingRewriteTooltip();
 
         void TrackOnboardingKhInGoTooltip();
+
+        void TrackEntryPointClicked(CheetahEntryPoint entryPoint);
+
+        void TrackClose();
+
+        void TrackVoiceOpen();
+
+        void TrackVoiceOpenFromBanner();
+
+        void TrackVoiceSkip();
+
+        /// <summary>
+        /// The user reported the context's text as offensive.
+        /// </summary>
+        void TrackOffensive(string contextId);
+
+        void TrackCopy(string contextId);
     }
 }

@@ -6,6 +6,7 @@ namespace Elvera.UI.Classic.Feedback
     public enum UserFeedbackSource
     {
         BlueEmptyState,
-        VBars
+        VBars,
+        Cheetah
     }
 }

@@ -7,18 +7,24 @@ using Elvera.Desktop.Main.UserInterface.InlineCard;
 using Elvera.Desktop.Main.UserInterface.Popup;
 using Elvera.Domain.Cheetah;
 using Elvera.Domain.Models.Transforms;
+using Elvera.Domain.TextChecking.Cheetah.Models;
 using Elvera.UI.Classic.Cheetah;
+using LanguageExt;
 using Xunit;
 using QuillDelta = Elvera.Domain.Models.Transforms.QuillDelta;
 
 namespace Elvera.Tests.DesktopMain
 {
+    // The type, not the namespace Elvera.Voice.
+    using Voice = Elvera.Domain.TextChecking.Cheetah.Models.Voice;
+
     /// <summary>
     /// AI writing at the selection: the inline controller's prompt card, the Cheetah facade that sends
     /// the prompt to the generation service, and the domain view model that keeps the text to insert.
-    /// No state or service of the program starts the inline controller or implements the generation
-    /// service (the native card's state stays out of the build), so the test joins the prompt to the
-    /// facade itself and plays the service; the card's popup is a recording one, as WPF does not run.
+    /// Nothing in the program starts the inline controller (the field's AI writing pin, which the
+    /// card's state only stops), so the test joins the prompt to the facade itself and plays the
+    /// generation service, for results of its own making; the card's popup is a recording one, as
+    /// WPF does not run.
     /// </summary>
     public class AIWritingInlineTests
     {
@@ -27,7 +33,7 @@ namespace Elvera.Tests.DesktopMain
         {
             var popup = new RecordingPopup();
             var service = new GeneratorService();
-            var facade = new CheetahFacade(service);
+            var facade = new CheetahFacade(service, null, null);
             var domain = new DomainCheetahViewModel();
             using var subscription = domain.Initialize(facade);
             var controller = new CheetahInlineController(popup, new Rect(10, 20, 300, 40));
@@ -60,18 +66,44 @@ namespace Elvera.Tests.DesktopMain
             Assert.Equal(2, service.Prompts.Count);
         }
 
-        private static QuillDelta Delta(params QuillOperation[] operations) =>
-            new QuillDelta { Operations = new List<QuillOperation>(operations) };
+        private static GenerateTextResult Delta(params QuillOperation[] operations) =>
+            new GenerateTextResult(1, new QuillDelta { Operations = new List<QuillOperation>(operations) });
 
         private sealed class GeneratorService : ICheetahService
         {
             public List<string> Prompts { get; } = new List<string>();
 
-            public Subject<QuillDelta> Results { get; } = new Subject<QuillDelta>();
+            public Subject<GenerateTextResult> Results { get; } = new Subject<GenerateTextResult>();
 
-            public System.IObservable<QuillDelta> GenerateTextResultReceived => Results;
+            public System.IObservable<GenerateTextResult> GenerateTextResultReceived => Results;
 
-            public void RequestGenerateText(string prompt) => Prompts.Add(prompt);
+            public GenerateTextRequest RequestGenerateText(string prompt, Option<string> previousText, CheetahContext context)
+            {
+                Prompts.Add(prompt);
+                return null;
+            }
+
+            // The inline card asks for nothing else of the service.
+            public System.IObservable<GenerateTextChunk> GenerateTextChunkReceived => null;
+
+            public System.IObservable<CheetahContext> ContextReceived => null;
+
+            public System.IObservable<CheetahUsage> UsageReceived => new Subject<CheetahUsage>();
+
+            public System.IObservable<string> ErrorReceived => null;
+
+            public void StartSession(CheetahEntryPoint entryPoint) => throw new System.NotSupportedException();
+
+            public GenerateTextRequest RequestAction(CheetahActionInfo action, Option<string> previousText, string stateBlob) =>
+                throw new System.NotSupportedException();
+
+            public void Interrupt(int promptId) => throw new System.NotSupportedException();
+
+            public void SetVoice(Voice voice) => throw new System.NotSupportedException();
+
+            public void SendFeedback(CheetahFeedbackAction action, int promptId) => throw new System.NotSupportedException();
+
+            public bool InsertText(string text) => throw new System.NotSupportedException();
         }
 
         private sealed class RecordingPopup : ICardPopupService

@@ -41,7 +41,9 @@ namespace Elvera.Tests.DesktopMain
 
         public IFluidWindow CreateFluidWindow(IFluidWindowViewModel viewModel) => FluidWindow = new FakeFluidWindow();
 
-        public IAssistantWindowBase CreateAssistantWindow(AssistantWindowViewModel viewModel) => null;
+        public FakeAssistantWindow AssistantWindow { get; } = new FakeAssistantWindow();
+
+        public IAssistantWindowBase CreateAssistantWindow(AssistantWindowViewModel viewModel) => AssistantWindow;
 
         public FakeIssueReporter IssueReporter { get; } = new FakeIssueReporter();
 
@@ -120,6 +122,27 @@ namespace Elvera.Tests.DesktopMain
         }
 
         public void CloseAnimated() => IsShown = false;
+
+        public bool Activate() => IsShown;
+    }
+
+    /// <summary>
+    /// The assistant's window: it counts the times it was made active. It draws no controls, so no
+    /// onboarding tip finds one to point at.
+    /// </summary>
+    internal sealed class FakeAssistantWindow : IAssistantWindowBase
+    {
+        public int Activations { get; private set; }
+
+        public void MakeActive() => Activations++;
+
+        public Option<System.Windows.DependencyObject> GetMaybeCheetahPromptTextBox() => Option<System.Windows.DependencyObject>.None;
+
+        public Option<System.Windows.DependencyObject> GetMaybeCheetahInitialSuggestedActionsControl() => Option<System.Windows.DependencyObject>.None;
+
+        public Option<System.Windows.DependencyObject> GetMaybeCheetahSuggestedActionsControl() => Option<System.Windows.DependencyObject>.None;
+
+        public Option<System.Windows.DependencyObject> GetMaybePlagiarismButton() => Option<System.Windows.DependencyObject>.None;
     }
 
     internal sealed class FakeFluidWindow : IFluidWindow

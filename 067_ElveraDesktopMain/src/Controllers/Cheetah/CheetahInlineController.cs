@@ -8,9 +8,9 @@ namespace Elvera.Desktop.Main.Controllers.Cheetah
 {
     /// <summary>
     /// Shows the prompt card as a popup at the selection and passes each prompt sent from it on to
-    /// PromptSentToAssistant.
+    /// PromptSentToAssistant. It is the field's pin: Stop takes it down.
     /// </summary>
-    public class CheetahInlineController
+    public class CheetahInlineController : ICheetahPinsController
     {
         private readonly CheetahInputCardViewModel _cheetahInputCardViewModel;
         private readonly ICardPopupService _cardPopupService;

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using Elvera.Common.Batteries.Events;
 using Elvera.Desktop.Core;
+using Elvera.Desktop.Core.InProductOnboarding;
 using Elvera.Desktop.Services.DapiPropertiesProvider;
 using Elvera.Domain.TextChecking.Cheetah;
 using Elvera.UI.Classic.Cheetah.InProductOnboarding;
@@ -92,6 +93,17 @@ public class InProductOnboardingController : IInProductOnboardingController
         if (IsCheetahOnboardingStep(step))
         {
             ShowCheetahOnboardingStep(step, targetElement);
+        }
+    }
+
+    /// <summary>
+    /// The tip's first step, at the element the definition gives it.
+    /// </summary>
+    public void ShowStep(StepDefinition<InProductOnboardingStep> step)
+    {
+        if (step.TryGetValue(step.InitialStep, out var target) && target is FrameworkElement targetElement)
+        {
+            ShowStep(step.InitialStep, targetElement);
         }
     }
 

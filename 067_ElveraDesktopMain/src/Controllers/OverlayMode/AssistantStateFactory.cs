@@ -35,13 +35,11 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
             CreateStateCheetah(context, entryPoint, AssistantShowSource.UserTriggered, Option<RenderableAlert>.None);
 
         /// <summary>
-        /// The AI writing card.
+        /// The AI writing card, natively drawn (the web-drawn one, StateCheetahExperimental, stays out of
+        /// the build, see the README).
         /// </summary>
         public static State CreateStateCheetah(OverlayModeContext context, CheetahEntryPoint entryPoint,
             AssistantShowSource showSource, Option<RenderableAlert> initialAlert) =>
-            // Both AI writing cards, the native one (StateCheetahNative) and the web one
-            // (StateCheetahExperimental, web-drawn when IsWebViewElveraGoEnabled is on), stay out of the build
-            // (see the README): null keeps the current state.
-            null!;
+            new StateCheetahNative(context, entryPoint, showSource);
     }
 }

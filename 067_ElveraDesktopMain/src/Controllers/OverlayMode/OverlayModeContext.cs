@@ -31,6 +31,7 @@ using Elvera.Env.PInvoke;
 using Elvera.Env.Utils.Clipboards;
 using Elvera.Services.Auth.Interfaces;
 using Elvera.UI.Classic.Options;
+using Elvera.UI.Classic.Settings.Interfaces;
 using Elvera.UI.Common.Utils.Assets;
 using Elvera.UI.SDUI;
 
@@ -78,6 +79,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode
         public IAssistantModeProvider AssistantModeProvider { get; init; }
         public IAssetManager AssetManager { get; init; }
         public IBrand Brand { get; init; }
+        public IDialectViewModel DialectViewModel { get; init; }
         public IClipboard Clipboard { get; init; }
         public IWinApi WinApi { get; init; }
         public IEmotionController EmotionController { get; init; }

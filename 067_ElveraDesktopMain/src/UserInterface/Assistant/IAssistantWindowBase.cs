@@ -5,18 +5,20 @@ namespace Elvera.Desktop.Main.UserInterface.Assistant
 {
     /// <summary>
     /// The assistant's window: brought forward, and asked for the controls an onboarding tip
-    /// points at (None while they are not shown).
+    /// points at (None while they are not shown). The controls are FrameworkElements; the interface
+    /// names their base of WindowsBase, so that what stands for the window loads without WPF's
+    /// other assemblies.
     /// </summary>
     public interface IAssistantWindowBase
     {
         void MakeActive();
 
-        Option<FrameworkElement> GetMaybeCheetahPromptTextBox();
+        Option<DependencyObject> GetMaybeCheetahPromptTextBox();
 
-        Option<FrameworkElement> GetMaybeCheetahInitialSuggestedActionsControl();
+        Option<DependencyObject> GetMaybeCheetahInitialSuggestedActionsControl();
 
-        Option<FrameworkElement> GetMaybeCheetahSuggestedActionsControl();
+        Option<DependencyObject> GetMaybeCheetahSuggestedActionsControl();
 
-        Option<FrameworkElement> GetMaybePlagiarismButton();
+        Option<DependencyObject> GetMaybePlagiarismButton();
     }
 }

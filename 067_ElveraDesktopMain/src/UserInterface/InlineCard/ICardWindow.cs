@@ -12,5 +12,10 @@ namespace Elvera.Desktop.Main.UserInterface.InlineCard
         Task ShowAnimated();
 
         void CloseAnimated();
+
+        /// <summary>
+        /// Makes the window the active one, so its card takes the keyboard.
+        /// </summary>
+        bool Activate();
     }
 }

@@ -1,10 +1,13 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Media;
 using Elvera.Desktop.Main.UserInterface.Assistant;
 using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
 using Elvera.UI.Classic.RevisionPopup.Controls;
+using Elvera.UI.Classic.Cheetah;
 using LanguageExt;
+using static LanguageExt.Prelude;
 
 namespace Elvera.Desktop.Main.UserInterface.Windows
 {
@@ -30,6 +33,10 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
             var cards = new DataTemplate(typeof(RevisionViewModel)) { VisualTree = new FrameworkElementFactory(typeof(TransitionControl)) };
             cards.VisualTree.SetBinding(TransitionControl.TransitionArgsProperty, new Binding(nameof(RevisionViewModel.TransitionArgs)));
             content.Resources.Add(new DataTemplateKey(typeof(RevisionViewModel)), cards);
+            content.Resources.Add(new DataTemplateKey(typeof(CheetahAssistantCardViewModel)),
+                new DataTemplate(typeof(CheetahAssistantCardViewModel)) { VisualTree = new FrameworkElementFactory(typeof(CheetahAssistantCard)) });
+            content.Resources.Add(new DataTemplateKey(typeof(CheetahVoiceCardViewModel)),
+                new DataTemplate(typeof(CheetahVoiceCardViewModel)) { VisualTree = new FrameworkElementFactory(typeof(CheetahVoiceCard)) });
             Content = content;
             _viewModel.PropertyChanged += (_, args) =>
             {
@@ -55,12 +62,34 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
 
         public void MakeActive() => Activate();
 
-        public Option<FrameworkElement> GetMaybeCheetahPromptTextBox() => Option<FrameworkElement>.None;
+        public Option<DependencyObject> GetMaybeCheetahPromptTextBox() => FindInCheetahCard("PromptTextBox");
 
-        public Option<FrameworkElement> GetMaybeCheetahInitialSuggestedActionsControl() => Option<FrameworkElement>.None;
+        public Option<DependencyObject> GetMaybeCheetahInitialSuggestedActionsControl() => FindInCheetahCard("InitialSuggestedActions");
 
-        public Option<FrameworkElement> GetMaybeCheetahSuggestedActionsControl() => Option<FrameworkElement>.None;
+        public Option<DependencyObject> GetMaybeCheetahSuggestedActionsControl() => FindInCheetahCard("SuggestedActions");
 
-        public Option<FrameworkElement> GetMaybePlagiarismButton() => Option<FrameworkElement>.None;
+        public Option<DependencyObject> GetMaybePlagiarismButton() => Option<DependencyObject>.None;
+
+        /// <summary>
+        /// The AI writing card's control of that name, while the window shows it.
+        /// </summary>
+        private Option<DependencyObject> FindInCheetahCard(string name) =>
+            Optional(FindCard(this)).Bind(card => Optional(card.FindName(name) as FrameworkElement))
+                .Filter(element => element.IsVisible).Map(element => (DependencyObject)element);
+
+        private static CheetahAssistantCard FindCard(DependencyObject parent)
+        {
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+            {
+                var child = VisualTreeHelper.GetChild(parent, i);
+                var card = child as CheetahAssistantCard ?? FindCard(child);
+                if (card != null)
+                {
+                    return card;
+                }
+            }
+
+            return null;
+        }
     }
 }

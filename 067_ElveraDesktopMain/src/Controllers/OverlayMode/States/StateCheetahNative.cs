@@ -2,18 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Elvera.Common.Batteries.Events;
-using Elvera.Common.Parallel.Actions;
+using Elvera.Common.Reactive.Wrappers;
 using Elvera.Desktop.Attachment.Focus;
 using Elvera.Desktop.Core.InProductOnboarding;
 using Elvera.Desktop.Core.Onboarding;
 using Elvera.Desktop.Gnar;
 using Elvera.Desktop.Main.Alerts;
 using Elvera.Desktop.Main.Controllers.Cheetah;
-using Elvera.Desktop.Main.UserInterface.AssistantPopup;
 using Elvera.Desktop.Main.UserInterface.Assistant.Enums;
-using Elvera.Desktop.Main.UserInterface.AssistantPopup.Components;
 using Elvera.Domain.Application.View.Cheetah;
-using Elvera.Domain.Common;
 using Elvera.Domain.Models.Suggestions;
 using Elvera.Domain.TextChecking;
 using Elvera.Domain.TextChecking.Cheetah.Models;
@@ -37,6 +34,9 @@ using Elvera.Utils.Dispatching;
 
 namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
 {
+    // The type, not the namespace Elvera.Voice that the lookup from here would find first.
+    using Voice = Elvera.Domain.TextChecking.Cheetah.Models.Voice;
+
     internal class StateCheetahNative : State
     {
         /// <summary>
@@ -84,6 +84,25 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
             // The entry-point click is tracked once for each state instance, after the card
             // exists.
             UXInteractionTracker.TrackEntryPointClicked(entryPoint);
+        }
+
+        /// <summary>
+        /// Subscribes the card's events that OnStateLeave unsubscribes, then shows the card.
+        /// </summary>
+        public override State? OnStateEnter()
+        {
+            _cheetahCardViewModel.InsertGeneratedText += OnInsertGeneratedText;
+            _cheetahCardViewModel.RequestGenerateText += OnRequestGenerateText;
+            _cheetahCardViewModel.StopGenerateText += OnStopGenerateText;
+            _cheetahCardViewModel.CheetahInputFieldClicked += OnCheetahCardClicked;
+            _cheetahCardViewModel.SendVoice += OnSendVoice;
+            _cheetahCardViewModel.SuggestedActionClicked += OnSuggestedActionClicked;
+            _cheetahCardViewModel.RephraseActionClicked += OnRephraseClicked;
+            _cheetahCardViewModel.SuggestedActionsShown += OnSuggestedActionsShown;
+            _cheetahCardViewModel.ResultsShown += OnResultsWithSuggestedActionsShown;
+            _context.AssistantWindowViewModel.AssistantContent = _cheetahCardViewModel;
+            ShowCheetahCard();
+            return null;
         }
 
         public override void OnStateLeave()
@@ -201,6 +220,9 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
                 _context.DialectViewModel,
                 _context.Brand);
             _disposeBag.Add(_cheetahCardViewModel);
+            // The card shows the requests its prompts and actions start, and the contexts offered.
+            _disposeBag.Add(CheetahViewModel.GenerateTextRequests.SubscribeX(_cheetahCardViewModel.OnGenerateTextRequest),
+                CheetahViewModel.ContextReceived.SubscribeX(_cheetahCardViewModel.OnContextReceived));
 
             _cheetahCardViewModel.EditVoiceFromBannerClicked += OnEditVoiceFromBannerClicked;
             _cheetahCardViewModel.ProvideFeedbackClicked += OnProvideFeedbackClicked;
