@@ -12,6 +12,7 @@ namespace Elvera.Desktop.Gnar
     public class WinExtensionGnarClient
     {
         private readonly IGnarClient _client;
+        private FSharpOption<UserId> _userId = FSharpOption<UserId>.None;
 
         public WinExtensionGnarClient(IGnarClient client)
         {
@@ -19,6 +20,14 @@ namespace Elvera.Desktop.Gnar
         }
 
         public Task<bool> Flush() => _client.Flush();
+
+        /// <summary>
+        /// The user the events are sent for from now on; none for null (an anonymous user).
+        /// </summary>
+        public void Identify(string userId)
+        {
+            _userId = userId == null ? FSharpOption<UserId>.None : FSharpOption<UserId>.Some(UserId.ofString(userId));
+        }
 
         public void AutocorrectSettingsToggleClick(EnabledChoice choice)
         {
@@ -64,7 +73,7 @@ namespace Elvera.Desktop.Gnar
                 pairs.Add(new KeyValuePair<string, JsonValue>(name, value));
             }
 
-            _client.Send(FSharpOption<UserId>.None, eventName, FSharpOption<JsonObject>.Some(JsonObject.ofPairs(pairs)));
+            _client.Send(_userId, eventName, FSharpOption<JsonObject>.Some(JsonObject.ofPairs(pairs)));
         }
     }
 }

@@ -1,16 +1,19 @@
 using System;
 using System.Collections.Generic;
 using LanguageExt;
+using Newtonsoft.Json;
 
 namespace Elvera.Desktop.Features;
 
 /// <summary>
-/// The feature switches as the app's settings set them: each switch is on when the settings name
-/// it (by its property name) as on; switches the settings don't name are off.
+/// The feature switches, by their property names: those the experiment service turns on for the
+/// user, with their configurations, under those the app's settings name, which stay as the settings
+/// say; a switch named by neither is off.
 /// </summary>
 public class FeatureAvailabilityProvider : IFeatureAvailabilityProvider
 {
     private readonly IReadOnlyDictionary<string, bool> _switches;
+    private IReadOnlyDictionary<string, string> _treatments = new Dictionary<string, string>();
 
     public FeatureAvailabilityProvider(IReadOnlyDictionary<string, bool> switches)
     {
@@ -55,26 +58,58 @@ public class FeatureAvailabilityProvider : IFeatureAvailabilityProvider
     public bool IsWebViewScalingEnabled => Get(nameof(IsWebViewScalingEnabled));
     public bool PeekIsUnifiedUpgradeCard => Get(nameof(PeekIsUnifiedUpgradeCard));
 
-    public IExperimentTreatmentDetails G2VBarsTreatment => new Treatment(Get(nameof(G2VBarsTreatment)));
+    public IExperimentTreatmentDetails G2VBarsTreatment => GetTreatment(nameof(G2VBarsTreatment));
 
-    public IExperimentTreatmentDetails G2VBarsInternalTreatment => new Treatment(Get(nameof(G2VBarsInternalTreatment)));
+    public IExperimentTreatmentDetails G2VBarsInternalTreatment => GetTreatment(nameof(G2VBarsInternalTreatment));
 
     /// <summary>
-    /// Tells the readers that the switches may have changed.
+    /// The switches and experiments the experiment service turned on for the user, by name, each
+    /// with its configuration as JSON (null when it has none).
     /// </summary>
-    public void Reload() => FeatureChanged?.Invoke();
+    public IReadOnlyDictionary<string, string> Treatments => _treatments;
 
-    private bool Get(string name) => _switches.TryGetValue(name, out var enabled) && enabled;
+    /// <summary>
+    /// Takes the user's treatments from the experiment service and tells the readers that the
+    /// switches may have changed.
+    /// </summary>
+    public void SetTreatments(IReadOnlyDictionary<string, string> treatments)
+    {
+        _treatments = treatments;
+        FeatureChanged?.Invoke();
+    }
+
+    public IExperimentTreatmentDetails GetTreatment(string name) =>
+        new Treatment(Get(name), _treatments.TryGetValue(name, out var configuration) ? configuration : null);
+
+    private bool Get(string name) => _switches.TryGetValue(name, out var enabled) ? enabled : _treatments.ContainsKey(name);
 
     private sealed class Treatment : IExperimentTreatmentDetails
     {
-        public Treatment(bool isEnabled)
+        private readonly string _configuration;
+
+        public Treatment(bool isEnabled, string configuration)
         {
             IsEnabled = isEnabled;
+            _configuration = configuration;
         }
 
         public bool IsEnabled { get; }
 
-        public Option<T> GetConfig<T>() => Option<T>.None;
+        public Option<T> GetConfig<T>()
+        {
+            if (!IsEnabled || _configuration == null)
+            {
+                return Option<T>.None;
+            }
+
+            try
+            {
+                return Prelude.Optional(JsonConvert.DeserializeObject<T>(_configuration));
+            }
+            catch (JsonException)
+            {
+                return Option<T>.None;
+            }
+        }
     }
 }

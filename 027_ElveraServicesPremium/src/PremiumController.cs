@@ -1,7 +1,8 @@
 // Stand-in for the premium (billing) service. The real controller asks the billing server whether
 // the user is premium and runs the purchase flow; this one talks to no server: the user is not
 // premium, no upgrade flow can make them so, and only a test's own call to SetPremium says
-// otherwise. Which upgrade card shows is decided by the app's own upgrade-card strategy.
+// otherwise. An upgrade request opens the upgrade page in the browser, where the purchase would be
+// made. Which upgrade card shows is decided by the app's own upgrade-card strategy.
 using System;
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
@@ -13,11 +14,13 @@ namespace Elvera.Services.Premium
     public class PremiumController : IPremiumController
     {
         private readonly IShowUpgradeCardStrategy _showUpgradeCardStrategy;
+        private readonly WebHelper _webHelper;
         private bool _isPremium;
 
-        public PremiumController(IShowUpgradeCardStrategy showUpgradeCardStrategy)
+        public PremiumController(IShowUpgradeCardStrategy showUpgradeCardStrategy, WebHelper webHelper = null)
         {
             _showUpgradeCardStrategy = showUpgradeCardStrategy;
+            _webHelper = webHelper ?? new WebHelper();
         }
 
         public ListenerCollection<IPremiumControllerListener> Listeners { get; } = new ListenerCollection<IPremiumControllerListener>();
@@ -38,10 +41,27 @@ namespace Elvera.Services.Premium
             return Task.FromResult(isPremium);
         }
 
-        public Task RequestUpgrade(Uri uri, bool forcedUpgrade, bool withOneTimeToken) => new Task(() => { });
+        /// <summary>
+        /// Opens the upgrade page once the caller starts the task; the plan stays as it is.
+        /// </summary>
+        public Task RequestUpgrade(Uri uri, bool forcedUpgrade, bool withOneTimeToken) => new Task(() =>
+        {
+            if (withOneTimeToken)
+            {
+                OpenUpgradeWithOneTimeToken(uri);
+            }
+            else
+            {
+                _webHelper.OpenUriInBrowser(uri);
+            }
+        });
 
+        /// <summary>
+        /// No billing service hands out a one-time token here, so the page opens without one.
+        /// </summary>
         public void OpenUpgradeWithOneTimeToken(Uri url)
         {
+            _webHelper.OpenUriInBrowser(url);
         }
 
         /// <summary>

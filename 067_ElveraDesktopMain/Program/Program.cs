@@ -18,7 +18,9 @@ namespace Elvera.Desktop.Program
     /// <summary>
     /// The desktop app's entry. Arguments: "recovery-restart restartErrorType=… restartReason=…"
     /// when the crash observer restarts it; "--data=&lt;folder&gt;" to keep settings and logs
-    /// elsewhere than %AppData%\Elvera.
+    /// elsewhere than %AppData%\Elvera; the browser sign-in's callback URL
+    /// ("elvera://oauth?code=…&amp;code_challenge=…", the program being the elvera:// URL handler),
+    /// whose code goes to the running instance before this start ends.
     /// </summary>
     public static class Program
     {

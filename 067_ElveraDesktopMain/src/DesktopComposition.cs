@@ -40,7 +40,13 @@ using Elvera.Desktop.Main.UserInterface.Assistant.ViewModels;
 using Elvera.Desktop.Main.UserInterface.Fluid;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
 using Elvera.Desktop.Main.Utils;
+using Elvera.Desktop.Services.CallbackPages;
+using Elvera.Desktop.UI.Onboarding.Controller;
+using Elvera.Desktop.UI.Onboarding.ViewModels;
 using Elvera.Desktop.UI.Onboarding.WebOnboarding;
+using Elvera.Http;
+using Elvera.Services.Felog.Metrics;
+using Elvera.Tracking.Statsc;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Services.Premium;
 using Elvera.Services.Premium.ShowUpgradeCardStrategies;
@@ -86,10 +92,12 @@ namespace Elvera.Desktop.Main
 
         public DesktopComposition(DesktopSettings settings, IDispatcher dispatcher, string dataFolder,
             IAutomationContext automationContext, IWindowFactory windowFactory, IAssetManager assetManager,
-            LoggingService loggingService = null, ApplicationRecoveryService recoveryService = null)
+            LoggingService loggingService = null, ApplicationRecoveryService recoveryService = null,
+            INamedPipeServerStreamFactory pipeServerStreamFactory = null)
         {
             _automationContext = automationContext;
             _windowFactory = windowFactory;
+            _webHelper = new WebHelper(settings.PreferredBrowser);
             Settings = settings;
             SettingsProvider = new DesktopSettingsProvider(settings, dataFolder);
             Dispatcher = dispatcher;
@@ -104,13 +112,15 @@ namespace Elvera.Desktop.Main
                     settings.ClientVersion, false),
                 GnarConfig.FromBaseUrl(new Uri(settings.GnarUrl), Origin));
             var gnar = new WinExtensionGnarClient(GnarClient);
+            _statsc = new StatscClient(settings.StatsUrl, new DefaultHttpClient(), TimeSpan.FromSeconds(5));
+            _capiMetricTracker.InitializeMetricCollector(new MetricCollector(_statsc));
             BusinessMetricTracker = new BusinessMetricTracker(gnar);
             var authMetrics = new AuthMetricTracker(gnar);
 
             var bramemexTokens = new BramemexTokenManager(SettingsProvider, authMetrics);
             var history = new AuthHistoryTracker();
             var authSession = new AuthSession(SettingsProvider, new AuthHttpClientBuilder(), HttpClient, authMetrics, authMetrics,
-                history, TaskRunner, InfoStorage, bramemexTokens, DateTimeProvider, new NamedPipeServerStreamFactory());
+                history, TaskRunner, InfoStorage, bramemexTokens, DateTimeProvider, pipeServerStreamFactory ?? new NamedPipeServerStreamFactory());
             var oAuth2Service = new OAuth2AuthorizationService(SettingsProvider, HttpClient);
             var oAuth2Session = new OAuth2AuthSession(authMetrics, SettingsProvider, TaskRunner, InfoStorage,
                 new OAuth2TokensManager(oAuth2Service, authMetrics), oAuth2Service, DateTimeProvider);
@@ -118,22 +128,28 @@ namespace Elvera.Desktop.Main
                 InfoStorage, oAuth2Service, bramemexTokens, DateTimeProvider);
             AuthSession.IdentityChanged += history.OnIdentityChanged;
             AuthManager = new AuthManager(new AuthController(AuthSession));
+            AuthManager.IdentityChanged += (result, _) => gnar.Identify(result.UserInfo.IsAnonymous ? null : result.UserInfo.Id);
             ElveraHttpClient = new ElveraHttpClient(HttpClient, AuthSession.CreateHttpRequestAuthorizer(true));
             _checkingAuthorizer = AuthSession.CreateHttpRequestAuthorizer(false);
             AuthManager.IdentityChanged += (_, _) => RefreshCheckingCookiesAsync().DontAwait("checking cookies");
 
             Features = new FeatureAvailabilityProvider(settings.Features);
+            // A sign-in's experiment settings are fetched with the signed-in session's own tokens.
+            var experimentSettings = new ExperimentSettingsProvider(settings.Features, Features,
+                new DapiClient(SettingsProvider, new ElveraHttpClient(HttpClient, authSession.CreateHttpRequestAuthorizer(false))));
+            authSession.ExperimentSettingsUpdater = experimentSettings;
+            AuthSession.ExperimentSettingsUpdater = experimentSettings;
             _touchTypistSettings = new TouchTypistSettings(settings, Features);
             _persistentStorage = new CommonPersistentStorageFactory(Path.Combine(dataFolder, "Storage"));
             _accessibilityMessageCreator = new AccessibilityMessageCreator(_keyboardShortcutProvider);
             // The crash observer restarts the app only while the feature switches allow it.
             recoveryService?.SetFeatureAvailabilityProvider(Features);
-            LogCaptureController = new LogCaptureController(LoggingService, new ExperimentSettingsProvider(settings.Features),
+            LogCaptureController = new LogCaptureController(LoggingService, experimentSettings,
                 new DetailedSystemInformationService(new EnvironmentInformationProvider()),
                 new UserInformationService(AuthManager), new CrashEventLogsService("Elvera.Desktop.exe", TimeSpan.FromDays(7)),
                 new NativeInteropFactory(), SettingsProvider, SettingsProvider);
             TicketCreator = new TicketCreator(new GBApiClient(ElveraHttpClient, new Uri(new Uri(settings.ApiUrl), "gb/")));
-            BugReportingController = new JiraBugReportingController(new WebHelper(settings.PreferredBrowser), SettingsProvider,
+            BugReportingController = new JiraBugReportingController(_webHelper, SettingsProvider,
                 new EnvironmentInformationProvider(), new BackendEnvironmentService(settings));
             FeedbackController = new FeedbackController(windowFactory.CreateIssueReporter(TicketCreator,
                 new LogsCollector(Path.GetDirectoryName(LoggingService.LogFilePath), Path.Combine(dataFolder, "Reports")),
@@ -141,11 +157,11 @@ namespace Elvera.Desktop.Main
 
             AssetManager = assetManager;
             var upgradeCardStrategy = new ShowUpgradeCardAggregatedStrategy(SettingsProvider, Features);
-            PremiumManager = new PremiumManager(new PremiumController(upgradeCardStrategy), upgradeCardStrategy,
+            PremiumManager = new PremiumManager(new PremiumController(upgradeCardStrategy, _webHelper), upgradeCardStrategy,
                 new PremiumUpgradeCardProvider(), BusinessMetricTracker);
             AssistantModeProvider = new AssistantModeProvider(Features, new AssistantModeSettingsProvider(SettingsProvider));
             AssistantWindowViewModel = new AssistantWindowViewModel();
-            WebOnboardingOperations = new WebOnboardingOperations(new WebOnboardingCommunicator());
+            WebOnboardingOperations = new WebOnboardingOperations(_webOnboardingCommunicator);
             DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
             VBars = new CheetahVBarsController(dispatcher, new OldVBarsConfigurationProvider(Features));
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
@@ -154,6 +170,12 @@ namespace Elvera.Desktop.Main
 
         private readonly IAutomationContext _automationContext;
         private readonly IWindowFactory _windowFactory;
+        private readonly WebHelper _webHelper;
+        private readonly WebOnboardingCommunicator _webOnboardingCommunicator = new WebOnboardingCommunicator();
+        private readonly CapiMetricTracker _capiMetricTracker = new CapiMetricTracker();
+        private readonly StatscClient _statsc;
+        private OnboardingController _onboarding;
+        private MiniHubController _miniHub;
         private readonly OptionsViewModelProvider _optionsViewModelProvider = new OptionsViewModelProvider();
         private IAssistantWindowBase _assistantWindow;
         private IHttpRequestAuthorizer _checkingAuthorizer;
@@ -210,7 +232,7 @@ namespace Elvera.Desktop.Main
             editField.Start();
             resources.Add(editField);
             var session = new CapiSessionWithBatching(new CapiSession(AuthManager.AuthController, SettingsProvider,
-                new CapiMetricTracker(), _checkingCookies, TaskRunner, new CapiConnectionProvider()));
+                _capiMetricTracker, _checkingCookies, TaskRunner, new CapiConnectionProvider()));
             var alerts = new Alerts.Alerts(editField, session);
             var checking = new ActiveCheckingContext(editField, session, alerts);
             resources.Add(checking);
@@ -380,7 +402,32 @@ namespace Elvera.Desktop.Main
 
             _keyboardHook = new KeyboardHook(new NamedWorkerThreadFactory(), HotkeyNotifier);
             Dispatcher.InvokeAsync(OverlayModeController.Start);
+            Dispatcher.InvokeAsync(ShowOnboardingOrMiniHub);
             return result;
+        }
+
+        /// <summary>
+        /// The first start shows the onboarding, once; a later one shows the MiniHub where the
+        /// settings ask for it. Runs on the UI thread.
+        /// </summary>
+        private void ShowOnboardingOrMiniHub()
+        {
+            if (SettingsProvider.ShowOnboardingOnAppStart)
+            {
+                SettingsProvider.ShowOnboardingOnAppStart = false;
+                _onboarding = new OnboardingController(Dispatcher, AuthManager, SettingsProvider, BusinessMetricTracker,
+                    PremiumManager.PremiumController, new CallbackPagesService(_webHelper, new Uri(Settings.WebPagesUrl)),
+                    _windowFactory.CreateOnboardingPresenter(_webHelper, SettingsProvider, _webOnboardingCommunicator, SettingsProvider),
+                    WebOnboardingOperations, _webHelper, SettingsProvider, SettingsProvider, Features, TaskRunner);
+                _onboarding.OnStart();
+            }
+            else if (SettingsProvider.ShowMiniHubOnAppStart)
+            {
+                _miniHub = new MiniHubController(_windowFactory.CreateMiniHubPresenter(),
+                    new MiniHubViewModel(_webHelper, AuthManager, BusinessMetricTracker, SettingsProvider), BusinessMetricTracker);
+                AuthManager.Listeners.SubscribeWithToken(_miniHub);
+                _miniHub.ShowPresenter();
+            }
         }
 
         public void Dispose()
@@ -389,6 +436,7 @@ namespace Elvera.Desktop.Main
             OverlayModeController.Dispose();
             UpdaterService?.Dispose();
             LogCaptureController.Dispose();
+            _statsc.Dispose();
             ((IGnarClient)GnarClient).Flush().Wait(TimeSpan.FromSeconds(2));
             GnarClient.Dispose();
         }

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using Elvera.Auth;
 using Elvera.Common.Abstractions;
 using Elvera.Desktop.Main.Settings;
 using Elvera.Desktop.Main.UserInterface.Fluid;
@@ -10,6 +12,7 @@ using Elvera.UI.Common.Utils.Assets;
 using Elvera.Utils;
 using Elvera.Utils.Automation.UIAutomation;
 using Elvera.Utils.Dispatching;
+using Elvera.Utils.Pipes;
 using NLog;
 using NLog.Config;
 using NLog.Layouts;
@@ -20,11 +23,17 @@ namespace Elvera.Desktop.Main
     /// <summary>
     /// The desktop program's first steps before any window: the log, the crash observer with its
     /// restart, the one-instance guard (waited on when this run is the restart after a crash) and
-    /// the settings file. The program then makes the composition over its UI thread.
+    /// the settings file. The program then makes the composition over its UI thread. A start given
+    /// the browser sign-in's callback URL hands its code to the waiting instance and ends.
     /// </summary>
     public sealed class DesktopStart : IDisposable
     {
         private static readonly Logger _logger = LogManager.GetCurrentClassLogger();
+
+        /// <summary>
+        /// The scheme of the app's URLs, which the system hands to a new start of the program.
+        /// </summary>
+        private const string UrlScheme = "elvera";
 
         private readonly string[] _args;
         private readonly SingleInstanceGuard _guard;
@@ -56,13 +65,20 @@ namespace Elvera.Desktop.Main
 
         /// <summary>
         /// Sets up the log, attaches the crash observer and takes the one-instance guard. False when
-        /// another instance holds it (a restart after a crash waits for the old one to end first):
-        /// the program then ends. A host that has its own crash handling (a test run) leaves the
-        /// observer out.
+        /// another instance holds it (a restart after a crash waits for the old one to end first),
+        /// or when this start only hands over a sign-in callback: the program then ends. A host that
+        /// has its own crash handling (a test run) leaves the observer out.
         /// </summary>
         public bool TryBegin(bool observeCrashes = true)
         {
             ConfigureBaseLog();
+            var callbackUrl = _args.FirstOrDefault(arg => arg.StartsWith(UrlScheme + "://", StringComparison.OrdinalIgnoreCase));
+            if (callbackUrl != null)
+            {
+                HandOverSignInCode(callbackUrl);
+                return false;
+            }
+
             if (observeCrashes)
             {
                 GlobalExceptionObserver.Init(RecoveryService);
@@ -89,6 +105,26 @@ namespace Elvera.Desktop.Main
 
             Settings = DesktopSettings.Load(Path.Combine(DataFolder, "settings.json"));
             return true;
+        }
+
+        /// <summary>
+        /// The browser's sign-in ends at the app's callback URL (elvera://oauth?code=…&amp;code_challenge=…):
+        /// the code goes to the instance waiting on the pipe that the code challenge names.
+        /// </summary>
+        private static void HandOverSignInCode(string url)
+        {
+            var codes = Uri.TryCreate(url, UriKind.Absolute, out var uri) ? OAuthHelper.ParseAndVerifyOAuthQueryParams(uri, UrlScheme) : null;
+            if (codes == null)
+            {
+                _logger.Warn("A start was given an app URL that is no sign-in callback; it ends.");
+                return;
+            }
+
+            _logger.Info("Sign-in callback: the code goes to the waiting instance; this one ends.");
+            using (var pipeClient = new OAuthPipeClient(codes.Value.CodeChallenge))
+            {
+                pipeClient.TrySend(codes.Value.Code, codes.Value.CodeChallenge);
+            }
         }
 
         /// <summary>
@@ -126,13 +162,14 @@ namespace Elvera.Desktop.Main
 
         /// <summary>
         /// Makes the composition over the UI thread's dispatcher and the program's windows; the
-        /// program starts it once its message loop runs.
+        /// program starts it once its message loop runs. The sign-in's pipe is made as the system's
+        /// pipes allow, where a host gives its own factory.
         /// </summary>
         public DesktopComposition Compose(IDispatcher dispatcher, IAutomationContext automationContext,
-            IWindowFactory windowFactory, IAssetManager assetManager)
+            IWindowFactory windowFactory, IAssetManager assetManager, INamedPipeServerStreamFactory pipeServerStreamFactory = null)
         {
             return new DesktopComposition(Settings, dispatcher, DataFolder, automationContext, windowFactory, assetManager,
-                LoggingService, RecoveryService);
+                LoggingService, RecoveryService, pipeServerStreamFactory);
         }
 
         public void Dispose()

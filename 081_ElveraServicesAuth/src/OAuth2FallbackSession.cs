@@ -85,8 +85,13 @@ namespace Elvera.Services.Auth
             AuthSession = oAuth2Session;
 
             // Tokens that a browser sign-in brought are exchanged for OAuth2 ones before the
-            // sign-in's identity change is raised.
-            authSession.FallbackAuthorized += async authIntent => await RefreshAuthInternal(authIntent, true, true);
+            // sign-in's identity change is raised. It is raised even when the cookie session was
+            // already the one in use, whose status the sign-in changed in place.
+            authSession.FallbackAuthorized += async authIntent =>
+            {
+                var (_, result) = await RefreshAuthInternal(authIntent, false, true);
+                PropagateIdentityChanged(result, authIntent);
+            };
         }
 
         /// <summary>
@@ -171,6 +176,12 @@ namespace Elvera.Services.Auth
             finally
             {
                 _sync.Release();
+            }
+
+            // After the lock, since the update's own requests refresh the sessions.
+            if (updateExperimentSettings)
+            {
+                await UpdateFeatureSettings(result);
             }
 
             return result;

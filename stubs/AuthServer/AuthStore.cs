@@ -19,6 +19,8 @@ namespace AuthServer
         public string LoginType { get; set; }
         public List<string> Groups { get; } = new List<string>();
         public List<string> ExperimentGroups { get; } = new List<string>();
+        /// <summary>The configurations (JSON) of those experiment groups that have one, by group.</summary>
+        public Dictionary<string, string> ExperimentConfigs { get; } = new Dictionary<string, string>();
         public Dictionary<string, string> Props { get; } = new Dictionary<string, string>();
         public int FailedLogins { get; set; }
     }

@@ -32,6 +32,11 @@ namespace Elvera.Desktop.Main.Settings
         public string GnarUrl { get; set; } = "http://127.0.0.1:5870/gnar/";
 
         /// <summary>
+        /// Where the metrics go (statsd over HTTP).
+        /// </summary>
+        public string StatsUrl { get; set; } = "http://127.0.0.1:5870/statsc/stats";
+
+        /// <summary>
         /// The add-in API stand-in's base: the update feed under update/, the business service under gb/.
         /// </summary>
         public string ApiUrl { get; set; } = "http://127.0.0.1:5872/";
@@ -43,6 +48,42 @@ namespace Elvera.Desktop.Main.Settings
         public string ClientVersion { get; set; } = "1.0.0.0";
 
         public string ContainerId { get; set; } = Guid.NewGuid().ToString("N");
+
+        /// <summary>
+        /// The container of the install that referred this one; null when none did.
+        /// </summary>
+        public string ReferralContainerId { get; set; }
+
+        /// <summary>
+        /// The device's id at the auth service, kept from its sessions; null until it has one.
+        /// </summary>
+        public string Tdi { get; set; }
+
+        /// <summary>
+        /// Set when an organization enrolled this install.
+        /// </summary>
+        public string ElveraEnrollmentToken { get; set; }
+
+        /// <summary>
+        /// The organization turned off documents in the editor.
+        /// </summary>
+        public bool DocsDisabled { get; set; }
+
+        /// <summary>
+        /// The onboarding shows at the next start: the first one.
+        /// </summary>
+        public bool ShowOnboardingOnAppStart { get; set; } = true;
+
+        /// <summary>
+        /// The MiniHub shows at a start that shows no onboarding.
+        /// </summary>
+        public bool ShowMiniHubOnAppStart { get; set; } = true;
+
+        /// <summary>
+        /// The web site's pages for the app: the onboarding's web page (onboarding, shown where the
+        /// feature switches ask for it) and those that follow the app's flows.
+        /// </summary>
+        public string WebPagesUrl { get; set; } = "https://www.elvera.example/desktop/";
 
         public UserAccountCredentials UserAccountCredentials { get; set; }
 

@@ -3,6 +3,7 @@ using Elvera.Desktop.Attachment.Settings;
 using Elvera.Desktop.Attachment.BlockList;
 using Elvera.Desktop.Core;
 using Elvera.Desktop.Main.Controllers.AssistantMode;
+using Elvera.Desktop.UI.Onboarding;
 using Elvera.Desktop.Services.AppUpdater;
 using Elvera.Services.Auth.Data;
 using Elvera.Services.Auth.Interfaces;
@@ -24,7 +25,8 @@ namespace Elvera.Desktop.Main.Settings
     /// </summary>
     public sealed class DesktopSettingsProvider : IAuthSettingsProvider, IDapiSettingsProvider, ICapiBasicSettingsProvider,
         ICoreSettingsProvider, IAppIdentityProvider, IUpdaterSettingsProvider, ICapiSettingsProvider, ICommonSettingsProvider,
-        IPremiumSettingsProvider, IAssistantModeSettingsStorage
+        IPremiumSettingsProvider, IAssistantModeSettingsStorage, IOnboardingSettingsProvider,
+        Elvera.Desktop.Services.AppIdentity.IAppIdentityProvider, IEnterpriseSecuritySettingsProvider
     {
         private const string WebView2ClientKey =
             @"SOFTWARE\WOW6432Node\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
@@ -57,18 +59,57 @@ namespace Elvera.Desktop.Main.Settings
 
         public string ContainerId => Settings.ContainerId;
 
-        public string Tdi => null;
+        public string Tdi => Settings.Tdi;
 
-        public string ElveraEnrollmentToken => null;
+        public string ElveraEnrollmentToken => Settings.ElveraEnrollmentToken;
+
+        public Option<string> ReferralContainerId => Prelude.Optional(Settings.ReferralContainerId);
+
+        public bool DocsDisabled => Settings.DocsDisabled;
+
+        public Uri WebOnboardingLocation => new Uri(new Uri(Settings.WebPagesUrl), "onboarding");
+
+        /// <summary>
+        /// The web onboarding's protocol that the app speaks; the page must speak its major version.
+        /// </summary>
+        public Version WebOnboardingVersion { get; } = new Version(1, 0);
+
+        public bool ShowOnboardingOnAppStart
+        {
+            get => Settings.ShowOnboardingOnAppStart;
+            set
+            {
+                Settings.ShowOnboardingOnAppStart = value;
+                Settings.Save();
+            }
+        }
+
+        public bool ShowMiniHubOnAppStart
+        {
+            get => Settings.ShowMiniHubOnAppStart;
+            set
+            {
+                Settings.ShowMiniHubOnAppStart = value;
+                Settings.Save();
+            }
+        }
 
         public bool IsBramemexTokenMigrated => true;
 
+        /// <summary>
+        /// A session's device id stays the device's after the session ends.
+        /// </summary>
         public UserAccountCredentials UserAccountCredentials
         {
             get => Settings.UserAccountCredentials;
             set
             {
                 Settings.UserAccountCredentials = value;
+                if (!string.IsNullOrEmpty(value?.TdiToken))
+                {
+                    Settings.Tdi = value.TdiToken;
+                }
+
                 Settings.Save();
             }
         }

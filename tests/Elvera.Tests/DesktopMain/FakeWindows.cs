@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Elvera.Common.Batteries.Events;
+using Elvera.Desktop.Core;
 using Elvera.Desktop.Core.Accessibility;
+using Elvera.Desktop.UI.Onboarding;
+using Elvera.Desktop.UI.Onboarding.ViewModels;
+using Elvera.Desktop.UI.Onboarding.WebOnboarding.Interfaces;
+using Elvera.Utils;
 using Elvera.Desktop.Main.Controllers.TouchTypist;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
 using Elvera.Env.Audio.Playback;
@@ -57,6 +62,56 @@ namespace Elvera.Tests.DesktopMain
 
         public IAccessibilityAnnouncementNotification CreateAccessibilityAnnouncementNotification(IAudioPlayer audioPlayer) =>
             new FakeAnnouncement(Announcements);
+
+        public FakeOnboarding Onboarding { get; } = new FakeOnboarding();
+
+        public IOnboardingPresenter CreateOnboardingPresenter(WebHelper webHelper, IOnboardingUriProvider uriProvider,
+            IWebToNetCommunicator communicator, ICoreSettingsProvider coreSettingsProvider) => Onboarding;
+
+        public FakeMiniHub MiniHub { get; } = new FakeMiniHub();
+
+        public IMiniHubPresenter CreateMiniHubPresenter() => MiniHub;
+    }
+
+    /// <summary>
+    /// The onboarding's window: the native pages it shows.
+    /// </summary>
+    internal sealed class FakeOnboarding : IOnboardingPresenter
+    {
+        public OnboardingViewModel Native { get; private set; }
+
+        public event Event WebOnboardingInitializationError;
+
+        public event Event<Option<Location<double>>> LocationChanged;
+
+        public event Event Hiding;
+
+        public Option<Location<double>> CurrentLocation => Option<Location<double>>.None;
+
+        public bool IsOnboardingVisible => Native != null;
+
+        public void ShowWebOnboarding() => WebOnboardingInitializationError?.Invoke();
+
+        public void ActivateWebOnboarding()
+        {
+        }
+
+        public void ShowNativeOnboarding(OnboardingViewModel nativeOnboardingViewModel) => Native = nativeOnboardingViewModel;
+
+        public void Hide() => Native = null;
+    }
+
+    internal sealed class FakeMiniHub : IMiniHubPresenter
+    {
+        public MiniHubViewModel Shown { get; private set; }
+
+        public void ShowPresenter(MiniHubViewModel dataContext) => Shown = dataContext;
+
+        public void ActivateIfVisible()
+        {
+        }
+
+        public void HidePresenter() => Shown = null;
     }
 
     /// <summary>

@@ -37,5 +37,18 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid
         /// </summary>
         Elvera.Desktop.Main.Controllers.TouchTypist.IAccessibilityAnnouncementNotification CreateAccessibilityAnnouncementNotification(
             Elvera.Env.Audio.Playback.IAudioPlayer audioPlayer);
+
+        /// <summary>
+        /// The first-run onboarding's window: its native pages, or its web page over the communicator.
+        /// </summary>
+        Elvera.Desktop.UI.Onboarding.IOnboardingPresenter CreateOnboardingPresenter(Elvera.Utils.WebHelper webHelper,
+            Elvera.Desktop.UI.Onboarding.WebOnboarding.Interfaces.IOnboardingUriProvider uriProvider,
+            Elvera.Desktop.UI.Onboarding.WebOnboarding.Interfaces.IWebToNetCommunicator communicator,
+            Elvera.Desktop.Core.ICoreSettingsProvider coreSettingsProvider);
+
+        /// <summary>
+        /// The MiniHub's window.
+        /// </summary>
+        Elvera.Desktop.UI.Onboarding.IMiniHubPresenter CreateMiniHubPresenter();
     }
 }

@@ -1,4 +1,8 @@
+using Elvera.Desktop.Core;
 using Elvera.Desktop.Core.Accessibility;
+using Elvera.Desktop.UI.Onboarding;
+using Elvera.Desktop.UI.Onboarding.WebOnboarding.Interfaces;
+using Elvera.Utils;
 using Elvera.Desktop.LogsCollection.Services;
 using Elvera.Desktop.Main.Controllers.TouchTypist;
 using Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility;
@@ -38,6 +42,12 @@ namespace Elvera.Desktop.Main.UserInterface.Windows
 
         public IAccessibilityAnnouncementNotification CreateAccessibilityAnnouncementNotification(IAudioPlayer audioPlayer) =>
             new AccessibilityAnnouncementNotification(_dispatcher, audioPlayer);
+
+        public IOnboardingPresenter CreateOnboardingPresenter(WebHelper webHelper, IOnboardingUriProvider uriProvider,
+            IWebToNetCommunicator communicator, ICoreSettingsProvider coreSettingsProvider) =>
+            new OnboardingWindowPresenter(webHelper, uriProvider, communicator, coreSettingsProvider);
+
+        public IMiniHubPresenter CreateMiniHubPresenter() => new MiniHubWindowPresenter(_dispatcher);
 
         private readonly IDispatcher _dispatcher;
 

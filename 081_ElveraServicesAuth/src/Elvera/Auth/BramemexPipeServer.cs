@@ -60,7 +60,8 @@ namespace Elvera.Auth
         }
 
         /// <summary>
-        /// Read the bramemex codes (one per line) async from connected NamedPipeClient
+        /// Read the sign-in codes (one per line) async from connected NamedPipeClient, as the URL
+        /// handler's OAuthPipeClient writes them
         /// </summary>
         public async Task<OAuthCodes?> WaitForMessage() =>
             await WaitForMessage(CancellationToken.None);
@@ -78,22 +79,22 @@ namespace Elvera.Auth
                 await _pipeServer.WaitForConnectionAsync(token);
                 using (var reader = new StreamReader(_pipeServer))
                 {
-                    string? authToken = null;
-                    string? csrfToken = null;
+                    string? codeChallenge = null;
+                    string? authAction = null;
                     
-                    // The expected order is code, auth token, then an optional CSRF token. When
+                    // The expected order is code, code challenge, then an optional auth action. When
                     // the first line is null, the stream ended, so the other reads are skipped.
-                    var bramemexCode = reader.ReadLine();
-                    if (bramemexCode != null)
+                    var code = reader.ReadLine();
+                    if (code != null)
                     {
-                        authToken = reader.ReadLine();
-                        csrfToken = reader.ReadLine();
+                        codeChallenge = reader.ReadLine();
+                        authAction = reader.ReadLine();
                     }
 
-                    // A result needs both the code and the auth token. A missing CSRF line still
-                    // produces codes, with csrfToken left null.
-                    return bramemexCode != null && authToken != null
-                        ? new OAuthCodes(bramemexCode, authToken, csrfToken)
+                    // A result needs both the code and the code challenge. A missing auth action
+                    // line still produces codes, with authAction left null.
+                    return code != null && codeChallenge != null
+                        ? new OAuthCodes(code, codeChallenge, authAction)
                         : null;
                 }
             }
@@ -101,7 +102,7 @@ namespace Elvera.Auth
             {
                 // Every failure (cancellation, a broken pipe, a read error) is only logged at
                 // debug level. Callers cannot tell it apart from an empty message.
-                _logger.Debug(ex, "Exception when retrieving bramemex tokens from the pipe server");
+                _logger.Debug(ex, "Exception when retrieving sign-in codes from the pipe server");
                 return null;
             }
         }
