@@ -214,7 +214,7 @@ namespace Elvera.Tests.DesktopAuth
         /// Mono's named pipes take neither message mode nor access rules, so the pipe is made in byte
         /// mode without them; its name tells the test the code challenge.
         /// </summary>
-        private sealed class Pipes : INamedPipeServerStreamFactory
+        internal sealed class Pipes : INamedPipeServerStreamFactory
         {
             private readonly TaskCompletionSource<string> created = new TaskCompletionSource<string>();
 

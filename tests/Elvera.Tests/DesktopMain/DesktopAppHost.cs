@@ -2,11 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Common.Parallel.Tasks;
 using AddInApiServer;
 using AuthServer;
+using Elvera.Auth;
+using Elvera.Services.Auth;
+using Elvera.Services.Auth.Data;
+using Elvera.Desktop.Main.UserInterface.IconMenu;
+using Elvera.Utils;
+using LanguageExt;
 using Elvera.Desktop.Main;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Settings;
@@ -43,6 +50,7 @@ namespace Elvera.Tests.DesktopMain
             settings.AuthServerUrl = Auth.BaseUrl;
             settings.ApiUrl = Api.BaseUrl.ToString();
             settings.GnarUrl = new Uri(Tracking.BaseUrl, "gnar/").ToString();
+            settings.StatsUrl = new Uri(Tracking.BaseUrl, "statsc/stats").ToString();
             settings.CapiUrl = Checking.CapiUrl;
             settings.AssetsUrl = new Uri(Api.BaseUrl, "assets/").ToString();
             settings.CheckForUpdates = false;
@@ -56,7 +64,41 @@ namespace Elvera.Tests.DesktopMain
                 throw new InvalidOperationException("The start did not take its guard");
             }
 
-            App = Start.Compose(new InlineDispatcher(), _automation, Windows, null);
+            App = Start.Compose(new InlineDispatcher(), _automation, Windows, null, Pipes);
+        }
+
+        /// <summary>
+        /// The sign-in's pipe, in the byte mode that Mono's pipes take.
+        /// </summary>
+        public DesktopAuth.DesktopSignInTests.Pipes Pipes { get; } = new DesktopAuth.DesktopSignInTests.Pipes();
+
+        /// <summary>
+        /// Signs in as the user does: the icon menu's sign-in opens the page and waits on the pipe that
+        /// its code challenge names; the user signs in on the page (here with the password "secret"),
+        /// which sends the browser to the app's callback URL; the system gives that URL to a second
+        /// start of the program. Returns once the app's identity changed to the user.
+        /// </summary>
+        public async Task SignInThroughTheBrowserAsync(string email)
+        {
+            var signedIn = new TaskCompletionSource<bool>();
+            App.AuthManager.IdentityChanged += (result, _) =>
+            {
+                if (result.UserInfo.Email == email)
+                    signedIn.TrySetResult(true);
+            };
+            new IconMenu(App, () => { }).Items[0].Click();
+            var challenge = (await Pipes.Created).Substring(OAuthHelper.GetPipeName("").Length);
+            var page = AuthHelper.CreateUri(App.SettingsProvider.SignInUrl, challenge, App.SettingsProvider.ClientId, false,
+                AuthIntent.SignIn, UiArea.OverlayState, Option<string>.None, false);
+            var browser = WebRequest.CreateHttp(page + "&email=" + Uri.EscapeDataString(email) + "&password=secret");
+            browser.AllowAutoRedirect = false;
+            string callback;
+            using (var response = (HttpWebResponse)browser.GetResponse())
+                callback = response.Headers["Location"];
+
+            using (var second = new DesktopStart(new[] { callback }, DataFolder, new NoRestart(), "Elvera.Desktop.Test." + Guid.NewGuid().ToString("N")))
+                Assert.False(second.TryBegin(observeCrashes: false));
+            Assert.True(await Task.WhenAny(signedIn.Task, Task.Delay(20000)) == signedIn.Task, "signed in");
         }
 
         private readonly AutomationContextInstance _automation = AutomationContextInstance.WrapStatic();

@@ -5,6 +5,11 @@ using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Desktop.Main;
 using Elvera.Desktop.Main.UserInterface.IconMenu;
+using Elvera.Desktop.UI.Onboarding.ViewModels;
+using Elvera.Tests.UI;
+using Elvera.Tracking.Gnar;
+using Elvera.Utils.Automation.UIAutomation;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Elvera.Tests.DesktopMain
@@ -46,6 +51,46 @@ namespace Elvera.Tests.DesktopMain
                 other.Start();
                 other.Join();
                 Assert.False(secondBegan);
+            }
+        }
+
+        [Fact]
+        public async Task CallbackUrlGivenToASecondStartCompletesTheFirstStartsSignIn()
+        {
+            await _host.StartAsync();
+            var device = _host.Settings.Tdi;
+            Assert.NotNull(device);
+
+            await _host.SignInThroughTheBrowserAsync("ann@elvera.test");
+
+            Assert.Equal("Signed in as ann@elvera.test", new IconMenu(_host.App, () => { }).Items[0].Title());
+            var session = _host.Auth.Store.Find(_host.Settings.UserAccountCredentials.AuthToken);
+            Assert.Equal("ann@elvera.test", session.Account.Email);
+            // The signed-in session keeps the device's id, and the app's events now name the user.
+            Assert.Equal(device, session.Tdi);
+            _host.App.BusinessMetricTracker.HubShow();
+            Assert.True(await ((IGnarClient)_host.App.GnarClient).Flush());
+            Assert.Contains(_host.Tracking.Received.Where(r => r.Path == "/gnar/events")
+                .SelectMany(r => (JArray)JObject.Parse(r.Body)["events"]), e => (string)e["userId"] == _host.App.AuthManager.UserInfo.Id);
+        }
+
+        [Fact]
+        public async Task FirstStartShowsTheOnboardingAndALaterOneTheMiniHub()
+        {
+            await _host.StartAsync();
+            Assert.IsType<ElevateYourWritingViewModel>(_host.Windows.Onboarding.Native.OnboardingContent);
+            Assert.Null(_host.Windows.MiniHub.Shown);
+
+            var windows = new FakeWindows();
+            using (var later = new DesktopStart(new string[0], _host.DataFolder, new DesktopAppHost.NoRestart(), "Elvera.Desktop.Test." + Guid.NewGuid().ToString("N")))
+            {
+                Assert.True(later.TryBegin(observeCrashes: false));
+                using (var app = later.Compose(new InlineDispatcher(), AutomationContextInstance.WrapStatic(), windows, null))
+                {
+                    await app.StartAsync();
+                    Assert.Null(windows.Onboarding.Native);
+                    Assert.False(windows.MiniHub.Shown.IsUserSignedIn);
+                }
             }
         }
 

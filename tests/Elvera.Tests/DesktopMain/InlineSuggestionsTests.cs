@@ -39,6 +39,8 @@ namespace Elvera.Tests.DesktopMain
             var field = _host.AddField("I saw the the cat.");
             UiDesktop.Focus(field);
             DesktopAppHost.WaitFor(() => Underline() != null);
+            DesktopAppHost.WaitFor(() => _host.Tracking.Received.Any(r => r.Path.EndsWith("/stats") && r.Query.Contains("WindowsExtension_Capi_Connect")),
+                "the checking connection's metric");
 
             var card = OpenCard(Underline());
             Assert.Equal("the the", card.Alert.Fields.HighlightText);
