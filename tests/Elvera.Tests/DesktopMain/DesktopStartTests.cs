@@ -65,13 +65,13 @@ namespace Elvera.Tests.DesktopMain
 
             Assert.Equal("Signed in as ann@elvera.test", new IconMenu(_host.App, () => { }).Items[0].Title());
             var session = _host.Auth.Store.Find(_host.Settings.UserAccountCredentials.AuthToken);
-            Assert.Equal("ann@elvera.test", session.Account.Email);
+            Assert.Equal(("ann@elvera.test", session.Account.Id), (session.Account.Email, _host.App.AuthManager.UserInfo.Id));
             // The signed-in session keeps the device's id, and the app's events now name the user.
             Assert.Equal(device, session.Tdi);
             _host.App.BusinessMetricTracker.HubShow();
             Assert.True(await ((IGnarClient)_host.App.GnarClient).Flush());
             Assert.Contains(_host.Tracking.Received.Where(r => r.Path == "/gnar/events")
-                .SelectMany(r => (JArray)JObject.Parse(r.Body)["events"]), e => (string)e["userId"] == _host.App.AuthManager.UserInfo.Id);
+                .SelectMany(r => (JArray)JObject.Parse(r.Body)["events"]), e => (string)e["userId"] == session.Account.Id);
         }
 
         [Fact]
