@@ -56,9 +56,10 @@ namespace Elvera.Tests.AddInConnect
         public static void BrowserSignInScenario()
         {
             using (var auth = new AuthHttpServer(AuthHttpServer.FreePort()))
-            using (var api = new ApiHttpServer(ApiHttpServer.FreePort()))
             {
+                // The API server's port is probed once the auth server holds its own.
                 auth.Start();
+                using var api = new ApiHttpServer(ApiHttpServer.FreePort());
                 api.Start();
                 var settings = NewSettings();
                 var application = NewApplication(auth, api, settings);
@@ -93,9 +94,10 @@ namespace Elvera.Tests.AddInConnect
         public static void SocialSignInScenario()
         {
             using (var auth = new AuthHttpServer(AuthHttpServer.FreePort()))
-            using (var api = new ApiHttpServer(ApiHttpServer.FreePort()))
             {
+                // The API server's port is probed once the auth server holds its own.
                 auth.Start();
+                using var api = new ApiHttpServer(ApiHttpServer.FreePort());
                 api.Start();
                 var application = NewApplication(auth, api, NewSettings());
 
