@@ -60,8 +60,7 @@ namespace Elvera.Auth
         }
 
         /// <summary>
-        /// Read the sign-in codes (one per line) async from connected NamedPipeClient, as the URL
-        /// handler's OAuthPipeClient writes them
+        /// Read the bramemex codes (one per line) async from connected NamedPipeClient
         /// </summary>
         public async Task<OAuthCodes?> WaitForMessage() =>
             await WaitForMessage(CancellationToken.None);
@@ -79,22 +78,22 @@ namespace Elvera.Auth
                 await _pipeServer.WaitForConnectionAsync(token);
                 using (var reader = new StreamReader(_pipeServer))
                 {
-                    string? codeChallenge = null;
-                    string? authAction = null;
+                    string? authToken = null;
+                    string? csrfToken = null;
                     
-                    // The expected order is code, code challenge, then an optional auth action. When
+                    // The expected order is code, auth token, then an optional CSRF token. When
                     // the first line is null, the stream ended, so the other reads are skipped.
-                    var code = reader.ReadLine();
-                    if (code != null)
+                    var bramemexCode = reader.ReadLine();
+                    if (bramemexCode != null)
                     {
-                        codeChallenge = reader.ReadLine();
-                        authAction = reader.ReadLine();
+                        authToken = reader.ReadLine();
+                        csrfToken = reader.ReadLine();
                     }
 
-                    // A result needs both the code and the code challenge. A missing auth action
-                    // line still produces codes, with authAction left null.
-                    return code != null && codeChallenge != null
-                        ? new OAuthCodes(code, codeChallenge, authAction)
+                    // A result needs both the code and the auth token. A missing CSRF line still
+                    // produces codes, with csrfToken left null.
+                    return bramemexCode != null && authToken != null
+                        ? new OAuthCodes(bramemexCode, authToken, csrfToken)
                         : null;
                 }
             }
@@ -102,7 +101,7 @@ namespace Elvera.Auth
             {
                 // Every failure (cancellation, a broken pipe, a read error) is only logged at
                 // debug level. Callers cannot tell it apart from an empty message.
-                _logger.Debug(ex, "Exception when retrieving sign-in codes from the pipe server");
+                _logger.Debug(ex, "Exception when retrieving bramemex tokens from the pipe server");
                 return null;
             }
         }
