@@ -201,7 +201,7 @@ namespace Elvera.UI.Classic.Cheetah
         public ICommand StopGenerateTextCommand => GetCommand(ref _stopGenerateTextCommand, StopGenerateTextExecute);
 
         public ICommand RephraseCommand => GetCommand(ref _rephraseCommand,
-            () => Optional(_text).Bind(text => text.Context).Iter(context => RephraseActionClicked?.Invoke(context, PreviousText)));
+            () => Optional(_text).Bind(text => text.Context).Iter(context => Ask(() => RephraseActionClicked?.Invoke(context, PreviousText))));
 
         /// <summary>
         /// The command parameter is the CheetahAction clicked; its arguments are left to their defaults.
@@ -210,7 +210,7 @@ namespace Elvera.UI.Classic.Cheetah
         {
             if (parameter is CheetahAction action)
             {
-                SuggestedActionClicked?.Invoke(action, FollowUpContext, ResultText, Enumerable.Empty<CheetahActionArg>());
+                Ask(() => SuggestedActionClicked?.Invoke(action, FollowUpContext, ResultText, Enumerable.Empty<CheetahActionArg>()));
             }
         });
 
@@ -263,7 +263,6 @@ namespace Elvera.UI.Classic.Cheetah
                 }
 
                 _text = new CardText(request);
-                ErrorMessage = string.Empty;
                 Show();
             });
         }
@@ -329,7 +328,17 @@ namespace Elvera.UI.Classic.Cheetah
             // Sends the prompt as it stands, including an empty one, with no check here.
             var prompt = Prompt;
             Prompt = string.Empty;
-            RequestGenerateText?.Invoke(prompt, ResultText, FollowUpContext);
+            Ask(() => RequestGenerateText?.Invoke(prompt, ResultText, FollowUpContext));
+        }
+
+        /// <summary>
+        /// The error shown goes before the request is out: the request's own error can come back
+        /// before the card shows the request.
+        /// </summary>
+        private void Ask(Action request)
+        {
+            ErrorMessage = string.Empty;
+            request();
         }
 
         private void StopGenerateTextExecute()

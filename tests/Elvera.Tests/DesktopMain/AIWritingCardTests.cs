@@ -31,19 +31,24 @@ namespace Elvera.Tests.DesktopMain
             DesktopAppHost.WaitFor(() => _host.Context?.ActiveCheckingContext.SessionContext.IsSome == true
                 && (text.Length == 0 || _host.Checking.ReceivedOf("submit_ot").Any()), "the field's checking started");
 
-            // The G button's AI writing button.
-            _host.Windows.FluidWindow.GButton.CheetahCommand.Execute(null);
+            // The G button's AI writing button; the user waits until the card shows what the session offers.
+            _host.Ui.Run(() => _host.Windows.FluidWindow.GButton.CheetahCommand.Execute(null));
             Assert.IsType<StateCheetahNative>(_host.App.OverlayModeController.CurrentState);
             var panel = _host.App.AssistantWindowViewModel;
             Assert.True(panel.IsOpen);
             Assert.Equal(AssistantPopupType.Cheetah, panel.PopupType);
-            return (Assert.IsType<CheetahAssistantCardViewModel>(panel.AssistantContent), field);
+            var card = Assert.IsType<CheetahAssistantCardViewModel>(panel.AssistantContent);
+            DesktopAppHost.WaitFor(() => card.HeaderContent.UsageViewModel.IsPromptsInfoVisible, "usage shown");
+            return (card, field);
         }
 
         private void Send(CheetahAssistantCardViewModel card, string prompt)
         {
-            card.Prompt = prompt;
-            card.SendPromptToAssistantCommand.Execute(null);
+            _host.Ui.Run(() =>
+            {
+                card.Prompt = prompt;
+                card.SendPromptToAssistantCommand.Execute(null);
+            });
         }
 
         [Fact]
@@ -51,7 +56,6 @@ namespace Elvera.Tests.DesktopMain
         {
             var (card, field) = await OpenCard("Thanks for the help. we're really glad it worked", 21, 27);
             Assert.Equal("we're really glad it worked", card.SelectedText);
-            DesktopAppHost.WaitFor(() => card.HeaderContent.UsageViewModel.IsPromptsInfoVisible, "usage shown");
             DesktopAppHost.WaitFor(() => card.SuggestedActions.Any(), "the selection's actions");
 
             Send(card, "make it better");
@@ -62,26 +66,27 @@ namespace Elvera.Tests.DesktopMain
 
             // An action suggested with the result writes on from it; rephrase asks for it again; back
             // returns to the text before.
-            card.SuggestedActionCommand.Execute(card.SuggestedActions.Single(action => action.Id == "formal"));
+            _host.Ui.Run(() => card.SuggestedActionCommand.Execute(card.SuggestedActions.Single(action => action.Id == "formal")));
             DesktopAppHost.WaitFor(() => card.HasResult && card.ResultPreview == "We are glad it worked.", "the action's text");
+            DesktopAppHost.WaitFor(() => card.SuggestedActions.Any(), "the action's result's actions");
             Assert.True(card.HeaderContent.IsBackButtonVisible);
-            card.RephraseCommand.Execute(null);
+            _host.Ui.Run(() => card.RephraseCommand.Execute(null));
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("cheetah:generate").Count(m => (string)m["prompt"]["value"] == "formal") == 2,
                 "the action asked again");
             DesktopAppHost.WaitFor(() => card.HasResult, "the action's text again");
-            card.HeaderContent.BackButtonCommand.Execute(null);
-            card.HeaderContent.BackButtonCommand.Execute(null);
+            _host.Ui.Run(() => card.HeaderContent.BackButtonCommand.Execute(null));
+            _host.Ui.Run(() => card.HeaderContent.BackButtonCommand.Execute(null));
             Assert.Equal("We're glad it worked.", card.ResultPreview);
             Assert.False(card.HeaderContent.IsBackButtonVisible);
 
-            card.InsertGeneratedTextCommand.Execute(null);
+            _host.Ui.Run(() => card.InsertGeneratedTextCommand.Execute(null));
             DesktopAppHost.WaitFor(() => field.Text == "Thanks for the help. We're glad it worked.", "inserted");
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("cheetah:feedback").Any(m => (string)m["actionId"] == "insert"), "insert told");
 
-            card.StopGenerateTextCommand.Execute(null);
+            _host.Ui.Run(() => card.StopGenerateTextCommand.Execute(null));
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("cheetah:interrupt").Any(), "stop sent");
 
-            card.HeaderContent.CloseAssistantCommand.Execute(CheetahCloseAssistantTrigger.TriggeredByCloseAssitantButton);
+            _host.Ui.Run(() => card.HeaderContent.CloseAssistantCommand.Execute(CheetahCloseAssistantTrigger.TriggeredByCloseAssitantButton));
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
             Assert.False(_host.App.AssistantWindowViewModel.IsOpen);
         }

@@ -42,16 +42,16 @@ namespace Elvera.Tests.DesktopMain
             var closeRequests = 0;
             handler.CloseRequested += () => closeRequests++;
 
-            Assert.True(handler.OnRemoveAlert("no-such-alert"));
+            Assert.True(_host.Ui.Run(() => handler.OnRemoveAlert("no-such-alert")));
             Assert.Equal(2, alerts.AllRenderableAlerts.Count);
 
             var first = alerts.AllRenderableAlerts.Single(alert => alert.Fields.HighlightText == "the the");
-            Assert.True(handler.OnRemoveAlert(first.Id.Value));
+            Assert.True(_host.Ui.Run(() => handler.OnRemoveAlert(first.Id.Value)));
             DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 1, "one underline left");
             Assert.Equal("is is", alerts.AllRenderableAlerts.Single().Fields.HighlightText);
             Assert.Equal("I saw the the cat. It is is late.", field.Text);
 
-            Assert.True(handler.OnCloseCard());
+            Assert.True(_host.Ui.Run(handler.OnCloseCard));
             Assert.Equal(1, closeRequests);
             Assert.True(await ((IGnarClient)_host.App.GnarClient).Flush());
             var close = _host.Tracking.Received

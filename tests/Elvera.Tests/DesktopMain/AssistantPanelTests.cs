@@ -34,7 +34,7 @@ namespace Elvera.Tests.DesktopMain
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
 
             Assert.Equal(2, _host.Windows.FluidWindow.GButton.AlertCounts.Total);
-            _host.Windows.FluidWindow.GButton.ClickCommand.Execute(null);
+            _host.Ui.Run(() => _host.Windows.FluidWindow.GButton.ClickCommand.Execute(null));
             var assistant = Assert.IsType<StateAssistant>(_host.App.OverlayModeController.CurrentState);
             var panel = _host.App.AssistantWindowViewModel;
             Assert.True(panel.IsOpen);
@@ -43,20 +43,20 @@ namespace Elvera.Tests.DesktopMain
             // The deck opens on the first alert; its card's accept applies the suggestion.
             var first = assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null);
             Assert.Equal("the the", first.Fields.HighlightText);
-            Assert.True(assistant.Controller.OnApplySuggestion(first.Id, 0));
+            Assert.True(_host.Ui.Run(() => assistant.Controller.OnApplySuggestion(first.Id, 0)));
             Assert.Equal("I saw the cat. It is is late.", field.Text);
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
 
             // The card view plays its transition and says when it is over; the next card shows.
             Assert.NotNull(revision.TransitionArgs);
-            revision.TransitionArgs.TransitionOver?.Invoke();
+            _host.Ui.Run(() => revision.TransitionArgs.TransitionOver?.Invoke());
             DesktopAppHost.WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
 
-            assistant.Controller.OnDismissAlert();
+            _host.Ui.Run(assistant.Controller.OnDismissAlert);
             DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
             Assert.Equal("I saw the cat. It is is late.", field.Text);
 
-            _host.App.OverlayModeController.OnAssistantHide();
+            _host.Ui.Run(_host.App.OverlayModeController.OnAssistantHide);
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
             Assert.False(panel.IsOpen);
             Assert.Null(panel.AssistantContent);

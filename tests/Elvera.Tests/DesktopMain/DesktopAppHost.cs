@@ -30,7 +30,8 @@ namespace Elvera.Tests.DesktopMain
 {
     /// <summary>
     /// The desktop app's composition as the program makes it, with its settings pointing at the
-    /// stand-in servers, which run in the test's process; its data goes to a folder of its own.
+    /// stand-in servers, which run in the test's process; its data goes to a folder of its own. Its
+    /// dispatcher is a UI thread of its own, where a test presses the app's controls (<see cref="Ui"/>).
     /// </summary>
     internal sealed class DesktopAppHost : IDisposable
     {
@@ -64,7 +65,7 @@ namespace Elvera.Tests.DesktopMain
                 throw new InvalidOperationException("The start did not take its guard");
             }
 
-            App = Start.Compose(new InlineDispatcher(), _automation, Windows, null, Pipes);
+            App = Start.Compose(Ui, _automation, Windows, null, Pipes);
         }
 
         /// <summary>
@@ -86,7 +87,7 @@ namespace Elvera.Tests.DesktopMain
                 if (result.UserInfo.Email == email)
                     signedIn.TrySetResult(true);
             };
-            new IconMenu(App, () => { }).Items[0].Click();
+            Ui.Run(() => new IconMenu(App, () => { }).Items[0].Click());
             var challenge = (await Pipes.Created).Substring(OAuthHelper.GetPipeName("").Length);
             var page = AuthHelper.CreateUri(App.SettingsProvider.SignInUrl, challenge, App.SettingsProvider.ClientId, false,
                 AuthIntent.SignIn, UiArea.OverlayState, Option<string>.None, false);
@@ -104,20 +105,27 @@ namespace Elvera.Tests.DesktopMain
         private readonly AutomationContextInstance _automation = AutomationContextInstance.WrapStatic();
 
         /// <summary>
-        /// Starts the app and waits until its focus subscription stands: UI Automation takes it on
-        /// its worker thread, after the start returns, and a focus change before that is not heard.
+        /// The app's UI thread, its dispatcher.
+        /// </summary>
+        public UiThread Ui { get; } = new UiThread();
+
+        /// <summary>
+        /// Starts the app and waits until what the start queued on the UI thread ran and the focus
+        /// subscription stands: UI Automation takes it on its worker thread, after the start returns,
+        /// and a focus change before that is not heard.
         /// </summary>
         public async Task StartAsync()
         {
             await App.StartAsync();
+            Ui.Run(() => { });
             var subscribed = new TaskCompletionSource<bool>();
             _automation.WorkerThread.Post(() => subscribed.SetResult(true), Priority.Critical);
             await subscribed.Task;
         }
 
         /// <summary>
-        /// Waits up to 20 s for condition. The app's view models change on the threads its events
-        /// come on (the test's dispatcher runs inline), so a read that meets a change is tried again.
+        /// Waits up to 20 s for condition. The app's view models change on its UI thread and on the
+        /// threads its events come on, so a read that meets a change is tried again.
         /// </summary>
         public static void WaitFor(Func<bool> condition, string what = "")
         {
@@ -198,7 +206,8 @@ namespace Elvera.Tests.DesktopMain
         public void Dispose()
         {
             // The app detaches from a field that still stands (the assistant's leave re-measures it).
-            App.Dispose();
+            Ui.Run(App.Dispose);
+            Ui.Dispose();
             _windows.ForEach(window => UiDesktop.Root.Remove(window));
             Start.Dispose();
             Tracking.Dispose();

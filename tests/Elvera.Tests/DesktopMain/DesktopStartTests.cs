@@ -107,17 +107,17 @@ namespace Elvera.Tests.DesktopMain
 
             var capture = Item("Capture logs");
             Assert.False(capture.IsChecked());
-            capture.Click();
+            _host.Ui.Run(capture.Click);
             Assert.True(capture.IsChecked());
             Assert.True(_host.App.LoggingService.IsFileLoggingEnabled);
-            capture.Click();
+            _host.Ui.Run(capture.Click);
             Assert.False(capture.IsChecked());
             Assert.False(_host.App.LoggingService.IsFileLoggingEnabled);
 
-            Item("Report an issue").Click();
+            _host.Ui.Run(Item("Report an issue").Click);
             Assert.Equal(1, _host.Windows.IssueReporter.Shown);
 
-            Item("Quit").Click();
+            _host.Ui.Run(Item("Quit").Click);
             Assert.Equal(1, quit);
         }
     }

@@ -26,7 +26,7 @@ namespace Elvera.Tests.DesktopMain
 
         private InlineAlertCardViewModel OpenCard(HighlightGroupAlertViewModel underline)
         {
-            _host.Windows.FluidWindow.Click(underline);
+            _host.Ui.Run(() => _host.Windows.FluidWindow.Click(underline));
             var window = _host.Windows.CardWindows.Last();
             Assert.True(window.IsShown);
             return Assert.IsType<InlineAlertCardViewModel>(window.Card);
@@ -44,7 +44,7 @@ namespace Elvera.Tests.DesktopMain
 
             var card = OpenCard(Underline());
             Assert.Equal("the the", card.Alert.Fields.HighlightText);
-            card.AcceptCommand.Execute(null);
+            _host.Ui.Run(() => card.AcceptCommand.Execute(null));
 
             Assert.Equal("I saw the cat.", field.Text);
             Assert.False(_host.Windows.CardWindows.Last().IsShown);
@@ -54,7 +54,7 @@ namespace Elvera.Tests.DesktopMain
             field.Type(" It is is late.");
             DesktopAppHost.WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
             var second = OpenCard(Underline());
-            second.DismissCommand.Execute(null);
+            _host.Ui.Run(() => second.DismissCommand.Execute(null));
 
             Assert.False(_host.Windows.CardWindows.Last().IsShown);
             Assert.Null(Underline());

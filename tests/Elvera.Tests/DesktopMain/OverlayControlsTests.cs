@@ -41,17 +41,20 @@ namespace Elvera.Tests.DesktopMain
             await AttachAsync("I saw the the cat.", 1);
             var gButton = _host.Windows.FluidWindow.GButton;
 
-            gButton.DisableCommand.Execute(null);
+            _host.Ui.Run(() => gButton.DisableCommand.Execute(null));
             Assert.IsType<StateDisable>(Mode);
             DesktopAppHost.WaitFor(() => !_host.Underlines().Any(), "no underlines");
 
             // The tone look (the tones' pictures need WPF, so the test sets it): still the G button.
-            gButton.IsEmotionDetectedState = true;
-            gButton.ClickCommand.Execute(null);
+            _host.Ui.Run(() =>
+            {
+                gButton.IsEmotionDetectedState = true;
+                gButton.ClickCommand.Execute(null);
+            });
             Assert.IsType<StateInline>(Mode);
             DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 1, "the underline back");
 
-            gButton.ClickCommand.Execute(null);
+            _host.Ui.Run(() => gButton.ClickCommand.Execute(null));
             Assert.IsType<StateAssistant>(Mode);
             Assert.True(_host.App.AssistantWindowViewModel.IsOpen);
         }
@@ -60,11 +63,11 @@ namespace Elvera.Tests.DesktopMain
         public async Task UnderlineClickWhileThePanelIsOpenSelectsItsCard()
         {
             await AttachAsync("I saw the the cat. It is is late.", 2);
-            _host.Windows.FluidWindow.GButton.ClickCommand.Execute(null);
+            _host.Ui.Run(() => _host.Windows.FluidWindow.GButton.ClickCommand.Execute(null));
             var assistant = Assert.IsType<StateAssistant>(Mode);
             Assert.Equal("the the", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
 
-            _host.Windows.FluidWindow.Click(Underline("is is"));
+            _host.Ui.Run(() => _host.Windows.FluidWindow.Click(Underline("is is")));
 
             Assert.Same(assistant, Mode);
             Assert.Equal("is is", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
@@ -75,10 +78,10 @@ namespace Elvera.Tests.DesktopMain
         public async Task InlineCardOpensTheAssistantOnItsAlert()
         {
             await AttachAsync("I saw the the cat. It is is late.", 2);
-            _host.Windows.FluidWindow.Click(Underline("is is"));
+            _host.Ui.Run(() => _host.Windows.FluidWindow.Click(Underline("is is")));
             var card = Assert.IsType<InlineAlertCardViewModel>(_host.Windows.CardWindows.Single().Card);
 
-            card.OpenAssistantCommand.Execute(null);
+            _host.Ui.Run(() => card.OpenAssistantCommand.Execute(null));
 
             var assistant = Assert.IsType<StateAssistant>(Mode);
             Assert.Equal("is is", assistant.Controller.GetCurrentAlert().IfNoneUnsafe(() => null).Fields.HighlightText);
@@ -92,9 +95,9 @@ namespace Elvera.Tests.DesktopMain
             var quits = 0;
             _host.App.QuitRequested += () => quits++;
             var options = _host.Context.OptionsViewModelProvider.OptionsViewModel;
-            options.IsOpen = true;
+            _host.Ui.Run(() => options.IsOpen = true);
 
-            options.QuitCommand.Execute(null);
+            _host.Ui.Run(() => options.QuitCommand.Execute(null));
 
             Assert.Equal(1, quits);
             Assert.False(options.IsOpen);
@@ -113,7 +116,7 @@ namespace Elvera.Tests.DesktopMain
             var best = Assert.Single(snippets.Snippets);
             Assert.Equal("Best", best.Name);
 
-            snippets.SelectCommand.Execute(best);
+            _host.Ui.Run(() => snippets.SelectCommand.Execute(best));
 
             Assert.Equal("Thanks for writing. Best regards from us. Best regards from us.", field.Text);
             Assert.IsType<StateInline>(Mode);

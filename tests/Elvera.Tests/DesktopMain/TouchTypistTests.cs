@@ -90,6 +90,7 @@ namespace Elvera.Tests.DesktopMain
 
             // Cancelled in the review: nothing applied, the hint and its hotkey stay.
             Assert.True(PressApplyKey());
+            DesktopAppHost.WaitFor(() => _host.Windows.TwoStageReview.Shown.Count == 1, "the review shown");
             // The trigger's range is the paragraph as the facade last saw it, with or without the keys just typed.
             var shown = _host.Windows.TwoStageReview.Shown.Single();
             Assert.Equal("i saw the the cat. ", shown.Paragraph);
