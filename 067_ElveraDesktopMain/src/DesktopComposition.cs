@@ -167,7 +167,8 @@ namespace Elvera.Desktop.Main
             AssistantWindowViewModel = new AssistantWindowViewModel();
             WebOnboardingOperations = new WebOnboardingOperations(_webOnboardingCommunicator);
             DapiProperties = new DapiPropertiesProvider(new DapiClient(SettingsProvider, ElveraHttpClient), DateTimeProvider);
-            VBars = new CheetahVBarsController(dispatcher, new OldVBarsConfigurationProvider(Features));
+            VBarsConfiguration = new ManakinVBarsConfigurationProvider(Features);
+            VBars = new CheetahVBarsController(dispatcher, VBarsConfiguration);
             _optionsViewModelProvider.OptionsViewModel.QuitClicked += () => QuitRequested?.Invoke();
             OverlayModeController = new OverlayModeController(new FocusTracker(automationContext, Process.GetCurrentProcess().Id),
                 Attach, dispatcher, TaskRunner);
@@ -232,6 +233,12 @@ namespace Elvera.Desktop.Main
         /// sign-in allow them.
         /// </summary>
         internal CheetahVBarsController VBars { get; }
+
+        /// <summary>
+        /// Where the sidelines show and their size, per application and domain: the experiment
+        /// service's configuration for the signed-in user, read again when the switches change.
+        /// </summary>
+        internal ManakinVBarsConfigurationProvider VBarsConfiguration { get; }
 
         /// <summary>
         /// Makes what the app needs while it is attached to the focused field: the field's editing,
@@ -461,6 +468,7 @@ namespace Elvera.Desktop.Main
         {
             _keyboardHook?.Dispose();
             OverlayModeController.Dispose();
+            VBarsConfiguration.Dispose();
             _snippetServices.Dispose();
             UpdaterService?.Dispose();
             LogCaptureController.Dispose();

@@ -35,7 +35,7 @@ namespace Elvera.Tests.DesktopMain
             account.ExperimentGroups.AddRange(new[] { "IsKhInGgoEnabled", "IsWebOnboardingEnabled", "G2VBarsTreatment" });
             account.ExperimentConfigs["G2VBarsTreatment"] = "{ 'EnabledIntegrations': { 'Sudio': { 'winword.exe': null } }, " +
                 "'PerAppConfigs': { 'default': [ { 'Config': { 'LeftVBarMargin': 2, 'VBarWidth': 13 } } ] } }";
-            var vbars = new ManakinVBarsConfigurationProvider(_host.App.Features);
+            var vbars = _host.App.VBarsConfiguration;
             Assert.False(_host.App.Features.IsKhInGgoEnabled);
             Assert.Equal(0d, vbars.VBarWidth("notepad.exe", null));
 
@@ -48,7 +48,6 @@ namespace Elvera.Tests.DesktopMain
             Assert.Equal("G2VBarsTreatment", experiments
                 .GetExperimentsMatchingConfig<ManakinVBarsConfigurationProvider.ManakinJsonVBarsConfiguration>(config => config.PerAppConfigs != null)
                 .Single().experimentationName);
-            vbars.Dispose();
         }
 
         [Fact]

@@ -11,6 +11,7 @@ using Elvera.Desktop.Features;
 using Elvera.Desktop.Main.Controllers.OverlayMode;
 using Elvera.Desktop.Main.Controllers.Cheetah.VBarsConfiguration;
 using Elvera.Desktop.Main.UserInterface.Fluid.ViewModels;
+using Elvera.Desktop.Main.UserInterface.IconMenu;
 using Elvera.Domain.TextChecking.VBars.Models;
 using Elvera.Services.OAuth2.Models;
 using Elvera.TextActions.Protocol;
@@ -60,15 +61,19 @@ namespace Elvera.Tests.DesktopMain
         [Fact]
         public async Task ARewriteIsOfferedBesideAWordFieldOfASignedInUserAndAppliesToTheField()
         {
-            // A user who signed in before: the session's tokens are stored.
+            // A user who signed in before: the session's tokens are stored. The experiment service
+            // gives the user the sidelines' treatment, whose configuration names Word and its width.
             using var host = new DesktopAppHost((host, settings) =>
             {
                 var account = host.Auth.Store.NewAccount(false, "ann@elvera.test", "secret", "email");
+                account.ExperimentGroups.Add("G2VBarsTreatment");
+                account.ExperimentConfigs["G2VBarsTreatment"] = "{ 'EnabledIntegrations': { 'Sudio': { 'winword.exe': null } }, " +
+                    "'PerAppConfigs': { 'winword.exe': [ { 'Config': { 'LeftVBarMargin': 2, 'VBarWidth': 13 } } ] } }";
                 var signedIn = host.Auth.Store.Open(account, null, null);
                 settings.UserAccountCredentials = UserAccountCredentials.FromBramemexTokens(account.Email,
                     new BramemexTokens(signedIn.Token, signedIn.Csrf, signedIn.Tdi, false));
             });
-            host.Settings.Features["G2VBarsTreatment"] = true;
+            host.Auth.Store.NewAccount(false, "bob@elvera.test", "secret", "oauth");
             await host.StartAsync();
             Assert.Equal(AuthStatus.LoggedIn, host.App.AuthManager.AuthStatus);
 
@@ -86,6 +91,8 @@ namespace Elvera.Tests.DesktopMain
                 OverlayModeContext Context() => host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
                 DesktopAppHost.WaitFor(() => Context() != null && host.Checking.ReceivedOf("submit_ot").Any(), "attached and checked");
                 Assert.True(host.App.VBars.AreVBarsAllowedInCurrentContext);
+                var info = Context().ElementFocusInfo.Info;
+                Assert.Equal(13d, host.App.VBarsConfiguration.VBarWidth(info.DewebviewfiedExecutableName, info.Domain));
 
                 // The sideline's card asks for the rewrite of its sentence; the checking service offers one.
                 var sidelines = Context().SidelinesController;
@@ -101,6 +108,16 @@ namespace Elvera.Tests.DesktopMain
 
                 Assert.True(await sidelines.ApplySidelineText(Tuple.Create(offered[0].Rewrite, sentence)));
                 Assert.Equal("We met. It was just late.", field.Text);
+
+                // The user signs out, and another, whom the experiment service gives no sidelines,
+                // signs in: none beside the field.
+                new IconMenu(host.App, () => { }).Items.Single(item => item.Title() == "Sign out").Click();
+                DesktopAppHost.WaitFor(() => host.App.AuthManager.AuthStatus == AuthStatus.Anonymous, "signed out");
+                await host.SignInThroughTheBrowserAsync("bob@elvera.test");
+                var before = Context();
+                UiDesktop.Focus(field);
+                DesktopAppHost.WaitFor(() => Context() != null && Context() != before, "attached again");
+                Assert.False(host.App.VBars.AreVBarsAllowedInCurrentContext);
             }
             finally
             {
