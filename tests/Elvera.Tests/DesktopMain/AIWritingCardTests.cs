@@ -28,7 +28,7 @@ namespace Elvera.Tests.DesktopMain
             var field = _host.AddField(text);
             field.Select(selectionStart, selectionLength);
             UiDesktop.Focus(field);
-            DesktopAppHost.WaitFor(() => _host.Context?.ActiveCheckingContext.SessionContext.IsSome == true
+            _host.WaitFor(() => _host.Context?.ActiveCheckingContext.SessionContext.IsSome == true
                 && (text.Length == 0 || _host.Checking.ReceivedOf("submit_ot").Any()), "the field's checking started");
 
             // The G button's AI writing button; the user waits until the card shows what the session offers.
@@ -38,7 +38,7 @@ namespace Elvera.Tests.DesktopMain
             Assert.True(panel.IsOpen);
             Assert.Equal(AssistantPopupType.Cheetah, panel.PopupType);
             var card = Assert.IsType<CheetahAssistantCardViewModel>(panel.AssistantContent);
-            DesktopAppHost.WaitFor(() => card.HeaderContent.UsageViewModel.IsPromptsInfoVisible, "usage shown");
+            _host.WaitFor(() => card.HeaderContent.UsageViewModel.IsPromptsInfoVisible, "usage shown");
             return (card, field);
         }
 
@@ -56,35 +56,35 @@ namespace Elvera.Tests.DesktopMain
         {
             var (card, field) = await OpenCard("Thanks for the help. we're really glad it worked", 21, 27);
             Assert.Equal("we're really glad it worked", card.SelectedText);
-            DesktopAppHost.WaitFor(() => card.SuggestedActions.Any(), "the selection's actions");
+            _host.WaitFor(() => card.SuggestedActions.Any(), "the selection's actions");
 
             Send(card, "make it better");
-            DesktopAppHost.WaitFor(() => card.HasResult, "the text written");
+            _host.WaitFor(() => card.HasResult, "the text written");
             Assert.Equal("We're glad it worked.", card.ResultPreview);
             Assert.Equal("make it better", card.HeaderContent.Title);
-            DesktopAppHost.WaitFor(() => card.SuggestedActions.Any(action => action.Id == "formal"), "the result's actions");
+            _host.WaitFor(() => card.SuggestedActions.Any(action => action.Id == "formal"), "the result's actions");
 
             // An action suggested with the result writes on from it; rephrase asks for it again; back
             // returns to the text before.
             _host.Ui.Run(() => card.SuggestedActionCommand.Execute(card.SuggestedActions.Single(action => action.Id == "formal")));
-            DesktopAppHost.WaitFor(() => card.HasResult && card.ResultPreview == "We are glad it worked.", "the action's text");
-            DesktopAppHost.WaitFor(() => card.SuggestedActions.Any(), "the action's result's actions");
+            _host.WaitFor(() => card.HasResult && card.ResultPreview == "We are glad it worked.", "the action's text");
+            _host.WaitFor(() => card.SuggestedActions.Any(), "the action's result's actions");
             Assert.True(card.HeaderContent.IsBackButtonVisible);
             _host.Ui.Run(() => card.RephraseCommand.Execute(null));
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("cheetah:generate").Count(m => (string)m["prompt"]["value"] == "formal") == 2,
+            _host.WaitFor(() => _host.Checking.ReceivedOf("cheetah:generate").Count(m => (string)m["prompt"]["value"] == "formal") == 2,
                 "the action asked again");
-            DesktopAppHost.WaitFor(() => card.HasResult, "the action's text again");
+            _host.WaitFor(() => card.HasResult, "the action's text again");
             _host.Ui.Run(() => card.HeaderContent.BackButtonCommand.Execute(null));
             _host.Ui.Run(() => card.HeaderContent.BackButtonCommand.Execute(null));
             Assert.Equal("We're glad it worked.", card.ResultPreview);
             Assert.False(card.HeaderContent.IsBackButtonVisible);
 
             _host.Ui.Run(() => card.InsertGeneratedTextCommand.Execute(null));
-            DesktopAppHost.WaitFor(() => field.Text == "Thanks for the help. We're glad it worked.", "inserted");
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("cheetah:feedback").Any(m => (string)m["actionId"] == "insert"), "insert told");
+            _host.WaitFor(() => field.Text == "Thanks for the help. We're glad it worked.", "inserted");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("cheetah:feedback").Any(m => (string)m["actionId"] == "insert"), "insert told");
 
             _host.Ui.Run(() => card.StopGenerateTextCommand.Execute(null));
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("cheetah:interrupt").Any(), "stop sent");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("cheetah:interrupt").Any(), "stop sent");
 
             _host.Ui.Run(() => card.HeaderContent.CloseAssistantCommand.Execute(CheetahCloseAssistantTrigger.TriggeredByCloseAssitantButton));
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
@@ -97,7 +97,7 @@ namespace Elvera.Tests.DesktopMain
             var (card, _) = await OpenCard("", 0, 0);
 
             Send(card, "");
-            DesktopAppHost.WaitFor(() => card.ErrorMessage.Length > 0, "the error");
+            _host.WaitFor(() => card.ErrorMessage.Length > 0, "the error");
             Assert.Equal("Type what to write, or select the text to rewrite.", card.ErrorMessage);
             Assert.False(card.IsLoadState);
             Assert.False(card.HasResult);

@@ -35,7 +35,7 @@ namespace Elvera.Tests.DesktopMain
             await _host.StartAsync();
             var field = _host.AddField("I saw the the cat. It is is late.");
             UiDesktop.Focus(field);
-            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
+            _host.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
             var alerts = (FieldAlerts)_host.Context.Alerts;
             var handler = new AssistantFeedCardActionHandler(null, _host.App.FeedbackController,
                 _host.App.BusinessMetricTracker, new WebHelper(), alerts);
@@ -47,7 +47,7 @@ namespace Elvera.Tests.DesktopMain
 
             var first = alerts.AllRenderableAlerts.Single(alert => alert.Fields.HighlightText == "the the");
             Assert.True(_host.Ui.Run(() => handler.OnRemoveAlert(first.Id.Value)));
-            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 1, "one underline left");
+            _host.WaitFor(() => _host.Underlines().Count() == 1, "one underline left");
             Assert.Equal("is is", alerts.AllRenderableAlerts.Single().Fields.HighlightText);
             Assert.Equal("I saw the the cat. It is is late.", field.Text);
 

@@ -30,7 +30,7 @@ namespace Elvera.Tests.DesktopMain
             await _host.StartAsync();
             var field = _host.AddField("I saw the the cat. It is is late.");
             UiDesktop.Focus(field);
-            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
+            _host.WaitFor(() => _host.Underlines().Count() == 2, "two underlines");
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
 
             Assert.Equal(2, _host.Windows.FluidWindow.GButton.AlertCounts.Total);
@@ -45,22 +45,22 @@ namespace Elvera.Tests.DesktopMain
             Assert.Equal("the the", first.Fields.HighlightText);
             Assert.True(_host.Ui.Run(() => assistant.Controller.OnApplySuggestion(first.Id, 0)));
             Assert.Equal("I saw the cat. It is is late.", field.Text);
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"), "accepted");
 
             // The card view plays its transition and says when it is over; the next card shows.
             Assert.NotNull(revision.TransitionArgs);
             _host.Ui.Run(() => revision.TransitionArgs.TransitionOver?.Invoke());
-            DesktopAppHost.WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
+            _host.WaitFor(() => assistant.Controller.GetCurrentAlert().Exists(alert => alert.Fields.HighlightText == "is is"), "second card");
 
             _host.Ui.Run(assistant.Controller.OnDismissAlert);
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"), "dismissed");
             Assert.Equal("I saw the cat. It is is late.", field.Text);
 
             _host.Ui.Run(_host.App.OverlayModeController.OnAssistantHide);
             Assert.IsType<StateInline>(_host.App.OverlayModeController.CurrentState);
             Assert.False(panel.IsOpen);
             Assert.Null(panel.AssistantContent);
-            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 0, "no underlines left");
+            _host.WaitFor(() => _host.Underlines().Count() == 0, "no underlines left");
         }
     }
 }

@@ -124,10 +124,16 @@ namespace Elvera.Tests.DesktopMain
         }
 
         /// <summary>
-        /// Waits up to 20 s for condition. The app's view models change on its UI thread and on the
-        /// threads its events come on, so a read that meets a change is tried again.
+        /// Waits up to 20 s for condition, read on the app's UI thread between its work items, as its
+        /// windows read the view models.
         /// </summary>
-        public static void WaitFor(Func<bool> condition, string what = "")
+        public void WaitFor(Func<bool> condition, string what = "") => WaitUntil(() => Ui.Run(condition), what);
+
+        /// <summary>
+        /// Waits up to 20 s for condition. What the stand-ins and the app's other threads change can
+        /// change while it is read, so a read that meets a change is tried again.
+        /// </summary>
+        public static void WaitUntil(Func<bool> condition, string what = "")
         {
             bool Holds()
             {

@@ -62,7 +62,7 @@ namespace Elvera.Tests.DesktopMain
             await upgrade;
 
             var opened = Path.Combine(_host.DataFolder, "opened.txt");
-            DesktopAppHost.WaitFor(() => File.Exists(opened) && File.ReadAllText(opened).Contains("https://www.elvera.example/upgrade?source=gos"));
+            _host.WaitFor(() => File.Exists(opened) && File.ReadAllText(opened).Contains("https://www.elvera.example/upgrade?source=gos"));
             Assert.False(await premium.CheckIsPremiumUser());
         }
     }

@@ -38,8 +38,8 @@ namespace Elvera.Tests.DesktopMain
             await _host.StartAsync();
             var field = _host.AddField("I saw the the cat.");
             UiDesktop.Focus(field);
-            DesktopAppHost.WaitFor(() => Underline() != null);
-            DesktopAppHost.WaitFor(() => _host.Tracking.Received.Any(r => r.Path.EndsWith("/stats") && r.Query.Contains("WindowsExtension_Capi_Connect")),
+            _host.WaitFor(() => Underline() != null);
+            _host.WaitFor(() => _host.Tracking.Received.Any(r => r.Path.EndsWith("/stats") && r.Query.Contains("WindowsExtension_Capi_Connect")),
                 "the checking connection's metric");
 
             var card = OpenCard(Underline());
@@ -48,18 +48,18 @@ namespace Elvera.Tests.DesktopMain
 
             Assert.Equal("I saw the cat.", field.Text);
             Assert.False(_host.Windows.CardWindows.Last().IsShown);
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
+            _host.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "ACCEPTED"));
 
             field.Select(field.Text.Length, 0);
             field.Type(" It is is late.");
-            DesktopAppHost.WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
+            _host.WaitFor(() => Underline()?.Alert.Fields.HighlightText == "is is");
             var second = OpenCard(Underline());
             _host.Ui.Run(() => second.DismissCommand.Execute(null));
 
             Assert.False(_host.Windows.CardWindows.Last().IsShown);
             Assert.Null(Underline());
             Assert.Equal("I saw the cat. It is is late.", field.Text);
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
+            _host.WaitFor(() => _host.Checking.ReceivedOf("feedback").Any(f => (string)f["type"] == "IGNORE"));
         }
     }
 }

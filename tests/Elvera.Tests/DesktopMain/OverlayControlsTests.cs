@@ -28,7 +28,7 @@ namespace Elvera.Tests.DesktopMain
             await _host.StartAsync();
             var field = _host.AddField(text);
             UiDesktop.Focus(field);
-            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == underlines, underlines + " underlines");
+            _host.WaitFor(() => _host.Underlines().Count() == underlines, underlines + " underlines");
             return field;
         }
 
@@ -43,7 +43,7 @@ namespace Elvera.Tests.DesktopMain
 
             _host.Ui.Run(() => gButton.DisableCommand.Execute(null));
             Assert.IsType<StateDisable>(Mode);
-            DesktopAppHost.WaitFor(() => !_host.Underlines().Any(), "no underlines");
+            _host.WaitFor(() => !_host.Underlines().Any(), "no underlines");
 
             // The tone look (the tones' pictures need WPF, so the test sets it): still the G button.
             _host.Ui.Run(() =>
@@ -52,7 +52,7 @@ namespace Elvera.Tests.DesktopMain
                 gButton.ClickCommand.Execute(null);
             });
             Assert.IsType<StateInline>(Mode);
-            DesktopAppHost.WaitFor(() => _host.Underlines().Count() == 1, "the underline back");
+            _host.WaitFor(() => _host.Underlines().Count() == 1, "the underline back");
 
             _host.Ui.Run(() => gButton.ClickCommand.Execute(null));
             Assert.IsType<StateAssistant>(Mode);
@@ -107,11 +107,11 @@ namespace Elvera.Tests.DesktopMain
         public async Task TypedTriggerListsTheMatchingSnippetsAndThePickedOneIsInserted()
         {
             var field = await AttachAsync("Thanks for writing. Best regards from us.", 0);
-            DesktopAppHost.WaitFor(() => _host.Context?.SnippetManager.Find("").Count == 2, "the snippets list");
+            _host.WaitFor(() => _host.Context?.SnippetManager.Find("").Count == 2, "the snippets list");
 
             field.Select(field.Text.Length, 0);
             field.Type(" \\be");
-            DesktopAppHost.WaitFor(() => Mode is StateSnippet, "the snippets offered");
+            _host.WaitFor(() => Mode is StateSnippet, "the snippets offered");
             var snippets = Assert.IsType<SnippetsViewModel>(_host.App.AssistantWindowViewModel.AssistantContent);
             var best = Assert.Single(snippets.Snippets);
             Assert.Equal("Best", best.Name);
@@ -121,7 +121,7 @@ namespace Elvera.Tests.DesktopMain
             Assert.Equal("Thanks for writing. Best regards from us. Best regards from us.", field.Text);
             Assert.IsType<StateInline>(Mode);
             Assert.False(_host.App.AssistantWindowViewModel.IsOpen);
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("feedback")
+            _host.WaitFor(() => _host.Checking.ReceivedOf("feedback")
                 .Any(f => (string)f["type"] == "SNIPPET_ACCEPTED" && (string)f["snippetId"] == best.Id), "accepted");
         }
     }

@@ -51,8 +51,8 @@ namespace Elvera.Tests.DesktopMain
             _field = _host.AddField("i saw the the cat");
             _field.Select(_field.Text.Length, 0);
             UiDesktop.Focus(_field);
-            DesktopAppHost.WaitFor(() => _host.App.OverlayModeController.Context.IsSome, "attached");
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Any(), "text sent");
+            _host.WaitFor(() => _host.App.OverlayModeController.Context.IsSome, "attached");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Any(), "text sent");
             return _host.App.OverlayModeController.Context.IfNoneUnsafe(() => null);
         }
 
@@ -63,9 +63,9 @@ namespace Elvera.Tests.DesktopMain
         {
             var context = await AttachAsync();
             _field.Type(".");
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Count == 2, "first key sent");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("submit_ot").Count == 2, "first key sent");
             _field.Type(" ");
-            DesktopAppHost.WaitFor(() => Hint(context)?.IsHintVisible == true, "hint");
+            _host.WaitFor(() => Hint(context)?.IsHintVisible == true, "hint");
             return Hint(context);
         }
 
@@ -85,12 +85,12 @@ namespace Elvera.Tests.DesktopMain
         {
             _host.Settings.Features["IsTouchTypistAccessibilityExperienceEnabled"] = true;
             var hint = await TypeUntilTheHintShowsAsync();
-            DesktopAppHost.WaitFor(() => hint.NumberOfFixes == 2u, "the stand-in's two fixes");
+            _host.WaitFor(() => hint.NumberOfFixes == 2u, "the stand-in's two fixes");
             Assert.Single(_host.Checking.ReceivedOf("touch_typist:trigger"));
 
             // Cancelled in the review: nothing applied, the hint and its hotkey stay.
             Assert.True(PressApplyKey());
-            DesktopAppHost.WaitFor(() => _host.Windows.TwoStageReview.Shown.Count == 1, "the review shown");
+            _host.WaitFor(() => _host.Windows.TwoStageReview.Shown.Count == 1, "the review shown");
             // The trigger's range is the paragraph as the facade last saw it, with or without the keys just typed.
             var shown = _host.Windows.TwoStageReview.Shown.Single();
             Assert.Equal("i saw the the cat. ", shown.Paragraph);
@@ -100,9 +100,9 @@ namespace Elvera.Tests.DesktopMain
 
             _host.Windows.TwoStageReview.Accept = true;
             Assert.True(PressApplyKey());
-            DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
+            _host.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Equal(2, _host.Windows.TwoStageReview.Shown.Count);
-            DesktopAppHost.WaitFor(() => _host.Checking.ReceivedOf("touch_typist:apply").Any(), "apply reported");
+            _host.WaitFor(() => _host.Checking.ReceivedOf("touch_typist:apply").Any(), "apply reported");
             Assert.False(PressApplyKey());
         }
 
@@ -114,7 +114,7 @@ namespace Elvera.Tests.DesktopMain
             // With Ctrl held it is another key, which the field's app gets.
             Assert.False(PressApplyKey(Keys.ControlKey));
             Assert.True(PressApplyKey());
-            DesktopAppHost.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
+            _host.WaitFor(() => _field.Text == "I saw the cat. ", "rewrite applied");
             Assert.Empty(_host.Windows.TwoStageReview.Shown);
         }
 
@@ -125,7 +125,7 @@ namespace Elvera.Tests.DesktopMain
             var editor = new EditFieldEditor(context.EditFieldController);
             var revision = context.EditFieldController.Text.CurrentText.Revision;
             _field.Type(".");
-            DesktopAppHost.WaitFor(() => context.EditFieldController.Text.CurrentText.Revision != revision, "typed");
+            _host.WaitFor(() => context.EditFieldController.Text.CurrentText.Revision != revision, "typed");
 
             var result = await editor.ReplaceTextRange("I", revision, new Range(0, 1), ApplyChangesSource.TouchTypistHotkey);
 

@@ -50,7 +50,7 @@ namespace Elvera.Tests.DesktopMain
             File.Copy("/bin/sleep", file);
             var process = Process.Start(new ProcessStartInfo(file, "60") { UseShellExecute = false });
             // Until the new process has run its program, it goes by its parent's name.
-            DesktopAppHost.WaitFor(() =>
+            DesktopAppHost.WaitUntil(() =>
             {
                 using var started = Process.GetProcessById(process.Id);
                 return started.ProcessName == name;
@@ -89,7 +89,7 @@ namespace Elvera.Tests.DesktopMain
             {
                 UiDesktop.Focus(field);
                 OverlayModeContext Context() => host.App.OverlayModeController.Context.IfNoneUnsafe((OverlayModeContext)null);
-                DesktopAppHost.WaitFor(() => Context() != null && host.Checking.ReceivedOf("submit_ot").Any(), "attached and checked");
+                host.WaitFor(() => Context() != null && host.Checking.ReceivedOf("submit_ot").Any(), "attached and checked");
                 Assert.True(host.App.VBars.AreVBarsAllowedInCurrentContext);
                 var info = Context().ElementFocusInfo.Info;
                 Assert.Equal(13d, host.App.VBarsConfiguration.VBarWidth(info.DewebviewfiedExecutableName, info.Domain));
@@ -99,24 +99,24 @@ namespace Elvera.Tests.DesktopMain
                 var offered = new List<RewriteResult>();
                 using var subscription = sidelines.MessageRewriteResultReceived.Subscribe(offered.Add);
                 var sentence = new Range(0, 14);
-                sidelines.SendInvokeRewriteCommand(new InvokeRewrite("bar-1", new RewriteKindRephrase(), new Dictionary<string, JsonValue>(),
+                host.Ui.Run(() => sidelines.SendInvokeRewriteCommand(new InvokeRewrite("bar-1", new RewriteKindRephrase(), new Dictionary<string, JsonValue>(),
                     new ScopeSessionText { Range_Optional = new Range_ { Start = sentence.Start, End = sentence.End } },
-                    new Dictionary<string, JsonValue>(), null));
-                DesktopAppHost.WaitFor(() => offered.Count == 1, "rewrite offered");
+                    new Dictionary<string, JsonValue>(), null)));
+                host.WaitFor(() => offered.Count == 1, "rewrite offered");
                 Assert.Equal(("bar-1", "We met.", ResultKind.Final), (offered[0].CorrelationId, offered[0].Rewrite, offered[0].Kind));
                 Assert.Equal(RewritePromptType.Rephrase, RewritePromptTypeExtensions.FromBackendResponse(offered[0]));
 
-                Assert.True(await sidelines.ApplySidelineText(Tuple.Create(offered[0].Rewrite, sentence)));
+                Assert.True(await host.Ui.Run(() => sidelines.ApplySidelineText(Tuple.Create(offered[0].Rewrite, sentence))));
                 Assert.Equal("We met. It was just late.", field.Text);
 
                 // The user signs out, and another, whom the experiment service gives no sidelines,
                 // signs in: none beside the field.
-                new IconMenu(host.App, () => { }).Items.Single(item => item.Title() == "Sign out").Click();
-                DesktopAppHost.WaitFor(() => host.App.AuthManager.AuthStatus == AuthStatus.Anonymous, "signed out");
+                host.Ui.Run(new IconMenu(host.App, () => { }).Items.Single(item => item.Title() == "Sign out").Click);
+                host.WaitFor(() => host.App.AuthManager.AuthStatus == AuthStatus.Anonymous, "signed out");
                 await host.SignInThroughTheBrowserAsync("bob@elvera.test");
                 var before = Context();
                 UiDesktop.Focus(field);
-                DesktopAppHost.WaitFor(() => Context() != null && Context() != before, "attached again");
+                host.WaitFor(() => Context() != null && Context() != before, "attached again");
                 Assert.False(host.App.VBars.AreVBarsAllowedInCurrentContext);
             }
             finally
