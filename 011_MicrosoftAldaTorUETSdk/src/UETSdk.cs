@@ -38,6 +38,7 @@ namespace Microsoft.AldaTor.UETSdk
             }
             
             Marshal.ThrowExceptionForHR(NativeMethods.TrackGoal(_uetSdk, action, label, category, revenue, currencyCode));
+            GC.KeepAlive(this);
         }
 
         static class NativeMethods
