@@ -29,6 +29,13 @@ namespace Elvera.SDUI.Core
             Root value,
             JsonSerializerOptions options)
         {
+            // Subclasses carry their own members, so they are written by their runtime type.
+            if (value != null && value.GetType() != typeof(Root))
+            {
+                JsonSerializer.Serialize(writer, value, value.GetType(), options);
+                return;
+            }
+
             // A null Value is written as JSON null.
             JsonSerializer.Serialize(
                 writer,
