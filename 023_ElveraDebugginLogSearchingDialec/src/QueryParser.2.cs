@@ -67,7 +67,7 @@ namespace Elvera.Debuggin.LogSearchingDialect
             pConditionRef.contents = or;
             pSelector = Primitives.pipe2(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":view"), CharParsers.spaces<Unit>()), regexBetweenSlashes), Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), stringBetweenQuotes), FuncConvert.FromFunc<Regex, string, Query.Selector>((key, value) => Query.Selector.NewLogFilter(key, value)));
             // The view clause is optional; without it the selector is None.
-            query = Primitives.pipe2(pCondition, Primitives.opt(Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), pSelector)), FuncConvert.FromFunc<Query.Condition, FSharpOption<Query.Selector>, Query.SearchQuery>((condition, selector) => Query.SearchQuery.NewQuery(condition, selector)));
+            query = Primitives.pipe2(Primitives.op_DotGreaterGreater(pCondition, CharParsers.spaces<Unit>()), Primitives.opt(pSelector), FuncConvert.FromFunc<Query.Condition, FSharpOption<Query.Selector>, Query.SearchQuery>((condition, selector) => Query.SearchQuery.NewQuery(condition, selector)));
         }
     }
 }
