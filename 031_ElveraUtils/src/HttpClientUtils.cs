@@ -29,13 +29,14 @@ namespace Elvera.Utils
         using (HttpClient client = new HttpClient())
         {
           HttpResponseMessage httpResponse = await client.GetAsync(downloadLink);
+          httpResponse.EnsureSuccessStatusCode();
 
           // Missing parent directories are created before the file is opened.
           Directory.CreateDirectory(Path.GetDirectoryName(savePath) ?? string.Empty);
           // FileMode.Create replaces an existing file at savePath.
           using (FileStream fs = new FileStream(savePath, FileMode.Create))
           {
-            // The response body is written whatever its status code.
+            // The response body is written only for a success status code.
             await httpResponse.Content.CopyToAsync(fs);
           }
 
