@@ -31,10 +31,10 @@ public class AccessibleChildrenProvider: IAccessibleChildrenProvider
             return System.Array.Empty<IAccessible2>();
         }
 
-        // Children that are plain child ids or lack IAccessible2 come back as null after the Cast,
-        // not as exceptions.
+        // Children that are plain child ids or lack IAccessible2 are dropped by the OfType filter,
+        // not raised as exceptions.
         return _automationNative.AccessibleChildren(element, iChildStart: 0, count, out _)
-            .Cast<IAccessible2>()
+            .OfType<IAccessible2>()
             .ToArray();
     }
 }
