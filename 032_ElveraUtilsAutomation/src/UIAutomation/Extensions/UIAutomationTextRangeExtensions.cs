@@ -84,10 +84,12 @@ namespace Elvera.Utils.Automation.UIAutomation.Extensions
         /// </returns>
         public static bool IntersectsWith(this IUIAutomationTextRange range1, IUIAutomationTextRange range2)
         {
-            // Only start endpoints are tested, in both directions, so ranges whose starts coincide
-            // are not reported as intersecting by this check.
+            // Only start endpoints are tested, in both directions, and ranges whose starts coincide
+            // are reported as intersecting.
             return IsEndpointInRange(range1, TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start, range2) ||
-                   IsEndpointInRange(range2, TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start, range1);
+                   IsEndpointInRange(range2, TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start, range1) ||
+                   range1.CompareEndpoints(TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start, range2,
+                       TextPatternRangeEndpoint.TextPatternRangeEndpoint_Start) == 0;
         }
 
         private static bool IsEndpointInRange(IUIAutomationTextRange source,
