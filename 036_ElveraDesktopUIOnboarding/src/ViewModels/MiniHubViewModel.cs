@@ -168,8 +168,8 @@ namespace Elvera.Desktop.UI.Onboarding.ViewModels
             && !IsEnterpriseSignedOutStateEnabled;
 
         /// <summary>
-        /// Needs both the feature flag and sign-in. Only feature changes raise a notification for
-        /// it.
+        /// Needs both the feature flag and sign-in. Feature changes and identity changes raise a
+        /// notification for it.
         /// </summary>
         public bool ActivateGhostProtocol => _featureAvailabilityProvider.IsGhostProtocolEnabled && IsUserSignedIn;
 
@@ -307,6 +307,7 @@ namespace Elvera.Desktop.UI.Onboarding.ViewModels
             NotifyPropertyChanged(nameof(MiniHubDescription));
             NotifyPropertyChanged(nameof(MiniHubHeaderRow1));
             NotifyPropertyChanged(nameof(MiniHubHeaderRow2));
+            NotifyPropertyChanged(nameof(ActivateGhostProtocol));
             UpdateEntitlement(true);
         }
 
