@@ -25,8 +25,7 @@ namespace Elvera.Desktop.UI.Onboarding.WebOnboarding
                 .BiIter(
                     (inMessage) =>
                     {
-                        // A parsed message type with no case here throws instead of being silently
-                        // ignored.
+                        // A parsed message type with no case here is ignored.
                         switch (inMessage)
                         {
                             case InMessage.ReadyMessage readyMessage:
@@ -48,8 +47,7 @@ namespace Elvera.Desktop.UI.Onboarding.WebOnboarding
                                 break;
 
                             default:
-                                throw new System.ArgumentOutOfRangeException(inMessage.GetType().ToString(),
-                                    $"Unknown web onboarding incoming message");
+                                break;
                         }
                     },
                     RaiseArgumentError);
