@@ -31,7 +31,7 @@ namespace Elvera.Common.Diagnostics.Formats
             // factory targets the same path.
             var fileName = _appStartTime.ToString("yyyy-MM-dd-hh-mm-ss") + extension;
 
-            return new BufferedStream(File.OpenWrite(Path.Combine(measurementDirectory, fileName)), 4096);
+            return new BufferedStream(File.Create(Path.Combine(measurementDirectory, fileName)), 4096);
         }
     }
 }
