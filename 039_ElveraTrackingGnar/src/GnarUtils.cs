@@ -6,8 +6,8 @@ namespace Elvera.Tracking.Gnar
     {
         public static long dateTimeToEpochMillis(DateTime d)
         {
-            // Kind is ignored, so a local time is measured as if UTC.
-            var ts = d - new DateTime(1970,1,1);
+            // A local time is converted to UTC before it is measured.
+            var ts = (d.Kind == DateTimeKind.Local ? d.ToUniversalTime() : d) - new DateTime(1970,1,1);
             return (long) ts.TotalMilliseconds;
         }
     }
