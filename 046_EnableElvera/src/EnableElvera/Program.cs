@@ -273,13 +273,21 @@ namespace EnableElvera
                 // below.
                 TryHardDisable(new[] { "Word", "Outlook" }, Enumerable.Range(1, 11).ToArray(), "Elvera", new[] { "mscoree.dll" });
 
-                // Any exception in these steps ends the run. Later versions and the LoadBehavior
-                // steps are then skipped, and the log so far is returned.
+                // Any exception in the DisabledItems steps ends the run. Later versions and the
+                // LoadBehavior steps are then skipped, and the log so far is returned. HKLM
+                // ClickToRun keys that cannot be removed, for example without admin rights, are
+                // skipped.
                 for (var i = 12; i <= 16; ++i)
                 {
                     EnableHardDisabled(i.ToString(CultureInfo.InvariantCulture) + ".0", "Word");
                     EnableHardDisabled(i.ToString(CultureInfo.InvariantCulture) + ".0", "Outlook");
-                    RemoveClickToRunRegKeys(i.ToString(CultureInfo.InvariantCulture) + ".0", new[] { "Word", "Outlook" });
+                    try
+                    {
+                        RemoveClickToRunRegKeys(i.ToString(CultureInfo.InvariantCulture) + ".0", new[] { "Word", "Outlook" });
+                    }
+                    catch
+                    {
+                    }
                 }
 
                 // 3 makes the add-in load at startup; 0 leaves it unloaded.
