@@ -16,7 +16,7 @@ namespace Elvera.AddIn.Connect
         /// </summary>
         private static readonly Lazy<AppSettings> Instance = new Lazy<AppSettings>(() => new AppSettings());
 
-        private readonly ILoggerEx log = Logging.GetLogger<AppSettings>();
+        private readonly ILoggerEx log = global::Elvera.Logging.Logging.GetLogger<AppSettings>();
 
         private readonly Configuration appConfig;
         private readonly Configuration userAppConfig;
