@@ -34,7 +34,7 @@ namespace Elvera.AddIn.Connect {
 				var viewModel = AddInApplication.GetRibbonViewModel(control);
 
 				try {
-					return viewModel != null && viewModel.CheckingEnabled && viewModel.CheckingSettings.IsFilterEnabled(checkingFilter);
+					return viewModel != null && viewModel.CheckingEnabled;
 				} catch (Exception e) {
 					log.Error($"Couldn't get 'pressed' for checkbox. {nameof(checkingFilter)} == {checkingFilter}", e);
 					return false;
