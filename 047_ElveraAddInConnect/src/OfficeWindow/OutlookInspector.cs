@@ -16,7 +16,7 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 	{
 		private readonly ILoggerEx log = Logging.Logging.GetLogger<OutlookInspector>();
 		private readonly NetOffice.OutlookApi.Inspector inspector;
-		private static NetOffice.WordApi.Application hostApplication;
+		private NetOffice.WordApi.Application hostApplication;
 		private readonly IDocumentEventsHandler documentEventsHandlerProcessor;
 		private _Inspector inspectorInternal;
 
@@ -29,10 +29,9 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 			this.inspectorInternal = inspector;
 			this.inspector = new NetOffice.OutlookApi.Inspector(inspector);
 			this.documentEventsHandlerProcessor = documentEventsHandlerProcessor;
-			NetOffice.WordApi.Application newApplication = this.Document.Application;
-			if (newApplication != hostApplication)
+			hostApplication = this.Document?.Application;
+			if (hostApplication != null)
 			{
-				hostApplication = newApplication;
 				hostApplication.WindowSelectionChangeEvent += this.HostApplicationWindowSelectionChangeEvent;
 				hostApplication.WindowBeforeRightClickEvent += this.HostApplicationWindowBeforeRightClickEvent;
 			}
@@ -61,7 +60,7 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 
 		private void HostApplicationWindowBeforeRightClickEvent(Selection Sel, ref bool Cancel)
 		{
-			if (this.Document != null)
+			if (this.IsOwnSelection(Sel))
 			{
 				this.documentEventsHandlerProcessor.WordWindowBeforeRightClick(Sel, ref Cancel);
 			}
@@ -69,10 +68,16 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 
 		private void HostApplicationWindowSelectionChangeEvent(Selection selection)
 		{
-			if (this.Document != null)
+			if (this.IsOwnSelection(selection))
 			{
 				this.documentEventsHandlerProcessor.WordWindowSelectionChange(selection);
 			}
+		}
+
+		private bool IsOwnSelection(Selection selection)
+		{
+			NetOffice.WordApi.Document doc = this.Document;
+			return doc != null && doc.EqualsOnServer(selection?.Document);
 		}
 
 		private void mailItem_CloseEvent(ref bool cancel)
@@ -211,8 +216,11 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 			this.log.Debug($"Dispose '{this.Id}'");
 			base.Dispose();
 
-			hostApplication.WindowSelectionChangeEvent -= this.HostApplicationWindowSelectionChangeEvent;
-			hostApplication.WindowBeforeRightClickEvent -= this.HostApplicationWindowBeforeRightClickEvent;
+			if (hostApplication != null)
+			{
+				hostApplication.WindowSelectionChangeEvent -= this.HostApplicationWindowSelectionChangeEvent;
+				hostApplication.WindowBeforeRightClickEvent -= this.HostApplicationWindowBeforeRightClickEvent;
+			}
 
 			if (this.mailItem != null)
 			{
