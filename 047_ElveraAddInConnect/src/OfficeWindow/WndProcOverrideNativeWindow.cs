@@ -16,6 +16,8 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 			this.AssignHandle(windowHwnd);
 		}
 		private readonly Subject<int> scrollPositionChanged = new Subject<int>();
+		private int lastPageSize;
+		private int lastScrollPosition;
 		public IObservable<ScrollPositionChangedArgs> ScrollPositionChanged => this
 			.scrollPositionChanged
 			.Buffer(2, 2) // {pageSize, scroll}, {pageSize, scroll}
@@ -36,12 +38,18 @@ namespace Elvera.AddIn.Connect.OfficeWindow
 					var scrollInfo = (WinApiStatics.SCROLLINFO)Marshal.PtrToStructure(m.LParam, typeof(WinApiStatics.SCROLLINFO));
 					if ((scrollInfo.fMask & (uint)WinApiStatics.ScrollInfoMask.SIF_PAGE) == (uint)WinApiStatics.ScrollInfoMask.SIF_PAGE)
 					{
-						this.scrollPositionChanged.OnNext((int)scrollInfo.nPage);
+						this.lastPageSize = (int)scrollInfo.nPage;
 					}
 
 					if ((scrollInfo.fMask & (uint)WinApiStatics.ScrollInfoMask.SIF_POS) == (uint)WinApiStatics.ScrollInfoMask.SIF_POS)
 					{
-						this.scrollPositionChanged.OnNext(scrollInfo.nPos);
+						this.lastScrollPosition = scrollInfo.nPos;
+					}
+
+					if ((scrollInfo.fMask & ((uint)WinApiStatics.ScrollInfoMask.SIF_PAGE | (uint)WinApiStatics.ScrollInfoMask.SIF_POS)) != 0)
+					{
+						this.scrollPositionChanged.OnNext(this.lastPageSize);
+						this.scrollPositionChanged.OnNext(this.lastScrollPosition);
 					}
 					break;
 				case 0x0047:
