@@ -17,8 +17,8 @@ namespace Elvera.AddIn.Connect
         private readonly ILoggerEx log = Logging.Logging.GetLogger<OutlookInspector>();
         private readonly Inspector inspector;
         /// <summary>
-        /// The field is static, so one Word application subscription is shared by all inspectors,
-        /// and it is replaced only when a different application appears.
+        /// The field is static and holds the Word application last seen; every inspector with a
+        /// Word document subscribes its own handlers to it.
         /// </summary>
         private static Application word;
         private readonly MailItem mailItem;
@@ -39,8 +39,8 @@ namespace Elvera.AddIn.Connect
 
             Application application = ((_Document)Document)?.Application;
             // Selection and right-click events fire for every Word window, so each handler passes
-            // them on only while this inspector has a Word document.
-            if (application != null && application != word)
+            // them on only for this inspector's Word document.
+            if (application != null)
             {
                 word = application;
                 word.WindowSelectionChangeEvent += word_WindowSelectionChangeEvent;
@@ -79,7 +79,7 @@ namespace Elvera.AddIn.Connect
 
         private void word_WindowBeforeRightClickEvent(Selection Sel, ref bool Cancel)
         {
-            if (Document != null)
+            if (IsOwnSelection(Sel))
             {
                 documentEventsHandlerProcessor.WordWindowBeforeRightClick(Sel, ref Cancel);
             }
@@ -87,10 +87,17 @@ namespace Elvera.AddIn.Connect
 
         private void word_WindowSelectionChangeEvent(Selection Sel)
         {
-            if (Document != null)
+            if (IsOwnSelection(Sel))
             {
                 documentEventsHandlerProcessor.WordWindowSelectionChange(Sel);
             }
+        }
+
+        private bool IsOwnSelection(Selection sel)
+        {
+            Document document = Document;
+            return document != null && sel?.Document != null &&
+                   ReferenceEquals(sel.Document.UnderlyingObject, document.UnderlyingObject);
         }
 
         private void mailItem_CloseEvent(ref bool Cancel)
