@@ -201,7 +201,10 @@ namespace Elvera.AddIn.Model.AlertVisibility
     public IEnumerable<Unit> DoNextTaskYield()
     {
       if (isDisposed)
+      {
         yield return Unit.Default;
+        yield break;
+      }
       if (UpdateVisibleRangeBounds() != BoundsChangeResult.NoChange)
       {
         UpdateVisibleAlerts();
