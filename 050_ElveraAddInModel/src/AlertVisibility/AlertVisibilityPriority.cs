@@ -12,8 +12,8 @@ namespace Elvera.AddIn.Model.AlertVisibility
             
             // Same instance returns 0 first, so a focused alert equals itself.
             if (x == y) return 0;
-            if (IsFocused(x)) return -1;
-            if (IsFocused(y)) return 1;
+            if (IsFocused(x) && !IsFocused(y)) return -1;
+            if (IsFocused(y) && !IsFocused(x)) return 1;
             // Reversed subtraction puts the later start first: x at 10 and y at 25 gives 15, so y
             // sorts ahead.
             if (x.Context.TagStart != y.Context.TagStart) return y.Context.TagStart - x.Context.TagStart;
