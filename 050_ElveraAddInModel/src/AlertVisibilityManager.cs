@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Reactive;
+using System.Runtime.CompilerServices;
 using Elvera.AddIn.Interfaces;
 using Elvera.AddIn.Model.AlertPositionManager;
 using Elvera.AddIn.Model.SortedAlertCollections;
@@ -782,8 +783,8 @@ namespace Elvera.AddIn.Model
 
 		/// <summary>
 		/// SortedSet treats a comparison result of 0 as the same element. Two distinct alerts with
-		/// equal End, or with equal or both-null ranges, count as one entry, and the second Add
-		/// returns false.
+		/// equal End are ordered by identity; with equal or both-null ranges they count as one
+		/// entry, and the second Add returns false.
 		/// </summary>
 		private class ByEndComparer : IComparer<IAlert>
 		{
@@ -801,7 +802,8 @@ namespace Elvera.AddIn.Model
 					return 1;
 				try
 				{
-					return xRange.End - yRange.End;
+					var diff = xRange.End - yRange.End;
+					return diff != 0 ? diff : RuntimeHelpers.GetHashCode(x).CompareTo(RuntimeHelpers.GetHashCode(y));
 				}
 				catch
 				{
@@ -826,7 +828,8 @@ namespace Elvera.AddIn.Model
 					return 1;
 				try
 				{
-					return xRange.Start - yRange.Start;
+					var diff = xRange.Start - yRange.Start;
+					return diff != 0 ? diff : RuntimeHelpers.GetHashCode(x).CompareTo(RuntimeHelpers.GetHashCode(y));
 				}
 				catch
 				{
@@ -855,7 +858,8 @@ namespace Elvera.AddIn.Model
 					return -1;
 				try
 				{
-					return yRange.End - xRange.End;
+					var diff = yRange.End - xRange.End;
+					return diff != 0 ? diff : RuntimeHelpers.GetHashCode(x).CompareTo(RuntimeHelpers.GetHashCode(y));
 				}
 				catch
 				{
@@ -880,7 +884,8 @@ namespace Elvera.AddIn.Model
 					return 1;
 				try
 				{
-					return xRange.Start - yRange.Start;
+					var diff = xRange.Start - yRange.Start;
+					return diff != 0 ? diff : RuntimeHelpers.GetHashCode(x).CompareTo(RuntimeHelpers.GetHashCode(y));
 				}
 				catch
 				{
