@@ -157,7 +157,7 @@ namespace Elvera.AddIn.Model.DocumentStorage
         {
             using (var variables = doc.Variables)
             {
-                foreach (Variable v in variables)
+                foreach (Variable v in variables.Cast<Variable>().ToList())
                 {
                     if (IsStorageVariable(v.Name))
                     {
