@@ -282,7 +282,7 @@ namespace Elvera.AddIn.Model
             // With no common head the first unit is itself changed and is added here, because the
             // loop below only adds units after the starting node.
             var changed = prevUnchanged != null ? prevUnchanged : _units.First;
-            if (prevUnchanged == null && changed != null)
+            if (prevUnchanged == null && changed != null && changed != lastUnchanged)
             {
                 diff.AddUnit(changed.Value);
             }
