@@ -194,6 +194,7 @@ namespace Elvera.AddIn.Model
             if (isAlertTextChanged && !alert.IsUpdatable)
             {
                 if (alert.IsPlagiarism 
+                    && alert.Text.Length <= alert.OriginalText.Length
                     && alert.OriginalText.Substring(0, alert.Text.Length).EqualsToAlertText(alert.Text))
                 {
                     return true;
