@@ -33,7 +33,7 @@ namespace Elvera.AddIn.Model.MultiRangeAlerts
                 ? transformJson.alternatives.Value.Select(
                         a => a.operations
                             .TakeWhile(o => !(o is Api.Data.TransformJsonAlternativeOp.Retain retain && retain.attributes == null))
-                            .Sum(o => (o as Api.Data.TransformJsonAlternativeOp.Retain).retain))
+                            .Sum(o => (o is Api.Data.TransformJsonAlternativeOp.Retain retain) ? retain.retain : 0))
                     .Min()
                 : 0;
             // For each alternative, context length minus the retains and deletes up to and
