@@ -53,7 +53,8 @@ namespace Elvera.AddIn.Model.SortedAlertCollections
 			{
 				lock (this)
 				{
-					this.sortedByStart[index] = value;
+					this.RemoveMultirangeAlert(this.sortedByStart[index]);
+					this.InsertMultirangeAlert(value);
 				}
 			}
 		}
@@ -74,7 +75,7 @@ namespace Elvera.AddIn.Model.SortedAlertCollections
 				// by end from the start position on, so only alerts in both slices, those
 				// overlapping the range, are returned.
 				return this.sortedByStart.Take(this.sortedByStart.IndexByPosition(end))
-					.Intersect(this.sortedByEnd.Skip(this.sortedByEnd.IndexByPosition(start)));
+					.Intersect(this.sortedByEnd.Skip(this.sortedByEnd.IndexByPosition(start))).ToList();
 			}
 		}
 
