@@ -124,12 +124,12 @@ namespace Elvera.AddIn.Model.SortedAlertCollections
                 {
                     // The shift has to happen before base.Insert, while this[i] still refers to
                     // the items that will move.
+                    _indexCache.Add(alert.Id, index);
                     for (int i = index; i < this.Count; i++)
                     {
                         var ind = _indexCache[this[i].Id];
                         _indexCache[this[i].Id] = ind + 1;
                     }
-                    _indexCache.Add(alert.Id, index);
                     base.Insert(index, alert);
                 }
                 catch (Exception e)
@@ -155,9 +155,10 @@ namespace Elvera.AddIn.Model.SortedAlertCollections
                         var unitIndex = xNewAlert.Unit.Units.IndexOf(xNewAlert.Unit);
                         for (var index = 0; index < Count; index++)
                         {
-                            // The cast assumes every held item is an XAlert; otherwise the
-                            // exception is logged and nothing is inserted.
-                            var curAlert = (XAlert) this[index];
+                            // Held items that are not XAlert carry no unit and are skipped.
+                            var curAlert = this[index] as XAlert;
+                            if (curAlert == null)
+                                continue;
                             //if both alerts in same unit
                             if (curAlert.Unit == xNewAlert.Unit)
                             {
