@@ -598,7 +598,7 @@ namespace Elvera.AddIn.Model.Units
                                       && (!mr.Text.EqualsToAlertText(
                                               multirangeAlert.Context.ReplacedText
                                               ?? multirangeAlert.Context.Text)
-                                          || !this.IsRightCharChanged(mr, multirangeAlert.Context.RightCharAfterChange));
+                                          || this.IsRightCharChanged(mr, multirangeAlert.Context.RightCharAfterChange));
                 return FailIf(b, "updatable alert is modified in ignored state.");
             }
 
@@ -615,7 +615,7 @@ namespace Elvera.AddIn.Model.Units
                                         && (!mr.Text.EqualsToAlertText(
                                                 multirangeAlert.Context.ReplacedText
                                                 ?? multirangeAlert.Context.Text)
-                                            || !this.IsRightCharChanged(mr, multirangeAlert.Context.RightCharAfterChange));
+                                            || this.IsRightCharChanged(mr, multirangeAlert.Context.RightCharAfterChange));
                 return FailIf(b, "normal alert is modified in ignored state.");
             }
 
@@ -632,7 +632,7 @@ namespace Elvera.AddIn.Model.Units
                                                      && (!mr.Text.EqualsToAlertText(
                                                              multirangeAlert.Context.ReplacedText
                                                              ?? multirangeAlert.Context.Text)
-                                                         || !this.IsRightCharChanged(mr, multirangeAlert.Context.RightCharAfterChange));
+                                                         || this.IsRightCharChanged(mr, multirangeAlert.Context.RightCharAfterChange));
                 return FailIf(b, "subAlert is modified in ignored state.");
             }
 
@@ -1204,6 +1204,7 @@ namespace Elvera.AddIn.Model.Units
                         var prev = (XWordUnit)units.Prev(u);
                         this.DeleteUnit(u);
                         u = prev;
+                        continue;
                     }
                     else
                     {
@@ -1254,7 +1255,7 @@ namespace Elvera.AddIn.Model.Units
 
             for (; ; maxRangesCountAtOneTime--)
             {
-                if (!this.rangesToCheck.GetFirst(out var r) || maxRangesCountAtOneTime <= 0)
+                if (maxRangesCountAtOneTime <= 0 || !this.rangesToCheck.GetFirst(out var r))
                     return;
 
                 var s = r.Start;
