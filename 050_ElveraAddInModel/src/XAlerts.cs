@@ -646,7 +646,6 @@ namespace Elvera.AddIn.Model
 							{
 								// #33298: apply even to unknown words: mark them as fixed/completed so we dont send them to suggestions.
 								if (alert.IsUpdatable 
-									&& alert.AlertType != AlertType.UnknownWord
 									&& !string.IsNullOrEmpty(XAlertTag.GetReplacementRangeTextSafe(alert)))
 								{
 									CompleteAlert(alert);
