@@ -143,11 +143,11 @@ namespace Elvera.AddIn.Model
 		{
 			lock(checkTaskSyncObj)
 			{
-				// Start does nothing when the existing thread reports Running or Unstarted, so
+				// Start does nothing while the existing thread is alive and not cancelled, so
 				// repeated calls do not start a second loop.
 				if(checkThread != null)
 				{
-					if(checkThread.ThreadState == ThreadState.Running || checkThread.ThreadState == ThreadState.Unstarted)
+					if(checkThread.IsAlive && !cancellationTokenSource.IsCancellationRequested)
 					{
 						return;
 					}
@@ -490,6 +490,13 @@ namespace Elvera.AddIn.Model
 
 			log.Debug("Plagiarism submitted");
 
+			if(SpellcheckingSession.Value == null)
+			{
+				DequeueIfHead(diff);
+				IsChecking = checkingNotPlagiarism || diffsToSubmit.Count > 0;
+				return;
+			}
+
 			SpellcheckingSession.Value?.SubmitPlagiarism()
 				.StartAsTask(cancellationToken)
 				.ContinueWith<Task>(
@@ -506,7 +513,7 @@ namespace Elvera.AddIn.Model
 
 							plagiarismTask.Result.Finished.ContinueWith(x =>
 							{
-								if (x.IsCompleted)
+								if (x.Status == TaskStatus.RanToCompletion)
 								{
 									log.Debug("Plagiarism result received");
 									var finished = x.Result;
@@ -520,7 +527,7 @@ namespace Elvera.AddIn.Model
 							});
 
 							// Removes the diff only once the plagiarism request was accepted.
-							diffsToSubmit.TryDequeue(out diff);
+							DequeueIfHead(diff);
 
 							return plagiarismTask.Result.SubmitTask;
 						}
@@ -542,8 +549,9 @@ namespace Elvera.AddIn.Model
 			var submitTime = DateTime.Now;
 			var submitLength = diff.End - diff.Start;
 			// Revision 0 starts a new session, which replaces and disposes the old one. Later
-			// revisions reuse the current session.
-			var activeSession = revision == 0 ? InitSpellcheckingSession() : SpellcheckingSession.Value;
+			// revisions reuse the current session, or start one when a plagiarism check forced
+			// before any text took revision 0.
+			var activeSession = revision == 0 ? InitSpellcheckingSession() : SpellcheckingSession.Value ?? InitSpellcheckingSession();
 
 			var metric = roundtripMetrics.Start(revision);
 			activeSession.SubmitOT(diff.TextOperations)
@@ -567,11 +575,22 @@ namespace Elvera.AddIn.Model
 					// Completion is handled asynchronously, so the loop can submit the next diff
 					// before this revision's results are in.
 					submitResult.Finished.ContinueWith(x => FinishSubmit(x, submitResult, metric, submitSubscriptions, revision, submitTime, submitLength));
-					diffsToSubmit.TryDequeue(out diff);
+					DequeueIfHead(diff);
 					return submitResult.SubmitTask;
 				})
 				.Unwrap()
 				.Wait();
+		}
+
+		private void DequeueIfHead(XTextDiff diff)
+		{
+			lock(diffsToSubmitLock)
+			{
+				if(diffsToSubmit.TryPeek(out var head) && Equals(head, diff))
+				{
+					diffsToSubmit.TryDequeue(out _);
+				}
+			}
 		}
 
 		private IDisposable SubscribeToSubmitResult(int revision, IRoundtripMetricsMeasurable metric, SubmitResult submitResult) =>
@@ -586,7 +605,7 @@ namespace Elvera.AddIn.Model
 			// Clears IsChecking only when no more diffs are queued.
 			IsChecking = diffsToSubmit.Count > 0;
 			checkingNotPlagiarism = false;
-			if(x.IsCompleted)
+			if(x.Status == TaskStatus.RanToCompletion)
 			{
 				var finished = x.Result;
 				CheckingScore.Set(FSharp.fs(finished.Score).Map(score => (int) score));
@@ -599,7 +618,10 @@ namespace Elvera.AddIn.Model
 			var freeAlertsCount = alerts.Where(a => a.free).Count();
 
 			metric.FinishedReceivedFromCAPI(alertsCount, freeAlertsCount);
-			OnFinishedRevision(x.Result, revision, checkTime, alertsCount, submitLength);
+			if(x.Status == TaskStatus.RanToCompletion)
+			{
+				OnFinishedRevision(x.Result, revision, checkTime, alertsCount, submitLength);
+			}
 			submitSubscriptions.Dispose();
 
 			// When plagiarism is on, each finished text check queues a plagiarism check tied to
