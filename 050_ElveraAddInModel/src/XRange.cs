@@ -53,8 +53,7 @@ namespace Elvera.AddIn.Model
             {
                 try
                 {
-                    // If reading Text throws, the range is reported as not erased, unless
-                    // UpdatePos has already flagged it.
+                    // If reading Text throws, the range is reported as erased.
                     return _erased ||
                            _range == null ||
                            _range.Text == null;
@@ -62,7 +61,8 @@ namespace Elvera.AddIn.Model
                 catch (Exception ex)
                 {
                     Logger.Error(ex);
-                    return false;
+                    _erased = true;
+                    return true;
                 }            
             }
         }
