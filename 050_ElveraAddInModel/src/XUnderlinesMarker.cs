@@ -157,7 +157,7 @@ namespace Elvera.AddIn.Model
                     {
                         var prevAlert = alerts[prevAlertIndex];
                         var tagPrev = XAlertTag.GetTag(prevAlert.Context);
-                        if (tagPrev != null && tagPrev.AffectedZones != null)
+                        if (tagPrev != null && tagPrev.AffectedZones != null && tagPrev.AffectedZones.Count > 0)
                         {
                             nodeToStart = affectedZones.Find(tagPrev.AffectedZones[0]);
                         }
