@@ -206,12 +206,12 @@ namespace Elvera.AddIn.Model
             {
                 try
                 {
-                    // Every existing position moves up by one because the new unit takes position
-                    // 0.
+                    // The new unit is entered at -1, then every position moves up by one, so the
+                    // new unit takes position 0.
+                    indexCache.Add(p.Id, -1);
                     foreach (var pair in indexCache.Keys.ToArray())
                         ++indexCache[pair];
 
-                    indexCache.Add(p.Id, 0);
                     units.AddFirst(p);
                     RecheckNeeded = true;
                 }
@@ -229,8 +229,8 @@ namespace Elvera.AddIn.Model
                 try
                 {
                     var res = Find(p);
-                    InsertToIndexCache(res.Index, newUnit);
                     units.AddBefore(res.Node, newUnit);
+                    InsertToIndexCache(res.Index, newUnit);
                     RecheckNeeded = true;
                 }
                 catch (Exception ex)
@@ -249,8 +249,8 @@ namespace Elvera.AddIn.Model
                     var res = Find(p);
                     // The new unit goes one slot after p. If p is at 2, the new unit gets 3 and
                     // the old positions 3 and above move up by one.
-                    InsertToIndexCache(res.Index + 1, newUnit);
                     units.AddAfter(res.Node, newUnit);
+                    InsertToIndexCache(res.Index + 1, newUnit);
                     RecheckNeeded = true;
                 }
                 catch (Exception ex)
@@ -404,6 +404,9 @@ namespace Elvera.AddIn.Model
                 var node = units.Find(unitToReplace);
                 units.AddAfter(node, replacement);
                 units.Remove(node);
+                int index = indexCache[unitToReplace.Id];
+                indexCache.Remove(unitToReplace.Id);
+                indexCache[replacement.Id] = index;
             }
         }
 
