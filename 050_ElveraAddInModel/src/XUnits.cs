@@ -247,6 +247,7 @@ namespace Elvera.AddIn.Model
 			if (isAlertTextChanged && !alert.IsUpdatable)
 			{
 				if (!alert.IsPlagiarism ||
+				    ((IMultirangeAlert)alert).Context.Text.Length > ((IMultirangeAlert)alert).Context.OriginalText.Length ||
 				    !((IMultirangeAlert)alert).Context.OriginalText.Substring(0, ((IMultirangeAlert)alert).Context.Text.Length).EqualsToAlertText(((IMultirangeAlert)alert).Context.Text))
 				{
 					Logger.Warn("ALERT UNIT NOT FOUND for #" + alert.AlertId + ": Document text doesn't match alert text");
@@ -381,9 +382,12 @@ namespace Elvera.AddIn.Model
 		/// </summary>
 		public void Invalidate()
 		{
-			// This is null when nothing changed since the last sent revision.
-			CurrentTextOperations = GetXTextDiff(this, CurrentCheckRevision)?.TextOperations;
-			currentUnitsSynced = Copy();
+			lock (this)
+			{
+				// This is null when nothing changed since the last sent revision.
+				CurrentTextOperations = GetXTextDiff(this, CurrentCheckRevision)?.TextOperations;
+				currentUnitsSynced = Copy();
+			}
 		}
 
 		public int GetMultirangeAlertGlobalStart(IMultirangeAlert ma)
