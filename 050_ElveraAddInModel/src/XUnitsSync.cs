@@ -986,6 +986,7 @@ namespace Elvera.AddIn.Model
 						XWordUnit prev = (XWordUnit) this._units.Prev(fromU);
 						this.DeleteUnit(fromU);
 						fromU = prev;
+						continue;
 					}
 					else
 					{
@@ -1030,7 +1031,7 @@ namespace Elvera.AddIn.Model
 			XRange range = null;
 			// At most three ranges are handled per call, which keeps each tick short. A collapsed
 			// range, meaning a caret, updates a single position. Otherwise both ends are updated.
-			for (int i = 3; this._rangesToCheck.GetFirst(out range) && i > 0; i--)
+			for (int i = 3; i > 0 && this._rangesToCheck.GetFirst(out range); i--)
 			{
 				int start = range.Start;
 				int end = range.End;
