@@ -29,6 +29,8 @@ namespace Elvera.AddIn.Model.UE.View
         
         private readonly Subject<int> scrollPositionChanged = new Subject<int>();
         private readonly Subject<Unit> windowPositionChanged = new Subject<Unit>();
+        private int lastPage;
+        private int lastPos;
 
         /// <summary>
         /// Initializes a new instance of the WndProcOverrideNativeWindow class.
@@ -53,12 +55,18 @@ namespace Elvera.AddIn.Model.UE.View
                 // Page must be pushed before position, since the pair is read as (page, position).
                 if ((scrollinfo.fMask & SIF_PAGE) == SIF_PAGE)
                 {
-                    scrollPositionChanged.OnNext((int)scrollinfo.nPage);
+                    lastPage = (int)scrollinfo.nPage;
                 }
 
                 if ((scrollinfo.fMask & SIF_POS) == SIF_POS)
                 {
-                    scrollPositionChanged.OnNext(scrollinfo.nPos);
+                    lastPos = scrollinfo.nPos;
+                }
+
+                if ((scrollinfo.fMask & (SIF_PAGE | SIF_POS)) != 0)
+                {
+                    scrollPositionChanged.OnNext(lastPage);
+                    scrollPositionChanged.OnNext(lastPos);
                 }
             }
 
