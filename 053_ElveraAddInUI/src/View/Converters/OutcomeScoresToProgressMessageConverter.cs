@@ -21,8 +21,8 @@ namespace Elvera.AddIn.UI.View.Converters
             {
                 return String.Empty;
             }
-            var useCustomMessage = (bool)values[2];
-            var customMessage = useCustomMessage ? values[3]?.ToString() : null;
+            var useCustomMessage = values.Length > 2 && values[2] is bool useCustom && useCustom;
+            var customMessage = useCustomMessage && values.Length > 3 ? values[3]?.ToString() : null;
             if (originalScores == null && useCustomMessage && converter.UseCustomMessage)
             {
                 return customMessage;
