@@ -190,10 +190,18 @@ namespace Elvera.AddIn.UI.View.Ribbon
             log.Debug("Downloading resource from url: " + uri.AbsoluteUri);
             var image = new BitmapImage();
 
+            if (imageDownloads.TryGetValue(uri, out var pending))
+            {
+                pending.DownloadFailed += (sender, args) => callbackResourceFailed?.Invoke(args.ErrorException);
+                pending.DownloadCompleted += (sender, args) => Down((ImageSource) sender);
+                return;
+            }
+
             if (imageDownloads.TryAdd(uri, image))
             {
                 image.DownloadFailed += (sender, args) =>
                 {
+                    imageDownloads.TryRemove(uri, out _);
                     callbackResourceFailed?.Invoke(args.ErrorException);
                     log.ErrorException("Downloading resource from url: " + uri.AbsoluteUri + ". Fail", args.ErrorException);
                 };
