@@ -64,9 +64,12 @@ namespace Elvera.AddIn.UI.View.ViewsNew
                     .Where(x => x != null)
                     .ObserveOn(dispatcherScheduler)
                     .Select(x =>
-                        proofitViewModel.IsPlaceOrderInProgress
+                        !proofitViewModel.IsPlaceOrderInProgress
                             ? Observable.Return(x) :
-                            proofitViewModel.PlaceOrder.IsExecuting.FirstAsync(y => !y).Select(_ => x))
+                            proofitViewModel
+                                .WhenAny(v => v.IsPlaceOrderInProgress, v => v.GetValue())
+                                .FirstAsync(y => !y)
+                                .Select(_ => x))
                     .Switch()
                     .ObserveOn(dispatcherScheduler)
                     .Subscribe(
