@@ -136,7 +136,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 }
                 else if (a != null && a.Labels.Any())
                 {
-                    (suggestedReplacement, replacements) = AdaptVariants(a.Labels.First(), alert);
+                    (suggestedReplacement, replacements) = AdaptVariants(a.Labels.First(), a);
                 }
                 return (suggestedReplacement: suggestedReplacement, replacements: replacements);
             });
