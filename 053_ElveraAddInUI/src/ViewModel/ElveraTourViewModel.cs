@@ -88,7 +88,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 });
 
             this.WhenAnyValue(x => x.VerticalOffset)
-                .Where(_ => !this.IsChangingIndex)
+                .Where(_ => !this.IsChangingIndex && this.ViewportHeight > 0)
                 .Select(x => (int)(x / ((double)this.ViewportHeight)))
                 .DistinctUntilChanged()
                 .Subscribe(x =>
