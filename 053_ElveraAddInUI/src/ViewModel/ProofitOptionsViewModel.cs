@@ -50,8 +50,8 @@ namespace Elvera.AddIn.UI.ViewModel
         {
             NativeLanguage = userInputs.NativeLanguage?.Value;
             Dialect = userInputs.Dialect?.Value;
-            QuotationType = userInputs.QuotationType?.Value;
-            SpaceType = userInputs.SpaceType?.Value;
+            this.RaiseAndSetIfChanged(ref quotationType, userInputs.QuotationType?.Value, nameof(QuotationType));
+            this.RaiseAndSetIfChanged(ref spaceType, userInputs.SpaceType?.Value, nameof(SpaceType));
         }
 
         public UserInputs ToData() => new UserInputs(NativeLanguage.ToFSharpOption(), Dialect.ToFSharpOption(), QuotationType.ToFSharpOption(), SpaceType.ToFSharpOption());
