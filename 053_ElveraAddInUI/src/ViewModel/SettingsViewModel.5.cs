@@ -135,12 +135,17 @@ namespace Elvera.AddIn.UI.ViewModel
 
             this.addInApplication.SetUserCredentials(null);
 
-            if (!string.IsNullOrEmpty(authToken))
+            try
             {
-                await this.authApiClient.FlatLogOut(authToken, csrfToken, tdiToken);
+                if (!string.IsNullOrEmpty(authToken))
+                {
+                    await this.authApiClient.FlatLogOut(authToken, csrfToken, tdiToken);
+                }
             }
-
-            await this.userSettings.Save();
+            finally
+            {
+                await this.userSettings.Save();
+            }
         }
 
         private async Task NavigateToUpgradePageHandler(object campaign_params)
