@@ -47,6 +47,7 @@ namespace Elvera.AddIn.UI.ViewModel
                 .OrderByDescending(em => BrandTonesEnabled ? em.BrandToneLabel : default(BrandToneLabel))
                 .ThenByDescending(em => em.IntensityLevel)
                 .Map(em => new ToneDetectorEmotionStateViewModel(urlBuilder, tracking, em, feedbackAction, BrandTonesEnabled))
+                .ToList()
                  ?? new List<ToneDetectorEmotionStateViewModel>();
 
             InstitutionLogo = emotions?.Value?.InstitutionLogo ?? Option<string>.None;
