@@ -20,7 +20,7 @@ namespace Elvera.AddIn.Utils
             var secondValid = WinApiStatics.GetWindowRect(secondScroll, ref secondRect);
 
             if (firstValid && secondValid)
-                vertScroll = firstRect.Top > secondRect.Top ? firstScroll : secondScroll;
+                vertScroll = firstRect.Top < secondRect.Top ? firstScroll : secondScroll;
             
             return vertScroll;
         }
