@@ -17,6 +17,8 @@ namespace Elvera.Batteries
             if (retryOnError == null)
                 retryOnError = _ => true;
 
+            return Observable.Defer(() =>
+            {
             var attempt = 0;
 
             return Observable.Defer(() =>
@@ -35,6 +37,7 @@ namespace Elvera.Batteries
                     .SelectMany(t => t.Item1
                         ? Observable.Return(t.Item2)
                         : Observable.Throw<T>(t.Item3));
+            });
         }
     }
 }
