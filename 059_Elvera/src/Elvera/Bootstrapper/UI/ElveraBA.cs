@@ -259,6 +259,10 @@ namespace Elvera.Bootstrapper.UI
 						}
 					});
 				}
+				else
+				{
+					Plan(Model.Command.Action);
+				}
 			}
 			else
 			{
