@@ -30,7 +30,7 @@ namespace Elvera.Tests.Installer
             Assert.Null(none.InstallDirectory);
             Assert.Equal(MSOfficeProductInstall.WordAndOutlook, none.MSOfficeProductInstall);
             Assert.Equal(MSOfficeProductInstall.OnlyOutlook, Parse("/Outlook").MSOfficeProductInstall);
-            Assert.Equal(MSOfficeProductInstall.NoOffice, Parse("/word /outlook").MSOfficeProductInstall);
+            Assert.Equal(MSOfficeProductInstall.WordAndOutlook, Parse("/word /outlook").MSOfficeProductInstall);
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace Elvera.Bootstrapper.UI.ViewModels
             {
                 1 => MSOfficeProductInstall.OnlyWord,
                 2 => MSOfficeProductInstall.OnlyOutlook,
-                0 => MSOfficeProductInstall.WordAndOutlook,
+                0 or 3 => MSOfficeProductInstall.WordAndOutlook,
                 _ => MSOfficeProductInstall.NoOffice
             };
         }
