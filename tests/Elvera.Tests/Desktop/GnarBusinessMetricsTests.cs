@@ -45,7 +45,7 @@ namespace Elvera.Tests.Desktop
                 .SelectMany(r => (JArray)JObject.Parse(r.Body)["events"])
                 .ToList();
             var toggle = events.Single(e => (string)e["eventName"] == "autocorrectSettingsToggleClick");
-            Assert.Equal("On", (string)toggle["choice"]);
+            Assert.Equal("Off", (string)toggle["choice"]);
             var fatal = events.Single(e => (string)e["eventName"] == "fatalException");
             Assert.Equal("System.InvalidOperationException", (string)fatal["exceptionType"]);
             Assert.Equal("Unhandled exception", (string)fatal["message"]);

@@ -18,7 +18,7 @@ namespace Elvera.Desktop.Services.Logging
         /// </summary>
         public void OnAutocorrectEnabledChanged(bool isEnabled)
         {
-            _businessMetricTracker.AutocorrectSettingsToggleClick(isEnabled ? EnabledChoice.Off : EnabledChoice.On);
+            _businessMetricTracker.AutocorrectSettingsToggleClick(isEnabled ? EnabledChoice.On : EnabledChoice.Off);
         }
 
         public void OnAutocorrectPopupShown()
