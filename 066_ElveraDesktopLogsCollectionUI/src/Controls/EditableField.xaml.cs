@@ -198,6 +198,7 @@ namespace Elvera.Desktop.LogsCollection.UI.Controls
         private void UpdateValidation()
         {
             var validationNewStatus = !string.IsNullOrEmpty(Text) && Text.Length > MaxLength;
+            UpdateAccessibleDescription();
             // Acts only when the error state flips, so screen readers are not notified again on
             // every keystroke while the state stays the same.
             if (HasValidationError != validationNewStatus)
