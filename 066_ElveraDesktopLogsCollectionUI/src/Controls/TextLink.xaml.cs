@@ -35,6 +35,7 @@ namespace Elvera.Desktop.LogsCollection.UI.Controls
             GotFocus += OnGotFocus;
             LostFocus += OnLostFocus;
             Unloaded += OnUnloaded;
+            Loaded += OnLoaded;
         }
 
         public ICommand Command
@@ -100,6 +101,16 @@ namespace Elvera.Desktop.LogsCollection.UI.Controls
 
             layer.Remove(_focusAdorner);
             _focusAdorner = null;
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            GotFocus -= OnGotFocus;
+            GotFocus += OnGotFocus;
+            LostFocus -= OnLostFocus;
+            LostFocus += OnLostFocus;
+            Unloaded -= OnUnloaded;
+            Unloaded += OnUnloaded;
         }
 
         private void OnUnloaded(object sender, RoutedEventArgs e)
