@@ -305,7 +305,7 @@ namespace Elvera.Desktop.Main.Controllers.Assistant
                 return;
             }
 
-            _suggestionHotkeySubscriptions.Dispose();
+            _suggestionHotkeySubscriptions.Clear();
             _keyboardNavigationHotkeysEnabled = false;
         }
 
