@@ -129,6 +129,7 @@ internal class AssistantUIController : IRevisionModelListener, IEmotionFeedbackL
         // detach all handlers with a single Clear.
         _disposeBag.Add(_context.EmotionController.SubscribeListener(this));
         _context.HighlightsProvider.HighlightsChanged += OnHighlightsChanged;
+        _canApplySuggestion = true;
         _context.Alerts.SuggestionApplied += OnSuggestionApplied;
         // Unsubscribing through the bag keeps these handlers from firing after the popup is
         // stopped, when the state machine is already final.
@@ -207,6 +208,7 @@ internal class AssistantUIController : IRevisionModelListener, IEmotionFeedbackL
             return false;
         }
 
+        _canApplySuggestion = false;
         _context.OnSuggestionApplied();
         _stateMachine.Transition(x => x.OnApplySuggestion(suggestion));
         return true;
