@@ -210,7 +210,7 @@ namespace Elvera.Desktop.Main.Controllers.OverlayMode.States
 
         private void SwitchUiMode(FeedMode mode)
         {
-            _context.AssistantViewModel.SwitchUiMode(None);
+            _context.AssistantViewModel.SwitchUiMode(mode);
         }
     }
 }
