@@ -116,7 +116,7 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist.Accessibility
 
                 // With an empty old text there are no positions to anchor to. The insert then goes
                 // after everything copied or inserted so far.
-                return changeStartPosition + operations
+                return operations
                     .Where(o => o.Type == TextOperation.OperationType.Insert || o.Type == TextOperation.OperationType.Copy)
                     .Sum(o => o.Text.Length);
             }
