@@ -30,6 +30,7 @@ public class AccessibilityAnnouncementNotification : IAccessibilityAnnouncementN
         // Announce does not wait for the dialog.
         _uiThreadDispatcher.InvokeAsync(() =>
         {
+            AccessibilityAnnouncementNotificationWindow window = null;
             var viewModel = new AccessibilityAnnouncementNotificationViewModel
             {
                 Message = message,
@@ -47,20 +48,22 @@ public class AccessibilityAnnouncementNotification : IAccessibilityAnnouncementN
                     {
                         // Close is queued on the window's own dispatcher instead of being called
                         // inline from the command handler.
-                        _notificationWindow.Dispatcher.InvokeAsync(() => _notificationWindow.Close());
+                        window.Dispatcher.InvokeAsync(() => window.Close());
                     })
                 }
             };
 
-            _notificationWindow = new AccessibilityAnnouncementNotificationWindow(new SimpleActivationStrategy())
+            window = new AccessibilityAnnouncementNotificationWindow(new SimpleActivationStrategy())
             {
                 ShowActivated = true,
                 DataContext = viewModel
             };
 
-            // ShowDialog blocks this dispatched callback until the window closes, so a second
-            // Announce replaces _notificationWindow only after it runs.
-            _notificationWindow.ShowDialog();
+            _notificationWindow = window;
+
+            // ShowDialog blocks this dispatched callback until the window closes; a second
+            // Announce may run in its nested loop and replace _notificationWindow.
+            window.ShowDialog();
         });
     }
 
