@@ -59,16 +59,20 @@ namespace Elvera.Desktop.Main.Controllers.TouchTypist
             var hintShownPoint = _hintShownPoint;
             var applyTriggeredPoint = _applyTriggeredPoint;
 
-            // Differences are Stopwatch ticks passed to TimeSpan.FromTicks, which expects 100 ns
-            // ticks; these agree only when Stopwatch.Frequency is 10,000,000. A step with no
+            // Differences are Stopwatch ticks, converted to TimeSpan using Stopwatch.Frequency. A step with no
             // timestamp makes its span start or end at zero.
             return new[]
             {
-                (TouchTypistEvent.WritingStopped,TouchTypistEvent.Triggered, TimeSpan.FromTicks(touchTypistTriggeredPoint - writingStoppedPoint)),
-                (TouchTypistEvent.Triggered,TouchTypistEvent.HintShown, TimeSpan.FromTicks(hintShownPoint - touchTypistTriggeredPoint)),
-                (TouchTypistEvent.HintShown,TouchTypistEvent.ApplyTriggered, TimeSpan.FromTicks(applyTriggeredPoint - hintShownPoint)),
-                (TouchTypistEvent.HintShown,TouchTypistEvent.SuggestionSkipped, TimeSpan.FromTicks(suggestionsSkippedPoint - hintShownPoint))
+                (TouchTypistEvent.WritingStopped,TouchTypistEvent.Triggered, FromStopwatchTicks(touchTypistTriggeredPoint - writingStoppedPoint)),
+                (TouchTypistEvent.Triggered,TouchTypistEvent.HintShown, FromStopwatchTicks(hintShownPoint - touchTypistTriggeredPoint)),
+                (TouchTypistEvent.HintShown,TouchTypistEvent.ApplyTriggered, FromStopwatchTicks(applyTriggeredPoint - hintShownPoint)),
+                (TouchTypistEvent.HintShown,TouchTypistEvent.SuggestionSkipped, FromStopwatchTicks(suggestionsSkippedPoint - hintShownPoint))
             };
+        }
+
+        private static TimeSpan FromStopwatchTicks(long stopwatchTicks)
+        {
+            return TimeSpan.FromTicks((long)(stopwatchTicks * ((double)TimeSpan.TicksPerSecond / Stopwatch.Frequency)));
         }
     }
 }
