@@ -81,7 +81,7 @@ namespace Elvera.Desktop.Main.UserInterface.Fluid.ViewModels
         /// </summary>
         private Rect GetVBarRect(System.Collections.Generic.IList<Rect>? rects)
         {
-            if (rects != null && rects.Count == 0)
+            if (rects == null || rects.Count == 0)
                 return Rect.Empty;
 
             var widthAndZone = VBarWidth + VBarSensitivityZone;
