@@ -93,7 +93,7 @@ namespace Elvera.Desktop.Services.ApplicationContextExtraction
             return new ApplicationContextMetadata
             {
                 ApplicationContextId = Id,
-                IsContextExtractable = true,
+                IsContextExtractable = IsContextExtractable,
                 Path = string.Empty,
                 Title = title,
                 Application = _runningProcessInfo.ExecutableName,
@@ -168,7 +168,7 @@ namespace Elvera.Desktop.Services.ApplicationContextExtraction
                 // it is a window.
                 forceNavigateUpCondition = _automationContext.Client.CreatePropertyCondition((int)UIAutomationPropertyIds.ControlType, (int) UIAutomationControlTypeIds.UIA_WindowControlTypeId);
                 var windowsCommonNavigationWalker = _automationContext.Client.CreateTreeWalker(forceNavigateUpCondition); 
-                return windowsCommonNavigationWalker.NormalizeElementBuildCache(_originallyFocusedElement, _cacheRequest);
+                return windowsCommonNavigationWalker.NormalizeElementBuildCache(_originallyFocusedElement, _cacheRequest) ?? _originallyFocusedElement;
             }
             catch (Exception)
             {
