@@ -24,7 +24,7 @@ public class TextPatternExtractor
         50004, // Edit
         50020, // Text
         50030, // Document
-        50003, // Custom
+        50025, // Custom
     };
     
     private readonly IAutomationContext _automationContext;
