@@ -76,9 +76,9 @@ namespace Elvera.Desktop.Services.CheetahService.WebView {
             });
         });
 
-      // outList stays null when there are no siblings, so this line then throws
-      // NullReferenceException.
-      return outList!.ToArray();
+      // outList stays null when there are no siblings, so this line then returns
+      // an empty array.
+      return outList?.ToArray() ?? new GOSCheetahTypes.CheetahOuterContextItem[0];
     }
   }
 }
