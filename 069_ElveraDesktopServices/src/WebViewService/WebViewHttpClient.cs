@@ -112,14 +112,18 @@ namespace Elvera.Desktop.Services.WebViewService
         private HttpRequestMessage AssembleHttpRequestMessage(string method, string url, Dictionary<string, string> headers, string body)
         {
             var request = new HttpRequestMessage(MethodFromString(method), url);
-            foreach (var kvp in headers)
-            {
-                request.Headers.Add(kvp.Key, kvp.Value);
-            }
-
             if (!string.IsNullOrEmpty(body))
             {
                 request.Content = new StringContent(body);
+            }
+
+            foreach (var kvp in headers)
+            {
+                if (!request.Headers.TryAddWithoutValidation(kvp.Key, kvp.Value) && request.Content != null)
+                {
+                    request.Content.Headers.Remove(kvp.Key);
+                    request.Content.Headers.TryAddWithoutValidation(kvp.Key, kvp.Value);
+                }
             }
 
             return request;
