@@ -120,6 +120,7 @@ public class SduiGosHandler : AbstractGosHandler, IDisposable, IGOSSDUI
                                 EnqueueChanges(cs);
                             });
                             // components were loaded, we can subscribe to future changes
+                            _subscription?.Dispose();
                             _subscription = changeset.SubscribeX(EnqueueChanges);
                             _disposeBag.Add(_subscription);
                         }, cancellationToken)
