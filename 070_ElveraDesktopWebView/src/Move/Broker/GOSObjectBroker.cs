@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Elvera.Gos.Sdk;
 using Elvera.Desktop.WebView.Move.Transport.RPC;
@@ -115,15 +116,14 @@ namespace Elvera.Desktop.WebView.Move.Broker
             
             if (_listeners.ContainsKey(target) && _listeners[target].Count > 0)
             {
+                pendingMessages = _listeners[target].Count;
                 foreach (var handler in _listeners[target])
                 {
-                    ++pendingMessages;
                     handler.SendMessage(action, payload, result =>
                     {
                         anyResult = result;
                         
-                        --pendingMessages;
-                        if (pendingMessages == 0)
+                        if (Interlocked.Decrement(ref pendingMessages) == 0)
                             completionHandler(anyResult);
                     });
                 }
