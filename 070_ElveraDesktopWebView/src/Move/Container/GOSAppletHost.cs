@@ -142,8 +142,8 @@ namespace Elvera.Desktop.WebView.Move.Container
                 throw new Exception("❌ Unable to open URL");
             }
 
-            // The cast throws if IsUpgradeFlowInitiator is null.
-            _environment.OpenUrl(uri, (bool)request.IsUpgradeFlowInitiator);
+            // A missing IsUpgradeFlowInitiator is treated as false.
+            _environment.OpenUrl(uri, request.IsUpgradeFlowInitiator.IfNone(false));
 
             return Task.FromResult(GOSNothing.Nothing);
         }
