@@ -90,7 +90,7 @@ namespace Elvera.Desktop.WebView.Move.Container.JavaScriptCore
             MessageHandler = new GOSRPCMessageHandler(_rpcTransport);
             Applet = new GOSAppletClient(MessageHandler);
 
-            objectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
+            _objectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
         }
 
         /// <summary>
@@ -134,10 +134,10 @@ namespace Elvera.Desktop.WebView.Move.Container.JavaScriptCore
         /// <param name="disposing">Indicates whether managed resources should be disposed.</param>
         protected virtual void Dispose(bool disposing)
         {
-            Applet.Terminate(GOSNothing.Nothing);
-
             if (!disposing)
                 return;
+
+            Applet?.Terminate(GOSNothing.Nothing);
 
             _objectBroker?.Dispose();
             _rpcTransport?.Dispose();
