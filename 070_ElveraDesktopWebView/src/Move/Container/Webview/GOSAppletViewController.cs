@@ -162,7 +162,7 @@ namespace Elvera.Desktop.WebView.Move.Container.Webview
         private string CurrentContentFilter()
         {
             var view = _appletContainer.WebView;
-            var url = view.Source;
+            var url = Dispatcher.Invoke(() => view.Source);
 
             if (url != null && _appletContainer.SecurityManager.IsSupportedContentFilterURL(url.AbsoluteUri))
             {
