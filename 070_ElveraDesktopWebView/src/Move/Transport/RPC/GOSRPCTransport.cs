@@ -92,7 +92,7 @@ namespace Elvera.Desktop.WebView.Move.Transport.RPC
             else if (rpcMessage is GOSResponse response)
             {
                 // Handle `response` message
-                if (_messageContextsWaitingForResponse.TryGetValue(response.Id, out var context))
+                if (_messageContextsWaitingForResponse.TryRemove(response.Id, out var context))
                 {
                     // The id is removed before the handler runs, so a later duplicate reply or the
                     // timeout sweep finds nothing to complete.
