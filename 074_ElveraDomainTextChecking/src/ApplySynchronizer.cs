@@ -56,20 +56,30 @@ namespace Elvera.Domain.TextChecking
 		public async ITask<TResult> SyncApply<TResult>(FeedbackOrigin origin, Func<ITask<TResult>> apply)
 		{
 			// The flag is set before awaiting, so other code sees it during the whole apply. It is
-			// cleared once the result arrives.
+			// cleared once the apply completes, whether or not it succeeds.
 			_isApplyingByFeedback.TryAdd(origin, value: true);
-			TResult result = await apply();
-			_isApplyingByFeedback.TryRemove(origin, out var _);
-			return result;
+			try
+			{
+				return await apply();
+			}
+			finally
+			{
+				_isApplyingByFeedback.TryRemove(origin, out var _);
+			}
 		}
 
 		public async ITask<TResult> SyncApply<TResult>(ApplyChangesSource source, Func<ITask<TResult>> apply)
 		{
 			// Same flag handling as the origin overload, keyed by source.
 			_isApplyingBySource.TryAdd(source, value: true);
-			TResult result = await apply();
-			_isApplyingBySource.TryRemove(source, out var _);
-			return result;
+			try
+			{
+				return await apply();
+			}
+			finally
+			{
+				_isApplyingBySource.TryRemove(source, out var _);
+			}
 		}
 	}
 }
