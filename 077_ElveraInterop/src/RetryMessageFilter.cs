@@ -239,7 +239,7 @@ namespace Elvera.Interop
         {
             int MessageFilterImpl.IMessageFilter.HandleInComingCall([System.Runtime.InteropServices.InAttribute()] uint dwCallType, [System.Runtime.InteropServices.InAttribute()] IntPtr htaskCaller, [System.Runtime.InteropServices.InAttribute()] uint dwTickCount, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPArray)] MessageFilterImpl.INTERFACEINFO[] lpInterfaceInfo)
             {
-                return 1;
+                return 0;
             }
             int MessageFilterImpl.IMessageFilter.RetryRejectedCall([System.Runtime.InteropServices.InAttribute()] IntPtr htaskCallee, [System.Runtime.InteropServices.InAttribute()] uint dwTickCount, [System.Runtime.InteropServices.InAttribute()] uint dwRejectType)
             {
