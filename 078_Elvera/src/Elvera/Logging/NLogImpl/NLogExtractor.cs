@@ -13,7 +13,10 @@ namespace Elvera.Logging.NLogImpl
         public LogsInfo GetCompressedLogs(string header = null)
         {
             var logFiles = new List<string>();
-            logFiles.AddRange(Directory.EnumerateFiles(logDirPath, NLogSetup.LogFileName.Replace("_${processname}", "_*")));
+            if (Directory.Exists(logDirPath))
+            {
+                logFiles.AddRange(Directory.EnumerateFiles(logDirPath, NLogSetup.LogFileName.Replace("_${processname}", "_*")));
+            }
 
             if (logFiles.Count == 0)
             {
