@@ -220,7 +220,8 @@ namespace Elvera.MemoryMeasurements.Server
                     Type = MemoryMeasurementType.SessionInstances,
                     Timestamp = DateTime.UtcNow,
                     ProcessMemoryBytes = GetProcessMemoryBytes(),
-                    TypeCounts = tempResult?.TypeCounts
+                    TypeCounts = tempResult?.TypeCounts,
+                    ErrorMessage = tempResult?.ErrorMessage
                 };
                 _logger.Info($"Returning SessionInstances result with TypeCounts={result.TypeCounts?.Count.ToString() ?? "null"}");
                 return result;
