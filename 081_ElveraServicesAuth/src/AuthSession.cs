@@ -235,7 +235,7 @@ namespace Elvera.Services.Auth
             switch (authIntent)
             {
                 case AuthIntent.SignIn:
-                    return await GetSignInUrl(codeChallenge, askUpgrade, authIntent, uiArea, secretRandomCookieQueryParam);
+                    return await GetSignInUrl(codeChallenge, askUpgrade, authIntent, uiArea, secretRandomCookieQueryParam, triggerGoggleFlow);
                 case AuthIntent.SignUp:
                     // Stays empty when no target page was given, so no targetPage parameter is
                     // added.
@@ -340,7 +340,7 @@ namespace Elvera.Services.Auth
                         await UpdateFeatureSettings(authResult);
                         // FallbackAuthorized subscribers are awaited before identity-changed
                         // listeners run.
-                        await FallbackAuthorized?.Invoke(authIntent);
+                        await (FallbackAuthorized?.Invoke(authIntent) ?? Task.CompletedTask);
 
                         Logger.Debug($"{nameof(AuthSession)}.{nameof(AuthorizeAsync)}: RaiseIdentityChanged Start");
                         RaiseIdentityChanged(authResult, authIntent);
