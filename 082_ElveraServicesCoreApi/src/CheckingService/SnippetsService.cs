@@ -27,8 +27,8 @@ namespace Elvera.Services.CoreApi.CheckingService
             _subs = new DisposeBag();
 
             // Each state change is mapped to true for Active or Resumed and false otherwise.
-            // Distinct then passes each of these values at most once over the whole subscription,
-            // so a later Active after a drop to false does not make a new service.
+            // DistinctUntilChanged then drops only repeats of the previous value, so a later
+            // Active after a drop to false makes a new service.
             _subs.Add(
                 Observable
                     .FromEvent<Elvera.Common.Batteries.Events.Event<SessionState>, bool>(
@@ -38,7 +38,7 @@ namespace Elvera.Services.CoreApi.CheckingService
                         ),
                         h => capiSession.StateChanged += h,
                         h => capiSession.StateChanged -= h)
-                    .Distinct()
+                    .DistinctUntilChanged()
                     .Subscribe(new ActionObserver<bool>(connected => ReactToSessionConnected(capiSession, connected)))
             );
         }
