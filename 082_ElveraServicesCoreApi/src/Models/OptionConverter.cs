@@ -5,13 +5,16 @@ using System;
 namespace Elvera.Services.CoreApi.Models
 {
     /// <summary>
-    /// Reading always yields Some; None is never produced, and a JSON null becomes Some of the
-    /// default or null value of T.
+    /// Reading yields Some for a value, and a JSON null becomes None.
     /// </summary>
     public class OptionConverter<T> : JsonConverter<LanguageExt.Option<T>>
     {
         public override LanguageExt.Option<T> ReadJson(JsonReader reader, Type objectType, LanguageExt.Option<T> existingValue, bool hasExistingValue, JsonSerializer serializer)
         {
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return LanguageExt.Option<T>.None;
+            }
             return LanguageExt.Option<T>.Some(serializer.Deserialize<T>(reader));
         }
 
