@@ -112,14 +112,17 @@ namespace Elvera.Services.CoreApi.Session
         }
 
         /// <summary>
-        /// This runs without the lock and keeps _currentText, so the next commit diffs the current
+        /// This runs under the lock and keeps _currentText, so the next commit diffs the current
         /// text against empty.
         /// </summary>
         public void Reset()
         {
-            _batchQueue.Clear();
-            _baseVersion = 0;
-            _commitedText = "";
+            lock (_lock)
+            {
+                _batchQueue.Clear();
+                _baseVersion = 0;
+                _commitedText = "";
+            }
         }
 
         private class Batch
