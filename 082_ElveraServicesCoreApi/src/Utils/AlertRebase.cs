@@ -82,7 +82,7 @@ namespace Elvera.Services.CoreApi.Utils
         {
             return alert.Updatable &&
                     alert.Transform.HasValue &&
-                    alert.Transform.Value.Alternatives.Any() == false &&
+                    (alert.Transform.Value.Alternatives == null || alert.Transform.Value.Alternatives.Any() == false) &&
                     alert.Transform.Value.Highlights.Length == 1 &&
                     alert.Begin != null &&
                     alert.End != null &&
@@ -104,7 +104,8 @@ namespace Elvera.Services.CoreApi.Utils
                     .Fold(
                         Some<Option<Transform>>(None),
                         (currentTransform, operation) => currentTransform
-                            .Bind(transform => UpdateAlertTransform(transform.IfNone(initialTransform), operation)));
+                            .Bind(transform => UpdateAlertTransform(transform.IfNone(initialTransform), operation)
+                                .Map(next => next.IsSome ? next : transform)));
             }
             
             return Some<Option<Transform>>(None);
@@ -228,7 +229,7 @@ namespace Elvera.Services.CoreApi.Utils
                                     alternative.Operations[altIdx].Text = alternative.Operations[altIdx].Text?.Remove(delete.Position - index, deleteLength);
                                     if (currentAltshare < delete.Length)
                                     {
-                                        operation = new DeleteText(delete.Position, delete.Length - currentAltshare);
+                                        operation = new DeleteText(index + currentAltLength, delete.Length - currentAltshare);
                                     }
                                     else
                                     {
