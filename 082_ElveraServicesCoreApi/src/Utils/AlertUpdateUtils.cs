@@ -348,6 +348,7 @@ namespace Elvera.Services.CoreApi.Utils
                                     if (left < operation.Text.Length)
                                     {
                                         operation.Text = operation.Text.Substring(left);
+                                        operation.Position += left;
                                     }
                                     else
                                     {
