@@ -47,7 +47,7 @@ namespace Elvera.StorageClient.Protocol
 
                     // Skips the value of a non-matching property so nested objects are not scanned
                     // for a nested action.
-                    readerClone.Skip();
+                    readerClone.TrySkip();
                 }
             }
 
