@@ -124,7 +124,7 @@ namespace Elvera.Tracking
 				return await engageApi.Send(new DataDictionary {
 									{ "$token", apiToken },
 									{ "$distinct_id", MixpanelUserId },
-									{ "$time", DateTime.UtcNow.ToFileTimeUtc() },
+									{ "$time", DateTime.UtcNow.AsUnixTimestamp() },
 									{ opName, opData }});
 			}
 			catch (Exception ex)
