@@ -7,10 +7,11 @@ namespace Elvera.UI.Classic.Cheetah.InProductOnboarding
     {
         public static string ToString(InProductOnboardingStep step)
         {
-            // "khInGgo" has no case here, so KhInElveraGo is written as its member name, not its
-            // EnumMember code.
+            // "khInGgo" has a case here, so KhInElveraGo is written as its EnumMember code, not its
+            // member name.
             return step switch
             {
+                InProductOnboardingStep.KhInElveraGo => "khInGgo",
                 InProductOnboardingStep.ElveraGoInitial => "initial",
                 InProductOnboardingStep.ElveraGoPrompts => "prompts",
                 InProductOnboardingStep.ElveraGoReview => "review",
@@ -27,6 +28,7 @@ namespace Elvera.UI.Classic.Cheetah.InProductOnboarding
         {
             return value switch
             {
+                "khInGgo" => InProductOnboardingStep.KhInElveraGo,
                 "initial" => InProductOnboardingStep.ElveraGoInitial,
                 "prompts" => InProductOnboardingStep.ElveraGoPrompts,
                 "review" => InProductOnboardingStep.ElveraGoReview,
