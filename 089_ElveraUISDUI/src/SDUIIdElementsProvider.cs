@@ -21,12 +21,13 @@ namespace Elvera.UI.SDUI
 
         /// <summary>
         /// This builds a new dictionary on every read, keyed by identifier alone. If two components
-        /// register the same identifier, ToDictionary throws on the duplicate key.
+        /// register the same identifier, one of their elements is returned for it.
         /// </summary>
         public IReadOnlyDictionary<string, ContentViewStackControl> IdElements =>
             _idElements
                 .Select(x => (x.Key.unit, x.Value.content))
-                .ToDictionary(x => x.unit, tuple => tuple.content);
+                .GroupBy(x => x.unit)
+                .ToDictionary(g => g.Key, g => g.First().content);
 
         public void Add((string modelName, string templateId) component, SDUIGenerationContext context)
         {
