@@ -66,9 +66,8 @@ namespace Elvera.Gos.Sdk
                             // never blocks or throws.
                             task.ContinueWith(t => { completion(GOSResult<GOSNothing, Exception>.Success(t.Result)); }, TaskContinuationOptions.OnlyOnRanToCompletion);
                             // t.Exception is the AggregateException wrapping the inner errors. A
-                            // cancelled task matches neither continuation, so completion is never
-                            // called for it.
-                            task.ContinueWith(t => { completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception)); }, TaskContinuationOptions.OnlyOnFaulted);
+                            // cancelled task has none, so it is reported as a TaskCanceledException.
+                            task.ContinueWith(t => { completion(GOSResult<GOSNothing, Exception>.Failure((Exception)t.Exception ?? new TaskCanceledException(t))); }, TaskContinuationOptions.NotOnRanToCompletion);
                         };
                     }, payload, completionHandler);
                     break;
@@ -83,7 +82,7 @@ namespace Elvera.Gos.Sdk
                         {
                             var task = implementation.SelectedAlertChanged(request);
                             task.ContinueWith(t => { completion(GOSResult<GOSNothing, Exception>.Success(t.Result)); }, TaskContinuationOptions.OnlyOnRanToCompletion);
-                            task.ContinueWith(t => { completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception)); }, TaskContinuationOptions.OnlyOnFaulted);
+                            task.ContinueWith(t => { completion(GOSResult<GOSNothing, Exception>.Failure((Exception)t.Exception ?? new TaskCanceledException(t))); }, TaskContinuationOptions.NotOnRanToCompletion);
                         };
                     }, payload, completionHandler);
                     break;
