@@ -577,8 +577,8 @@ namespace Elvera.Gos.Sdk
 					DispatchMessage<SubscribeToAlertCollectionRequest, GOSNothing>(((IGOSAlerts implementation) => {
 						return (SubscribeToAlertCollectionRequest request, Action<GOSResult<GOSNothing, Exception>> completion) => {
 							var task = implementation.SubscribeToAlertCollection(request);
-							// Exactly one of these two continuations runs. A canceled task matches
-							// neither option, so completion is never called for it.
+							// Exactly one of these two continuations runs. A canceled task takes
+							// the second one and is reported as a TaskCanceledException.
 							task.ContinueWith((t) => {
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
@@ -586,8 +586,8 @@ namespace Elvera.Gos.Sdk
 								// t.Exception is an AggregateException wrapping the original
 								// error, so the receiver gets the wrapper and not the inner
 								// exception.
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -601,8 +601,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -616,8 +616,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -631,8 +631,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -646,8 +646,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -661,8 +661,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -676,8 +676,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -691,8 +691,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -706,8 +706,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<GOSNothing, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<GOSNothing, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
@@ -721,8 +721,8 @@ namespace Elvera.Gos.Sdk
 								completion(GOSResult<CardLayoutGroupCounts, Exception>.Success(t.Result));
 							}, TaskContinuationOptions.OnlyOnRanToCompletion);
 							task.ContinueWith((t) => {
-								completion(GOSResult<CardLayoutGroupCounts, Exception>.Failure(t.Exception!));
-							}, TaskContinuationOptions.OnlyOnFaulted);
+								completion(GOSResult<CardLayoutGroupCounts, Exception>.Failure((Exception?)t.Exception ?? new TaskCanceledException(t)));
+							}, TaskContinuationOptions.NotOnRanToCompletion);
 						};
 					}), payload, completionHandler);
 					break;
