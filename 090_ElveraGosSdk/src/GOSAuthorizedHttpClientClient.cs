@@ -51,6 +51,7 @@ namespace Elvera.Gos.Sdk
                             // The fault is passed on wrapped in an AggregateException, not as the
                             // inner exception.
                             task.ContinueWith(t => { completion(GOSResult<Response, Exception>.Failure(t.Exception)); }, TaskContinuationOptions.OnlyOnFaulted);
+                            task.ContinueWith(t => { completion(GOSResult<Response, Exception>.Failure(new TaskCanceledException(t))); }, TaskContinuationOptions.OnlyOnCanceled);
                         };
                     }, payload, completionHandler);
                     break;
