@@ -28,8 +28,9 @@ namespace Elvera.Gos.Sdk
                             // final state, so at most one result is reported.
                             messageTask.ContinueWith((t) => completion(GOSResult<GOSNothing, Exception>.Success(t.Result)), TaskContinuationOptions.OnlyOnRanToCompletion);
                             // Faults arrive as the task's AggregateException; cancellation
-                            // produces no completion call.
+                            // is reported as a TaskCanceledException.
                             messageTask.ContinueWith((t) => completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception)), TaskContinuationOptions.OnlyOnFaulted);
+                            messageTask.ContinueWith((t) => completion(GOSResult<GOSNothing, Exception>.Failure(new TaskCanceledException(t))), TaskContinuationOptions.OnlyOnCanceled);
                         }, payload, completionHandler);
                     break;
                 // Any other name falls through to UnknownMessage.
