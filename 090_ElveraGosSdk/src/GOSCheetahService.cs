@@ -26,9 +26,8 @@ namespace Elvera.Gos.Sdk
                             // Success is reported only for a task that ran to completion, so
                             // reading t.Result here does not block or throw.
                             messageTask.ContinueWith((t) => completion(GOSResult<GOSNothing, Exception>.Success(t.Result)), TaskContinuationOptions.OnlyOnRanToCompletion);
-                            // A cancelled start task reaches neither continuation, so the
-                            // completion handler is not called.
-                            messageTask.ContinueWith((t) => completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception)), TaskContinuationOptions.OnlyOnFaulted);
+                            // A faulted or cancelled start task is reported as a failure.
+                            messageTask.ContinueWith((t) => completion(GOSResult<GOSNothing, Exception>.Failure(t.Exception ?? (Exception)new TaskCanceledException(t))), TaskContinuationOptions.NotOnRanToCompletion);
                         }, payload, completionHandler);
                     break;
                 // Unrecognised actions are passed on to UnknownMessage rather than dropped
