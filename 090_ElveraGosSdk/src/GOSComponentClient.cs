@@ -39,9 +39,9 @@ namespace Elvera.Gos.Sdk
 						Response response = (Response)JsonSerializer.Deserialize<Response>((JsonNode)result.SuccessValue!, GOSJsonSerializerOptions.SystemTextJsonSerializerOptions)!;
 						completionHandler(GOSResult<Response, Exception>.Success(response));
 					} catch (Exception ex) {
-						// The message formatter also casts SuccessValue to GOSResult; if that cast
-						// throws, the exception escapes this catch block.
-						completionHandler(GOSResult<Response, Exception>.Failure(new Exception($"❌ GOSComponentClient.SendMessage: failure for: {action}, during deserializing? result.SuccessValue: {result.SuccessValue}, ((GOSResult<Response, Exception>)result.SuccessValue).SuccessValue: {((GOSResult<Response, Exception>)result.SuccessValue).SuccessValue}",ex)));
+						// The message formatter also reads SuccessValue as a GOSResult when it is one;
+						// otherwise that part of the message is left empty.
+						completionHandler(GOSResult<Response, Exception>.Failure(new Exception($"❌ GOSComponentClient.SendMessage: failure for: {action}, during deserializing? result.SuccessValue: {result.SuccessValue}, ((GOSResult<Response, Exception>)result.SuccessValue).SuccessValue: {(result.SuccessValue is GOSResult<Response, Exception> gosResult ? (object?)gosResult.SuccessValue : null)}",ex)));
 					}
 				});
 			}
