@@ -46,7 +46,7 @@ public sealed class GOSHostService : GOSComponentService<IGOSHost>
                         // t.Exception is the AggregateException wrapping whatever the
                         // implementation threw, not the inner exception itself. Receivers that
                         // inspect the type must unwrap it.
-                        task.ContinueWith(t => completion(GOSResult<GOSHostTypes.InitializeResponse, Exception>.Failure(t.Exception)), TaskContinuationOptions.OnlyOnFaulted);
+                        task.ContinueWith(t => completion(GOSResult<GOSHostTypes.InitializeResponse, Exception>.Failure(t.Exception ?? (Exception)new TaskCanceledException(t))), TaskContinuationOptions.NotOnRanToCompletion);
                     };
                 }, payload, completionHandler);
                 break;
