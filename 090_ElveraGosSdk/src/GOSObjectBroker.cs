@@ -115,18 +115,24 @@ namespace Elvera.Gos.Sdk
             
             if (_listeners.ContainsKey(target))
             {
-                foreach (var messageHandler in _listeners[target])
+                var listeners = _listeners[target].ToList();
+                var sync = new object();
+                // The counter is set before any send is issued, so a listener that completes
+                // synchronously cannot bring it to zero early.
+                pendingMessages = listeners.Count;
+                foreach (var messageHandler in listeners)
                 {
-                    // The counter rises while sends are still being issued, so a listener that
-                    // completes synchronously can bring it to zero early and fire the completion
-                    // before the rest are sent.
-                    pendingMessages++;
                     messageHandler.SendMessage(action, payload, result =>
                     {
-                        anyResult = result;
-                        if (--pendingMessages == 0)
+                        bool done;
+                        lock (sync)
                         {
-                            completionHandler(anyResult);
+                            anyResult = result;
+                            done = --pendingMessages == 0;
+                        }
+                        if (done)
+                        {
+                            completionHandler(result);
                         }
                     });
                 }
