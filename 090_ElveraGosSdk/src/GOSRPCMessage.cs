@@ -18,6 +18,13 @@ namespace Elvera.Gos.Sdk
         {
             get
             {
+                if (Error is JsonObject obj &&
+                    (obj["errorMessage"] ?? (obj["data"] as JsonObject)?["errorMessage"]) is JsonValue messageValue &&
+                    messageValue.TryGetValue<string>(out var nodeMessage))
+                {
+                    return nodeMessage;
+                }
+
                 if (Error is Dictionary<string, object> dict && 
                     dict.TryGetValue("errorMessage", out var errorMessage))
                 {
@@ -55,7 +62,7 @@ namespace Elvera.Gos.Sdk
                         switch (status)
                         {
                             case "success":
-                                return new GOSResponse(id, action, GOSResult<object, Exception>.Success(data));
+                                return new GOSResponse(id, action, GOSResult<object, Exception>.Success(data["data"]));
 
                             case "failure":
                                 return new GOSResponse(id, action, GOSResult<object, Exception>.Failure(new GOSRPCError(data)));
