@@ -19,6 +19,7 @@ public class GOSServiceAppletContainer : IDisposable
     private readonly JSContext _context;
     private readonly GOSJavaScriptCoreMessageTransport _messageTransport;
     private readonly GOSRPCTransport _rpcTransport;
+    private bool _disposed;
 
     public GOSServiceAppletContainer(IGOSEnvironment environment, GOSObjectBroker objectBroker,
         GOSAppletHost appletHost, GOSAppletIdentifier appletIdentifier, string appletCode)
@@ -38,7 +39,7 @@ public class GOSServiceAppletContainer : IDisposable
         MessageHandler = new GOSRPCMessageHandler(_rpcTransport);
         Applet = new GOSAppletClient(MessageHandler);
 
-        objectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
+        _objectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
     }
 
     public void LoadApplet()
@@ -47,9 +48,18 @@ public class GOSServiceAppletContainer : IDisposable
 
     protected virtual void Dispose(bool disposing)
     {
+        if (_disposed)
+        {
+            return;
+        }
+        _disposed = true;
+
         // Sent before the broker and transport are disposed, so the plug-in is told to terminate
         // while the channel still exists.
-        Applet.Terminate(GOSNothing.Nothing);
+        if (disposing)
+        {
+            Applet.Terminate(GOSNothing.Nothing);
+        }
 
         // Only an explicit Dispose releases the owned broker and transport. The finalizer path
         // skips them.
@@ -65,7 +75,7 @@ public class GOSServiceAppletContainer : IDisposable
     public void Dispose()
     {
         Dispose(true);
-        // Stops the finalizer from calling Terminate a second time.
+        // Stops the finalizer from running after an explicit Dispose.
         GC.SuppressFinalize(this);
     }
 
