@@ -40,7 +40,7 @@ public class MessageJsonConverter : JsonConverter<Message>
                 {
                     // Skipping a property name moves onto its value, so nested objects and arrays
                     // are passed over whole and their inner names never match.
-                    peekReader.Skip();
+                    peekReader.TrySkip();
                 }
             }
         }
