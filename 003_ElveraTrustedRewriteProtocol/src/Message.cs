@@ -57,7 +57,7 @@ namespace Elvera.TrustedRewrite.Protocol
                     }
                     else
                     {
-                        objectReader.Skip();
+                        objectReader.TrySkip();
                     }
                 }
             }
