@@ -58,7 +58,7 @@ public class MessageJsonConverter : JsonConverter<Message>
             {
                 // We found a property that is not "action". Skip its value and continue reading until we find a match
                 // or get to the end of the message if there is none.
-                discriminatorReader.Skip();
+                discriminatorReader.TrySkip();
                 continue;
             }
 
