@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Elvera.Common.Parallel.Tasks;
+using Elvera.Services.CoreApi.CheckingService;
 using Elvera.Services.CoreApi.Models;
 using Elvera.Services.CoreApi.Session;
 using Elvera.Services.CoreApi.Session.Dlp;
@@ -101,6 +102,30 @@ namespace Elvera.Tests.CoreApi
             // The old connection's late messages no longer reach the session.
             connection.Receive("{\"action\":\"alert\",\"id\":\"9\",\"rev\":0,\"begin\":0,\"end\":3}");
             Assert.Single(listener.AlertUpdates);
+        }
+
+        [Fact]
+        public void SnippetFeedbackHasAServiceAgainOnceADroppedConnectionResumes()
+        {
+            var provider = new ScriptedConnectionProvider();
+            var session = new CapiSession(null, new TestCapiSettings(), new CountingMetricTracker(), new System.Net.CookieContainer(), new TaskRunner(), provider);
+            var snippets = new SnippetServiceProvider();
+            snippets.RegisterCapiSession(session);
+            session.Start();
+            var connection = provider.Connections.Last();
+            connection.RaiseOpened();
+            connection.Receive("{\"action\":\"start\",\"id\":1,\"sid\":\"s1\"}");
+            Assert.True(snippets.FeedbackService.IsSome);
+
+            provider.Created.Reset();
+            connection.Drop();
+            Assert.True(provider.Created.WaitOne(10000));
+            Assert.True(snippets.FeedbackService.IsNone);
+            var second = provider.Connections.Last();
+            second.RaiseOpened();
+            second.Receive("{\"action\":\"start\",\"id\":1,\"sid\":\"s2\"}");
+            Assert.True(snippets.FeedbackService.IsSome);
+            snippets.Dispose();
         }
 
         [Fact]
