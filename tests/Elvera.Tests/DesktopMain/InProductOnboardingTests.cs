@@ -81,5 +81,14 @@ namespace Elvera.Tests.DesktopMain
             Assert.True(unreadable.IsStepCompleted(InProductOnboardingStep.ElveraGoRewrite));
             Assert.False(unreadable.IsStepSeen(InProductOnboardingStep.KhInElveraGo));
         }
+
+        [Fact]
+        public void TheGoTipAnotherClientStoredUnderItsCodeIsReadAndWrittenBackUnderThatCode()
+        {
+            var state = CheetahOnboardingState.FromDapiState(Stored("\"khInGgo|llamaWeb\"", "\"khInGgo|llamaWeb|100\""));
+            Assert.True(state.IsStepCompleted(InProductOnboardingStep.KhInElveraGo));
+            Assert.False(state.IsStepCompleted(InProductOnboardingStep.ElveraGoInitial));
+            Assert.Contains("\"khInGgo|", Uri.UnescapeDataString(state.ToDapiState()));
+        }
     }
 }
