@@ -76,6 +76,20 @@ namespace Elvera.Tests.Tracking
         }
 
         [Fact]
+        public async Task AProfileUpdateIsTimedInUnixSeconds()
+        {
+            using (var client = Client("token-1"))
+            {
+                var profile = client.ProfileSetData(new Dictionary<string, object> { { "$name", "someone" } });
+                Assert.True(await client.Flush());
+                Assert.True(await profile);
+
+                var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                Assert.InRange((long)Records("/mixpanel/engage/").Single()["$time"], now - 60, now);
+            }
+        }
+
+        [Fact]
         public async Task ABatchTheServiceDoesNotAnswerOneToIsSentAgainAndItsTasksWait()
         {
             using (var client = Client(null))
