@@ -21,7 +21,9 @@ namespace Elvera.AddIn.Model.SortedAlertCollections
                     var unitIndex = units.IndexOf(xNewAlert.Unit);
                     for (int i = 0; i < Count; i++)
                     {
-                        var alert = (XAlert) this[i];
+                        var alert = this[i] as XAlert;
+                        if (alert == null)
+                            continue;
                         //if both alerts in same unit
                         if (alert.Unit == xNewAlert.Unit)
                         {
