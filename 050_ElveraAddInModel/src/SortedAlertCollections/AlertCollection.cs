@@ -151,15 +151,15 @@ namespace Elvera.AddIn.Model.SortedAlertCollections {
 
         private void InsertMultirangeAlert(int index, IMultirangeAlert alert) {
             try {
+                // Dictionary.Add throws on a duplicate LocalId before anything moves, so the alert
+                // isn't added. The error is logged.
+                this.indexCache.Add(alert.LocalId, index);
+
                 // Every cached index at or after the insertion point moves up by one.
                 for (var i = index; i < this.Count(); i++) {
                     var indx = this.indexCache[this[i].LocalId];
                     this.indexCache[this[i].LocalId] = indx + 1;
                 }
-
-                // Dictionary.Add throws on a duplicate LocalId before base.Insert, so the alert
-                // isn't added. The error is logged.
-                this.indexCache.Add(alert.LocalId, index);
 
                 base.Insert(index, alert);
             }
