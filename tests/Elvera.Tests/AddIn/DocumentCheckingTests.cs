@@ -44,6 +44,10 @@ namespace Elvera.Tests.AddIn
         public void AnOutlookReplyIsCheckedWithoutTheQuotedMail() =>
             AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(CheckOutlookReply));
 
+        [Fact]
+        public void ACurlyOpeningSingleQuoteInTheDocumentMatchesAPlainApostropheInTheAlert() =>
+            Assert.True("‘the".EqualsToAlertText("'the"));
+
         public static void CheckWordDocument()
         {
             using (var checking = new WordChecking(() => new WordHost().New(Text)))
