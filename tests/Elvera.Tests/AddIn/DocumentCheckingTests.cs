@@ -48,6 +48,15 @@ namespace Elvera.Tests.AddIn
         public void ACurlyOpeningSingleQuoteInTheDocumentMatchesAPlainApostropheInTheAlert() =>
             Assert.True("‘the".EqualsToAlertText("'the"));
 
+        [Fact]
+        public void ASubAlertWhoseAlternativeIsAPlainReplacementIsBuilt()
+        {
+            var data = ((Elvera.Batteries.Errors.Result<Elvera.Api.Data.SubAlert, Elvera.Json.JsonError>.Ok) Elvera.Json.JsonR.readString(Elvera.Api.Data.SubAlert.jsonReader,
+                "{\"id\":\"1\",\"transformJson\":{\"context\":{\"s\":4,\"e\":7},\"highlights\":[{\"s\":4,\"e\":7}],\"alternatives\":[{\"ops\":[{\"delete\":3},{\"insert\":\"the\"}]}]}}")).Item;
+            var subAlert = new Elvera.AddIn.Model.MultiRangeAlerts.SubAlert(null, data);
+            Assert.Single(subAlert.Alternatives);
+        }
+
         public static void CheckWordDocument()
         {
             using (var checking = new WordChecking(() => new WordHost().New(Text)))
