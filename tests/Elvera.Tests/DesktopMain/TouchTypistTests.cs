@@ -144,6 +144,15 @@ namespace Elvera.Tests.DesktopMain
         }
 
         [Fact]
+        public void ReviewDiffPutsAPureInsertionRightAfterTheParagraphsUnchangedText()
+        {
+            var operations = new TwoStageReviewDiffGenerator().GenerateDiff("big", "", Some("I saw "), Some("."));
+
+            Assert.Equal(new[] { "Copy 0 \"I saw \"", "Insert 6 \"big\"", "Copy 6 \".\"" },
+                operations.Select(operation => operation.ToString()));
+        }
+
+        [Fact]
         public void AScreenReaderHearsFourAnnouncementsThenOnlyTheSounds()
         {
             var sounds = new List<AudioResource>();
