@@ -57,6 +57,10 @@ namespace Elvera.Tests.AddIn
             Assert.Single(subAlert.Alternatives);
         }
 
+        [Fact]
+        public void FourEditedParagraphsAreAllResynced() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(EditFourParagraphs));
+
         public static void CheckWordDocument()
         {
             using (var checking = new WordChecking(() => new WordHost().New(Text)))
@@ -151,6 +155,25 @@ namespace Elvera.Tests.AddIn
                 Measure();
                 Assert.Equal(128, second.Top);
                 Assert.Equal(new[] { second }, manager.VisibleAlerts);
+            }
+        }
+
+        public static void EditFourParagraphs()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New("One.\rTwo.\rThree.\rFour.\rFive.\rSix.\rSeven.\r")))
+            {
+                // Four paragraphs, with unchanged ones between, are edited before the units sync.
+                foreach (var word in new[] { "One", "Three", "Five", "Seven" })
+                {
+                    var at = checking.Document.Text.IndexOf(word + ".");
+                    checking.Document.Host.Select(at + word.Length, at + word.Length);
+                    checking.Document.Host.Type(" more");
+                    checking.Sync.AddRangeToCheck(new NetOffice.WordApi.Application(null, checking.Document.Host).Selection.Range);
+                }
+                checking.SyncUnits();
+
+                Assert.Equal(new[] { "One more.\r", "Two.\r", "Three more.\r", "Four.\r", "Five more.\r", "Six.\r", "Seven more.\r" },
+                    checking.Units.Select(u => u.Text));
             }
         }
 
