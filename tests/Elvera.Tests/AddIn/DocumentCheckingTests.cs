@@ -61,6 +61,10 @@ namespace Elvera.Tests.AddIn
         public void FourEditedParagraphsAreAllResynced() =>
             AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(EditFourParagraphs));
 
+        [Fact]
+        public void APlagiarismCheckForcedBeforeTheFirstRevisionDoesNotHoldUpTheTextCheck() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(ForcePlagiarismFirst));
+
         public static void CheckWordDocument()
         {
             using (var checking = new WordChecking(() => new WordHost().New(Text)))
@@ -174,6 +178,19 @@ namespace Elvera.Tests.AddIn
 
                 Assert.Equal(new[] { "One more.\r", "Two.\r", "Three more.\r", "Four.\r", "Five more.\r", "Six.\r", "Seven more.\r" },
                     checking.Units.Select(u => u.Text));
+            }
+        }
+
+        public static void ForcePlagiarismFirst()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New(Text)))
+            {
+                // Plagiarism is turned on before the document's text was ever sent.
+                checking.Checker.ForcedPlagiarismSubmit();
+                checking.Submit();
+
+                var alerts = checking.PlaceReceivedAlerts(1);
+                Assert.Equal(new[] { "the the", "second second" }, alerts.OrderBy(a => a.Context.GlobalStart).Select(a => a.Highlights.Single().Text));
             }
         }
 
