@@ -92,5 +92,17 @@ namespace Elvera.Tests.WebView
 
             Assert.Equal("failure", (string)reply["status"]!);
         }
+
+        [Fact]
+        public void Applet_post_with_a_content_type_header_goes_out_with_its_body()
+        {
+            runtime.Bridge.FromApplet("{\"id\":\"h\",\"type\":\"request\",\"action\":\"host.authorizedHttpClient.sendRequest\",\"data\":" +
+                "{\"method\":\"POST\",\"url\":\"" + server.AuthUrl + "/user/sync\",\"headers\":[{\"name\":\"Content-Type\",\"value\":\"application/json\"}," +
+                "{\"name\":\"X-CSRF-Token\",\"value\":\"" + session.Csrf + "\"}],\"body\":\"{\\\"theme\\\":\\\"dark\\\"}\"}}");
+            var reply = JsonNode.Parse(runtime.Bridge.NextPosted())!["data"]!;
+
+            Assert.Equal("success", (string)reply["status"]!);
+            Assert.Equal("dark", session.Account.Props["theme"]);
+        }
     }
 }
