@@ -97,5 +97,27 @@ namespace Elvera.Tests.DesktopServices
                 UiDesktop.Root.Remove(window);
             }
         }
+
+        [Fact]
+        public void Tauri_window_metadata_says_it_is_not_extractable()
+        {
+            var window = UiDesktop.Root.Add(new UiNode(UIA_ControlTypeIds.UIA_WindowControlTypeId, "Notes", "Tauri Window") { ProcessId = Pid });
+            try
+            {
+                var context = AutomationContextInstance.WrapStatic();
+                var cacheRequest = context.Client.CreateCacheRequest();
+                cacheRequest.AddProperty(UIA_PropertyIds.UIA_NamePropertyId);
+                cacheRequest.AddProperty(UIA_PropertyIds.UIA_ClassNamePropertyId);
+                var extractor = new DefaultElementApplicationContextProvider(new TimingAggregator(), context, cacheRequest, Find(context, window),
+                    new RunningProcessInfo(Pid), new ApplicationIconExtractor(new WinApi()), new ApplicationContextSerializer(context));
+
+                Assert.False(extractor.IsContextExtractable);
+                Assert.False(extractor.GetMetadata().IsContextExtractable);
+            }
+            finally
+            {
+                UiDesktop.Root.Remove(window);
+            }
+        }
     }
 }
