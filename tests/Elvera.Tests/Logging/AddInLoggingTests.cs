@@ -59,5 +59,13 @@ namespace Elvera.Tests.Logging
             Assert.Equal(1, logs.FilesCount);
             Assert.True(Convert.FromBase64String(logs.EncryptedCompressedLogs).Length > 128 + 16);
         }
+
+        [Fact]
+        public void WithoutALogFolderTheExtractorCollectsNoLogs()
+        {
+            extractor.RemoveLogs();
+
+            Assert.Equal(0, extractor.GetCompressedLogs("header").FilesCount);
+        }
     }
 }
