@@ -12,7 +12,7 @@ namespace Elvera.AddIn.UI.ViewModel
     /// </summary>
     public class UnderlineEngine : IUnderlineEngine, IDisposable
     {
-        private readonly ILoggerEx log = Logging.GetLogger<UnderlineEngine>();
+        private readonly ILoggerEx log = global::Elvera.Logging.Logging.GetLogger<UnderlineEngine>();
         private Lazy<UnderlinesWindow> underlinesWindow;
         private readonly IOfficeWindow officeWindow;
 
