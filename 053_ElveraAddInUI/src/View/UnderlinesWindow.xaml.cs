@@ -22,7 +22,7 @@ namespace Elvera.AddIn.UI.View
     private const int WS_CHILD = 0x40000000;
     private const int WS_EX_TRANSPARENT = 0x20;
 
-    private readonly ILoggerEx log = Logging.GetLogger<UnderlinesWindow>();
+    private readonly ILoggerEx log = global::Elvera.Logging.Logging.GetLogger<UnderlinesWindow>();
 
     private readonly IntPtr parentHwnd;
 
