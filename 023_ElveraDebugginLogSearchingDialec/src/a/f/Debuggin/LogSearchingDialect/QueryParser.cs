@@ -46,7 +46,7 @@ namespace a.f.Debuggin.LogSearchingDialect
             bf = Primitives.choice(new[] { Primitives.attempt(be), bd, ax, ay, bc });
             ba.contents = P.InvokeConditionImpl.Instance;
             bg = Primitives.pipe2(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":view"), CharParsers.spaces<Unit>()), aw), Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), av), P.ToRegexSelector.Instance);
-            bh = Primitives.pipe2(bb, Primitives.opt(Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), bg)), P.ToQuery.Instance);
+            bh = Primitives.pipe2(Primitives.op_DotGreaterGreater(bb, CharParsers.spaces<Unit>()), Primitives.opt(bg), P.ToQuery.Instance);
         }
     }
 }
