@@ -68,6 +68,7 @@ namespace Microsoft.AldaTor.UETSdk
             }
 
             Marshal.ThrowExceptionForHR(NativeMethods.TrackGoal(this._uetSdk, action, label, category, revenue, currencyCode));
+            GC.KeepAlive(this);
         }
 
         /// <summary>
