@@ -8,9 +8,8 @@ namespace Elvera.Tracking.Gnar
     {
         public static long dateTimeToEpochMillis(DateTime d)
         {
-            // The result depends on d.Kind; no conversion to UTC is applied before subtracting the
-            // epoch.
-            TimeSpan span = d - new DateTime(1970, 1, 1, 0, 0, 0);
+            // A local time is converted to UTC before it is measured.
+            TimeSpan span = (d.Kind == DateTimeKind.Local ? d.ToUniversalTime() : d) - new DateTime(1970, 1, 1, 0, 0, 0);
             return (long) span.TotalMilliseconds;
         }
     }
