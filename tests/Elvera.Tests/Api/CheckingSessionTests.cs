@@ -134,6 +134,15 @@ namespace Elvera.Tests.Api
         }
 
         [Fact]
+        public void ADeleteSplitOverThreeMessagesDeletesAtItsPlaceInEach()
+        {
+            var chunks = Helper.splitOT(2, new[] { CapiTextOperation.CreateReplacing(5, "abcde", "") });
+
+            Assert.Equal(new[] { "5:ab", "5:cd", "5:e" }, chunks.Select(chunk =>
+                string.Join(",", chunk.Cast<CapiTextTransformAction.Delete>().Select(d => $"{d.position}:{d.text}"))));
+        }
+
+        [Fact]
         public void SynonymsAndEmotionsComeBackThroughTheSession()
         {
             var session = NewSession();
