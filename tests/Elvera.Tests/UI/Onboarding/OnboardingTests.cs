@@ -158,6 +158,20 @@ namespace Elvera.Tests.UI.Onboarding
         }
 
         [Fact]
+        public void WebPageMessagesWithoutAHandlerAreIgnored()
+        {
+            _features.IsWebOnboardingEnabled = true;
+            Start();
+            var web = (IWebToNetCommunicator)_channel;
+            web.Send("{\"type\":\"ready\",\"version\":\"1.4\"}");
+
+            web.Send("{\"type\":\"logTreatment\",\"experimentName\":\"exp-a\"}");
+            web.Send("{\"type\":\"finish\"}");
+
+            Assert.Equal(new[] { "ShowWeb", "Hide", "Finished Web" }, _host.Calls);
+        }
+
+        [Fact]
         public void WebPageOfAnotherProtocolVersionFallsBackToTheNativePages()
         {
             _features.IsWebOnboardingEnabled = true;
