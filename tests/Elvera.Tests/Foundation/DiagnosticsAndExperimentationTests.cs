@@ -59,6 +59,33 @@ namespace Elvera.Tests.Foundation
             }
         }
 
+        [Fact]
+        public void ASecondTraceFromTheSameFactoryReplacesTheWholeFile()
+        {
+            var directory = Path.Combine(Path.GetTempPath(), "elvera-trace-" + Guid.NewGuid());
+            Directory.CreateDirectory(directory);
+            try
+            {
+                var factory = new TraceFileWriterFactory(new Lazy<string>(() => directory), new DateTime(2026, 1, 2, 3, 4, 5));
+                foreach (var names in new[] { new[] { "first", "second", "third" }, new[] { "last" } })
+                {
+                    using (var writer = factory.CreateWriter())
+                    {
+                        var traced = new TimingAggregator(writer);
+                        foreach (var name in names)
+                            traced.EndMeasurement(traced.BeginMeasurement(new SimpleMeasurementDescriptor(name)));
+                    }
+                }
+
+                using var trace = JsonDocument.Parse(File.ReadAllText(Path.Combine(directory, "2026-01-02-03-04-05.json")));
+                Assert.Equal(new[] { "last" }, trace.RootElement.EnumerateArray().Select(e => e.GetProperty("name").GetString()));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
         private sealed class Names
         {
             public string First => "exp-a";
