@@ -59,7 +59,7 @@ namespace Elvera.TouchTypist.Protocol
                 // yield a false "action" match.
                 if (!readerClone.ValueTextEquals(TypeDiscriminator))
                 {
-                    readerClone.Skip();
+                    readerClone.TrySkip();
                     continue;
                 }
 
