@@ -127,8 +127,8 @@ namespace Elvera.Gos.Sdk
                 throw new Exception("❌ Unable to open URL");
             }
 
-            // The explicit bool cast throws if IsUpgradeFlowInitiator has no value.
-            _environment.OpenUrl(url, isUpgradeFlowInitiator: (bool)request.IsUpgradeFlowInitiator);
+            // A missing IsUpgradeFlowInitiator is treated as false.
+            _environment.OpenUrl(url, isUpgradeFlowInitiator: request.IsUpgradeFlowInitiator.IfNone(false));
             
             return Task.FromResult(GOSNothing.Nothing);
         }
