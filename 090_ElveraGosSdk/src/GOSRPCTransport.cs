@@ -132,7 +132,7 @@ namespace Elvera.Gos.Sdk
             {
                 // A reply that arrives after its timeout finds no entry and is logged as
                 // unexpected.
-                if (_messageContextsWaitingForResponse.TryGetValue(response.Id, out var context))
+                if (_messageContextsWaitingForResponse.TryRemove(response.Id, out var context))
                 {
                     _messageContextsWaitingForResponse.TryRemove(response.Id, out _);
                     context.CompletionHandler(response.Payload);
