@@ -62,9 +62,7 @@ namespace Elvera.Desktop.WebView.Move.Container.Webview
             // the parent.
             ObjectBroker = new GOSObjectBroker(RPCTransport, objectBroker);
 
-            // The lifecycle service is registered on the shared broker passed in, not on the
-            // per-container one.
-            objectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
+            ObjectBroker.RegisterHandlerForTarget("host.lifecycle", new GOSHostService(appletHost));
 
             MessageHandler = new GOSRPCMessageHandler(RPCTransport);
             Applet = new GOSAppletClient(MessageHandler);
