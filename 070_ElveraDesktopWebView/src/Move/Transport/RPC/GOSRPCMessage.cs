@@ -47,9 +47,9 @@ namespace Elvera.Desktop.WebView.Move.Transport.RPC
                         switch (status)
                         {
                             case "success":
-                                // The whole data object, status field included, becomes the
+                                // The nested data, without the status field, becomes the
                                 // success value.
-                                return new GOSResponse(id!, action!, GOSResult<object, Exception>.Success(payload));
+                                return new GOSResponse(id!, action!, GOSResult<object, Exception>.Success(payload["data"]));
 
                             case "failure":
                                 // The whole data object is wrapped in a GOSRPCError.
