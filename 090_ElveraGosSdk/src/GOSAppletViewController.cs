@@ -103,10 +103,12 @@ namespace Elvera.Gos.Sdk
         {
             // The host is reported only when the current source is a supported content filter URL;
             // otherwise null.
-            if (_appletContainer.WebView.Source != null && 
-                _appletContainer.SecurityManager.IsSupportedContentFilterURL(_appletContainer.WebView.Source.AbsoluteUri))
+            // Called from the timer's pool thread; the web view's source is read on its UI thread.
+            var url = _appletContainer.WebView.Dispatcher.Invoke(() => _appletContainer.WebView.Source);
+            if (url != null && 
+                _appletContainer.SecurityManager.IsSupportedContentFilterURL(url.AbsoluteUri))
             {
-                return _appletContainer.WebView.Source.Host;
+                return url.Host;
             }
             return null;
         }
