@@ -98,5 +98,19 @@ namespace Elvera.Tests.Gos
             Assert.IsType<GOSNothing>(await second);
             Assert.False(first.IsCompleted);
         }
+
+        [Fact]
+        public async Task Applet_failure_reply_gives_the_host_call_the_applet_s_error_message()
+        {
+            using var runtime = new GosTestRuntime();
+            var applet = new GOSAppletClient(new GOSRPCMessageHandler(runtime.Rpc));
+
+            var call = applet.Terminate(GOSNothing.Nothing);
+            var id = (string)JsonNode.Parse(runtime.Bridge.NextPosted())!["id"]!;
+            runtime.Bridge.FromApplet("{\"id\":\"" + id + "\",\"type\":\"response\",\"action\":\"applet.lifecycle.terminate\",\"data\":{\"status\":\"failure\",\"data\":{\"errorMessage\":\"Applet is busy\"}}}");
+
+            var error = await Assert.ThrowsAnyAsync<Exception>(() => call);
+            Assert.Equal("Applet is busy", error.InnerException?.Message);
+        }
     }
 }
