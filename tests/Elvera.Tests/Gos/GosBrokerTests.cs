@@ -112,5 +112,20 @@ namespace Elvera.Tests.Gos
             var error = await Assert.ThrowsAnyAsync<Exception>(() => call);
             Assert.Equal("Applet is busy", error.InnerException?.Message);
         }
+
+        [Fact]
+        public async Task Applet_reply_that_does_not_fit_the_response_type_fails_the_host_call()
+        {
+            using var runtime = new GosTestRuntime();
+            var applet = new GOSAppletClient(new GOSRPCMessageHandler(runtime.Rpc));
+
+            var call = applet.Terminate(GOSNothing.Nothing);
+            var id = (string)JsonNode.Parse(runtime.Bridge.NextPosted())!["id"]!;
+            runtime.Bridge.FromApplet("{\"id\":\"" + id + "\",\"type\":\"response\",\"action\":\"applet.lifecycle.terminate\",\"data\":{\"status\":\"success\",\"data\":5}}");
+
+            Assert.Same(call, await Task.WhenAny(call, Task.Delay(TimeSpan.FromSeconds(5))));
+            var error = await Assert.ThrowsAnyAsync<Exception>(() => call);
+            Assert.Contains("during deserializing", error.Message);
+        }
     }
 }
