@@ -127,5 +127,24 @@ namespace Elvera.Tests.Gos
             var error = await Assert.ThrowsAnyAsync<Exception>(() => call);
             Assert.Contains("during deserializing", error.Message);
         }
+
+        [Fact]
+        public void Broadcast_to_two_listeners_that_answer_at_once_completes_once()
+        {
+            using var runtime = new GosTestRuntime();
+            runtime.Broker.RegisterListener("applet.notes", new AnsweringHandler());
+            runtime.Broker.RegisterListener("applet.notes", new AnsweringHandler());
+            var completions = 0;
+
+            runtime.Broker.BroadcastMessage("applet.notes.changed", new JsonObject(), _ => completions++);
+
+            Assert.Equal(1, completions);
+        }
+
+        private sealed class AnsweringHandler : IGOSMessageHandler
+        {
+            public void SendMessage(string action, object payload, Action<GOSResult<object, Exception>> completionHandler)
+                => completionHandler(GOSResult<object, Exception>.Success(GOSNothing.Nothing));
+        }
     }
 }
