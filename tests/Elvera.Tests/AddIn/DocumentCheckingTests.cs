@@ -44,6 +44,27 @@ namespace Elvera.Tests.AddIn
         public void AnOutlookReplyIsCheckedWithoutTheQuotedMail() =>
             AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(CheckOutlookReply));
 
+        [Fact]
+        public void ACurlyOpeningSingleQuoteInTheDocumentMatchesAPlainApostropheInTheAlert() =>
+            Assert.True("‘the".EqualsToAlertText("'the"));
+
+        [Fact]
+        public void ASubAlertWhoseAlternativeIsAPlainReplacementIsBuilt()
+        {
+            var data = ((Elvera.Batteries.Errors.Result<Elvera.Api.Data.SubAlert, Elvera.Json.JsonError>.Ok) Elvera.Json.JsonR.readString(Elvera.Api.Data.SubAlert.jsonReader,
+                "{\"id\":\"1\",\"transformJson\":{\"context\":{\"s\":4,\"e\":7},\"highlights\":[{\"s\":4,\"e\":7}],\"alternatives\":[{\"ops\":[{\"delete\":3},{\"insert\":\"the\"}]}]}}")).Item;
+            var subAlert = new Elvera.AddIn.Model.MultiRangeAlerts.SubAlert(null, data);
+            Assert.Single(subAlert.Alternatives);
+        }
+
+        [Fact]
+        public void FourEditedParagraphsAreAllResynced() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(EditFourParagraphs));
+
+        [Fact]
+        public void APlagiarismCheckForcedBeforeTheFirstRevisionDoesNotHoldUpTheTextCheck() =>
+            AddInChildProcess.Run(typeof(DocumentCheckingTests), nameof(ForcePlagiarismFirst));
+
         public static void CheckWordDocument()
         {
             using (var checking = new WordChecking(() => new WordHost().New(Text)))
@@ -138,6 +159,38 @@ namespace Elvera.Tests.AddIn
                 Measure();
                 Assert.Equal(128, second.Top);
                 Assert.Equal(new[] { second }, manager.VisibleAlerts);
+            }
+        }
+
+        public static void EditFourParagraphs()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New("One.\rTwo.\rThree.\rFour.\rFive.\rSix.\rSeven.\r")))
+            {
+                // Four paragraphs, with unchanged ones between, are edited before the units sync.
+                foreach (var word in new[] { "One", "Three", "Five", "Seven" })
+                {
+                    var at = checking.Document.Text.IndexOf(word + ".");
+                    checking.Document.Host.Select(at + word.Length, at + word.Length);
+                    checking.Document.Host.Type(" more");
+                    checking.Sync.AddRangeToCheck(new NetOffice.WordApi.Application(null, checking.Document.Host).Selection.Range);
+                }
+                checking.SyncUnits();
+
+                Assert.Equal(new[] { "One more.\r", "Two.\r", "Three more.\r", "Four.\r", "Five more.\r", "Six.\r", "Seven more.\r" },
+                    checking.Units.Select(u => u.Text));
+            }
+        }
+
+        public static void ForcePlagiarismFirst()
+        {
+            using (var checking = new WordChecking(() => new WordHost().New(Text)))
+            {
+                // Plagiarism is turned on before the document's text was ever sent.
+                checking.Checker.ForcedPlagiarismSubmit();
+                checking.Submit();
+
+                var alerts = checking.PlaceReceivedAlerts(1);
+                Assert.Equal(new[] { "the the", "second second" }, alerts.OrderBy(a => a.Context.GlobalStart).Select(a => a.Highlights.Single().Text));
             }
         }
 

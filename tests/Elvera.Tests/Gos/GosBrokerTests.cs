@@ -98,5 +98,53 @@ namespace Elvera.Tests.Gos
             Assert.IsType<GOSNothing>(await second);
             Assert.False(first.IsCompleted);
         }
+
+        [Fact]
+        public async Task Applet_failure_reply_gives_the_host_call_the_applet_s_error_message()
+        {
+            using var runtime = new GosTestRuntime();
+            var applet = new GOSAppletClient(new GOSRPCMessageHandler(runtime.Rpc));
+
+            var call = applet.Terminate(GOSNothing.Nothing);
+            var id = (string)JsonNode.Parse(runtime.Bridge.NextPosted())!["id"]!;
+            runtime.Bridge.FromApplet("{\"id\":\"" + id + "\",\"type\":\"response\",\"action\":\"applet.lifecycle.terminate\",\"data\":{\"status\":\"failure\",\"data\":{\"errorMessage\":\"Applet is busy\"}}}");
+
+            var error = await Assert.ThrowsAnyAsync<Exception>(() => call);
+            Assert.Equal("Applet is busy", error.InnerException?.Message);
+        }
+
+        [Fact]
+        public async Task Applet_reply_that_does_not_fit_the_response_type_fails_the_host_call()
+        {
+            using var runtime = new GosTestRuntime();
+            var applet = new GOSAppletClient(new GOSRPCMessageHandler(runtime.Rpc));
+
+            var call = applet.Terminate(GOSNothing.Nothing);
+            var id = (string)JsonNode.Parse(runtime.Bridge.NextPosted())!["id"]!;
+            runtime.Bridge.FromApplet("{\"id\":\"" + id + "\",\"type\":\"response\",\"action\":\"applet.lifecycle.terminate\",\"data\":{\"status\":\"success\",\"data\":5}}");
+
+            Assert.Same(call, await Task.WhenAny(call, Task.Delay(TimeSpan.FromSeconds(5))));
+            var error = await Assert.ThrowsAnyAsync<Exception>(() => call);
+            Assert.Contains("during deserializing", error.Message);
+        }
+
+        [Fact]
+        public void Broadcast_to_two_listeners_that_answer_at_once_completes_once()
+        {
+            using var runtime = new GosTestRuntime();
+            runtime.Broker.RegisterListener("applet.notes", new AnsweringHandler());
+            runtime.Broker.RegisterListener("applet.notes", new AnsweringHandler());
+            var completions = 0;
+
+            runtime.Broker.BroadcastMessage("applet.notes.changed", new JsonObject(), _ => completions++);
+
+            Assert.Equal(1, completions);
+        }
+
+        private sealed class AnsweringHandler : IGOSMessageHandler
+        {
+            public void SendMessage(string action, object payload, Action<GOSResult<object, Exception>> completionHandler)
+                => completionHandler(GOSResult<object, Exception>.Success(GOSNothing.Nothing));
+        }
     }
 }
