@@ -383,7 +383,7 @@ namespace Elvera.AddIn.Model
 						CommitLastAction();
 					}
 
-					// #33782: there was no unit for alert when it's deleted
+					// There was no unit for alert when it's deleted
 					DeleteFromUnits(m);
 
 					log.Debug("Delete alert #{0}", m.AlertId);
@@ -644,7 +644,7 @@ namespace Elvera.AddIn.Model
 						{
 							if (!alert.IsIgnored)
 							{
-								// #33298: apply even to unknown words: mark them as fixed/completed so we dont send them to suggestions.
+								// Apply even to unknown words: mark them as fixed/completed so we dont send them to suggestions.
 								if (alert.IsUpdatable 
 									&& !string.IsNullOrEmpty(XAlertTag.GetReplacementRangeTextSafe(alert)))
 								{

@@ -436,7 +436,7 @@ namespace Elvera.AddIn.Model.AlertVisibility
       }
     }
 
-    // Note: As part of the workaround for the issue with underlines being highlighted incorrectly (#6), 
+    // Note: As part of the workaround for the issue with underlines being highlighted incorrectly, 
     //       alert is selected before this call. DO NOT these two methods together.
     private void ScrollToMultirangeAlert(
       IMultirangeAlert multirangeAlert,
