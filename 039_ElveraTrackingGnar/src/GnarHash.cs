@@ -33,13 +33,13 @@ namespace Elvera.Tracking.Gnar
                 case 0:
                     return "";
                 default:
-                    // Lengths 1 to 20 go to cd, longer ones to cc.
-                    return n > 20 ? cc(hashLength, seed, null) : cd(hashLength, seed, null);
+                    // Lengths 1 to 20 go to hashOneRound, longer ones to hashRounds.
+                    return n > 20 ? hashRounds(hashLength, seed, null) : hashOneRound(hashLength, seed, null);
             }
         }
 
         /// <summary>One hex digit (from allowedChars) per byte.</summary>
-        internal static char ca(byte b)
+        internal static char hexDigit(byte b)
         {
             return allowedChars[b % 16];
         }
@@ -48,7 +48,7 @@ namespace Elvera.Tracking.Gnar
         /// Up to 20 chars: one per byte of the SHA-1 digest of the seed (and of the round, for
         /// the later parts of a longer hash).
         /// </summary>
-        internal static string cd(int hashLength, string seed, FSharpOption<int> round)
+        internal static string hashOneRound(int hashLength, string seed, FSharpOption<int> round)
         {
             string input = round == null ? seed : seed + "#" + round.Value;
             byte[] digest;
@@ -60,11 +60,11 @@ namespace Elvera.Tracking.Gnar
         }
 
         /// <summary>More than 20 chars: 20 from this round, the rest from the next rounds.</summary>
-        internal static string cc(int hashLength, string seed, FSharpOption<int> round)
+        internal static string hashRounds(int hashLength, string seed, FSharpOption<int> round)
         {
             FSharpOption<int> next = FSharpOption<int>.Some(round == null ? 1 : round.Value + 1);
             int rest = hashLength - 20;
-            return cd(20, seed, round) + (rest > 20 ? cc(rest, seed, next) : cd(rest, seed, next));
+            return hashOneRound(20, seed, round) + (rest > 20 ? hashRounds(rest, seed, next) : hashOneRound(rest, seed, next));
         }
 
         [Serializable]
@@ -83,7 +83,7 @@ namespace Elvera.Tracking.Gnar
                 for (int byteIndex = 0; byteIndex < result.Length; byteIndex++)
                 {
                     // One char per byte, so the output length equals the input length.
-                    result[byteIndex] = ca(array[byteIndex]);
+                    result[byteIndex] = hexDigit(array[byteIndex]);
                 }
                 return result;
             }

@@ -38,9 +38,9 @@ namespace Elvera.Interop
             }
 
             [CompilationArgumentCounts(new int[] { 1, 1, 1, 1 })]
-            internal static Tuple<c, a> updateFn<a, b, c>(FSharpFunc<a, a> f, b thread, c filter, a count)
+            internal static Tuple<TFilter, TCount> updateFn<TCount, TThread, TFilter>(FSharpFunc<TCount, TCount> f, TThread thread, TFilter filter, TCount count)
             {
-                return new Tuple<c, a>(filter, f.Invoke(count));
+                return new Tuple<TFilter, TCount>(filter, f.Invoke(count));
             }
 
             internal static void retainFilter(Thread thread)
