@@ -25,16 +25,15 @@ namespace Elvera.Tracking.Gnar
         {
             // Bad arguments are rejected before any hashing starts.
             if (hashLength < 0) throw new ArgumentException("has to be non-negative", "hashLength");
-            if (object.ReferenceEquals((object)seed, (object)null)) throw new ArgumentNullException("seed");
-            int n = hashLength;
-            switch (n)
+            if (object.ReferenceEquals(seed, null)) throw new ArgumentNullException("seed");
+            switch (hashLength)
             {
                 // A zero length returns an empty string without reading the seed.
                 case 0:
                     return "";
                 default:
                     // Lengths 1 to 20 go to hashOneRound, longer ones to hashRounds.
-                    return n > 20 ? hashRounds(hashLength, seed, null) : hashOneRound(hashLength, seed, null);
+                    return hashLength > 20 ? hashRounds(hashLength, seed, null) : hashOneRound(hashLength, seed, null);
             }
         }
 
