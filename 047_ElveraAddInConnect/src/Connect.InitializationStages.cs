@@ -28,45 +28,45 @@ namespace Elvera.AddIn.Connect
   {
     private Lazy<TrackingClient> InitializeDependencyRoots(IKernel diKernel)
     {
-      this.goalsWindow = new WindowPopUpWrapper<GoalsWindow>((Func<GoalsWindow>) (() => diKernel.Get<GoalsWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.settingsWindow = new WindowPopUpWrapper<SettingsWindowNew>((Func<SettingsWindowNew>) (() => diKernel.Get<SettingsWindowNew>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.proxySettingsWindow = new WindowPopUpWrapper<ProxySettingsWindowNew>((Func<ProxySettingsWindowNew>) (() => diKernel.Get<ProxySettingsWindowNew>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.signInWindow = new WindowPopUpWrapper<SignInWindow>((Func<SignInWindow>) (() => diKernel.Get<SignInWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.unifiedSignInWindow = new WindowPopUpWrapper<UnifiedSignInWindow>((Func<UnifiedSignInWindow>) (() => diKernel.Get<UnifiedSignInWindow>((IParameter[]) Array.Empty<IParameter>())), Connect.WpfApartment);
-      this.socialSignin = new WindowPopUpWrapper<SocialSigninWindow>((Func<SocialSigninWindow>) (() => diKernel.Get<SocialSigninWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.welcomeWindow = new WindowPopUpWrapper<WelcomeWindow>((Func<WelcomeWindow>) (() => diKernel.Get<WelcomeWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.supportWindow = new WindowPopUpWrapper<SupportWindowNew>((Func<SupportWindowNew>) (() => diKernel.Get<SupportWindowNew>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.proofitWindow = new WindowPopUpWrapper<ProofitMainWindow>((Func<ProofitMainWindow>) (() => diKernel.Get<ProofitMainWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.proofitAgainWindow = new WindowPopUpWrapper<ProofitAgainWindow>((Func<ProofitAgainWindow>) (() => diKernel.Get<ProofitAgainWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.proofitReadyStatusWindow = new WindowPopUpWrapper<ProofitReadyStatusWindow>((Func<ProofitReadyStatusWindow>) (() => diKernel.Get<ProofitReadyStatusWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.mutedAlertsWindow = new WindowPopUpWrapper<MutedAlertsWindow>((Func<MutedAlertsWindow>) (() => diKernel.Get<MutedAlertsWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.mutedAlertsZeroStateWindow = new WindowPopUpWrapper<MutedAlertsZeroStateWindow>((Func<MutedAlertsZeroStateWindow>) (() => diKernel.Get<MutedAlertsZeroStateWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.toneDetectorWindow = new WindowPopUpWrapper<ToneDetectorWindow>((Func<ToneDetectorWindow>) (() => diKernel.Get<ToneDetectorWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.aboutWindow = new WindowPopUpWrapper<AboutWindowNew>((Func<AboutWindowNew>) (() => diKernel.Get<AboutWindowNew>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.elveraTourWindow = new WindowPopUpWrapper<ElveraTourWindow>((Func<ElveraTourWindow>) (() => diKernel.Get<ElveraTourWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.popupMessageWindow = new WindowPopUpWrapper<PopupMessageWindow>((Func<PopupMessageWindow>) (() => diKernel.Get<PopupMessageWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.multipleDisplaysSettingsWindow = new WindowPopUpWrapper<MultipleDisplaysSettingsWindow>((Func<MultipleDisplaysSettingsWindow>) (() => diKernel.Get<MultipleDisplaysSettingsWindow>((IParameter[]) Array.Empty<IParameter>())), (WpfApartment) null);
-      this.addInApplication = new Lazy<IAddInApplication>((Func<IAddInApplication>) (() => diKernel.Get<IAddInApplication>((IParameter[]) Array.Empty<IParameter>())));
-      this.settingsViewModel = new Lazy<ISettingsViewModel>((Func<ISettingsViewModel>) (() =>
+      this.goalsWindow = new WindowPopUpWrapper<GoalsWindow>(() => diKernel.Get<GoalsWindow>(Array.Empty<IParameter>()), null);
+      this.settingsWindow = new WindowPopUpWrapper<SettingsWindowNew>(() => diKernel.Get<SettingsWindowNew>(Array.Empty<IParameter>()), null);
+      this.proxySettingsWindow = new WindowPopUpWrapper<ProxySettingsWindowNew>(() => diKernel.Get<ProxySettingsWindowNew>(Array.Empty<IParameter>()), null);
+      this.signInWindow = new WindowPopUpWrapper<SignInWindow>(() => diKernel.Get<SignInWindow>(Array.Empty<IParameter>()), null);
+      this.unifiedSignInWindow = new WindowPopUpWrapper<UnifiedSignInWindow>(() => diKernel.Get<UnifiedSignInWindow>(Array.Empty<IParameter>()), Connect.WpfApartment);
+      this.socialSignin = new WindowPopUpWrapper<SocialSigninWindow>(() => diKernel.Get<SocialSigninWindow>(Array.Empty<IParameter>()), null);
+      this.welcomeWindow = new WindowPopUpWrapper<WelcomeWindow>(() => diKernel.Get<WelcomeWindow>(Array.Empty<IParameter>()), null);
+      this.supportWindow = new WindowPopUpWrapper<SupportWindowNew>(() => diKernel.Get<SupportWindowNew>(Array.Empty<IParameter>()), null);
+      this.proofitWindow = new WindowPopUpWrapper<ProofitMainWindow>(() => diKernel.Get<ProofitMainWindow>(Array.Empty<IParameter>()), null);
+      this.proofitAgainWindow = new WindowPopUpWrapper<ProofitAgainWindow>(() => diKernel.Get<ProofitAgainWindow>(Array.Empty<IParameter>()), null);
+      this.proofitReadyStatusWindow = new WindowPopUpWrapper<ProofitReadyStatusWindow>(() => diKernel.Get<ProofitReadyStatusWindow>(Array.Empty<IParameter>()), null);
+      this.mutedAlertsWindow = new WindowPopUpWrapper<MutedAlertsWindow>(() => diKernel.Get<MutedAlertsWindow>(Array.Empty<IParameter>()), null);
+      this.mutedAlertsZeroStateWindow = new WindowPopUpWrapper<MutedAlertsZeroStateWindow>(() => diKernel.Get<MutedAlertsZeroStateWindow>(Array.Empty<IParameter>()), null);
+      this.toneDetectorWindow = new WindowPopUpWrapper<ToneDetectorWindow>(() => diKernel.Get<ToneDetectorWindow>(Array.Empty<IParameter>()), null);
+      this.aboutWindow = new WindowPopUpWrapper<AboutWindowNew>(() => diKernel.Get<AboutWindowNew>(Array.Empty<IParameter>()), null);
+      this.elveraTourWindow = new WindowPopUpWrapper<ElveraTourWindow>(() => diKernel.Get<ElveraTourWindow>(Array.Empty<IParameter>()), null);
+      this.popupMessageWindow = new WindowPopUpWrapper<PopupMessageWindow>(() => diKernel.Get<PopupMessageWindow>(Array.Empty<IParameter>()), null);
+      this.multipleDisplaysSettingsWindow = new WindowPopUpWrapper<MultipleDisplaysSettingsWindow>(() => diKernel.Get<MultipleDisplaysSettingsWindow>(Array.Empty<IParameter>()), null);
+      this.addInApplication = new Lazy<IAddInApplication>(() => diKernel.Get<IAddInApplication>(Array.Empty<IParameter>()));
+      this.settingsViewModel = new Lazy<ISettingsViewModel>(() =>
       {
-        ISettingsViewModel settingsViewModel = diKernel.Get<ISettingsViewModel>((IParameter[]) Array.Empty<IParameter>());
+        ISettingsViewModel settingsViewModel = diKernel.Get<ISettingsViewModel>(Array.Empty<IParameter>());
         settingsViewModel.WhenAny<ISettingsViewModel, Unit, bool, IUserProfile, bool>((Expression<Func<ISettingsViewModel, bool>>) (x => x.CanInstallUpdate), (Expression<Func<ISettingsViewModel, IUserProfile>>) (x => x.LoggedInProfile), (Expression<Func<ISettingsViewModel, bool>>) (x => x.EnableElveraByDefault), (Func<IObservedChange<ISettingsViewModel, bool>, IObservedChange<ISettingsViewModel, IUserProfile>, IObservedChange<ISettingsViewModel, bool>, Unit>) ((_, __, ___) => Unit.Default)).Subscribe<Unit>((Action<Unit>) (_ => this.InvalidateRibbon()));
         return settingsViewModel;
-      }));
-      this.ribbonIconHelper = new Lazy<RibbonIconHelper>((Func<RibbonIconHelper>) (() => diKernel.Get<RibbonIconHelper>((IParameter[]) Array.Empty<IParameter>())));
-      this.dialogService = new Lazy<IDialogService>((Func<IDialogService>) (() => diKernel.Get<IDialogService>((IParameter[]) Array.Empty<IParameter>())));
-      this.tracking = new Lazy<TrackingClient>((Func<TrackingClient>) (() => diKernel.Get<TrackingClient>((IParameter[]) Array.Empty<IParameter>())));
+      });
+      this.ribbonIconHelper = new Lazy<RibbonIconHelper>(() => diKernel.Get<RibbonIconHelper>(Array.Empty<IParameter>()));
+      this.dialogService = new Lazy<IDialogService>(() => diKernel.Get<IDialogService>(Array.Empty<IParameter>()));
+      this.tracking = new Lazy<TrackingClient>(() => diKernel.Get<TrackingClient>(Array.Empty<IParameter>()));
       return this.tracking;
     }
 
     private void PreloadHeavyDependencies()
     {
-      this.TryAndHaltOnError((Action) (() =>
+      this.TryAndHaltOnError(() =>
       {
         IAddInApplication addInApplication = this.addInApplication.Value;
         ISettingsViewModel settingsViewModel = this.settingsViewModel.Value;
-        this.dispatcher.Invoke<UI.App>((Func<UI.App>) (() => Connect.Instance.WpfApp));
-      }));
+        this.dispatcher.Invoke<UI.App>(() => Connect.Instance.WpfApp);
+      });
     }
 
     private void FinalizeInitialization()
@@ -77,13 +77,13 @@ namespace Elvera.AddIn.Connect
           return;
         using (Connect.log.DebugTraceMethod())
         {
-          this.TryAndHaltOnError((Action) (() =>
+          this.TryAndHaltOnError(() =>
           {
             this.ConnectToHostEvents();
             this.PreloadHeavyDependencies();
             this.StageComplete(Connect.Stage.StartupComplete);
             this.TriggerFakeDocumentOpenEvent();
-          }));
+          });
         }
       }
     }
@@ -111,13 +111,13 @@ namespace Elvera.AddIn.Connect
       Type type = typeof (CultureInfo);
       try
       {
-        type.InvokeMember("s_userDefaultCulture", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.SetField, (Binder) null, (object) culture, new object[1]
+        type.InvokeMember("s_userDefaultCulture", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.SetField, null, culture, new object[1]
         {
-          (object) culture
+          culture
         });
-        type.InvokeMember("s_userDefaultUICulture", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.SetField, (Binder) null, (object) culture, new object[1]
+        type.InvokeMember("s_userDefaultUICulture", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.SetField, null, culture, new object[1]
         {
-          (object) culture
+          culture
         });
       }
       catch

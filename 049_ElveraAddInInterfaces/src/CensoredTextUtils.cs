@@ -45,7 +45,7 @@ namespace Elvera.AddIn.Interfaces
       }
       catch (Exception ex)
       {
-        CensoredTextUtils.Logger.DebugException(string.Format("FindCensoredTextStart. Fail. CensoredTextSearchType:{0}", (object) censoredTextSearchType), ex);
+        CensoredTextUtils.Logger.DebugException(string.Format("FindCensoredTextStart. Fail. CensoredTextSearchType:{0}", censoredTextSearchType), ex);
       }
       return Option<int>.None;
     }

@@ -24,9 +24,9 @@ namespace Elvera.AddIn.Interfaces
       {
         Username = userName,
         UserId = userId,
-        AuthToken = (string) null,
-        CSRFToken = (string) null,
-        TDIToken = (string) null
+        AuthToken = null,
+        CSRFToken = null,
+        TDIToken = null
       };
     }
 
