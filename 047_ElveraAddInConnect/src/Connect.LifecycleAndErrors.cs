@@ -573,9 +573,9 @@ namespace Elvera.AddIn.Connect
             switch (hostApp.ApplicationType)
             {
                 case OfficeApplicationType.Outlook:
-                    return hostApp.ApplicationVersion.Major >= 12; // Outlook 2007, also known as Outlook 12
+                    return hostApp.ApplicationVersion.Major >= MinSupportedOutlookMajorVersion; // Outlook 2007, also known as Outlook 12
                 case OfficeApplicationType.Word:
-                    return hostApp.ApplicationVersion.Major >= 12; // Word 2007, also known as Word 12
+                    return hostApp.ApplicationVersion.Major >= MinSupportedWordMajorVersion; // Word 2007, also known as Word 12
             }
 
             return false;

@@ -26,7 +26,7 @@ namespace Elvera.AddIn.Interfaces
       return new DocumentTrackingSessionStorage()
       {
         DocId = docId,
-        SessionId = sessionId ?? 1
+        SessionId = sessionId ?? FirstSessionId
       };
     }
   }
