@@ -17,7 +17,7 @@ namespace Elvera.AddIn.Interfaces
 
     public void IncrementSessionId() => ++this.SessionId;
 
-    public static DocumentTrackingSessionStorage Create() => DocumentTrackingSessionStorage.Create(((ulong) DateTime.Now.ToFileTimeUtc()).ToString((IFormatProvider) CultureInfo.InvariantCulture));
+    public static DocumentTrackingSessionStorage Create() => DocumentTrackingSessionStorage.Create(((ulong) DateTime.Now.ToFileTimeUtc()).ToString(CultureInfo.InvariantCulture));
 
     public static DocumentTrackingSessionStorage Create(
       string docId,
