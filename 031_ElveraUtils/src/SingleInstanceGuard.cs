@@ -19,10 +19,10 @@ namespace Elvera.Utils
     {
       if (_mutex == null)
       {
-        // flag is true only when this call created the mutex, which then belongs to the current
+        // createdNew is true only when this call created the mutex, which then belongs to the current
         // thread.
-        _mutex = new Mutex(true, _name, out bool flag);
-        if (flag)
+        _mutex = new Mutex(true, _name, out bool createdNew);
+        if (createdNew)
         {
           return true;
         }
