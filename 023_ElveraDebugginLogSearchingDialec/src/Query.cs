@@ -253,28 +253,28 @@ namespace Elvera.Debuggin.LogSearchingDialect
     [CompilationMapping(SourceConstructFlags.SumType)]
     [Serializable]
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    public abstract class ac
+    public abstract class SearchQuery
     {
       [DebuggerNonUserCode]
-      internal ac()
+      internal SearchQuery()
       {
       }
 
       [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
-      public static ac NewSimpleQuery(Condition item)
+      public static SearchQuery NewSimpleQuery(Condition item)
       {
-        return new ac.SimpleQuery(item);
+        return new SearchQuery.SimpleQuery(item);
       }
 
       [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
-      public static ac NewQueryWithSelector(Condition item1, Selector item2)
+      public static SearchQuery NewQueryWithSelector(Condition item1, Selector item2)
       {
-        return new ac.QueryWithSelector(item1, item2);
+        return new SearchQuery.QueryWithSelector(item1, item2);
       }
 
       [Serializable]
       [SpecialName]
-      public sealed class SimpleQuery : ac
+      public sealed class SimpleQuery : SearchQuery
       {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly Condition item;
@@ -291,7 +291,7 @@ namespace Elvera.Debuggin.LogSearchingDialect
 
       [Serializable]
       [SpecialName]
-      public sealed class QueryWithSelector : ac
+      public sealed class QueryWithSelector : SearchQuery
       {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal readonly Condition item1;

@@ -97,19 +97,19 @@ namespace Elvera.Debuggin.LogSearchingDialect
     /// the line reshaped by the selector when the query has one.
     /// </summary>
     [CompilationArgumentCounts(new int[] { 1, 1 })]
-    public static FSharpOption<string> matchQuery(Query.ac query, string item)
+    public static FSharpOption<string> matchQuery(Query.SearchQuery query, string item)
     {
-      if ((query is Query.ac.QueryWithSelector))
+      if ((query is Query.SearchQuery.QueryWithSelector))
       {
-        var selector = ((Query.ac.QueryWithSelector) query).Item2;
-        var condition = ((Query.ac.QueryWithSelector) query).Item1;
+        var selector = ((Query.SearchQuery.QueryWithSelector) query).Item2;
+        var condition = ((Query.SearchQuery.QueryWithSelector) query).Item1;
 
         // The selector runs only on lines that have already matched the condition.
         return matchCondition(condition, item)
           ? FSharpOption<string>.Some(applySelector(selector, item))
           : null;
       }
-      var simpleCondition = ((Query.ac.SimpleQuery) query).Item;
+      var simpleCondition = ((Query.SearchQuery.SimpleQuery) query).Item;
 
       return matchCondition(simpleCondition, item)
         ? FSharpOption<string>.Some(item)

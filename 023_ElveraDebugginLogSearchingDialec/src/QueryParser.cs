@@ -61,7 +61,7 @@ namespace Elvera.Debuggin.LogSearchingDialect
         internal static FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector => a.f.Debuggin.LogSearchingDialect.QueryParser.bg;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.ac>> pQuery => a.f.Debuggin.LogSearchingDialect.QueryParser.bh;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> pQuery => a.f.Debuggin.LogSearchingDialect.QueryParser.bh;
         [Serializable]
         internal sealed partial class RegexParser : FSharpFunc<String, FSharpFunc<CharStream<Unit>, Reply<Regex>>>
         {
@@ -207,7 +207,7 @@ namespace Elvera.Debuggin.LogSearchingDialect
         }
 
         [Serializable]
-        internal sealed class ToQuery : OptimizedClosures.FSharpFunc<Query.Condition, FSharpOption<Query.Selector>, Query.ac>
+        internal sealed class ToQuery : OptimizedClosures.FSharpFunc<Query.Condition, FSharpOption<Query.Selector>, Query.SearchQuery>
         {
             [DebuggerNonUserCode]
             internal ToQuery()
@@ -217,11 +217,11 @@ namespace Elvera.Debuggin.LogSearchingDialect
             /// A missing selector produces a SimpleQuery, which matchQuery returns unchanged. A
             /// present selector is unwrapped into QueryWithSelector.
             /// </summary>
-            public override Query.ac Invoke(Query.Condition condition, FSharpOption<Query.Selector> selectorOpt)
+            public override Query.SearchQuery Invoke(Query.Condition condition, FSharpOption<Query.Selector> selectorOpt)
             {
                 return selectorOpt == null
-                    ? Query.ac.NewSimpleQuery(condition)
-                    : Query.ac.NewQueryWithSelector(condition, selectorOpt.Value);
+                    ? Query.SearchQuery.NewSimpleQuery(condition)
+                    : Query.SearchQuery.NewQueryWithSelector(condition, selectorOpt.Value);
             }
             internal static readonly ToQuery Instance = new ToQuery();
         }

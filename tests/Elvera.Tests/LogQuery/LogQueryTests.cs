@@ -8,9 +8,9 @@ namespace Elvera.Tests.LogQuery
 {
     public class LogQueryTests
     {
-        private static CharParsers.ParserResult<Query.ac, Unit> Parse(string text)
+        private static CharParsers.ParserResult<Query.SearchQuery, Unit> Parse(string text)
         {
-            var pQuery = (FSharpFunc<CharStream<Unit>, Reply<Query.ac>>)typeof(QueryParser)
+            var pQuery = (FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>>)typeof(QueryParser)
                 .GetProperty("pQuery", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             return CharParsers.run(pQuery, text);
         }
@@ -19,7 +19,7 @@ namespace Elvera.Tests.LogQuery
         {
             var result = Parse(query);
             Assert.True(result.IsSuccess, result.ToString());
-            return QueryMatcher.matchQuery(((CharParsers.ParserResult<Query.ac, Unit>.Success)result).Item1, line)?.Value;
+            return QueryMatcher.matchQuery(((CharParsers.ParserResult<Query.SearchQuery, Unit>.Success)result).Item1, line)?.Value;
         }
 
         [Fact]

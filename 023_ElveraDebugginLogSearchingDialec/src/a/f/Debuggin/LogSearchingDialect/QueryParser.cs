@@ -25,7 +25,7 @@ namespace a.f.Debuggin.LogSearchingDialect
         internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> be;
         internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> bf;
         internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> bg;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.ac>> bh;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> bh;
 
         static QueryParser()
         {
