@@ -14,54 +14,54 @@ namespace Elvera.Debuggin.LogSearchingDialect
     public static partial class QueryParser
     {
         [CompilationMapping(SourceConstructFlags.Value)]
-       internal static FSharpFunc<CharStream<Unit>, Reply<string>> stringBetweenQuotes => a.f.Debuggin.LogSearchingDialect.QueryParser.av;
+       internal static FSharpFunc<CharStream<Unit>, Reply<string>> stringBetweenQuotes => a.f.Debuggin.LogSearchingDialect.QueryParser.stringBetweenQuotes;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Regex>> regexBetweenSlashes => a.f.Debuggin.LogSearchingDialect.QueryParser.aw;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Regex>> regexBetweenSlashes => a.f.Debuggin.LogSearchingDialect.QueryParser.regexBetweenSlashes;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pSearch => a.f.Debuggin.LogSearchingDialect.QueryParser.ax;
+        public static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pSearch => a.f.Debuggin.LogSearchingDialect.QueryParser.pSearch;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pFuzzy => a.f.Debuggin.LogSearchingDialect.QueryParser.ay;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pFuzzy => a.f.Debuggin.LogSearchingDialect.QueryParser.pFuzzy;
 
         /// <summary>
         /// Forward reference for the recursive grammar. Parsers built before pConditionImpl exists
         /// call through the ref, which is filled in later.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
-       internal static Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> pConditionForward => a.f.Debuggin.LogSearchingDialect.QueryParser.az;
+       internal static Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> pConditionForward => a.f.Debuggin.LogSearchingDialect.QueryParser.pConditionForward;
 
         /// <summary>
         /// This ref must be assigned before any parsing starts. Until then, calls through
         /// pCondition reach no real parser.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> pConditionRef => a.f.Debuggin.LogSearchingDialect.QueryParser.ba;
+        public static FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> pConditionRef => a.f.Debuggin.LogSearchingDialect.QueryParser.pConditionRef;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pCondition => a.f.Debuggin.LogSearchingDialect.QueryParser.bb;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pCondition => a.f.Debuggin.LogSearchingDialect.QueryParser.pCondition;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pNot => a.f.Debuggin.LogSearchingDialect.QueryParser.bc;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pNot => a.f.Debuggin.LogSearchingDialect.QueryParser.pNot;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pParens => a.f.Debuggin.LogSearchingDialect.QueryParser.bd;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pParens => a.f.Debuggin.LogSearchingDialect.QueryParser.pParens;
 
         /// <summary>
         /// Joins conditions with the :and and :or keywords. Each operator token is passed as text
         /// to CombineConditions.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pAndOr => a.f.Debuggin.LogSearchingDialect.QueryParser.be;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pAndOr => a.f.Debuggin.LogSearchingDialect.QueryParser.pAndOr;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pConditionImpl => a.f.Debuggin.LogSearchingDialect.QueryParser.bf;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pConditionImpl => a.f.Debuggin.LogSearchingDialect.QueryParser.pConditionImpl;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector => a.f.Debuggin.LogSearchingDialect.QueryParser.bg;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector => a.f.Debuggin.LogSearchingDialect.QueryParser.pSelector;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> pQuery => a.f.Debuggin.LogSearchingDialect.QueryParser.bh;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> pQuery => a.f.Debuggin.LogSearchingDialect.QueryParser.pQuery;
         [Serializable]
         internal sealed partial class RegexParser : FSharpFunc<String, FSharpFunc<CharStream<Unit>, Reply<Regex>>>
         {

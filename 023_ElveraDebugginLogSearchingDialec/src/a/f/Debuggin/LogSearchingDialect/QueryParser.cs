@@ -13,40 +13,40 @@ namespace a.f.Debuggin.LogSearchingDialect
     /// </summary>
     internal static class QueryParser
     {
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<string>> av;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Regex>> aw;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> ax;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> ay;
-        internal static readonly Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> az;
-        internal static readonly FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> ba;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> bb;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> bc;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> bd;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> be;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> bf;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> bg;
-        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> bh;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<string>> stringBetweenQuotes;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Regex>> regexBetweenSlashes;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pSearch;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pFuzzy;
+        internal static readonly Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> pConditionForward;
+        internal static readonly FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> pConditionRef;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pCondition;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pNot;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pParens;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pAndOr;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pConditionImpl;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector;
+        internal static readonly FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> pQuery;
 
         static QueryParser()
         {
             // "text": no escape for a quote inside; the lookahead leaves the closing quote to between.
-            av = Primitives.between(CharParsers.pstring<Unit>("\""), CharParsers.pstring<Unit>("\""), CharParsers.manyCharsTill(CharParsers.anyChar<Unit>(), Primitives.lookAhead(CharParsers.pstring<Unit>("\""))));
+            stringBetweenQuotes = Primitives.between(CharParsers.pstring<Unit>("\""), CharParsers.pstring<Unit>("\""), CharParsers.manyCharsTill(CharParsers.anyChar<Unit>(), Primitives.lookAhead(CharParsers.pstring<Unit>("\""))));
             // /regex/: an invalid pattern is a parse failure (RegexParser), not an exception.
-            aw = Primitives.op_GreaterGreaterEquals(Primitives.between(CharParsers.pstring<Unit>("/"), CharParsers.pstring<Unit>("/"), CharParsers.manyCharsTill(CharParsers.anyChar<Unit>(), Primitives.lookAhead(CharParsers.pstring<Unit>("/")))), P.RegexParser.Instance);
-            ax = Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":search"), CharParsers.spaces<Unit>()), Primitives.op_BarGreaterGreater(Primitives.op_LessBarGreater(Primitives.attempt(Primitives.op_BarGreaterGreater(av, P.ToSearchPlain.Instance)), Primitives.op_BarGreaterGreater(aw, P.ToSearchRegex.Instance)), P.ToSearch.Instance));
-            ay = Primitives.op_BarGreaterGreater(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":fuzzy"), CharParsers.spaces<Unit>()), av), P.ToFuzzy.Instance);
-            az = Primitives.createParserForwardedToRef<Query.Condition, Unit>();
-            ba = az.Item2;
-            bb = az.Item1;
-            bc = Primitives.op_BarGreaterGreater(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":not"), CharParsers.spaces<Unit>()), bb), P.ToNot.Instance);
-            bd = Primitives.between(Primitives.op_DotGreaterGreater(CharParsers.pstring<Unit>("("), CharParsers.spaces<Unit>()), Primitives.op_DotGreaterGreater(CharParsers.pstring<Unit>(")"), CharParsers.spaces<Unit>()), bb);
+            regexBetweenSlashes = Primitives.op_GreaterGreaterEquals(Primitives.between(CharParsers.pstring<Unit>("/"), CharParsers.pstring<Unit>("/"), CharParsers.manyCharsTill(CharParsers.anyChar<Unit>(), Primitives.lookAhead(CharParsers.pstring<Unit>("/")))), P.RegexParser.Instance);
+            pSearch = Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":search"), CharParsers.spaces<Unit>()), Primitives.op_BarGreaterGreater(Primitives.op_LessBarGreater(Primitives.attempt(Primitives.op_BarGreaterGreater(stringBetweenQuotes, P.ToSearchPlain.Instance)), Primitives.op_BarGreaterGreater(regexBetweenSlashes, P.ToSearchRegex.Instance)), P.ToSearch.Instance));
+            pFuzzy = Primitives.op_BarGreaterGreater(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":fuzzy"), CharParsers.spaces<Unit>()), stringBetweenQuotes), P.ToFuzzy.Instance);
+            pConditionForward = Primitives.createParserForwardedToRef<Query.Condition, Unit>();
+            pConditionRef = pConditionForward.Item2;
+            pCondition = pConditionForward.Item1;
+            pNot = Primitives.op_BarGreaterGreater(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":not"), CharParsers.spaces<Unit>()), pCondition), P.ToNot.Instance);
+            pParens = Primitives.between(Primitives.op_DotGreaterGreater(CharParsers.pstring<Unit>("("), CharParsers.spaces<Unit>()), Primitives.op_DotGreaterGreater(CharParsers.pstring<Unit>(")"), CharParsers.spaces<Unit>()), pCondition);
             // The right operand is a whole condition: chains associate to the right, with no precedence.
-            be = Primitives.pipe3(Primitives.op_LessBarGreater(Primitives.op_LessBarGreater(Primitives.op_LessBarGreater(bd, ax), ay), bc), Primitives.op_DotGreaterGreater(Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), Primitives.op_LessBarGreater(CharParsers.pstring<Unit>(":and"), CharParsers.pstring<Unit>(":or"))), CharParsers.spaces<Unit>()), bb, P.CombineConditions.Instance);
+            pAndOr = Primitives.pipe3(Primitives.op_LessBarGreater(Primitives.op_LessBarGreater(Primitives.op_LessBarGreater(pParens, pSearch), pFuzzy), pNot), Primitives.op_DotGreaterGreater(Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), Primitives.op_LessBarGreater(CharParsers.pstring<Unit>(":and"), CharParsers.pstring<Unit>(":or"))), CharParsers.spaces<Unit>()), pCondition, P.CombineConditions.Instance);
             // attempt rewinds when no operator follows the left operand, so the single forms get their turn.
-            bf = Primitives.choice(new[] { Primitives.attempt(be), bd, ax, ay, bc });
-            ba.contents = P.InvokeConditionImpl.Instance;
-            bg = Primitives.pipe2(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":view"), CharParsers.spaces<Unit>()), aw), Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), av), P.ToRegexSelector.Instance);
-            bh = Primitives.pipe2(Primitives.op_DotGreaterGreater(bb, CharParsers.spaces<Unit>()), Primitives.opt(bg), P.ToQuery.Instance);
+            pConditionImpl = Primitives.choice(new[] { Primitives.attempt(pAndOr), pParens, pSearch, pFuzzy, pNot });
+            pConditionRef.contents = P.InvokeConditionImpl.Instance;
+            pSelector = Primitives.pipe2(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":view"), CharParsers.spaces<Unit>()), regexBetweenSlashes), Primitives.op_GreaterGreaterDot(CharParsers.spaces<Unit>(), stringBetweenQuotes), P.ToRegexSelector.Instance);
+            pQuery = Primitives.pipe2(Primitives.op_DotGreaterGreater(pCondition, CharParsers.spaces<Unit>()), Primitives.opt(pSelector), P.ToQuery.Instance);
         }
     }
 }
