@@ -14,54 +14,54 @@ namespace Elvera.Debuggin.LogSearchingDialect
     public static partial class QueryParser
     {
         [CompilationMapping(SourceConstructFlags.Value)]
-       internal static FSharpFunc<CharStream<Unit>, Reply<string>> stringBetweenQuotes => a.f.Debuggin.LogSearchingDialect.QueryParser.stringBetweenQuotes;
+       internal static FSharpFunc<CharStream<Unit>, Reply<string>> stringBetweenQuotes => StartupCode.QueryParser.stringBetweenQuotes;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Regex>> regexBetweenSlashes => a.f.Debuggin.LogSearchingDialect.QueryParser.regexBetweenSlashes;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Regex>> regexBetweenSlashes => StartupCode.QueryParser.regexBetweenSlashes;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pSearch => a.f.Debuggin.LogSearchingDialect.QueryParser.pSearch;
+        public static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pSearch => StartupCode.QueryParser.pSearch;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pFuzzy => a.f.Debuggin.LogSearchingDialect.QueryParser.pFuzzy;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pFuzzy => StartupCode.QueryParser.pFuzzy;
 
         /// <summary>
         /// Forward reference for the recursive grammar. Parsers built before pConditionImpl exists
         /// call through the ref, which is filled in later.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
-       internal static Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> pConditionForward => a.f.Debuggin.LogSearchingDialect.QueryParser.pConditionForward;
+       internal static Tuple<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>, FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>>> pConditionForward => StartupCode.QueryParser.pConditionForward;
 
         /// <summary>
         /// This ref must be assigned before any parsing starts. Until then, calls through
         /// pCondition reach no real parser.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
-        public static FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> pConditionRef => a.f.Debuggin.LogSearchingDialect.QueryParser.pConditionRef;
+        public static FSharpRef<FSharpFunc<CharStream<Unit>, Reply<Query.Condition>>> pConditionRef => StartupCode.QueryParser.pConditionRef;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pCondition => a.f.Debuggin.LogSearchingDialect.QueryParser.pCondition;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pCondition => StartupCode.QueryParser.pCondition;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pNot => a.f.Debuggin.LogSearchingDialect.QueryParser.pNot;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pNot => StartupCode.QueryParser.pNot;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pParens => a.f.Debuggin.LogSearchingDialect.QueryParser.pParens;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pParens => StartupCode.QueryParser.pParens;
 
         /// <summary>
         /// Joins conditions with the :and and :or keywords. Each operator token is passed as text
         /// to CombineConditions.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pAndOr => a.f.Debuggin.LogSearchingDialect.QueryParser.pAndOr;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pAndOr => StartupCode.QueryParser.pAndOr;
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pConditionImpl => a.f.Debuggin.LogSearchingDialect.QueryParser.pConditionImpl;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Condition>> pConditionImpl => StartupCode.QueryParser.pConditionImpl;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector => a.f.Debuggin.LogSearchingDialect.QueryParser.pSelector;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.Selector>> pSelector => StartupCode.QueryParser.pSelector;
 
         [CompilationMapping(SourceConstructFlags.Value)]
-        internal static FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> pQuery => a.f.Debuggin.LogSearchingDialect.QueryParser.pQuery;
+        internal static FSharpFunc<CharStream<Unit>, Reply<Query.SearchQuery>> pQuery => StartupCode.QueryParser.pQuery;
         [Serializable]
         internal sealed partial class RegexParser : FSharpFunc<String, FSharpFunc<CharStream<Unit>, Reply<Regex>>>
         {

@@ -5,7 +5,7 @@ using Microsoft.FSharp.Core;
 using Elvera.Debuggin.LogSearchingDialect;
 using P = Elvera.Debuggin.LogSearchingDialect.QueryParser;
 
-namespace a.f.Debuggin.LogSearchingDialect
+namespace Elvera.Debuggin.LogSearchingDialect.StartupCode
 {
     /// <summary>
     /// The values of the QueryParser module, built in order once: the grammar of the log query
