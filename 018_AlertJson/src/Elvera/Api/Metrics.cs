@@ -11,7 +11,7 @@ namespace Elvera.Api
 {
   public static partial class Metrics
   {
-    internal static ILoggerEx metricsLogger => k.y.Api.Metrics.logger;
+    internal static ILoggerEx metricsLogger => StartupCode.Metrics.logger;
 
     internal static IDictionary<string, double> calculateMetrics(FSharpList<int> measurements)
     {

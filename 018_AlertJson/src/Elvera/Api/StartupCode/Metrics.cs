@@ -1,11 +1,11 @@
 using System.Diagnostics;
 using Elvera.Logging;
 
-namespace k.y.Api
+namespace Elvera.Api.StartupCode
 {
   internal static class Metrics
   {
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    internal static readonly ILoggerEx logger = Logging.GetLogger("Elvera.Api.Metrics");
+    internal static readonly ILoggerEx logger = Logging.Logging.GetLogger("Elvera.Api.Metrics");
   }
 }
