@@ -170,7 +170,7 @@ namespace AlertJson
                 FSharpList<KeyValuePair<string, JsonValue>> obj;
                 JsonValue value = JsonValue.NewString("add_to_dict");
                 KeyValuePair<string, JsonValue> item = new KeyValuePair<string, JsonValue>(key, value);
-                string word = this.alert.aba;
+                string word = this.alert._text;
                 string key2 = "word";
                 JsonValue value2;
                 if (object.ReferenceEquals(word, null))

@@ -409,7 +409,7 @@ namespace AlertJson {
       Invoke(Unit unitVar) {
         DoxClient @this = this.@this;
         this.@this.log.Debug("Getting proofit turnaroundOptions...");
-        var item = IHttpClientEx.PostFormWithQueryAndCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config.agb, FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words", this.wordsCount.ToString()), FSharpList<Tuple<string, string>>.Empty), AuthDetails.converToCookies(this.auth.AuthToken, this.auth.CsrfToken, this.auth.TDIToken), FSharpList<Tuple<string, string>>.Empty);
+        var item = IHttpClientEx.PostFormWithQueryAndCookies(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config._turnaroundOptionsUrl, FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words", this.wordsCount.ToString()), FSharpList<Tuple<string, string>>.Empty), AuthDetails.converToCookies(this.auth.AuthToken, this.auth.CsrfToken, this.auth.TDIToken), FSharpList<Tuple<string, string>>.Empty);
         var part = new TurnaroundResponseHandler(@this);
         return AsyncPrimitives.MakeAsync(new TurnaroundRequest(item, part));
       }
@@ -661,9 +661,9 @@ namespace AlertJson {
       public override FSharpAsync<Result<ProofitCreateJob, Unit>> Invoke(Unit unitVar) {
         DoxClient @this = this.@this;
         this.@this.log.Debug("Creating proofit job...");
-        var list = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("clarity", this.options.aee.ToString()), FSharpList<Tuple<string, string>>.Empty);
-        var options = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words_file", this.options.adz.ToString()), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("priceOfferId", this.options.aea), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("turnaround_file", this.options.aeb.asString()), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("userInputs_file", JsonValue.serialize(this.options.aed.toJsonValue())), FSharpList<Tuple<string, string>>.Empty))));
-        var item = IHttpClientEx.PostMultipartForm(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config.agc, AuthDetails.converToCookies(this.auth.AuthToken, this.auth.CsrfToken, this.auth.TDIToken), list, options, new Tuple<string, FileInfo>("source_file", this.options.aec), this.@this.createJobTimeout);
+        var list = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("clarity", this.options._clarity.ToString()), FSharpList<Tuple<string, string>>.Empty);
+        var options = FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("words_file", this.options._wordsCount.ToString()), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("priceOfferId", this.options._priceOfferId), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("turnaround_file", this.options._turnaround.asString()), FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("userInputs_file", JsonValue.serialize(this.options._userInputs.toJsonValue())), FSharpList<Tuple<string, string>>.Empty))));
+        var item = IHttpClientEx.PostMultipartForm(IHttpClientEx.WithCsrfHeader(this.@this.http, this.auth.CsrfToken), this.@this.config._createJobUrl, AuthDetails.converToCookies(this.auth.AuthToken, this.auth.CsrfToken, this.auth.TDIToken), list, options, new Tuple<string, FileInfo>("source_file", this.options._sourceFile), this.@this.createJobTimeout);
         var part = new CreateJobResponseHandler(@this);
         return AsyncPrimitives.MakeAsync(new CreateJobRequest(item, part));
       }

@@ -699,9 +699,9 @@ namespace AlertJson
                     // were saved for this same user Id. Otherwise an empty list is used, so one
                     // user's experimental settings are not carried over to another here.
                     // string.Equals is ordinal and counts two nulls as equal.
-                    if (string.Equals(b.ada, userData.Id))
+                    if (string.Equals(b._userId, userData.Id))
                     {
-                        g = b.adb;
+                        g = b._dapiUserData;
                     }
                     else
                     {

@@ -27,8 +27,8 @@ namespace AlertJson {
     }
     internal static int CompareTogglesFlagsB(Elvera.Api.Interfaces.CheckingToggles @this, Elvera.Api.Interfaces.CheckingToggles obj, Unit unitVar) {
       int num2;
-      bool flag = @this.aej;
-      bool flag2 = obj.aej;
+      bool flag = @this._politenessChecks;
+      bool flag2 = obj._politenessChecks;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -37,8 +37,8 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      flag = @this.aek;
-      flag2 = obj.aek;
+      flag = @this._requesting;
+      flag2 = obj._requesting;
       int num3;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num3 = -1;
@@ -52,8 +52,8 @@ namespace AlertJson {
       if (num4 > 0) {
         return num4;
       }
-      flag = @this.ael;
-      flag2 = obj.ael;
+      flag = @this._autoOpen;
+      flag2 = obj._autoOpen;
       int num5;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num5 = -1;
@@ -67,8 +67,8 @@ namespace AlertJson {
       if (num6 > 0) {
         return num6;
       }
-      flag = @this.aem;
-      flag2 = obj.aem;
+      flag = @this._clarityAI;
+      flag2 = obj._clarityAI;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         return -1;
       }
@@ -76,8 +76,8 @@ namespace AlertJson {
     }
     internal static int CompareTogglesFlagsA(Elvera.Api.Interfaces.CheckingToggles @this, Elvera.Api.Interfaces.CheckingToggles obj, Unit unitVar) {
       int num2;
-      bool flag = @this.aeg;
-      bool flag2 = obj.aeg;
+      bool flag = @this._toneDetector;
+      bool flag2 = obj._toneDetector;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -86,8 +86,8 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      flag = @this.aeh;
-      flag2 = obj.aeh;
+      flag = @this._clarityChecks;
+      flag2 = obj._clarityChecks;
       int num3;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num3 = -1;
@@ -101,8 +101,8 @@ namespace AlertJson {
       if (num4 > 0) {
         return num4;
       }
-      flag = @this.aei;
-      flag2 = obj.aei;
+      flag = @this._capiLatencyMeasurements;
+      flag2 = obj._capiLatencyMeasurements;
       int num5;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num5 = -1;
@@ -120,8 +120,8 @@ namespace AlertJson {
     }
     internal static int CompareTogglesFlagsBTemp(Elvera.Api.Interfaces.CheckingToggles @this, Elvera.Api.Interfaces.CheckingToggles objTemp, Unit unitVar) {
       int num2;
-      bool flag = @this.aej;
-      bool flag2 = objTemp.aej;
+      bool flag = @this._politenessChecks;
+      bool flag2 = objTemp._politenessChecks;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -130,8 +130,8 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      flag = @this.aek;
-      flag2 = objTemp.aek;
+      flag = @this._requesting;
+      flag2 = objTemp._requesting;
       int num3;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num3 = -1;
@@ -145,8 +145,8 @@ namespace AlertJson {
       if (num4 > 0) {
         return num4;
       }
-      flag = @this.ael;
-      flag2 = objTemp.ael;
+      flag = @this._autoOpen;
+      flag2 = objTemp._autoOpen;
       int num5;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num5 = -1;
@@ -160,8 +160,8 @@ namespace AlertJson {
       if (num6 > 0) {
         return num6;
       }
-      flag = @this.aem;
-      flag2 = objTemp.aem;
+      flag = @this._clarityAI;
+      flag2 = objTemp._clarityAI;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         return -1;
       }
@@ -172,8 +172,8 @@ namespace AlertJson {
         return n;
       }
       int num2;
-      bool flag = @this.aeg;
-      bool flag2 = objTemp.aeg;
+      bool flag = @this._toneDetector;
+      bool flag2 = objTemp._toneDetector;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -182,8 +182,8 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      flag = @this.aeh;
-      flag2 = objTemp.aeh;
+      flag = @this._clarityChecks;
+      flag2 = objTemp._clarityChecks;
       int num3;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num3 = -1;
@@ -197,8 +197,8 @@ namespace AlertJson {
       if (num4 > 0) {
         return num4;
       }
-      flag = @this.aei;
-      flag2 = objTemp.aei;
+      flag = @this._capiLatencyMeasurements;
+      flag2 = objTemp._capiLatencyMeasurements;
       int num5;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num5 = -1;
@@ -216,85 +216,85 @@ namespace AlertJson {
     }
     internal static bool TogglesEquals(Elvera.Api.Interfaces.CheckingToggles @this, object obj, Unit unitVar) {
       Elvera.Api.Interfaces.CheckingToggles checkingToggles = obj as Elvera.Api.Interfaces.CheckingToggles;
-      if (checkingToggles != null && @this.aef == checkingToggles.aef && @this.aeg == checkingToggles.aeg && @this.aeh == checkingToggles.aeh && @this.aei == checkingToggles.aei && @this.aej == checkingToggles.aej && @this.aek == checkingToggles.aek && @this.ael == checkingToggles.ael) {
-        return @this.aem == checkingToggles.aem;
+      if (checkingToggles != null && @this._contextualSpeller == checkingToggles._contextualSpeller && @this._toneDetector == checkingToggles._toneDetector && @this._clarityChecks == checkingToggles._clarityChecks && @this._capiLatencyMeasurements == checkingToggles._capiLatencyMeasurements && @this._politenessChecks == checkingToggles._politenessChecks && @this._requesting == checkingToggles._requesting && @this._autoOpen == checkingToggles._autoOpen) {
+        return @this._clarityAI == checkingToggles._clarityAI;
       }
       return false;
     }
     internal static int CompareUpdateApiItem(Elvera.Api.Interfaces.UpdateApiItem @this, Elvera.Api.Interfaces.UpdateApiItem obj, Unit unitVar) {
       int num2;
-      num2 = string.CompareOrdinal(@this.aet, obj.aet);
+      num2 = string.CompareOrdinal(@this._installerUrl, obj._installerUrl);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num = string.CompareOrdinal(@this.aeu, obj.aeu);
+      int num = string.CompareOrdinal(@this._sha1, obj._sha1);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num3 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<DateTime>>(LanguagePrimitives.GenericComparer, @this.aev, obj.aev);
+      int num3 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<DateTime>>(LanguagePrimitives.GenericComparer, @this._releaseDate, obj._releaseDate);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiItemConstraints>>(LanguagePrimitives.GenericComparer, @this.aew, obj.aew);
+      int num4 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiItemConstraints>>(LanguagePrimitives.GenericComparer, @this._constraints, obj._constraints);
       if (num4 < 0) {
         return num4;
       }
       if (num4 > 0) {
         return num4;
       }
-      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiDelayDays>>(LanguagePrimitives.GenericComparer, @this.aex, obj.aex);
+      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiDelayDays>>(LanguagePrimitives.GenericComparer, @this._delayDays, obj._delayDays);
     }
     internal static int CompareUpdateApiItemWith(IComparer comp, Elvera.Api.Interfaces.UpdateApiItem @this, Elvera.Api.Interfaces.UpdateApiItem objTemp, Unit unitVar) {
-      int num = string.CompareOrdinal(@this.aet, objTemp.aet);
+      int num = string.CompareOrdinal(@this._installerUrl, objTemp._installerUrl);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num2 = string.CompareOrdinal(@this.aeu, objTemp.aeu);
+      int num2 = string.CompareOrdinal(@this._sha1, objTemp._sha1);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num3 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<DateTime>>(comp, @this.aev, objTemp.aev);
+      int num3 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<DateTime>>(comp, @this._releaseDate, objTemp._releaseDate);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiItemConstraints>>(comp, @this.aew, objTemp.aew);
+      int num4 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiItemConstraints>>(comp, @this._constraints, objTemp._constraints);
       if (num4 < 0) {
         return num4;
       }
       if (num4 > 0) {
         return num4;
       }
-      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiDelayDays>>(comp, @this.aex, objTemp.aex);
+      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<Elvera.Api.Interfaces.UpdateApiDelayDays>>(comp, @this._delayDays, objTemp._delayDays);
     }
     internal static int CompareUpdateConfig(Elvera.Api.Interfaces.UpdateConfig @this, Elvera.Api.Interfaces.UpdateConfig obj, Unit unitVar) {
       int num2;
-      num2 = string.CompareOrdinal(@this.afa, obj.afa);
+      num2 = string.CompareOrdinal(@this._baseInstallerUrl, obj._baseInstallerUrl);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      bool flag = @this.afb;
-      bool flag2 = obj.afb;
+      bool flag = @this._hasDotNet45;
+      bool flag2 = obj._hasDotNet45;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -303,8 +303,8 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      flag = @this.afc;
-      flag2 = obj.afc;
+      flag = @this._isWindows7OrLater;
+      flag2 = obj._isWindows7OrLater;
       int num3;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num3 = -1;
@@ -318,8 +318,8 @@ namespace AlertJson {
       if (num4 > 0) {
         return num4;
       }
-      ulong num5 = @this.afd;
-      ulong num6 = obj.afd;
+      ulong num5 = @this._hardwareId;
+      ulong num6 = obj._hardwareId;
       if (num5 < num6) {
         return -1;
       }
@@ -329,15 +329,15 @@ namespace AlertJson {
       return 0;
     }
     internal static int CompareUpdateConfigWith(Elvera.Api.Interfaces.UpdateConfig @this, Elvera.Api.Interfaces.UpdateConfig objTemp, Unit unitVar) {
-      int num = string.CompareOrdinal(@this.afa, objTemp.afa);
+      int num = string.CompareOrdinal(@this._baseInstallerUrl, objTemp._baseInstallerUrl);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      bool flag = @this.afb;
-      bool flag2 = objTemp.afb;
+      bool flag = @this._hasDotNet45;
+      bool flag2 = objTemp._hasDotNet45;
       int num2;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num2 = -1;
@@ -351,8 +351,8 @@ namespace AlertJson {
       if (num3 > 0) {
         return num3;
       }
-      flag = @this.afc;
-      flag2 = objTemp.afc;
+      flag = @this._isWindows7OrLater;
+      flag2 = objTemp._isWindows7OrLater;
       int num4;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num4 = -1;
@@ -366,8 +366,8 @@ namespace AlertJson {
       if (num5 > 0) {
         return num5;
       }
-      ulong num6 = @this.afd;
-      ulong num7 = objTemp.afd;
+      ulong num6 = @this._hardwareId;
+      ulong num7 = objTemp._hardwareId;
       if (num6 < num7) {
         return -1;
       }
@@ -381,8 +381,8 @@ namespace AlertJson {
         return n;
       }
       int num2;
-      bool flag = @this.afg;
-      bool flag2 = obj.afg;
+      bool flag = @this._activeSubscription;
+      bool flag2 = obj._activeSubscription;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -391,14 +391,14 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      int num3 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<long>>(LanguagePrimitives.GenericComparer, @this.afh, obj.afh);
+      int num3 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<long>>(LanguagePrimitives.GenericComparer, @this._institution, obj._institution);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = string.CompareOrdinal(@this.afi, obj.afi);
+      int num4 = string.CompareOrdinal(@this._currentVersion, obj._currentVersion);
       if (num4 < 0) {
         return num4;
       }
@@ -406,12 +406,12 @@ namespace AlertJson {
         return num4;
       }
       IComparer genericComparer = LanguagePrimitives.GenericComparer;
-      return @this.afj.CompareTo(obj.afj, genericComparer);
+      return @this._experiments.CompareTo(obj._experiments, genericComparer);
     }
     internal static int CompareUserInfoWith(IComparer comp, Elvera.Api.Interfaces.UserInfo @this, Elvera.Api.Interfaces.UserInfo objTemp, Unit unitVar) {
       int num2;
-      bool flag = @this.aff;
-      bool flag2 = objTemp.aff;
+      bool flag = @this._isPremium;
+      bool flag2 = objTemp._isPremium;
       int num = ((flag ? 1 : 0) < (flag2 ? 1 : 0)) ? -1 : (((flag ? 1 : 0) > (flag2 ? 1 : 0)) ? 1 : 0);
       num2 = num;
       if (num2 < 0) {
@@ -420,8 +420,8 @@ namespace AlertJson {
       if (num2 > 0) {
         return num2;
       }
-      flag = @this.afg;
-      flag2 = objTemp.afg;
+      flag = @this._activeSubscription;
+      flag2 = objTemp._activeSubscription;
       int num3;
       if ((flag ? 1 : 0) < (flag2 ? 1 : 0)) {
         num3 = -1;
@@ -435,48 +435,48 @@ namespace AlertJson {
       if (num4 > 0) {
         return num4;
       }
-      int num5 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<long>>(comp, @this.afh, objTemp.afh);
+      int num5 = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<long>>(comp, @this._institution, objTemp._institution);
       if (num5 < 0) {
         return num5;
       }
       if (num5 > 0) {
         return num5;
       }
-      int num6 = string.CompareOrdinal(@this.afi, objTemp.afi);
+      int num6 = string.CompareOrdinal(@this._currentVersion, objTemp._currentVersion);
       if (num6 < 0) {
         return num6;
       }
       if (num6 > 0) {
         return num6;
       }
-      return @this.afj.CompareTo(objTemp.afj, comp);
+      return @this._experiments.CompareTo(objTemp._experiments, comp);
     }
     internal static int CompareEnvironmentInfoTail(Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo obj, int n, Unit unitVar) {
       if (n > 0) {
         return n;
       }
       int num2;
-      num2 = string.CompareOrdinal(@this.afu, obj.afu);
+      num2 = string.CompareOrdinal(@this._officeFileVersion, obj._officeFileVersion);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num = string.CompareOrdinal(@this.afv, obj.afv);
+      int num = string.CompareOrdinal(@this._dotNetVersion, obj._dotNetVersion);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int afw = @this.afw;
-      int afw2 = obj.afw;
+      int dotNetReleaseNumber = @this._dotNetReleaseNumber;
+      int dotNetReleaseNumber2 = obj._dotNetReleaseNumber;
       int num3;
-      if (afw < afw2) {
+      if (dotNetReleaseNumber < dotNetReleaseNumber2) {
         num3 = -1;
       } else {
-        num3 = afw > afw2 ? 1 : 0;
+        num3 = dotNetReleaseNumber > dotNetReleaseNumber2 ? 1 : 0;
       }
       int num4 = num3;
       if (num4 < 0) {
@@ -486,39 +486,39 @@ namespace AlertJson {
         return num4;
       }
       IComparer genericComparer = LanguagePrimitives.GenericComparer;
-      return @this.afx.CompareTo(obj.afx, genericComparer);
+      return @this._addins.CompareTo(obj._addins, genericComparer);
     }
     internal static int CompareEnvironmentInfoA(Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo obj, Unit unitVar) {
       int num2;
-      num2 = string.CompareOrdinal(@this.afp, obj.afp);
+      num2 = string.CompareOrdinal(@this._ieEmulationHKLM, obj._ieEmulationHKLM);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num = string.CompareOrdinal(@this.afq, obj.afq);
+      int num = string.CompareOrdinal(@this._officeApplicationName, obj._officeApplicationName);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num3 = string.CompareOrdinal(@this.afr, obj.afr);
+      int num3 = string.CompareOrdinal(@this._officeProductName, obj._officeProductName);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = string.CompareOrdinal(@this.afs, obj.afs);
+      int num4 = string.CompareOrdinal(@this._officeBitCapacity, obj._officeBitCapacity);
       if (num4 < 0) {
         return num4;
       }
       if (num4 > 0) {
         return num4;
       }
-      int num5 = string.CompareOrdinal(@this.aft, obj.aft);
+      int num5 = string.CompareOrdinal(@this._officeGuid, obj._officeGuid);
       if (num5 < 0) {
         return num5;
       }
@@ -529,28 +529,28 @@ namespace AlertJson {
         return n;
       }
       int num2;
-      num2 = string.CompareOrdinal(@this.afl, obj.afl);
+      num2 = string.CompareOrdinal(@this._osVersion, obj._osVersion);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num = string.CompareOrdinal(@this.afm, obj.afm);
+      int num = string.CompareOrdinal(@this._ieVersion, obj._ieVersion);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num3 = string.CompareOrdinal(@this.afn, obj.afn);
+      int num3 = string.CompareOrdinal(@this._ieFullVersion, obj._ieFullVersion);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = string.CompareOrdinal(@this.afo, obj.afo);
+      int num4 = string.CompareOrdinal(@this._ieEmulationHKCU, obj._ieEmulationHKCU);
       if (num4 < 0) {
         return num4;
       }
@@ -560,34 +560,34 @@ namespace AlertJson {
       return CompareEnvironmentInfoA(@this, obj, null);
     }
     internal static int CompareEnvironmentInfoTailWith(IComparer comp, Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo objTemp, Unit unitVar) {
-      int num = string.CompareOrdinal(@this.aft, objTemp.aft);
+      int num = string.CompareOrdinal(@this._officeGuid, objTemp._officeGuid);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num2 = string.CompareOrdinal(@this.afu, objTemp.afu);
+      int num2 = string.CompareOrdinal(@this._officeFileVersion, objTemp._officeFileVersion);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num3 = string.CompareOrdinal(@this.afv, objTemp.afv);
+      int num3 = string.CompareOrdinal(@this._dotNetVersion, objTemp._dotNetVersion);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int afw = @this.afw;
-      int afw2 = objTemp.afw;
+      int dotNetReleaseNumber = @this._dotNetReleaseNumber;
+      int dotNetReleaseNumber2 = objTemp._dotNetReleaseNumber;
       int num4;
-      if (afw < afw2) {
+      if (dotNetReleaseNumber < dotNetReleaseNumber2) {
         num4 = -1;
       } else {
-        num4 = afw > afw2 ? 1 : 0;
+        num4 = dotNetReleaseNumber > dotNetReleaseNumber2 ? 1 : 0;
       }
       int num5 = num4;
       if (num5 < 0) {
@@ -596,34 +596,34 @@ namespace AlertJson {
       if (num5 > 0) {
         return num5;
       }
-      return @this.afx.CompareTo(objTemp.afx, comp);
+      return @this._addins.CompareTo(objTemp._addins, comp);
     }
     internal static int CompareEnvironmentInfoAWith(IComparer comp, Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo objTemp, int n, Unit unitVar) {
       if (n > 0) {
         return n;
       }
-      int num = string.CompareOrdinal(@this.afp, objTemp.afp);
+      int num = string.CompareOrdinal(@this._ieEmulationHKLM, objTemp._ieEmulationHKLM);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num2 = string.CompareOrdinal(@this.afq, objTemp.afq);
+      int num2 = string.CompareOrdinal(@this._officeApplicationName, objTemp._officeApplicationName);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num3 = string.CompareOrdinal(@this.afr, objTemp.afr);
+      int num3 = string.CompareOrdinal(@this._officeProductName, objTemp._officeProductName);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = string.CompareOrdinal(@this.afs, objTemp.afs);
+      int num4 = string.CompareOrdinal(@this._officeBitCapacity, objTemp._officeBitCapacity);
       if (num4 < 0) {
         return num4;
       }
@@ -633,35 +633,35 @@ namespace AlertJson {
       return CompareEnvironmentInfoTailWith(comp, @this, objTemp, null);
     }
     internal static int CompareEnvironmentInfoBWith(IComparer comp, Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo objTemp, Unit unitVar) {
-      int num = string.CompareOrdinal(@this.afk, objTemp.afk);
+      int num = string.CompareOrdinal(@this._osVersionBuild, objTemp._osVersionBuild);
       if (num < 0) {
         return num;
       }
       if (num > 0) {
         return num;
       }
-      int num2 = string.CompareOrdinal(@this.afl, objTemp.afl);
+      int num2 = string.CompareOrdinal(@this._osVersion, objTemp._osVersion);
       if (num2 < 0) {
         return num2;
       }
       if (num2 > 0) {
         return num2;
       }
-      int num3 = string.CompareOrdinal(@this.afm, objTemp.afm);
+      int num3 = string.CompareOrdinal(@this._ieVersion, objTemp._ieVersion);
       if (num3 < 0) {
         return num3;
       }
       if (num3 > 0) {
         return num3;
       }
-      int num4 = string.CompareOrdinal(@this.afn, objTemp.afn);
+      int num4 = string.CompareOrdinal(@this._ieFullVersion, objTemp._ieFullVersion);
       if (num4 < 0) {
         return num4;
       }
       if (num4 > 0) {
         return num4;
       }
-      int num5 = string.CompareOrdinal(@this.afo, objTemp.afo);
+      int num5 = string.CompareOrdinal(@this._ieEmulationHKCU, objTemp._ieEmulationHKCU);
       if (num5 < 0) {
         return num5;
       }
@@ -669,10 +669,10 @@ namespace AlertJson {
     }
     internal static int HashEnvironmentInfo(IEqualityComparer comp, Elvera.Api.Interfaces.EnvironmentInfo @this, Unit unitVar) {
       int num = 0;
-      num = -1640531527 + (@this.afx.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-      num = -1640531527 + (@this.afw + ((num << 6) + (num >> 2)));
+      num = -1640531527 + (@this._addins.GetHashCode(comp) + ((num << 6) + (num >> 2)));
+      num = -1640531527 + (@this._dotNetReleaseNumber + ((num << 6) + (num >> 2)));
       int num2 = -1640531527;
-      string text = @this.afv;
+      string text = @this._dotNetVersion;
       int num3;
       if (text != null) {
         num3 = text.GetHashCode();
@@ -681,7 +681,7 @@ namespace AlertJson {
       }
       num = num2 + (num3 + ((num << 6) + (num >> 2)));
       int num4 = -1640531527;
-      text = @this.afu;
+      text = @this._officeFileVersion;
       int num5;
       if (text != null) {
         num5 = text.GetHashCode();
@@ -690,7 +690,7 @@ namespace AlertJson {
       }
       num = num4 + (num5 + ((num << 6) + (num >> 2)));
       int num6 = -1640531527;
-      text = @this.aft;
+      text = @this._officeGuid;
       int num7;
       if (text != null) {
         num7 = text.GetHashCode();
@@ -699,7 +699,7 @@ namespace AlertJson {
       }
       num = num6 + (num7 + ((num << 6) + (num >> 2)));
       int num8 = -1640531527;
-      text = @this.afs;
+      text = @this._officeBitCapacity;
       int num9;
       if (text != null) {
         num9 = text.GetHashCode();
@@ -708,7 +708,7 @@ namespace AlertJson {
       }
       num = num8 + (num9 + ((num << 6) + (num >> 2)));
       int num10 = -1640531527;
-      text = @this.afr;
+      text = @this._officeProductName;
       int num11;
       if (text != null) {
         num11 = text.GetHashCode();
@@ -717,7 +717,7 @@ namespace AlertJson {
       }
       num = num10 + (num11 + ((num << 6) + (num >> 2)));
       int num12 = -1640531527;
-      text = @this.afq;
+      text = @this._officeApplicationName;
       int num13;
       if (text != null) {
         num13 = text.GetHashCode();
@@ -726,7 +726,7 @@ namespace AlertJson {
       }
       num = num12 + (num13 + ((num << 6) + (num >> 2)));
       int num14 = -1640531527;
-      text = @this.afp;
+      text = @this._ieEmulationHKLM;
       int num15;
       if (text != null) {
         num15 = text.GetHashCode();
@@ -735,7 +735,7 @@ namespace AlertJson {
       }
       num = num14 + (num15 + ((num << 6) + (num >> 2)));
       int num16 = -1640531527;
-      text = @this.afo;
+      text = @this._ieEmulationHKCU;
       int num17;
       if (text != null) {
         num17 = text.GetHashCode();
@@ -744,7 +744,7 @@ namespace AlertJson {
       }
       num = num16 + (num17 + ((num << 6) + (num >> 2)));
       int num18 = -1640531527;
-      text = @this.afn;
+      text = @this._ieFullVersion;
       int num19;
       if (text != null) {
         num19 = text.GetHashCode();
@@ -753,7 +753,7 @@ namespace AlertJson {
       }
       num = num18 + (num19 + ((num << 6) + (num >> 2)));
       int num20 = -1640531527;
-      text = @this.afm;
+      text = @this._ieVersion;
       int num21;
       if (text != null) {
         num21 = text.GetHashCode();
@@ -762,7 +762,7 @@ namespace AlertJson {
       }
       num = num20 + (num21 + ((num << 6) + (num >> 2)));
       int num22 = -1640531527;
-      text = @this.afl;
+      text = @this._osVersion;
       int num23;
       if (text != null) {
         num23 = text.GetHashCode();
@@ -771,7 +771,7 @@ namespace AlertJson {
       }
       num = num22 + (num23 + ((num << 6) + (num >> 2)));
       int num24 = -1640531527;
-      text = @this.afk;
+      text = @this._osVersionBuild;
       int num25;
       if (text != null) {
         num25 = text.GetHashCode();
@@ -781,22 +781,22 @@ namespace AlertJson {
       return num24 + (num25 + ((num << 6) + (num >> 2)));
     }
     internal static bool EnvironmentInfoEqualsWith(Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo that, IEqualityComparer comp, Unit unitVar) {
-      if (string.Equals(@this.afp, that.afp) && string.Equals(@this.afq, that.afq) && string.Equals(@this.afr, that.afr) && string.Equals(@this.afs, that.afs) && string.Equals(@this.aft, that.aft) && string.Equals(@this.afu, that.afu) && string.Equals(@this.afv, that.afv) && @this.afw == that.afw) {
-        return @this.afx.Equals(that.afx, comp);
+      if (string.Equals(@this._ieEmulationHKLM, that._ieEmulationHKLM) && string.Equals(@this._officeApplicationName, that._officeApplicationName) && string.Equals(@this._officeProductName, that._officeProductName) && string.Equals(@this._officeBitCapacity, that._officeBitCapacity) && string.Equals(@this._officeGuid, that._officeGuid) && string.Equals(@this._officeFileVersion, that._officeFileVersion) && string.Equals(@this._dotNetVersion, that._dotNetVersion) && @this._dotNetReleaseNumber == that._dotNetReleaseNumber) {
+        return @this._addins.Equals(that._addins, comp);
       }
       return false;
     }
     internal static bool EnvironmentInfoEquals(Elvera.Api.Interfaces.EnvironmentInfo @this, Elvera.Api.Interfaces.EnvironmentInfo obj, Unit unitVar) {
-      if (string.Equals(@this.afo, obj.afo)) {
-        if (string.Equals(@this.afp, obj.afp)) {
-          if (string.Equals(@this.afq, obj.afq)) {
-            if (string.Equals(@this.afr, obj.afr)) {
-              if (string.Equals(@this.afs, obj.afs)) {
-                if (string.Equals(@this.aft, obj.aft)) {
-                  if (string.Equals(@this.afu, obj.afu)) {
-                    if (string.Equals(@this.afv, obj.afv)) {
-                      if (@this.afw == obj.afw) {
-                        return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpList<string>>(@this.afx, obj.afx);
+      if (string.Equals(@this._ieEmulationHKCU, obj._ieEmulationHKCU)) {
+        if (string.Equals(@this._ieEmulationHKLM, obj._ieEmulationHKLM)) {
+          if (string.Equals(@this._officeApplicationName, obj._officeApplicationName)) {
+            if (string.Equals(@this._officeProductName, obj._officeProductName)) {
+              if (string.Equals(@this._officeBitCapacity, obj._officeBitCapacity)) {
+                if (string.Equals(@this._officeGuid, obj._officeGuid)) {
+                  if (string.Equals(@this._officeFileVersion, obj._officeFileVersion)) {
+                    if (string.Equals(@this._dotNetVersion, obj._dotNetVersion)) {
+                      if (@this._dotNetReleaseNumber == obj._dotNetReleaseNumber) {
+                        return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpList<string>>(@this._addins, obj._addins);
                       }
                       return false;
                     }

@@ -14,25 +14,25 @@ namespace AlertJson {
     internal static int CompareOutcomeScores(IComparer comp, OutcomeScores @this, OutcomeScores objTemp, Unit unitVar) {
       var compareDoubles = new Func<double, double, int>((x, y) => x < y ? -1 : x > y ? 1 : x == y ? 0 : LanguagePrimitives.GenericComparisonWithComparer(comp, x, y));
       var compareOptions = new Func<FSharpOption<double>, FSharpOption<double>, int>((x, y) => LanguagePrimitives.GenericComparisonWithComparer(comp, x, y));
-      var i1 = compareDoubles(@this.zp, objTemp.zp);
+      var i1 = compareDoubles(@this._engagement, objTemp._engagement);
       if (i1 < 0 || 0 < i1) {
         return i1;
       }
-      var i2 = compareDoubles(@this.zq, objTemp.zq);
+      var i2 = compareDoubles(@this._tone, objTemp._tone);
       if (i2 < 0 || 0 < i2) {
         return i2;
       }
-      return compareOptions(@this.zr, objTemp.zr);
+      return compareOptions(@this._styleGuide, objTemp._styleGuide);
     }
 
     internal static int CompareBoxedOutcomeScores(IComparer comp, OutcomeScores @this, object obj, OutcomeScores objTemp, Unit unitVar) {
       if ((OutcomeScores) obj != null) {
         var compareDoubles = new Func<double, double, int>((x, y) => x < y ? -1 : x > y ? 1 : x == y ? 0 : LanguagePrimitives.GenericComparisonWithComparer(comp, x, y));
-        var i1 = compareDoubles(@this.zn, objTemp.zn);
+        var i1 = compareDoubles(@this._clarity, objTemp._clarity);
         if (i1 < 0 || 0 < i1) {
           return i1;
         }
-        var i2 = compareDoubles(@this.zo, objTemp.zo);
+        var i2 = compareDoubles(@this._correctness, objTemp._correctness);
         if (i2 < 0 || 0 < i2) {
           return i2;
         }
@@ -45,7 +45,7 @@ namespace AlertJson {
 
     internal static bool EqualsOutcomeScores(OutcomeScores @this, OutcomeScores obj, Unit unitVar) {
       var equalsDoubles = new Func<double, double, bool>((x, y) => x == y || (double.IsNaN(x) && double.IsNaN(y)));
-      return equalsDoubles(@this.zn, obj.zn) && equalsDoubles(@this.zo, obj.zo) && equalsDoubles(@this.zp, obj.zp) && equalsDoubles(@this.zq, obj.zq) && LanguagePrimitives.GenericEqualityER(@this.zr, obj.zr);
+      return equalsDoubles(@this._clarity, obj._clarity) && equalsDoubles(@this._correctness, obj._correctness) && equalsDoubles(@this._engagement, obj._engagement) && equalsDoubles(@this._tone, obj._tone) && LanguagePrimitives.GenericEqualityER(@this._styleGuide, obj._styleGuide);
     }
 
     internal static int CompareTransformJsonAlternativeOp(TransformJsonAlternativeOp @this, TransformJsonAlternativeOp obj, Unit unitVar) {
@@ -211,35 +211,35 @@ namespace AlertJson {
     }
 
     internal static int CompareEmotion(Emotion @this, Emotion obj, Unit unitVar) {
-      var i1 = string.CompareOrdinal(@this.abr, obj.abr);
+      var i1 = string.CompareOrdinal(@this._name, obj._name);
       if (i1 < 0 || 0 < i1) {
         return i1;
       }
-      var i2 = @this.abs < obj.abs ? -1 : @this.abs > obj.abs ? 1 : @this.abs == obj.abs ? 0 : LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, @this.abs, obj.abs);
+      var i2 = @this._confidence < obj._confidence ? -1 : @this._confidence > obj._confidence ? 1 : @this._confidence == obj._confidence ? 0 : LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, @this._confidence, obj._confidence);
       if (i2 < 0 || 0 < i2) {
         return i2;
       }
-      var i3 = LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, @this.abt, obj.abt);
+      var i3 = LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, @this._brandToneLabel, obj._brandToneLabel);
       if (i3 < 0 || 0 < i3) {
         return i3;
       }
-      return LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, @this.abu, obj.abu);
+      return LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, @this._brandToneDescription, obj._brandToneDescription);
     }
 
     internal static int CompareEmotionWithComparer(IComparer comp, Emotion @this, Emotion objTemp, Unit unitVar) {
-      var i1 = string.CompareOrdinal(@this.abr, objTemp.abr);
+      var i1 = string.CompareOrdinal(@this._name, objTemp._name);
       if (i1 < 0 || 0 < i1) {
         return i1;
       }
-      var i2 = @this.abs < objTemp.abs ? -1 : @this.abs > objTemp.abs ? 1 : @this.abs == objTemp.abs ? 0 : LanguagePrimitives.GenericComparisonWithComparer(comp, @this.abs, objTemp.abs);
+      var i2 = @this._confidence < objTemp._confidence ? -1 : @this._confidence > objTemp._confidence ? 1 : @this._confidence == objTemp._confidence ? 0 : LanguagePrimitives.GenericComparisonWithComparer(comp, @this._confidence, objTemp._confidence);
       if (i2 < 0 || 0 < i2) {
         return i2;
       }
-      var i3 = LanguagePrimitives.GenericComparisonWithComparer(comp, @this.abt, objTemp.abt);
+      var i3 = LanguagePrimitives.GenericComparisonWithComparer(comp, @this._brandToneLabel, objTemp._brandToneLabel);
       if (i3 < 0 || 0 < i3) {
         return i3;
       }
-      return LanguagePrimitives.GenericComparisonWithComparer(comp, @this.abu, objTemp.abu);
+      return LanguagePrimitives.GenericComparisonWithComparer(comp, @this._brandToneDescription, objTemp._brandToneDescription);
     }
 
     internal static JsonReader<AlertRemovedHint> ParseAlertRemovedHint(string value) {
@@ -255,38 +255,38 @@ namespace AlertJson {
 
     internal static int CompareTurnaroundOptionsList(TurnaroundOptionsList @this, TurnaroundOptionsList obj, Unit unitVar) {
       var compare = new Func<FSharpOption<TurnaroundOption>, FSharpOption<TurnaroundOption>, int>((x, y) => LanguagePrimitives.GenericComparisonWithComparer(LanguagePrimitives.GenericComparer, x, y));
-      var i1 = compare(@this.adi, obj.adi);
+      var i1 = compare(@this._instant, obj._instant);
       if (i1 < 0 || 0 < i1) {
         return i1;
       }
-      var i2 = compare(@this.adj, obj.adj);
+      var i2 = compare(@this._threeHours, obj._threeHours);
       if (i2 < 0 || 0 < i2) {
         return i2;
       }
-      var i3 = compare(@this.adk, obj.adk);
+      var i3 = compare(@this._sixHours, obj._sixHours);
       if (i3 < 0 || 0 < i3) {
         return i3;
       }
-      var i4 = compare(@this.adl, obj.adl);
-      return i4 < 0 || 0 < i4 ? i4 : compare(@this.adm, obj.adm);
+      var i4 = compare(@this._twentyFourHours, obj._twentyFourHours);
+      return i4 < 0 || 0 < i4 ? i4 : compare(@this._threeDays, obj._threeDays);
     }
 
     internal static int CompareTurnaroundOptionsListWithComparer(IComparer comp, TurnaroundOptionsList @this, TurnaroundOptionsList objTemp, Unit unitVar) {
       var compare = new Func<FSharpOption<TurnaroundOption>, FSharpOption<TurnaroundOption>, int>((x, y) => LanguagePrimitives.GenericComparisonWithComparer(comp, x, y));
-      var i1 = compare(@this.adi, objTemp.adi);
+      var i1 = compare(@this._instant, objTemp._instant);
       if (i1 < 0 || 0 < i1) {
         return i1;
       }
-      var i2 = compare(@this.adj, objTemp.adj);
+      var i2 = compare(@this._threeHours, objTemp._threeHours);
       if (i2 < 0 || 0 < i2) {
         return i2;
       }
-      var i3 = compare(@this.adk, objTemp.adk);
+      var i3 = compare(@this._sixHours, objTemp._sixHours);
       if (i3 < 0 || 0 < i3) {
         return i3;
       }
-      var i4 = compare(@this.adl, objTemp.adl);
-      return i4 < 0 || 0 < i4 ? i4 : compare(@this.adm, objTemp.adm);
+      var i4 = compare(@this._twentyFourHours, objTemp._twentyFourHours);
+      return i4 < 0 || 0 < i4 ? i4 : compare(@this._threeDays, objTemp._threeDays);
     }
 
     internal static FSharpOption<TurnaroundOption> TryFindTurnaroundOption(FSharpList<TurnaroundOption> options, TurnaroundOptionType opt) {

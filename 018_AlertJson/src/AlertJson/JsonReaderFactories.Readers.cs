@@ -96,37 +96,37 @@ namespace AlertJson
         [Serializable]
         internal sealed class AlertExtraPropertiesBuilder : FSharpFunc<Tuple<string, string, string, FSharpOption<bool>, FSharpOption<string>, FSharpOption<string>, bool, Tuple<FSharpOption<bool>>>, JsonReader<AlertExtraProperties>>
         {
-            public string yu;
-            public string yr;
-            public bool yv;
-            public string yt;
-            public string za;
-            public FSharpOption<double> yz;
-            public int yy;
-            public int ys;
-            public bool yx;
-            public bool yw;
+            public string source_url;
+            public string url;
+            public bool show_title;
+            public string source_title;
+            public string progressMessage;
+            public FSharpOption<double> progress;
+            public int percent;
+            public int priority;
+            public bool free_premium;
+            public bool did_you_mean;
 
             [DebuggerNonUserCode]
-            internal AlertExtraPropertiesBuilder(string yu, string yr, bool yv, string yt, string za, FSharpOption<double> yz, int yy, int ys, bool yx, bool yw)
+            internal AlertExtraPropertiesBuilder(string source_url, string url, bool show_title, string source_title, string progressMessage, FSharpOption<double> progress, int percent, int priority, bool free_premium, bool did_you_mean)
             {
-                this.yu = yu;
-                this.yr = yr;
-                this.yv = yv;
-                this.yt = yt;
-                this.za = za;
-                this.yz = yz;
-                this.yy = yy;
-                this.ys = ys;
-                this.yx = yx;
-                this.yw = yw;
+                this.source_url = source_url;
+                this.url = url;
+                this.show_title = show_title;
+                this.source_title = source_title;
+                this.progressMessage = progressMessage;
+                this.progress = progress;
+                this.percent = percent;
+                this.priority = priority;
+                this.free_premium = free_premium;
+                this.did_you_mean = did_you_mean;
             }
 
             public override JsonReader<AlertExtraProperties> Invoke(Tuple<string, string, string, FSharpOption<bool>, FSharpOption<string>, FSharpOption<string>, bool, Tuple<FSharpOption<bool>>> rest)
             {
                 // "enhancement" marks an alert that enhances the text rather than mending it.
                 return AutoOpens.readJson.Bind(orDefault("enhancement", false, JsonR.@bool),
-                    FSharpFunc<bool, JsonReader<AlertExtraProperties>>.FromConverter(enhancement => AutoOpens.readJson.Return(new AlertExtraProperties(yr, ys, yt, yu, yv, yw, yx, yy, yz, za,
+                    FSharpFunc<bool, JsonReader<AlertExtraProperties>>.FromConverter(enhancement => AutoOpens.readJson.Return(new AlertExtraProperties(url, priority, source_title, source_url, show_title, did_you_mean, free_premium, percent, progress, progressMessage,
                     rest.Item1, rest.Item2, rest.Item3, rest.Item4, rest.Item5, rest.Item6, rest.Item7, rest.Rest.Item1, enhancement))));
             }
         }

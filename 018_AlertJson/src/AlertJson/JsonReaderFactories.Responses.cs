@@ -459,7 +459,7 @@ namespace AlertJson
 
             public override bool Invoke(TurnaroundOption option)
             {
-                return option.adh.Equals(optionType, LanguagePrimitives.GenericEqualityComparer);
+                return option._type.Equals(optionType, LanguagePrimitives.GenericEqualityComparer);
             }
         }
 

@@ -95,19 +95,19 @@ namespace AlertJson {
       if (n > 0) {
         return n;
       }
-      int result = string.CompareOrdinal(@this.za, obj.za);
+      int result = string.CompareOrdinal(@this._progressMessage, obj._progressMessage);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.zb, obj.zb);
+      result = string.CompareOrdinal(@this._reference_apa, obj._reference_apa);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.zc, obj.zc);
+      result = string.CompareOrdinal(@this._reference_chicago, obj._reference_chicago);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.zd, obj.zd);
+      result = string.CompareOrdinal(@this._reference_mla, obj._reference_mla);
       if (result != 0) {
         return result;
       }
@@ -115,19 +115,19 @@ namespace AlertJson {
     }
 
     internal static int CompareNumericProperties(AlertExtraProperties @this, AlertExtraProperties obj, Unit unitVar) {
-      int result = CompareBools(@this.yw, obj.yw);
+      int result = CompareBools(@this._did_you_mean, obj._did_you_mean);
       if (result != 0) {
         return result;
       }
-      result = CompareBools(@this.yx, obj.yx);
+      result = CompareBools(@this._free_premium, obj._free_premium);
       if (result != 0) {
         return result;
       }
-      result = CompareInts(@this.yy, obj.yy);
+      result = CompareInts(@this._percent, obj._percent);
       if (result != 0) {
         return result;
       }
-      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<double>>(LanguagePrimitives.GenericComparer, @this.yz, obj.yz);
+      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<double>>(LanguagePrimitives.GenericComparer, @this._progress, obj._progress);
       if (result < 0) {
         return result;
       }
@@ -135,19 +135,19 @@ namespace AlertJson {
     }
 
     internal static int CompareBaseProperties(AlertExtraProperties @this, AlertExtraProperties obj, Unit unitVar) {
-      int result = CompareInts(@this.ys, obj.ys);
+      int result = CompareInts(@this._priority, obj._priority);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.yt, obj.yt);
+      result = string.CompareOrdinal(@this._source_title, obj._source_title);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.yu, obj.yu);
+      result = string.CompareOrdinal(@this._source_url, obj._source_url);
       if (result != 0) {
         return result;
       }
-      result = CompareBools(@this.yv, obj.yv);
+      result = CompareBools(@this._show_title, obj._show_title);
       if (result != 0) {
         return result;
       }
@@ -155,42 +155,42 @@ namespace AlertJson {
     }
 
     internal static int CompareOptionalPropertiesWith(IComparer comp, AlertExtraProperties @this, AlertExtraProperties objTemp, Unit unitVar) {
-      int result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<bool>>(comp, @this.ze, objTemp.ze);
+      int result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<bool>>(comp, @this._add_to_dict, objTemp._add_to_dict);
       if (result != 0) {
         return result;
       }
-      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.zf, objTemp.zf);
+      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this._voxCompanyName, objTemp._voxCompanyName);
       if (result != 0) {
         return result;
       }
-      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this.zg, objTemp.zg);
+      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<string>>(comp, @this._voxLogoUrl, objTemp._voxLogoUrl);
       if (result != 0) {
         return result;
       }
-      result = CompareBools(@this.zh, objTemp.zh);
+      result = CompareBools(@this._emogenie, objTemp._emogenie);
       if (result != 0) {
         return result;
       }
-      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<bool>>(comp, @this.zi, objTemp.zi);
+      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<bool>>(comp, @this._full_sentence_rewrite, objTemp._full_sentence_rewrite);
     }
 
     internal static int CompareStringPropertiesWith(IComparer comp, AlertExtraProperties @this, AlertExtraProperties objTemp, int n, Unit unitVar) {
       if (n > 0) {
         return n;
       }
-      int result = string.CompareOrdinal(@this.za, objTemp.za);
+      int result = string.CompareOrdinal(@this._progressMessage, objTemp._progressMessage);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.zb, objTemp.zb);
+      result = string.CompareOrdinal(@this._reference_apa, objTemp._reference_apa);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.zc, objTemp.zc);
+      result = string.CompareOrdinal(@this._reference_chicago, objTemp._reference_chicago);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.zd, objTemp.zd);
+      result = string.CompareOrdinal(@this._reference_mla, objTemp._reference_mla);
       if (result != 0) {
         return result;
       }
@@ -198,19 +198,19 @@ namespace AlertJson {
     }
 
     internal static int CompareNumericPropertiesWith(IComparer comp, AlertExtraProperties @this, AlertExtraProperties objTemp, Unit unitVar) {
-      int result = CompareBools(@this.yw, objTemp.yw);
+      int result = CompareBools(@this._did_you_mean, objTemp._did_you_mean);
       if (result != 0) {
         return result;
       }
-      result = CompareBools(@this.yx, objTemp.yx);
+      result = CompareBools(@this._free_premium, objTemp._free_premium);
       if (result != 0) {
         return result;
       }
-      result = CompareInts(@this.yy, objTemp.yy);
+      result = CompareInts(@this._percent, objTemp._percent);
       if (result != 0) {
         return result;
       }
-      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<double>>(comp, @this.yz, objTemp.yz);
+      result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<double>>(comp, @this._progress, objTemp._progress);
       if (result < 0) {
         return result;
       }
@@ -218,19 +218,19 @@ namespace AlertJson {
     }
 
     internal static int CompareBasePropertiesWith(IComparer comp, AlertExtraProperties @this, AlertExtraProperties objTemp, Unit unitVar) {
-      int result = CompareInts(@this.ys, objTemp.ys);
+      int result = CompareInts(@this._priority, objTemp._priority);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.yt, objTemp.yt);
+      result = string.CompareOrdinal(@this._source_title, objTemp._source_title);
       if (result != 0) {
         return result;
       }
-      result = string.CompareOrdinal(@this.yu, objTemp.yu);
+      result = string.CompareOrdinal(@this._source_url, objTemp._source_url);
       if (result != 0) {
         return result;
       }
-      result = CompareBools(@this.yv, objTemp.yv);
+      result = CompareBools(@this._show_title, objTemp._show_title);
       if (result != 0) {
         return result;
       }
@@ -239,86 +239,86 @@ namespace AlertJson {
 
     internal static int GetExtraPropertiesHash(IEqualityComparer comp, AlertExtraProperties @this, Unit unitVar) {
       int hash = 0;
-      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<bool>>(comp, @this.zi));
-      hash = CombineHash(hash, @this.zh ? 1 : 0);
-      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, @this.zg));
-      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, @this.zf));
-      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<bool>>(comp, @this.ze));
-      hash = CombineHash(hash, StringHash(@this.zd));
-      hash = CombineHash(hash, StringHash(@this.zc));
-      hash = CombineHash(hash, StringHash(@this.zb));
-      hash = CombineHash(hash, StringHash(@this.za));
-      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<double>>(comp, @this.yz));
-      hash = CombineHash(hash, @this.yy);
-      hash = CombineHash(hash, @this.yx ? 1 : 0);
-      hash = CombineHash(hash, @this.yw ? 1 : 0);
-      hash = CombineHash(hash, @this.yv ? 1 : 0);
-      hash = CombineHash(hash, StringHash(@this.yu));
-      hash = CombineHash(hash, StringHash(@this.yt));
-      hash = CombineHash(hash, @this.ys);
-      hash = CombineHash(hash, StringHash(@this.yr));
+      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<bool>>(comp, @this._full_sentence_rewrite));
+      hash = CombineHash(hash, @this._emogenie ? 1 : 0);
+      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, @this._voxLogoUrl));
+      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<string>>(comp, @this._voxCompanyName));
+      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<bool>>(comp, @this._add_to_dict));
+      hash = CombineHash(hash, StringHash(@this._reference_mla));
+      hash = CombineHash(hash, StringHash(@this._reference_chicago));
+      hash = CombineHash(hash, StringHash(@this._reference_apa));
+      hash = CombineHash(hash, StringHash(@this._progressMessage));
+      hash = CombineHash(hash, LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpOption<double>>(comp, @this._progress));
+      hash = CombineHash(hash, @this._percent);
+      hash = CombineHash(hash, @this._free_premium ? 1 : 0);
+      hash = CombineHash(hash, @this._did_you_mean ? 1 : 0);
+      hash = CombineHash(hash, @this._show_title ? 1 : 0);
+      hash = CombineHash(hash, StringHash(@this._source_url));
+      hash = CombineHash(hash, StringHash(@this._source_title));
+      hash = CombineHash(hash, @this._priority);
+      hash = CombineHash(hash, StringHash(@this._url));
       return hash;
     }
 
     internal static bool AreOptionalPropertiesEqual(AlertExtraProperties @this, AlertExtraProperties that, IEqualityComparer comp, Unit unitVar) {
-      return string.Equals(@this.za, that.za)
-        && string.Equals(@this.zb, that.zb)
-        && string.Equals(@this.zc, that.zc)
-        && string.Equals(@this.zd, that.zd)
-        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<bool>>(comp, @this.ze, that.ze)
-        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<string>>(comp, @this.zf, that.zf)
-        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<string>>(comp, @this.zg, that.zg)
-        && @this.zh == that.zh
-        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<bool>>(comp, @this.zi, that.zi);
+      return string.Equals(@this._progressMessage, that._progressMessage)
+        && string.Equals(@this._reference_apa, that._reference_apa)
+        && string.Equals(@this._reference_chicago, that._reference_chicago)
+        && string.Equals(@this._reference_mla, that._reference_mla)
+        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<bool>>(comp, @this._add_to_dict, that._add_to_dict)
+        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<string>>(comp, @this._voxCompanyName, that._voxCompanyName)
+        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<string>>(comp, @this._voxLogoUrl, that._voxLogoUrl)
+        && @this._emogenie == that._emogenie
+        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<bool>>(comp, @this._full_sentence_rewrite, that._full_sentence_rewrite);
     }
 
     internal static bool AreBasePropertiesEqual(AlertExtraProperties @this, AlertExtraProperties that, IEqualityComparer comp, Unit unitVar) {
-      return string.Equals(@this.yr, that.yr)
-        && @this.ys == that.ys
-        && string.Equals(@this.yt, that.yt)
-        && string.Equals(@this.yu, that.yu)
-        && @this.yv == that.yv
-        && @this.yw == that.yw
-        && @this.yx == that.yx
-        && @this.yy == that.yy
-        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<double>>(comp, @this.yz, that.yz)
+      return string.Equals(@this._url, that._url)
+        && @this._priority == that._priority
+        && string.Equals(@this._source_title, that._source_title)
+        && string.Equals(@this._source_url, that._source_url)
+        && @this._show_title == that._show_title
+        && @this._did_you_mean == that._did_you_mean
+        && @this._free_premium == that._free_premium
+        && @this._percent == that._percent
+        && LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpOption<double>>(comp, @this._progress, that._progress)
         && AreOptionalPropertiesEqual(@this, that, comp, null);
     }
 
     internal static bool ArePropertiesEqual(AlertExtraProperties @this, AlertExtraProperties obj, Unit unitVar) {
-      return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<double>>(@this.yz, obj.yz)
-        && string.Equals(@this.za, obj.za)
-        && string.Equals(@this.zb, obj.zb)
-        && string.Equals(@this.zc, obj.zc)
-        && string.Equals(@this.zd, obj.zd)
-        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<bool>>(@this.ze, obj.ze)
-        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<string>>(@this.zf, obj.zf)
-        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<string>>(@this.zg, obj.zg)
-        && @this.zh == obj.zh
-        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<bool>>(@this.zi, obj.zi);
+      return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<double>>(@this._progress, obj._progress)
+        && string.Equals(@this._progressMessage, obj._progressMessage)
+        && string.Equals(@this._reference_apa, obj._reference_apa)
+        && string.Equals(@this._reference_chicago, obj._reference_chicago)
+        && string.Equals(@this._reference_mla, obj._reference_mla)
+        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<bool>>(@this._add_to_dict, obj._add_to_dict)
+        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<string>>(@this._voxCompanyName, obj._voxCompanyName)
+        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<string>>(@this._voxLogoUrl, obj._voxLogoUrl)
+        && @this._emogenie == obj._emogenie
+        && LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpOption<bool>>(@this._full_sentence_rewrite, obj._full_sentence_rewrite);
     }
 
     internal static int ComparePrimaryScores(OutcomeScores @this, OutcomeScores obj, Unit unitVar) {
-      int result = CompareDoubles(@this.zp, obj.zp);
+      int result = CompareDoubles(@this._engagement, obj._engagement);
       if (result != 0) {
         return result;
       }
-      result = CompareDoubles(@this.zq, obj.zq);
+      result = CompareDoubles(@this._tone, obj._tone);
       if (result != 0) {
         return result;
       }
-      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<double>>(LanguagePrimitives.GenericComparer, @this.zr, obj.zr);
+      return LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<FSharpOption<double>>(LanguagePrimitives.GenericComparer, @this._styleGuide, obj._styleGuide);
     }
 
     internal static int CompareOutcomeScores(OutcomeScores @this, OutcomeScores obj, Unit unitVar) {
       if (obj == null) {
         return 1;
       }
-      int result = CompareDoubles(@this.zn, obj.zn);
+      int result = CompareDoubles(@this._clarity, obj._clarity);
       if (result != 0) {
         return result;
       }
-      result = CompareDoubles(@this.zo, obj.zo);
+      result = CompareDoubles(@this._correctness, obj._correctness);
       if (result != 0) {
         return result;
       }

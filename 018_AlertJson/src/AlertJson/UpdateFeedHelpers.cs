@@ -457,34 +457,34 @@ namespace AlertJson
 
                 FSharpOption<KeyValuePair<string, JsonValue>> institution = null;
 
-                if (userInfo.afh != null)
+                if (userInfo._institution != null)
                 {
-                    institution = Pair("institution", JsonValue.NewInteger(userInfo.afh.Value));
+                    institution = Pair("institution", JsonValue.NewInteger(userInfo._institution.Value));
                 }
 
-                JsonValue experiments = ArrayValue(ListModule.Map<string, JsonValue>(new ExperimentJsonConverter(), userInfo.afj));
+                JsonValue experiments = ArrayValue(ListModule.Map<string, JsonValue>(new ExperimentJsonConverter(), userInfo._experiments));
 
                 JsonValue osInfo = ObjectValue(ListOf(
-                    Pair("build", StringValue(envInfo.afk))));
+                    Pair("build", StringValue(envInfo._osVersionBuild))));
 
                 JsonValue ieInfo = ObjectValue(ListOf(
-                    Pair("version", StringValue(envInfo.afm)),
-                    Pair("fullVersion", StringValue(envInfo.afn)),
-                    Pair("emulationHKCU", StringValue(envInfo.afo)),
-                    Pair("emulationHKLM", StringValue(envInfo.afp))));
+                    Pair("version", StringValue(envInfo._ieVersion)),
+                    Pair("fullVersion", StringValue(envInfo._ieFullVersion)),
+                    Pair("emulationHKCU", StringValue(envInfo._ieEmulationHKCU)),
+                    Pair("emulationHKLM", StringValue(envInfo._ieEmulationHKLM))));
 
                 JsonValue officeInfo = ObjectValue(ListOf(
-                    Pair("applicationName", StringValue(envInfo.afq)),
-                    Pair("productName", StringValue(envInfo.afr)),
-                    Pair("bitCapacity", StringValue(envInfo.afs)),
-                    Pair("guid", StringValue(envInfo.aft)),
-                    Pair("fileVersion", StringValue(envInfo.afu))));
+                    Pair("applicationName", StringValue(envInfo._officeApplicationName)),
+                    Pair("productName", StringValue(envInfo._officeProductName)),
+                    Pair("bitCapacity", StringValue(envInfo._officeBitCapacity)),
+                    Pair("guid", StringValue(envInfo._officeGuid)),
+                    Pair("fileVersion", StringValue(envInfo._officeFileVersion))));
 
                 JsonValue dotNetInfo = ObjectValue(ListOf(
-                    Pair("version", StringValue(envInfo.afv)),
-                    Pair("releaseNumber", JsonValue.NewInteger(envInfo.afw))));
+                    Pair("version", StringValue(envInfo._dotNetVersion)),
+                    Pair("releaseNumber", JsonValue.NewInteger(envInfo._dotNetReleaseNumber))));
 
-                JsonValue addins = ArrayValue(ListModule.Map<string, JsonValue>(new AddinJsonConverter(), envInfo.afx));
+                JsonValue addins = ArrayValue(ListModule.Map<string, JsonValue>(new AddinJsonConverter(), envInfo._addins));
 
                 JsonValue environment = ObjectValue(ListOf(
                     Pair("osInfo", osInfo),
@@ -494,11 +494,11 @@ namespace AlertJson
                     Pair("addins", addins)));
 
                 FSharpList<FSharpOption<KeyValuePair<string, JsonValue>>> request = ListOf(
-                    Pair("userId", StringValue(userInfo.afe)),
-                    Pair("isPremium", JsonValue.NewBool(userInfo.aff)),
-                    Pair("activeSub", JsonValue.NewBool(userInfo.afg)),
+                    Pair("userId", StringValue(userInfo._userId)),
+                    Pair("isPremium", JsonValue.NewBool(userInfo._isPremium)),
+                    Pair("activeSub", JsonValue.NewBool(userInfo._activeSubscription)),
                     institution,
-                    Pair("currentVersion", StringValue(userInfo.afi)),
+                    Pair("currentVersion", StringValue(userInfo._currentVersion)),
                     Pair("experiments", experiments),
                     Pair("isTest", JsonValue.NewBool(true)),
                     Pair("envInfo", environment));
@@ -717,9 +717,9 @@ namespace AlertJson
             public override FSharpOption<UpdateApiItem> Invoke(UpdateApiItem item)
             {
                 this.@this.log.Debug<string>(Microsoft.FSharp.Core.PrintfModule.PrintFormatToStringThen(new Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<Elvera.Api.Interfaces.UpdateApiItem, string>, Microsoft.FSharp.Core.Unit, string, string>("Release item found: %A")).Invoke(item));
-                if (Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<Version>(this.@this.updateConfig.aey, item.aes))
+                if (Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<Version>(this.@this.updateConfig._currentVersion, item._version))
                 {
-                    this.@this.log.Debug<Version, Version>("Release item has the same version: {0} == {1}", item.aes, this.@this.updateConfig.aey);
+                    this.@this.log.Debug<Version, Version>("Release item has the same version: {0} == {1}", item._version, this.@this.updateConfig._currentVersion);
                     return null;
                 }
 

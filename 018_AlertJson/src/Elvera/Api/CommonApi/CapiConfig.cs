@@ -11,21 +11,21 @@ namespace Elvera.Api.CommonApi
     public sealed class CapiConfig
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string agg;
+        internal string _url;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string agh;
+        internal string _originHeader;
 
         public CapiConfig(string url, string originHeader)
         {
-            this.agg = url;
-            this.agh = originHeader;
+            this._url = url;
+            this._originHeader = originHeader;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public string Url => this.agg;
+        public string Url => this._url;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public string OriginHeader => this.agh;
+        public string OriginHeader => this._originHeader;
 
         /// <summary>The config for a checking service at capiUrl (a ws:// or wss:// address).</summary>
         public static CapiConfig CreateFromBaseUrl(string capiUrl, string originUrl) => new CapiConfig(capiUrl, originUrl);

@@ -54,7 +54,7 @@ namespace Elvera.Api.Data
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string _todo;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string aba;
+        internal string _text;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string _highlightText;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -97,7 +97,7 @@ namespace Elvera.Api.Data
             this._subAlerts = subAlerts;
             this._transforms = transforms;
             this._todo = todo;
-            this.aba = text;
+            this._text = text;
             this._highlightText = highlightText;
             this._auto = auto;
             this._extra_properties = extra_properties;
@@ -173,7 +173,7 @@ namespace Elvera.Api.Data
         public string todo => this._todo;
 
         [CompilationMapping(SourceConstructFlags.Field, 21)]
-        public string text => this.aba;
+        public string text => this._text;
 
         [CompilationMapping(SourceConstructFlags.Field, 22)]
         public string highlightText => this._highlightText;

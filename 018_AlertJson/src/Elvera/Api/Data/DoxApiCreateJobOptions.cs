@@ -11,44 +11,44 @@ namespace Elvera.Api.Data
     public sealed class DoxApiCreateJobOptions
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal int adz;
+        internal int _wordsCount;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string aea;
+        internal string _priceOfferId;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal TurnaroundOptionType aeb;
+        internal TurnaroundOptionType _turnaround;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal System.IO.FileInfo aec;
+        internal System.IO.FileInfo _sourceFile;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal UserInputs aed;
+        internal UserInputs _userInputs;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aee;
+        internal bool _clarity;
 
         public DoxApiCreateJobOptions(int wordsCount, string priceOfferId, TurnaroundOptionType turnaround, System.IO.FileInfo sourceFile, UserInputs userInputs, bool clarity)
         {
-            this.adz = wordsCount;
-            this.aea = priceOfferId;
-            this.aeb = turnaround;
-            this.aec = sourceFile;
-            this.aed = userInputs;
-            this.aee = clarity;
+            this._wordsCount = wordsCount;
+            this._priceOfferId = priceOfferId;
+            this._turnaround = turnaround;
+            this._sourceFile = sourceFile;
+            this._userInputs = userInputs;
+            this._clarity = clarity;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public int WordsCount => this.adz;
+        public int WordsCount => this._wordsCount;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public string PriceOfferId => this.aea;
+        public string PriceOfferId => this._priceOfferId;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public TurnaroundOptionType Turnaround => this.aeb;
+        public TurnaroundOptionType Turnaround => this._turnaround;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public System.IO.FileInfo SourceFile => this.aec;
+        public System.IO.FileInfo SourceFile => this._sourceFile;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public UserInputs UserInputs => this.aed;
+        public UserInputs UserInputs => this._userInputs;
 
         [CompilationMapping(SourceConstructFlags.Field, 5)]
-        public bool Clarity => this.aee;
+        public bool Clarity => this._clarity;
     }
 }

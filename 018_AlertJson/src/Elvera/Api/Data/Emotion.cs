@@ -12,39 +12,39 @@ namespace Elvera.Api.Data
     public sealed class Emotion
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string abr;
+        internal string _name;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal string _emoji;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double abs;
+        internal double _confidence;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<string> abt;
+        internal FSharpOption<string> _brandToneLabel;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<string> abu;
+        internal FSharpOption<string> _brandToneDescription;
 
         public Emotion(string name, string emoji, double confidence, FSharpOption<string> brandToneLabel, FSharpOption<string> brandToneDescription)
         {
-            this.abr = name;
+            this._name = name;
             this._emoji = emoji;
-            this.abs = confidence;
-            this.abt = brandToneLabel;
-            this.abu = brandToneDescription;
+            this._confidence = confidence;
+            this._brandToneLabel = brandToneLabel;
+            this._brandToneDescription = brandToneDescription;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public string name => this.abr;
+        public string name => this._name;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
         public string emoji => this._emoji;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public double confidence => this.abs;
+        public double confidence => this._confidence;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public FSharpOption<string> brandToneLabel => this.abt;
+        public FSharpOption<string> brandToneLabel => this._brandToneLabel;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public FSharpOption<string> brandToneDescription => this.abu;
+        public FSharpOption<string> brandToneDescription => this._brandToneDescription;
 
         public static JsonReader<Emotion> jsonReader =>
             AutoOpens.readJson.Bind(JsonR.@field("name", JsonR.@string), new AlertJson.JsonReaderFactories.EmotionEmojiReader());

@@ -12,39 +12,39 @@ namespace Elvera.Api.Data
     public sealed class OutcomeScores
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double zn;
+        internal double _clarity;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double zo;
+        internal double _correctness;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double zp;
+        internal double _engagement;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double zq;
+        internal double _tone;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<double> zr;
+        internal FSharpOption<double> _styleGuide;
 
         public OutcomeScores(double clarity, double correctness, double engagement, double tone, FSharpOption<double> styleGuide)
         {
-            this.zn = clarity;
-            this.zo = correctness;
-            this.zp = engagement;
-            this.zq = tone;
-            this.zr = styleGuide;
+            this._clarity = clarity;
+            this._correctness = correctness;
+            this._engagement = engagement;
+            this._tone = tone;
+            this._styleGuide = styleGuide;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public double Clarity => this.zn;
+        public double Clarity => this._clarity;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public double Correctness => this.zo;
+        public double Correctness => this._correctness;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public double Engagement => this.zp;
+        public double Engagement => this._engagement;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public double Tone => this.zq;
+        public double Tone => this._tone;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public FSharpOption<double> StyleGuide => this.zr;
+        public FSharpOption<double> StyleGuide => this._styleGuide;
 
         /// <summary>Reads "Clarity", "Correctness", "Engagement", "Tone" and the optional "Style guide".</summary>
         public static JsonReader<OutcomeScores> jsonReader =>

@@ -12,39 +12,39 @@ namespace Elvera.Api.Data
     public sealed class TurnaroundOption
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string add;
+        internal string _label;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool ade;
+        internal bool _isAvailable;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double adf;
+        internal double _price;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal double adg;
+        internal double _pricePerWord;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal TurnaroundOptionType adh;
+        internal TurnaroundOptionType _type;
 
         public TurnaroundOption(string label, bool isAvailable, double price, double pricePerWord, TurnaroundOptionType type)
         {
-            this.add = label;
-            this.ade = isAvailable;
-            this.adf = price;
-            this.adg = pricePerWord;
-            this.adh = type;
+            this._label = label;
+            this._isAvailable = isAvailable;
+            this._price = price;
+            this._pricePerWord = pricePerWord;
+            this._type = type;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public string Label => this.add;
+        public string Label => this._label;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public bool IsAvailable => this.ade;
+        public bool IsAvailable => this._isAvailable;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public double Price => this.adf;
+        public double Price => this._price;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public double PricePerWord => this.adg;
+        public double PricePerWord => this._pricePerWord;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public TurnaroundOptionType Type => this.adh;
+        public TurnaroundOptionType Type => this._type;
 
         public static JsonReader<TurnaroundOption> jsonReader =>
             AutoOpens.readJson.Bind(AlertJson.JsonReaderFactories.turnaroundOptionFieldsReader, new AlertJson.JsonReaderFactories.TurnaroundOptionReader());

@@ -11,27 +11,27 @@ namespace Elvera.Api.DoxApi
     public sealed class DoxApiConfig
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal Uri agb;
+        internal Uri _turnaroundOptionsUrl;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal Uri agc;
+        internal Uri _createJobUrl;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string agd;
+        internal string _originHeader;
 
         public DoxApiConfig(Uri turnaroundOptionsUrl, Uri createJobUrl, string originHeader)
         {
-            this.agb = turnaroundOptionsUrl;
-            this.agc = createJobUrl;
-            this.agd = originHeader;
+            this._turnaroundOptionsUrl = turnaroundOptionsUrl;
+            this._createJobUrl = createJobUrl;
+            this._originHeader = originHeader;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public Uri TurnaroundOptionsUrl => this.agb;
+        public Uri TurnaroundOptionsUrl => this._turnaroundOptionsUrl;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public Uri CreateJobUrl => this.agc;
+        public Uri CreateJobUrl => this._createJobUrl;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public string OriginHeader => this.agd;
+        public string OriginHeader => this._originHeader;
 
         /// <summary>The config for a proofreading-order service at baseUrl.</summary>
         public static DoxApiConfig CreateFromBaseUrl(string baseUrl, string originUrl)

@@ -11,56 +11,56 @@ namespace Elvera.Api.Interfaces
     public sealed class CheckingToggles
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aef;
+        internal bool _contextualSpeller;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aeg;
+        internal bool _toneDetector;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aeh;
+        internal bool _clarityChecks;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aei;
+        internal bool _capiLatencyMeasurements;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aej;
+        internal bool _politenessChecks;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aek;
+        internal bool _requesting;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool ael;
+        internal bool _autoOpen;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool aem;
+        internal bool _clarityAI;
 
         public CheckingToggles(bool contextualSpeller, bool toneDetector, bool clarityChecks, bool capiLatencyMeasurements, bool politenessChecks, bool requesting, bool autoOpen, bool clarityAI)
         {
-            this.aef = contextualSpeller;
-            this.aeg = toneDetector;
-            this.aeh = clarityChecks;
-            this.aei = capiLatencyMeasurements;
-            this.aej = politenessChecks;
-            this.aek = requesting;
-            this.ael = autoOpen;
-            this.aem = clarityAI;
+            this._contextualSpeller = contextualSpeller;
+            this._toneDetector = toneDetector;
+            this._clarityChecks = clarityChecks;
+            this._capiLatencyMeasurements = capiLatencyMeasurements;
+            this._politenessChecks = politenessChecks;
+            this._requesting = requesting;
+            this._autoOpen = autoOpen;
+            this._clarityAI = clarityAI;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public bool ContextualSpeller => this.aef;
+        public bool ContextualSpeller => this._contextualSpeller;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public bool ToneDetector => this.aeg;
+        public bool ToneDetector => this._toneDetector;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public bool ClarityChecks => this.aeh;
+        public bool ClarityChecks => this._clarityChecks;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public bool CapiLatencyMeasurements => this.aei;
+        public bool CapiLatencyMeasurements => this._capiLatencyMeasurements;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public bool PolitenessChecks => this.aej;
+        public bool PolitenessChecks => this._politenessChecks;
 
         [CompilationMapping(SourceConstructFlags.Field, 5)]
-        public bool Requesting => this.aek;
+        public bool Requesting => this._requesting;
 
         [CompilationMapping(SourceConstructFlags.Field, 6)]
-        public bool AutoOpen => this.ael;
+        public bool AutoOpen => this._autoOpen;
 
         [CompilationMapping(SourceConstructFlags.Field, 7)]
-        public bool ClarityAI => this.aem;
+        public bool ClarityAI => this._clarityAI;
     }
 }

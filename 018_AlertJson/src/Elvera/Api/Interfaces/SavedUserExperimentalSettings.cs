@@ -12,21 +12,21 @@ namespace Elvera.Api.Interfaces
     public sealed class SavedUserExperimentalSettings
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string ada;
+        internal string _userId;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal DapiUserData adb;
+        internal DapiUserData _dapiUserData;
 
         public SavedUserExperimentalSettings(string userId, DapiUserData dapiUserData)
         {
-            this.ada = userId;
-            this.adb = dapiUserData;
+            this._userId = userId;
+            this._dapiUserData = dapiUserData;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public string UserId => this.ada;
+        public string UserId => this._userId;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public DapiUserData DapiUserData => this.adb;
+        public DapiUserData DapiUserData => this._dapiUserData;
 
         public static SavedUserExperimentalSettings Empty => new SavedUserExperimentalSettings(null, new DapiUserData(FSharpList<string>.Empty));
 

@@ -11,44 +11,44 @@ namespace Elvera.Api.Interfaces
     public sealed class UpdateApiItem
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal Version aes;
+        internal Version _version;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string aet;
+        internal string _installerUrl;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string aeu;
+        internal string _sha1;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<DateTime> aev;
+        internal FSharpOption<DateTime> _releaseDate;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<UpdateApiItemConstraints> aew;
+        internal FSharpOption<UpdateApiItemConstraints> _constraints;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal FSharpOption<UpdateApiDelayDays> aex;
+        internal FSharpOption<UpdateApiDelayDays> _delayDays;
 
         public UpdateApiItem(Version version, string installerUrl, string sha1, FSharpOption<DateTime> releaseDate, FSharpOption<UpdateApiItemConstraints> constraints, FSharpOption<UpdateApiDelayDays> delayDays)
         {
-            this.aes = version;
-            this.aet = installerUrl;
-            this.aeu = sha1;
-            this.aev = releaseDate;
-            this.aew = constraints;
-            this.aex = delayDays;
+            this._version = version;
+            this._installerUrl = installerUrl;
+            this._sha1 = sha1;
+            this._releaseDate = releaseDate;
+            this._constraints = constraints;
+            this._delayDays = delayDays;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public Version Version => this.aes;
+        public Version Version => this._version;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public string InstallerUrl => this.aet;
+        public string InstallerUrl => this._installerUrl;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public string Sha1 => this.aeu;
+        public string Sha1 => this._sha1;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public FSharpOption<DateTime> ReleaseDate => this.aev;
+        public FSharpOption<DateTime> ReleaseDate => this._releaseDate;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public FSharpOption<UpdateApiItemConstraints> Constraints => this.aew;
+        public FSharpOption<UpdateApiItemConstraints> Constraints => this._constraints;
 
         [CompilationMapping(SourceConstructFlags.Field, 5)]
-        public FSharpOption<UpdateApiDelayDays> DelayDays => this.aex;
+        public FSharpOption<UpdateApiDelayDays> DelayDays => this._delayDays;
     }
 }

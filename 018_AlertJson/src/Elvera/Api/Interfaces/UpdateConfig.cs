@@ -11,44 +11,44 @@ namespace Elvera.Api.Interfaces
     public sealed class UpdateConfig
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal Version aey;
+        internal Version _currentVersion;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string aez;
+        internal string _updateUrl;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string afa;
+        internal string _baseInstallerUrl;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool afb;
+        internal bool _hasDotNet45;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal bool afc;
+        internal bool _isWindows7OrLater;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal ulong afd;
+        internal ulong _hardwareId;
 
         public UpdateConfig(Version currentVersion, string updateUrl, string baseInstallerUrl, bool hasDotNet45, bool isWindows7OrLater, ulong hardwareId)
         {
-            this.aey = currentVersion;
-            this.aez = updateUrl;
-            this.afa = baseInstallerUrl;
-            this.afb = hasDotNet45;
-            this.afc = isWindows7OrLater;
-            this.afd = hardwareId;
+            this._currentVersion = currentVersion;
+            this._updateUrl = updateUrl;
+            this._baseInstallerUrl = baseInstallerUrl;
+            this._hasDotNet45 = hasDotNet45;
+            this._isWindows7OrLater = isWindows7OrLater;
+            this._hardwareId = hardwareId;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public Version CurrentVersion => this.aey;
+        public Version CurrentVersion => this._currentVersion;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public string UpdateUrl => this.aez;
+        public string UpdateUrl => this._updateUrl;
 
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public string BaseInstallerUrl => this.afa;
+        public string BaseInstallerUrl => this._baseInstallerUrl;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public bool HasDotNet45 => this.afb;
+        public bool HasDotNet45 => this._hasDotNet45;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public bool IsWindows7OrLater => this.afc;
+        public bool IsWindows7OrLater => this._isWindows7OrLater;
 
         [CompilationMapping(SourceConstructFlags.Field, 5)]
-        public ulong HardwareId => this.afd;
+        public ulong HardwareId => this._hardwareId;
     }
 }

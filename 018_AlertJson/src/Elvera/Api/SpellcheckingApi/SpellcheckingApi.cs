@@ -287,7 +287,7 @@ namespace AlertJson
 
             public override ICapiClient Invoke(Unit unitVar0)
             {
-                WebSocketWrapper transport = new WebSocketWrapper(@this.capiConfig.agg, HttpReq.CreateOriginHeader(@this.edCredential.ClientVersion, @this.containerId, @this.capiConfig.agh, @this.elveraEnrollmentToken), checkingToggles.aei);
+                WebSocketWrapper transport = new WebSocketWrapper(@this.capiConfig._url, HttpReq.CreateOriginHeader(@this.edCredential.ClientVersion, @this.containerId, @this.capiConfig._originHeader, @this.elveraEnrollmentToken), checkingToggles._capiLatencyMeasurements);
                 return new CapiClient(transport, false);
             }
         }

@@ -11,21 +11,21 @@ namespace Elvera.Api.SubscriptionApi
     public sealed class SubscriptionApiConfig
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string age;
+        internal string _subscriptionUrl;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal string agf;
+        internal string _originHeader;
 
         public SubscriptionApiConfig(string subscriptionUrl, string originHeader)
         {
-            this.age = subscriptionUrl;
-            this.agf = originHeader;
+            this._subscriptionUrl = subscriptionUrl;
+            this._originHeader = originHeader;
         }
 
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public string SubscriptionUrl => this.age;
+        public string SubscriptionUrl => this._subscriptionUrl;
 
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public string OriginHeader => this.agf;
+        public string OriginHeader => this._originHeader;
 
         /// <summary>The config for a subscription service at baseUrl.</summary>
         public static SubscriptionApiConfig CreateFromBaseUrl(string baseUrl, string originUrl) =>

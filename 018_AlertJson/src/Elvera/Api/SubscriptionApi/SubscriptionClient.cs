@@ -25,7 +25,7 @@ namespace Elvera.Api.SubscriptionApi
 
     /// <summary>The user's subscription, or None when it cannot be read.</summary>
     FSharpAsync<FSharpOption<Data.SubscriptionUserData>> ISubscriptionApiClient.GetUserSubscriptionSettings(AuthDetails auth) {
-      return getByUrl(auth, config.age, Data.SubscriptionUserData.jsonReader);
+      return getByUrl(auth, config._subscriptionUrl, Data.SubscriptionUserData.jsonReader);
     }
 
     internal FSharpAsync<FSharpOption<T>> getByUrl<T>(AuthDetails auth, string url, JsonReader<T> jsonReader) {

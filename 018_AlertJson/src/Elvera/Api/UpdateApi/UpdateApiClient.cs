@@ -61,10 +61,10 @@ namespace Elvera.Api.UpdateApi
         /// </summary>
         internal FSharpOption<UpdateApiItem> failedRuleFilter(FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed, UpdateApiItem item)
         {
-            FSharpOption<UpdateApiDelayDays> delayDays = item.aex;
+            FSharpOption<UpdateApiDelayDays> delayDays = item._delayDays;
             if (delayDays == null)
                 return FSharpOption<UpdateApiItem>.Some(item);
-            int randomDays = (int)(this.updateConfig.afd % 3UL);
+            int randomDays = (int)(this.updateConfig._hardwareId % 3UL);
             FSharpList<Tuple<FSharpOption<int>, FSharpOption<DateTime>>> rules = FSharpList<Tuple<FSharpOption<int>, FSharpOption<DateTime>>>.Cons(
                 new Tuple<FSharpOption<int>, FSharpOption<DateTime>>(delayDays.Value.InstallationFailed, installationFailed),
                 FSharpList<Tuple<FSharpOption<int>, FSharpOption<DateTime>>>.Cons(
@@ -77,13 +77,13 @@ namespace Elvera.Api.UpdateApi
         FSharpAsync<FSharpOption<UpdateApiItem>> IUpdateApiClient.CheckForUpdates()
         {
             return ((IUpdateApiClient)this).CheckForUpdates(null, null,
-                new UserInfo(null, false, false, null, this.updateConfig.aey.ToString(), FSharpList<string>.Empty),
+                new UserInfo(null, false, false, null, this.updateConfig._currentVersion.ToString(), FSharpList<string>.Empty),
                 new EnvironmentInfo(null, null, null, null, null, null, null, null, null, null, null, null, null, 0, FSharpList<string>.Empty));
         }
 
         FSharpAsync<FSharpOption<UpdateApiItem>> IUpdateApiClient.CheckForUpdates(FSharpOption<DateTime> installationFailed, FSharpOption<DateTime> loadingFailed, UserInfo userInfo, EnvironmentInfo envInfo)
         {
-            Uri feedUrl = new Uri(this.updateConfig.aez);
+            Uri feedUrl = new Uri(this.updateConfig._updateUrl);
             return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new UpdateFeedHelpers.LoadUpdateAsync(this, installationFailed, loadingFailed, userInfo, envInfo, feedUrl));
         }
     }
