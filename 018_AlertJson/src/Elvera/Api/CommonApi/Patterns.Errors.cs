@@ -9,7 +9,7 @@ namespace Elvera.Api.CommonApi
     internal static partial class Patterns
     {
         /// <summary>The first error of a failed call whose message is the given error, or None.</summary>
-        internal static FSharpOption<Tuple<string, JsonValue>> ahl(string error, Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>> r)
+        internal static FSharpOption<Tuple<string, JsonValue>> FindError(string error, Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>> r)
         {
             if (r is Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error failed)
                 return ArrayModule.TryFind(new ErrorMatcher(error), failed.Item.Item1);

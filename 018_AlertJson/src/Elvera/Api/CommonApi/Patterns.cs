@@ -12,18 +12,18 @@ namespace Elvera.Api.CommonApi {
     internal static partial class Patterns {
         [SpecialName]
         internal static FSharpOption<Tuple<string, JsonValue>> FindNotAuthorized(Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>> r) {
-            FSharpOption<Tuple<string, JsonValue>> fSharpOption = Patterns.ahl("notAuthorized", r);
+            FSharpOption<Tuple<string, JsonValue>> fSharpOption = Patterns.FindError("notAuthorized", r);
             FSharpOption<Tuple<string, JsonValue>> fSharpOption2;
             if (fSharpOption != null) {
                 fSharpOption2 = fSharpOption;
             }
             else {
-                FSharpOption<Tuple<string, JsonValue>> fSharpOption3 = Patterns.ahl("not_authorized", r);
+                FSharpOption<Tuple<string, JsonValue>> fSharpOption3 = Patterns.FindError("not_authorized", r);
                 if (fSharpOption3 != null) {
                     fSharpOption2 = fSharpOption3;
                 }
                 else {
-                    FSharpOption<Tuple<string, JsonValue>> fSharpOption4 = Patterns.ahl("not_allowed", r);
+                    FSharpOption<Tuple<string, JsonValue>> fSharpOption4 = Patterns.FindError("not_allowed", r);
                     if (fSharpOption4 != null) {
                         fSharpOption2 = fSharpOption4;
                     }
