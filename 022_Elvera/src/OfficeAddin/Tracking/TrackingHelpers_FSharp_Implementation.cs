@@ -115,12 +115,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<s> ia;
+        public FSharpOption<s> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<s> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("enableElvera-toggle-click", "click", ia, objectId, props);
+            this.@this.trackAddin("enableElvera-toggle-click", "click", target, objectId, props);
             return null;
         }
         
@@ -131,12 +131,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ib;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("openElveraByDefault-toggle-click", "click", ib, objectId, props);
+            this.@this.trackAddin("openElveraByDefault-toggle-click", "click", target, objectId, props);
             return null;
         }
         
@@ -147,12 +147,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ic;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("tour-popup-show", "show", ic, objectId, props);
+            this.@this.trackAddin("tour-popup-show", "show", target, objectId, props);
             return null;
         }
         
@@ -165,12 +165,12 @@ namespace OfficeAddin.Tracking {
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public string evName;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> id;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin(evName, "click", id, objectId, props);
+            this.@this.trackAddin(evName, "click", target, objectId, props);
             return null;
         }
         
@@ -181,12 +181,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ie;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("outcomeAllIssues-button-click", "click", ie, objectId, props);
+            this.@this.trackAddin("outcomeAllIssues-button-click", "click", target, objectId, props);
             return null;
         }
         
@@ -197,12 +197,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ig;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("outcomeLens-button-click", "click", ig, objectId, props);
+            this.@this.trackAddin("outcomeLens-button-click", "click", target, objectId, props);
             return null;
         }
         
@@ -213,12 +213,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ih;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("outcomeLens-button-click", "click", ih, objectId, props);
+            this.@this.trackAddin("outcomeLens-button-click", "click", target, objectId, props);
             return null;
         }
         
@@ -229,12 +229,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ii;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("getPremium-button-click", "click", ii, objectId, props);
+            this.@this.trackAddin("getPremium-button-click", "click", target, objectId, props);
             return null;
         }
         
@@ -245,12 +245,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ij;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("getPremium-sidebar-show", "show", ij, objectId, props);
+            this.@this.trackAddin("getPremium-sidebar-show", "show", target, objectId, props);
             return null;
         }
         
@@ -274,12 +274,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ik;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("signin-form-success", "success", ik, objectId, props);
+            this.@this.trackAddin("signin-form-success", "success", target, objectId, props);
             return null;
         }
         
@@ -290,12 +290,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> il;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("signin-form-attempt", "attempt", il, objectId, props);
+            this.@this.trackAddin("signin-form-attempt", "attempt", target, objectId, props);
             return null;
         }
         
@@ -353,12 +353,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> im;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("signin-form-fail", "fail", im, objectId, props);
+            this.@this.trackAddin("signin-form-fail", "fail", target, objectId, props);
             return null;
         }
         
@@ -369,12 +369,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> io;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("fail", "fail", io, objectId, props);
+            this.@this.trackAddin("fail", "fail", target, objectId, props);
             return null;
         }
         
@@ -411,12 +411,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ip;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("initialization-fail", "fail", ip, objectId, props);
+            this.@this.trackAddin("initialization-fail", "fail", target, objectId, props);
             return null;
         }
         
@@ -429,12 +429,12 @@ namespace OfficeAddin.Tracking {
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public string evName;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> iq;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin(evName, "click", iq, objectId, props);
+            this.@this.trackAddin(evName, "click", target, objectId, props);
             return null;
         }
         
@@ -641,12 +641,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> ir;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("toneDetector-window-show", "show", ir, objectId, props);
+            this.@this.trackAddin("toneDetector-window-show", "show", target, objectId, props);
             return null;
         }
         
@@ -657,12 +657,12 @@ namespace OfficeAddin.Tracking {
         
         public OE @this;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
-        public FSharpOption<string> it;
+        public FSharpOption<string> target;
         [DebuggerBrowsableAttribute(DebuggerBrowsableState.Never)]
         public FSharpOption<string> objectId;
         
         public override Unit Invoke(FSharpOption<FSharpList<otp>> props) {
-            this.@this.trackAddin("displaySettings-option-change", "change", it, objectId, props);
+            this.@this.trackAddin("displaySettings-option-change", "change", target, objectId, props);
             return null;
         }
         
