@@ -20,46 +20,46 @@ namespace AlertJson
                 Tuple<Tuple<string, JsonValue>[], JsonValue> errorDetails;
                 Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Ok okCase;
                 Result<JsonValue, object> mappedJson;
-                if ((object)response is Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)
+                if (response is Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)
                 {
-                    errorCase = (Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)(object)response;
+                    errorCase = (Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)response;
                     errorDetails = errorCase.Item;
-                    mappedJson = Result<JsonValue, object>.NewError((object)errorDetails);
+                    mappedJson = Result<JsonValue, object>.NewError(errorDetails);
                 }
                 else
                 {
-                    okCase = (Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Ok)(object)response;
+                    okCase = (Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Ok)response;
                     mappedJson = Result<JsonValue, object>.NewOk(okCase.Item);
                 }
                 jsonResult = mappedJson;
                 Result<JsonValue, object>.Error jsonError;
                 Result<JsonValue, object>.Ok jsonOk;
                 Result<Elvera.Api.Data.EnhancementResult, object> parsed;
-                if ((object)jsonResult is Result<JsonValue, object>.Error)
+                if (jsonResult is Result<JsonValue, object>.Error)
                 {
-                    jsonError = (Result<JsonValue, object>.Error)(object)jsonResult;
+                    jsonError = (Result<JsonValue, object>.Error)jsonResult;
                     parsed = Result<Elvera.Api.Data.EnhancementResult, object>.NewError(jsonError.Item);
                 }
                 else
                 {
-                    jsonOk = (Result<JsonValue, object>.Ok)(object)jsonResult;
+                    jsonOk = (Result<JsonValue, object>.Ok)jsonResult;
                     parsed = AlertFeedbackFactory.ParseEnhancementResult(jsonOk.Item);
                 }
                 enhancementResult = parsed;
                 Result<Elvera.Api.Data.EnhancementResult, object>.Error resultError;
                 object failure;
                 Elvera.Api.Data.EnhancementResult result;
-                if ((object)enhancementResult is Result<Elvera.Api.Data.EnhancementResult, object>.Error)
+                if (enhancementResult is Result<Elvera.Api.Data.EnhancementResult, object>.Error)
                 {
-                    resultError = (Result<Elvera.Api.Data.EnhancementResult, object>.Error)(object)enhancementResult;
+                    resultError = (Result<Elvera.Api.Data.EnhancementResult, object>.Error)enhancementResult;
                     failure = resultError.Item;
                     result = PrintfModule.PrintFormatToStringThenFail<FSharpFunc<object, Elvera.Api.Data.EnhancementResult>, Elvera.Api.Data.EnhancementResult>((Microsoft.FSharp.Core.PrintfFormat<Microsoft.FSharp.Core.FSharpFunc<object, Elvera.Api.Data.EnhancementResult>, Microsoft.FSharp.Core.Unit, string, Elvera.Api.Data.EnhancementResult>)new Microsoft.FSharp.Core.PrintfFormat<FSharpFunc<object, Elvera.Api.Data.EnhancementResult>, Unit, string, Elvera.Api.Data.EnhancementResult, object>("%A")).Invoke(failure);
-                    return AsyncPrimitives.MakeAsync<Elvera.Api.Data.EnhancementResult>((FSharpFunc<AsyncActivation<Elvera.Api.Data.EnhancementResult>, AsyncReturn>)new EnhancementResultSuccess(result));
+                    return AsyncPrimitives.MakeAsync<Elvera.Api.Data.EnhancementResult>(new EnhancementResultSuccess(result));
                 }
 
-                Result<Elvera.Api.Data.EnhancementResult, object>.Ok resultOk = (Result<Elvera.Api.Data.EnhancementResult, object>.Ok)(object)enhancementResult;
+                Result<Elvera.Api.Data.EnhancementResult, object>.Ok resultOk = (Result<Elvera.Api.Data.EnhancementResult, object>.Ok)enhancementResult;
                 result = resultOk.Item;
-                return AsyncPrimitives.MakeAsync<Elvera.Api.Data.EnhancementResult>((FSharpFunc<AsyncActivation<Elvera.Api.Data.EnhancementResult>, AsyncReturn>)new EnhancementResultSuccessAlt(result));
+                return AsyncPrimitives.MakeAsync<Elvera.Api.Data.EnhancementResult>(new EnhancementResultSuccessAlt(result));
             }
         }
 
@@ -94,7 +94,7 @@ namespace AlertJson
             {
                 FSharpAsync<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>> request = @this.inThisSession(new SynonymsRequestStarter(@this, tokenStart));
                 FSharpFunc<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, FSharpAsync<Elvera.Api.Data.EnhancementResult>> continuation = new ResultToEnhancementAsync();
-                return AsyncPrimitives.MakeAsync<Elvera.Api.Data.EnhancementResult>((FSharpFunc<AsyncActivation<Elvera.Api.Data.EnhancementResult>, AsyncReturn>)new BindEnhancementAsync(request, continuation));
+                return AsyncPrimitives.MakeAsync<Elvera.Api.Data.EnhancementResult>(new BindEnhancementAsync(request, continuation));
             }
         }
 
@@ -149,19 +149,19 @@ namespace AlertJson
                 Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error errorCase;
                 Tuple<Tuple<string, JsonValue>[], JsonValue> errorDetails;
                 Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError> sessionResult;
-                if ((object)response is Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)
+                if (response is Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)
                 {
-                    errorCase = (Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)(object)response;
+                    errorCase = (Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>.Error)response;
                     errorDetails = errorCase.Item;
                     var gdrs = errorDetails.Item1;
                     var firstChatGdr = errorDetails.Item2;
                     IEnumerable<Tuple<string, JsonValue>> errors = gdrs;
                     sessionResult = Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>.NewBadSession(Elvera.Api.Interfaces.CapiSessionError.NewCapiSessionError(@this.getFirstErrorOrAny<JsonValue>(errors, firstChatGdr)));
-                    return AsyncPrimitives.MakeAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>((FSharpFunc<AsyncActivation<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>, AsyncReturn>)new SessionOkContinuation(sessionResult));
+                    return AsyncPrimitives.MakeAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>(new SessionOkContinuation(sessionResult));
                 }
 
                 sessionResult = Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>.NewSessionOk(response);
-                return AsyncPrimitives.MakeAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>((FSharpFunc<AsyncActivation<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>, AsyncReturn>)new SessionResultContinuation(sessionResult));
+                return AsyncPrimitives.MakeAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>(new SessionResultContinuation(sessionResult));
             }
         }
 
@@ -206,7 +206,7 @@ namespace AlertJson
             {
                 var request = comp.Invoke(session);
                 var classifier = new SessionResultClassifier(@this);
-                return AsyncPrimitives.MakeAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>((FSharpFunc<AsyncActivation<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>, AsyncReturn>)new BindSessionResult(request, classifier));
+                return AsyncPrimitives.MakeAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>(new BindSessionResult(request, classifier));
             }
         }
 
@@ -227,7 +227,7 @@ namespace AlertJson
 
             public override FSharpAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>> Invoke(Elvera.Api.Interfaces.CapiSessionState session)
             {
-                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>((FSharpFunc<Unit, FSharpAsync<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>>)new RunSessionComputation(@this, comp, session));
+                return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay<Elvera.Api.Interfaces.SessionResult<Result<JsonValue, Tuple<Tuple<string, JsonValue>[], JsonValue>>, Elvera.Api.Interfaces.CapiSessionError>>(new RunSessionComputation(@this, comp, session));
             }
         }
 
@@ -241,11 +241,11 @@ namespace AlertJson
 
             public override Result<TValue, string> Invoke(Result<TValue, TError> result)
             {
-                if ((object)result is Result<TValue, TError>.Error)
+                if (result is Result<TValue, TError>.Error)
                 {
                     return Result<TValue, string>.NewError("Cannot parse feedback response");
                 }
-                Result<TValue, TError>.Ok okCase = (Result<TValue, TError>.Ok)(object)result;
+                Result<TValue, TError>.Ok okCase = (Result<TValue, TError>.Ok)result;
                 return Result<TValue, string>.NewOk(okCase.Item);
             }
         }

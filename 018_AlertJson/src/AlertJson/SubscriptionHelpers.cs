@@ -32,7 +32,7 @@ namespace AlertJson
       {
         Elvera.Batteries.Errors.Result<T, Elvera.Json.JsonError>.Error error;
         Elvera.Json.JsonError jsonError;
-        if ((object)(result as Elvera.Batteries.Errors.Result<T, Elvera.Json.JsonError>.Error) != null)
+        if ((result as Elvera.Batteries.Errors.Result<T, Elvera.Json.JsonError>.Error) != null)
         {
           error = (Elvera.Batteries.Errors.Result<T, Elvera.Json.JsonError>.Error)result;
           jsonError = error.Item;
@@ -124,7 +124,7 @@ namespace AlertJson
         global::System.Exception exception;
         Elvera.Batteries.Errors.Result<T, global::System.Exception>.Ok ok;
         Elvera.Batteries.Errors.Result<T, global::System.Exception> logged;
-        if ((object)(parsed as Elvera.Batteries.Errors.Result<T, global::System.Exception>.Error) != null)
+        if ((parsed as Elvera.Batteries.Errors.Result<T, global::System.Exception>.Error) != null)
         {
           error = (Elvera.Batteries.Errors.Result<T, global::System.Exception>.Error)parsed;
           exception = error.Item;
@@ -137,7 +137,7 @@ namespace AlertJson
         }
         checkedResult = logged;
         Elvera.Batteries.Errors.Result<T, global::System.Exception> traced;
-        if ((object)(checkedResult as Elvera.Batteries.Errors.Result<T, global::System.Exception>.Error) != null)
+        if ((checkedResult as Elvera.Batteries.Errors.Result<T, global::System.Exception>.Error) != null)
         {
           error = (Elvera.Batteries.Errors.Result<T, global::System.Exception>.Error)checkedResult;
           traced = Elvera.Batteries.Errors.Result<T, global::System.Exception>.NewError(error.Item);
@@ -151,7 +151,7 @@ namespace AlertJson
         }
         finalResult = traced;
         FSharpOption<T> optionResult;
-        if ((object)(finalResult as Elvera.Batteries.Errors.Result<T, global::System.Exception>.Ok) != null)
+        if ((finalResult as Elvera.Batteries.Errors.Result<T, global::System.Exception>.Ok) != null)
         {
           ok = (Elvera.Batteries.Errors.Result<T, global::System.Exception>.Ok)finalResult;
           optionResult = FSharpOption<T>.Some(ok.Item);

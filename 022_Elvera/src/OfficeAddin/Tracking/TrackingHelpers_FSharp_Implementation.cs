@@ -773,7 +773,7 @@ namespace OfficeAddin.Tracking {
         }
         
         public override jo Invoke(T arg00) {
-            return jo.ofPairs(((System.Collections.Generic.IEnumerable<otp>)((object)(arg00))));
+            return jo.ofPairs(arg00);
         }
         
     }
@@ -821,7 +821,7 @@ namespace OfficeAddin.Tracking {
         }
         
         public override jo Invoke(T arg00) {
-            return jo.ofPairs(((System.Collections.Generic.IEnumerable<otp>)((object)(arg00))));
+            return jo.ofPairs(arg00);
         }
         
     }
