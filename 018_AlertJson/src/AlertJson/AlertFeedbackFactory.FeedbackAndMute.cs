@@ -277,7 +277,7 @@ namespace AlertJson
                 string text;
                 switch (this.muteType.Tag)
                 {
-                    case 1:
+                    case Elvera.Api.Data.MuteType.Tags.Unmute:
                         text = "UNMUTE";
                         break;
                     default:
@@ -289,10 +289,10 @@ namespace AlertJson
                 KeyValuePair<string, Elvera.Json.JsonValue> item4 = new KeyValuePair<string, Elvera.Json.JsonValue>(item3, jsonValue2);
                 switch (this.muteScope.Tag)
                 {
-                    case 1:
+                    case Elvera.Api.Data.MuteScope.Tags.Document:
                         text = "DOCUMENT";
                         break;
-                    case 2:
+                    case Elvera.Api.Data.MuteScope.Tags.Session:
                         text = "SESSION";
                         break;
                     default:

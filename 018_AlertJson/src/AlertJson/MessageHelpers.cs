@@ -68,7 +68,7 @@ namespace AlertJson {
 
       internal IObservable<long> Invoke( Elvera.Api.Interfaces.WebSocketConnectionStatus status ) {
         switch (status.Tag) {
-          case 2:
+          case Elvera.Api.Interfaces.WebSocketConnectionStatus.Tags.Connected:
             return Observable.Interval(autoSendPingInterval);
           default:
             return Observable.Empty<long>();
@@ -182,13 +182,13 @@ namespace AlertJson {
     internal static class IsClosedStatus {
       internal static bool Invoke( Elvera.Api.Interfaces.WebSocketConnectionStatus status ) {
         switch (status.Tag) {
-          case 0:
-          case 1:
-          case 2:
+          case Elvera.Api.Interfaces.WebSocketConnectionStatus.Tags.Disconnected:
+          case Elvera.Api.Interfaces.WebSocketConnectionStatus.Tags.Connecting:
+          case Elvera.Api.Interfaces.WebSocketConnectionStatus.Tags.Connected:
           default:
             return false;
-          case 3:
-          case 4:
+          case Elvera.Api.Interfaces.WebSocketConnectionStatus.Tags.WsConnectionClosed:
+          case Elvera.Api.Interfaces.WebSocketConnectionStatus.Tags.WsError:
             return true;
         }
       }
