@@ -10,9 +10,9 @@ namespace Elvera.Batteries.Errors
 	/// </summary>
 	public static partial class Result
 	{
-		internal sealed partial class cu<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
+		internal sealed partial class TryFinallyClosure<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
 		{
-			internal cu(FSharpFunc<TIn, Result<TOk, TError>> f, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> handler)
+			internal TryFinallyClosure(FSharpFunc<TIn, Result<TOk, TError>> f, FSharpFunc<Microsoft.FSharp.Core.Unit, Microsoft.FSharp.Core.Unit> handler)
 			{
 				this.f = f;
 				this.handler = handler;
@@ -32,73 +32,73 @@ namespace Elvera.Batteries.Errors
 			}
 		}
 
-		internal sealed class cv<a> : FSharpFunc<Microsoft.FSharp.Core.Unit, bool>
+		internal sealed class MoveNextClosure<a> : FSharpFunc<Microsoft.FSharp.Core.Unit, bool>
 		{
 			public System.Collections.Generic.IEnumerator<a> @enum;
 
-			internal cv(System.Collections.Generic.IEnumerator<a> @enum)
+			internal MoveNextClosure(System.Collections.Generic.IEnumerator<a> @enum)
 			{
 				this.@enum = @enum;
 			}
 			public override bool Invoke(Microsoft.FSharp.Core.Unit _arg71) => ((System.Collections.IEnumerator)this.@enum).MoveNext();
 		}
 
-		internal sealed partial class cw<b, e, a> : FSharpFunc<Microsoft.FSharp.Core.Unit, Result<b, e>>
+		internal sealed partial class ForBodyClosure<b, e, a> : FSharpFunc<Microsoft.FSharp.Core.Unit, Result<b, e>>
 		{
 			public FSharpFunc<a, Result<b, e>> f;
 
 			public System.Collections.Generic.IEnumerator<a> @enum;
 
-			internal cw(FSharpFunc<a, Result<b, e>> f, System.Collections.Generic.IEnumerator<a> @enum)
+			internal ForBodyClosure(FSharpFunc<a, Result<b, e>> f, System.Collections.Generic.IEnumerator<a> @enum)
 			{
 				this.f = f;
 				this.@enum = @enum;
 			}
 		}
 
-		internal sealed class cx<a26, a28> : FSharpFunc<a26, a28, System.Tuple<a26, a28>>
+		internal sealed class BindMakeTuple2<a26, a28> : FSharpFunc<a26, a28, System.Tuple<a26, a28>>
 		{
-			internal cx()
+			internal BindMakeTuple2()
 			{
 			}
 			public override System.Tuple<a26, a28> Invoke(a26 a, a28 b) => new System.Tuple<a26, a28>(a, b);
 		}
 
-		internal sealed class cy<a21, a23, a24> : FSharpFunc<a21, a23, a24, System.Tuple<a21, a23, a24>>
+		internal sealed class BindMakeTuple3<a21, a23, a24> : FSharpFunc<a21, a23, a24, System.Tuple<a21, a23, a24>>
 		{
-			internal cy()
+			internal BindMakeTuple3()
 			{
 			}
 			public override System.Tuple<a21, a23, a24> Invoke(a21 a, a23 b, a24 c) => new System.Tuple<a21, a23, a24>(a, b, c);
 		}
 
-		internal sealed class cz<a15, a17, a18, a19> : FSharpFunc<a15, a17, a18, a19, System.Tuple<a15, a17, a18, a19>>
+		internal sealed class BindMakeTuple4<a15, a17, a18, a19> : FSharpFunc<a15, a17, a18, a19, System.Tuple<a15, a17, a18, a19>>
 		{
-			internal cz()
+			internal BindMakeTuple4()
 			{
 			}
 			public override System.Tuple<a15, a17, a18, a19> Invoke(a15 a, a17 b, a18 c, a19 d) => new System.Tuple<a15, a17, a18, a19>(a, b, c, d);
 		}
 
-		internal sealed class da<a8, a10, a11, a12, a13> : FSharpFunc<a8, a10, a11, a12, a13, System.Tuple<a8, a10, a11, a12, a13>>
+		internal sealed class BindMakeTuple5<a8, a10, a11, a12, a13> : FSharpFunc<a8, a10, a11, a12, a13, System.Tuple<a8, a10, a11, a12, a13>>
 		{
-			internal da()
+			internal BindMakeTuple5()
 			{
 			}
 			public override System.Tuple<a8, a10, a11, a12, a13> Invoke(a8 a, a10 b, a11 c, a12 d, a13 e) => new System.Tuple<a8, a10, a11, a12, a13>(a, b, c, d, e);
 		}
 
-		internal sealed class db<t, a2, a3, a4, a5, a6> : FSharpFunc<t, a2, a3, a4, a5, FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>>
+		internal sealed class BindMakeTuple6<t, a2, a3, a4, a5, a6> : FSharpFunc<t, a2, a3, a4, a5, FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>>
 		{
-			internal db()
+			internal BindMakeTuple6()
 			{
 			}
-			public override FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>> Invoke(t a, a2 b, a3 c, a4 d, a5 e) => new dc<t, a2, a3, a4, a5, a6>(this, a, b, c, d, e);
+			public override FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>> Invoke(t a, a2 b, a3 c, a4 d, a5 e) => new BindMakeTuple6Rest<t, a2, a3, a4, a5, a6>(this, a, b, c, d, e);
 		}
 
-		internal sealed class dc<t, a2, a3, a4, a5, a6> : FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>
+		internal sealed class BindMakeTuple6Rest<t, a2, a3, a4, a5, a6> : FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>
 		{
-			public Result.db<t, a2, a3, a4, a5, a6> parent;
+			public Result.BindMakeTuple6<t, a2, a3, a4, a5, a6> parent;
 
 			public t a;
 
@@ -110,7 +110,7 @@ namespace Elvera.Batteries.Errors
 
 			public a5 e;
 
-			internal dc(Result.db<t, a2, a3, a4, a5, a6> f, t a, a2 b, a3 c, a4 d, a5 e)
+			internal BindMakeTuple6Rest(Result.BindMakeTuple6<t, a2, a3, a4, a5, a6> f, t a, a2 b, a3 c, a4 d, a5 e)
 			{
 				this.parent = f;
 				this.a = a;
@@ -125,17 +125,17 @@ namespace Elvera.Batteries.Errors
 			}
 		}
 
-		internal sealed class dd<k, m, n, o, p, q, r> : FSharpFunc<k, m, n, o, p, FSharpFunc<q, FSharpFunc<r, System.Tuple<k, m, n, o, p, q, r>>>>
+		internal sealed class BindMakeTuple7<k, m, n, o, p, q, r> : FSharpFunc<k, m, n, o, p, FSharpFunc<q, FSharpFunc<r, System.Tuple<k, m, n, o, p, q, r>>>>
 		{
-			internal dd()
+			internal BindMakeTuple7()
 			{
 			}
-			public override FSharpFunc<q, FSharpFunc<r, System.Tuple<k, m, n, o, p, q, r>>> Invoke(k a, m b, n c, o d, p e) => new de<k, m, n, o, p, q, r>(this, a, b, c, d, e);
+			public override FSharpFunc<q, FSharpFunc<r, System.Tuple<k, m, n, o, p, q, r>>> Invoke(k a, m b, n c, o d, p e) => new BindMakeTuple7Rest<k, m, n, o, p, q, r>(this, a, b, c, d, e);
 		}
 
-		internal sealed class de<k, m, n, o, p, q, r> : FSharpFunc<q, r, System.Tuple<k, m, n, o, p, q, r>>
+		internal sealed class BindMakeTuple7Rest<k, m, n, o, p, q, r> : FSharpFunc<q, r, System.Tuple<k, m, n, o, p, q, r>>
 		{
-			public Result.dd<k, m, n, o, p, q, r> parent;
+			public Result.BindMakeTuple7<k, m, n, o, p, q, r> parent;
 
 			public k a;
 
@@ -147,7 +147,7 @@ namespace Elvera.Batteries.Errors
 
 			public p e;
 
-			internal de(Result.dd<k, m, n, o, p, q, r> f, k a, m b, n c, o d, p e)
+			internal BindMakeTuple7Rest(Result.BindMakeTuple7<k, m, n, o, p, q, r> f, k a, m b, n c, o d, p e)
 			{
 				this.parent = f;
 				this.a = a;
@@ -159,17 +159,17 @@ namespace Elvera.Batteries.Errors
 			public override System.Tuple<k, m, n, o, p, q, r> Invoke(q f, r g) => new System.Tuple<k, m, n, o, p, q, r>(this.a, this.b, this.c, this.d, this.e, f, g);
 		}
 
-		internal sealed class df<a, c, d, e, f, g, h, i> : FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, System.Tuple<a, c, d, e, f, g, h, System.Tuple<i>>>>>>
+		internal sealed class BindMakeTuple8<a, c, d, e, f, g, h, i> : FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, System.Tuple<a, c, d, e, f, g, h, System.Tuple<i>>>>>>
 		{
-			internal df()
+			internal BindMakeTuple8()
 			{
 			}
-			public override FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, System.Tuple<a, c, d, e, f, g, h, System.Tuple<i>>>>> Invoke(a j, c b, d k, e m, f n) => new dg<a, c, d, e, f, g, h, i>(this, j, b, k, m, n);
+			public override FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, System.Tuple<a, c, d, e, f, g, h, System.Tuple<i>>>>> Invoke(a j, c b, d k, e m, f n) => new BindMakeTuple8Rest<a, c, d, e, f, g, h, i>(this, j, b, k, m, n);
 		}
 
-		internal sealed class dg<T0, T1, T2, T3, f, g, h, i> : FSharpFunc<g, h, i, System.Tuple<T0, T1, T2, T3, f, g, h, System.Tuple<i>>>
+		internal sealed class BindMakeTuple8Rest<T0, T1, T2, T3, f, g, h, i> : FSharpFunc<g, h, i, System.Tuple<T0, T1, T2, T3, f, g, h, System.Tuple<i>>>
 		{
-			public Result.df<T0, T1, T2, T3, f, g, h, i> parent;
+			public Result.BindMakeTuple8<T0, T1, T2, T3, f, g, h, i> parent;
 
 			public T0 a;
 
@@ -181,7 +181,7 @@ namespace Elvera.Batteries.Errors
 
 			public f e;
 
-			internal dg(Result.df<T0, T1, T2, T3, f, g, h, i> j, T0 a, T1 b, T2 c, T3 d, f e)
+			internal BindMakeTuple8Rest(Result.BindMakeTuple8<T0, T1, T2, T3, f, g, h, i> j, T0 a, T1 b, T2 c, T3 d, f e)
 			{
 				this.parent = j;
 				this.a = a;

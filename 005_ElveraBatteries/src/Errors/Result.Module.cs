@@ -27,8 +27,8 @@ namespace Elvera.Batteries.Errors
 
     public static Result<FSharpOption<a>, c> optional<a, b, c>(Result<a, b> result)
     {
-      FSharpFunc<a, FSharpOption<a>> valFunc = new Result.bx<a>();
-      FSharpFunc<b, FSharpOption<a>> valFunc_1 = new Result.bz<a, b>(null);
+      FSharpFunc<a, FSharpOption<a>> valFunc = new Result.SomeClosure<a>();
+      FSharpFunc<b, FSharpOption<a>> valFunc_1 = new Result.NoneClosure<a, b>(null);
       FSharpOption<a> result_2;
       if (result is Result<a, b>.Error)
       {
@@ -140,7 +140,7 @@ namespace Elvera.Batteries.Errors
 
     public static Result<a, c> convertError<a, b, c>(Result<a, b> x)
     {
-      FSharpFunc<b, c> valFunc = new Result.ca<b, c>();
+      FSharpFunc<b, c> valFunc = new Result.ConvertErrorConversion<b, c>();
       Result<a, b>.Error error;
       b item;
       if (x is Result<a, b>.Error)
@@ -176,7 +176,7 @@ namespace Elvera.Batteries.Errors
     [CompilationArgumentCounts(new int[] { 1, 1 })]
     public static Result<c, b> combine<a, b, c>(Result<a, b> d, Result<c, b> e)
     {
-      FSharpFunc<a, Result<c, b>> valFunc = new Result.cb<a, b, c>(e);
+      FSharpFunc<a, Result<c, b>> valFunc = new Result.ConstantResult<a, b, c>(e);
       Result<a, b>.Error error;
       if (d is Result<a, b>.Error)
       {
@@ -301,21 +301,21 @@ namespace Elvera.Batteries.Errors
         after<a, b, c, d>(FSharpFunc<a, Result<b, c>> f)
     {
       FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<FSharpFunc<a, Result<b, c>>, FSharpFunc<d, Result<b, c>>>>
-          valFunc = new Result.cc<a, b, c, d>();
-      return new Result.cd<a, b, c, d>(f, valFunc);
+          valFunc = new Result.AfterComposition<a, b, c, d>();
+      return new Result.AfterClosure<a, b, c, d>(f, valFunc);
     }
 
     public static Result
         <FSharpList<a>, e> sequence<a, e>(FSharpList<Result<a, e>> s)
     {
-      return ListModule.FoldBack(new Result.cf<a, e>(), s,
+      return ListModule.FoldBack(new Result.SequenceFolder<a, e>(), s,
           Result<FSharpList<a>, e>.NewOk(FSharpList<a>.Empty));
     }
 
     [CompilationArgumentCounts(new int[] { 1, 1 })]
     public static Result<FSharpList<b>, c> mapM<a, b, c>(FSharpFunc<a, Result<b, c>> f, FSharpList<a> x)
     {
-      return ListModule.FoldBack(new Result.ch<b, c>(),
+      return ListModule.FoldBack(new Result.MapMFolder<b, c>(),
           ListModule.Map(f, x), Result<FSharpList<b>, c>.NewOk(FSharpList<b>.Empty));
     }
 
@@ -335,7 +335,7 @@ namespace Elvera.Batteries.Errors
     public static Result<Tuple<a, c>, b> tuple2<a, b, c>(Result<a, b> c1, Result<c, b> c2)
     {
       Result<FSharpFunc<c, Tuple<a, c>>, b> result;
-      FSharpFunc<a, FSharpFunc<c, Tuple<a, c>>> valFunc = new Result.ci<a, c>();
+      FSharpFunc<a, FSharpFunc<c, Tuple<a, c>>> valFunc = new Result.MakeTuple2<a, c>();
       Result<a, b>.Error error;
       if (c1 is Result<a, b>.Error)
       {
@@ -380,7 +380,7 @@ namespace Elvera.Batteries.Errors
     {
       Result<FSharpFunc<d, Tuple<a, c, d>>, b> result;
       Result<FSharpFunc<c, FSharpFunc<d, Tuple<a, c, d>>>, b> fspipeResult;
-      FSharpFunc<a, FSharpFunc<c, FSharpFunc<d, Tuple<a, c, d>>>> valFunc = new Result.cj<a, c, d>();
+      FSharpFunc<a, FSharpFunc<c, FSharpFunc<d, Tuple<a, c, d>>>> valFunc = new Result.MakeTuple3<a, c, d>();
       Result<a, b>.Error error;
       if (c1 is Result<a, b>.Error)
       {
@@ -461,7 +461,7 @@ namespace Elvera.Batteries.Errors
       Result<FSharpFunc<d, FSharpFunc<e, Tuple<a, c, d, e>>>, b> fspipeResult;
       Result<FSharpFunc<c, FSharpFunc<d, FSharpFunc<e, Tuple<a, c, d, e>>>>, b> fspipeResultLvl2;
       FSharpFunc<a, FSharpFunc<c, FSharpFunc<d, FSharpFunc<e, Tuple<a, c, d, e>>>>> valFunc =
-          new Result.ck<a, c, d, e>();
+          new Result.MakeTuple4<a, c, d, e>();
       Result<a, b>.Error error;
       if (c1 is Result<a, b>.Error)
       {

@@ -7,10 +7,10 @@ namespace Elvera.Batteries.Errors
   public static partial class Result
   {
     [Serializable]
-    internal sealed class bx<a> : FSharpFunc<a, FSharpOption<a>>
+    internal sealed class SomeClosure<a> : FSharpFunc<a, FSharpOption<a>>
     {
       [DebuggerNonUserCode]
-      internal bx()
+      internal SomeClosure()
       {
       }
 
@@ -21,12 +21,12 @@ namespace Elvera.Batteries.Errors
     }
 
     [Serializable]
-    internal sealed class bz<a, b> : FSharpFunc<b, FSharpOption<a>>
+    internal sealed class NoneClosure<a, b> : FSharpFunc<b, FSharpOption<a>>
     {
       public Unit unitVar;
 
       [DebuggerNonUserCode]
-      internal bz(Unit unitVar)
+      internal NoneClosure(Unit unitVar)
       {
         this.unitVar = unitVar;
       }
@@ -38,10 +38,10 @@ namespace Elvera.Batteries.Errors
     }
 
     [Serializable]
-    internal sealed class ca<b, c> : FSharpFunc<b, c>
+    internal sealed class ConvertErrorConversion<b, c> : FSharpFunc<b, c>
     {
       [DebuggerNonUserCode]
-      internal ca()
+      internal ConvertErrorConversion()
       {
       }
 
@@ -52,12 +52,12 @@ namespace Elvera.Batteries.Errors
     }
 
     [Serializable]
-    internal sealed class cb<a, b, c> : FSharpFunc<a, Result<c, b>>
+    internal sealed class ConstantResult<a, b, c> : FSharpFunc<a, Result<c, b>>
     {
       public Result<c, b> e;
 
       [DebuggerNonUserCode]
-      internal cb(Result<c, b> e)
+      internal ConstantResult(Result<c, b> e)
       {
         this.e = e;
       }
@@ -68,7 +68,7 @@ namespace Elvera.Batteries.Errors
       }
     }
 
-    internal sealed partial class cw<b, e, a>
+    internal sealed partial class ForBodyClosure<b, e, a>
     {
       public override Result<b, e> Invoke(Unit unitVar0)
       {

@@ -22,7 +22,7 @@ namespace Elvera.Batteries.Errors
                 Result<h, b> result8 = k.Item7;
                 Result<i, b> result9 = k.Rest.Item1;
                 FSharpFunc<a, FSharpFunc<c, FSharpFunc<d, FSharpFunc<e, FSharpFunc<f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, Tuple<a, c, d, e, f, g, h,
-        Tuple<i>>>>>>>>>> tupledArg = new Result.df<a, c, d, e, f, g, h, i>();
+        Tuple<i>>>>>>>>>> tupledArg = new Result.BindMakeTuple8<a, c, d, e, f, g, h, i>();
                 Result<a, b>.Error error;
                 Result<a, b>.Ok ok;
                 a item;

@@ -8,7 +8,7 @@ namespace Elvera.Batteries.Errors
 {
   public static partial class Result
   {
-    internal sealed partial class cc<a, b, c, d> : OptimizedClosures.FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<a, Result<b, c>>, d, Result<b, c>>
+    internal sealed partial class AfterComposition<a, b, c, d> : OptimizedClosures.FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<a, Result<b, c>>, d, Result<b, c>>
     {
       public override Result<b, c> Invoke(FSharpFunc<d, Result<a, c>> f, FSharpFunc<a, Result<b, c>> g, d e)
       {
@@ -24,13 +24,13 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cd<a, b, c, d> : FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<d, Result<b, c>>>
+    internal sealed class AfterClosure<a, b, c, d> : FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<d, Result<b, c>>>
     {
       public FSharpFunc<a, Result<b, c>> next;
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<FSharpFunc<a, Result<b, c>>, FSharpFunc<d, Result<b, c>>>> compose;
       [DebuggerNonUserCode]
-      internal cd(FSharpFunc<a, Result<b, c>> next, FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<FSharpFunc<a, Result<b, c>>, FSharpFunc<d, Result<b, c>>>> compose)
+      internal AfterClosure(FSharpFunc<a, Result<b, c>> next, FSharpFunc<FSharpFunc<d, Result<a, c>>, FSharpFunc<FSharpFunc<a, Result<b, c>>, FSharpFunc<d, Result<b, c>>>> compose)
       {
         this.next = next;
         this.compose = compose;
@@ -41,10 +41,10 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class ce<a> : OptimizedClosures.FSharpFunc<a, FSharpList<a>, FSharpList<a>>
+    internal sealed class SequenceCons<a> : OptimizedClosures.FSharpFunc<a, FSharpList<a>, FSharpList<a>>
     {
       [DebuggerNonUserCode]
-      internal ce()
+      internal SequenceCons()
       {
       }
       public override FSharpList<a> Invoke(a head, FSharpList<a> tail)
@@ -53,15 +53,15 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cf<a, e> : OptimizedClosures.FSharpFunc<Result<a, e>, Result<FSharpList<a>, e>, Result<FSharpList<a>, e>>
+    internal sealed class SequenceFolder<a, e> : OptimizedClosures.FSharpFunc<Result<a, e>, Result<FSharpList<a>, e>, Result<FSharpList<a>, e>>
     {
       [DebuggerNonUserCode]
-      internal cf()
+      internal SequenceFolder()
       {
       }
       public override Result<FSharpList<a>, e> Invoke(Result<a, e> head, Result<FSharpList<a>, e> tail)
       {
-        FSharpFunc<a, FSharpFunc<FSharpList<a>, FSharpList<a>>> cons = new Result.ce<a>();
+        FSharpFunc<a, FSharpFunc<FSharpList<a>, FSharpList<a>>> cons = new Result.SequenceCons<a>();
         Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e> prepend;
         Result<a, e>.Error headError;
         Result<a, e>.Ok headOk;
@@ -98,10 +98,10 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cg<b> : OptimizedClosures.FSharpFunc<b, FSharpList<b>, FSharpList<b>>
+    internal sealed class MapMCons<b> : OptimizedClosures.FSharpFunc<b, FSharpList<b>, FSharpList<b>>
     {
       [DebuggerNonUserCode]
-      internal cg()
+      internal MapMCons()
       {
       }
       public override FSharpList<b> Invoke(b head, FSharpList<b> tail)
@@ -110,15 +110,15 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class ch<b, c> : OptimizedClosures.FSharpFunc<Result<b, c>, Result<FSharpList<b>, c>, Result<FSharpList<b>, c>>
+    internal sealed class MapMFolder<b, c> : OptimizedClosures.FSharpFunc<Result<b, c>, Result<FSharpList<b>, c>, Result<FSharpList<b>, c>>
     {
       [DebuggerNonUserCode]
-      internal ch()
+      internal MapMFolder()
       {
       }
       public override Result<FSharpList<b>, c> Invoke(Result<b, c> head, Result<FSharpList<b>, c> tail)
       {
-        FSharpFunc<b, FSharpFunc<FSharpList<b>, FSharpList<b>>> cons = new Result.cg<b>();
+        FSharpFunc<b, FSharpFunc<FSharpList<b>, FSharpList<b>>> cons = new Result.MapMCons<b>();
         Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c> prepend;
         Result<b, c>.Error headError;
         Result<b, c>.Ok headOk;
@@ -155,10 +155,10 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class ci<a, c> : OptimizedClosures.FSharpFunc<a, c, Tuple<a, c>>
+    internal sealed class MakeTuple2<a, c> : OptimizedClosures.FSharpFunc<a, c, Tuple<a, c>>
     {
       [DebuggerNonUserCode]
-      internal ci()
+      internal MakeTuple2()
       {
       }
       public override Tuple<a, c> Invoke(a first, c second)
@@ -167,10 +167,10 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cj<a, c, d> : OptimizedClosures.FSharpFunc<a, c, d, Tuple<a, c, d>>
+    internal sealed class MakeTuple3<a, c, d> : OptimizedClosures.FSharpFunc<a, c, d, Tuple<a, c, d>>
     {
       [DebuggerNonUserCode]
-      internal cj()
+      internal MakeTuple3()
       {
       }
       public override Tuple<a, c, d> Invoke(a first, c second, d third)
@@ -179,10 +179,10 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class ck<a, c, d, e> : OptimizedClosures.FSharpFunc<a, c, d, e, Tuple<a, c, d, e>>
+    internal sealed class MakeTuple4<a, c, d, e> : OptimizedClosures.FSharpFunc<a, c, d, e, Tuple<a, c, d, e>>
     {
       [DebuggerNonUserCode]
-      internal ck()
+      internal MakeTuple4()
       {
       }
       public override Tuple<a, c, d, e> Invoke(a first, c second, d third, e fourth)
@@ -191,10 +191,10 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cl<a, c, d, e, f> : OptimizedClosures.FSharpFunc<a, c, d, e, f, Tuple<a, c, d, e, f>>
+    internal sealed class MakeTuple5<a, c, d, e, f> : OptimizedClosures.FSharpFunc<a, c, d, e, f, Tuple<a, c, d, e, f>>
     {
       [DebuggerNonUserCode]
-      internal cl()
+      internal MakeTuple5()
       {
       }
       public override Tuple<a, c, d, e, f> Invoke(a first, c second, d third, e fourth, f fifth)
@@ -203,30 +203,30 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cm<a, c, d, e, f, g> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, Tuple<a, c, d, e, f, g>>>
+    internal sealed class MakeTuple6<a, c, d, e, f, g> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, Tuple<a, c, d, e, f, g>>>
     {
       [DebuggerNonUserCode]
-      internal cm()
+      internal MakeTuple6()
       {
       }
       [DebuggerNonUserCode]
       public override FSharpFunc<g, Tuple<a, c, d, e, f, g>> Invoke(a first, c second, d third, e fourth, f fifth)
       {
-        return new Result.cn<a, c, d, e, f, g>(this, first, second, third, fourth, fifth);
+        return new Result.MakeTuple6Rest<a, c, d, e, f, g>(this, first, second, third, fourth, fifth);
       }
     }
     [Serializable]
-    internal sealed class cn<T0, T1, T2, T3, f, g> : FSharpFunc<g, Tuple<T0, T1, T2, T3, f, g>>
+    internal sealed class MakeTuple6Rest<T0, T1, T2, T3, f, g> : FSharpFunc<g, Tuple<T0, T1, T2, T3, f, g>>
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      public Result.cm<T0, T1, T2, T3, f, g> owner;
+      public Result.MakeTuple6<T0, T1, T2, T3, f, g> owner;
       public T0 first;
       public T1 second;
       public T2 third;
       public T3 fourth;
       public f fifth;
       [DebuggerNonUserCode]
-      internal cn(Result.cm<T0, T1, T2, T3, f, g> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
+      internal MakeTuple6Rest(Result.MakeTuple6<T0, T1, T2, T3, f, g> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
       {
         this.owner = owner;
         this.first = first;
@@ -246,30 +246,30 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class co<a, c, d, e, f, g, h> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, Tuple<a, c, d, e, f, g, h>>>>
+    internal sealed class MakeTuple7<a, c, d, e, f, g, h> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, Tuple<a, c, d, e, f, g, h>>>>
     {
       [DebuggerNonUserCode]
-      internal co()
+      internal MakeTuple7()
       {
       }
       [DebuggerNonUserCode]
       public override FSharpFunc<g, FSharpFunc<h, Tuple<a, c, d, e, f, g, h>>> Invoke(a first, c second, d third, e fourth, f fifth)
       {
-        return new Result.cp<a, c, d, e, f, g, h>(this, first, second, third, fourth, fifth);
+        return new Result.MakeTuple7Rest<a, c, d, e, f, g, h>(this, first, second, third, fourth, fifth);
       }
     }
     [Serializable]
-    internal sealed class cp<T0, T1, T2, T3, f, g, h> : OptimizedClosures.FSharpFunc<g, h, Tuple<T0, T1, T2, T3, f, g, h>>
+    internal sealed class MakeTuple7Rest<T0, T1, T2, T3, f, g, h> : OptimizedClosures.FSharpFunc<g, h, Tuple<T0, T1, T2, T3, f, g, h>>
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      public Result.co<T0, T1, T2, T3, f, g, h> owner;
+      public Result.MakeTuple7<T0, T1, T2, T3, f, g, h> owner;
       public T0 first;
       public T1 second;
       public T2 third;
       public T3 fourth;
       public f fifth;
       [DebuggerNonUserCode]
-      internal cp(Result.co<T0, T1, T2, T3, f, g, h> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
+      internal MakeTuple7Rest(Result.MakeTuple7<T0, T1, T2, T3, f, g, h> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
       {
         this.owner = owner;
         this.first = first;
@@ -289,30 +289,30 @@ namespace Elvera.Batteries.Errors
       }
     }
     [Serializable]
-    internal sealed class cq<a, c, d, e, f, g, h, i> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, Tuple<a, c, d, e, f, g, h, Tuple<i>>>>>>
+    internal sealed class MakeTuple8<a, c, d, e, f, g, h, i> : OptimizedClosures.FSharpFunc<a, c, d, e, f, FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, Tuple<a, c, d, e, f, g, h, Tuple<i>>>>>>
     {
       [DebuggerNonUserCode]
-      internal cq()
+      internal MakeTuple8()
       {
       }
       [DebuggerNonUserCode]
       public override FSharpFunc<g, FSharpFunc<h, FSharpFunc<i, Tuple<a, c, d, e, f, g, h, Tuple<i>>>>> Invoke(a first, c second, d third, e fourth, f fifth)
       {
-        return new Result.cr<a, c, d, e, f, g, h, i>(this, first, second, third, fourth, fifth);
+        return new Result.MakeTuple8Rest<a, c, d, e, f, g, h, i>(this, first, second, third, fourth, fifth);
       }
     }
     [Serializable]
-    internal sealed class cr<T0, T1, T2, T3, f, g, h, i> : OptimizedClosures.FSharpFunc<g, h, i, Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>>>
+    internal sealed class MakeTuple8Rest<T0, T1, T2, T3, f, g, h, i> : OptimizedClosures.FSharpFunc<g, h, i, Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>>>
     {
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-      public Result.cq<T0, T1, T2, T3, f, g, h, i> owner;
+      public Result.MakeTuple8<T0, T1, T2, T3, f, g, h, i> owner;
       public T0 first;
       public T1 second;
       public T2 third;
       public T3 fourth;
       public f fifth;
       [DebuggerNonUserCode]
-      internal cr(Result.cq<T0, T1, T2, T3, f, g, h, i> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
+      internal MakeTuple8Rest(Result.MakeTuple8<T0, T1, T2, T3, f, g, h, i> owner, T0 first, T1 second, T2 third, T3 fourth, f fifth)
       {
         this.owner = owner;
         this.first = first;
@@ -337,11 +337,11 @@ namespace Elvera.Batteries.Errors
     {
       public FSharpFunc<a, Result<b, e>> TryWith<a, b, e>(FSharpFunc<a, Result<b, e>> f, FSharpFunc<Exception, Result<b, e>> handler)
       {
-        return new Result.cs<a, b, e>(f, handler);
+        return new Result.TryWithClosure<a, b, e>(f, handler);
       }
       public FSharpFunc<a, Result<b, e>> TryFinally<a, b, e>(FSharpFunc<a, Result<b, e>> f, FSharpFunc<Unit, Unit> handler)
       {
-        return new Result.cu<a, b, e>(f, handler);
+        return new Result.TryFinallyClosure<a, b, e>(f, handler);
       }
       public Result<a, e> Combine<e, a>(Result<Unit, e> c, FSharpFunc<Unit, Result<a, e>> f)
       {
@@ -371,7 +371,7 @@ namespace Elvera.Batteries.Errors
         Result<a26, a27> first = c.Item1;
         Result<a28, a27> second = c.Item2;
         Result<FSharpFunc<a28, Tuple<a26, a28>>, a27> pairing;
-        FSharpFunc<a26, FSharpFunc<a28, Tuple<a26, a28>>> makePair = new Result.cx<a26, a28>();
+        FSharpFunc<a26, FSharpFunc<a28, Tuple<a26, a28>>> makePair = new Result.BindMakeTuple2<a26, a28>();
         Result<a26, a27>.Error firstError;
         Result<a26, a27>.Ok firstOk;
         a26 firstValue;

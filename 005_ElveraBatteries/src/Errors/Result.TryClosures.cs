@@ -6,7 +6,7 @@ namespace Elvera.Batteries.Errors
     public static partial class Result
     {
         [Serializable]
-        internal sealed class cs<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
+        internal sealed class TryWithClosure<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
         {
             // Fields
             public FSharpFunc<TIn, Result<TOk, TError>> f;
@@ -14,7 +14,7 @@ namespace Elvera.Batteries.Errors
 
             // Methods
             [System.Diagnostics.DebuggerNonUserCodeAttribute]
-            internal cs(FSharpFunc<TIn, Result<TOk, TError>> f, FSharpFunc<Exception, Result<TOk, TError>> handler)
+            internal TryWithClosure(FSharpFunc<TIn, Result<TOk, TError>> f, FSharpFunc<Exception, Result<TOk, TError>> handler)
             {
                 this.f = f;
                 this.handler = handler;
@@ -42,7 +42,7 @@ namespace Elvera.Batteries.Errors
         }
 
         [Serializable]
-        internal sealed partial class cu<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
+        internal sealed partial class TryFinallyClosure<TIn, TOk, TError> : FSharpFunc<TIn, Result<TOk, TError>>
         {
             // Fields
             public FSharpFunc<TIn, Result<TOk, TError>> f;
