@@ -56,61 +56,61 @@ namespace Elvera.Batteries.Errors
 			}
 		}
 
-		internal sealed class BindMakeTuple2<a26, a28> : FSharpFunc<a26, a28, System.Tuple<a26, a28>>
+		internal sealed class BindMakeTuple2<T1, T2> : FSharpFunc<T1, T2, System.Tuple<T1, T2>>
 		{
 			internal BindMakeTuple2()
 			{
 			}
-			public override System.Tuple<a26, a28> Invoke(a26 a, a28 b) => new System.Tuple<a26, a28>(a, b);
+			public override System.Tuple<T1, T2> Invoke(T1 a, T2 b) => new System.Tuple<T1, T2>(a, b);
 		}
 
-		internal sealed class BindMakeTuple3<a21, a23, a24> : FSharpFunc<a21, a23, a24, System.Tuple<a21, a23, a24>>
+		internal sealed class BindMakeTuple3<T1, T2, T3> : FSharpFunc<T1, T2, T3, System.Tuple<T1, T2, T3>>
 		{
 			internal BindMakeTuple3()
 			{
 			}
-			public override System.Tuple<a21, a23, a24> Invoke(a21 a, a23 b, a24 c) => new System.Tuple<a21, a23, a24>(a, b, c);
+			public override System.Tuple<T1, T2, T3> Invoke(T1 a, T2 b, T3 c) => new System.Tuple<T1, T2, T3>(a, b, c);
 		}
 
-		internal sealed class BindMakeTuple4<a15, a17, a18, a19> : FSharpFunc<a15, a17, a18, a19, System.Tuple<a15, a17, a18, a19>>
+		internal sealed class BindMakeTuple4<T1, T2, T3, T4> : FSharpFunc<T1, T2, T3, T4, System.Tuple<T1, T2, T3, T4>>
 		{
 			internal BindMakeTuple4()
 			{
 			}
-			public override System.Tuple<a15, a17, a18, a19> Invoke(a15 a, a17 b, a18 c, a19 d) => new System.Tuple<a15, a17, a18, a19>(a, b, c, d);
+			public override System.Tuple<T1, T2, T3, T4> Invoke(T1 a, T2 b, T3 c, T4 d) => new System.Tuple<T1, T2, T3, T4>(a, b, c, d);
 		}
 
-		internal sealed class BindMakeTuple5<a8, a10, a11, a12, a13> : FSharpFunc<a8, a10, a11, a12, a13, System.Tuple<a8, a10, a11, a12, a13>>
+		internal sealed class BindMakeTuple5<T1, T2, T3, T4, T5> : FSharpFunc<T1, T2, T3, T4, T5, System.Tuple<T1, T2, T3, T4, T5>>
 		{
 			internal BindMakeTuple5()
 			{
 			}
-			public override System.Tuple<a8, a10, a11, a12, a13> Invoke(a8 a, a10 b, a11 c, a12 d, a13 e) => new System.Tuple<a8, a10, a11, a12, a13>(a, b, c, d, e);
+			public override System.Tuple<T1, T2, T3, T4, T5> Invoke(T1 a, T2 b, T3 c, T4 d, T5 e) => new System.Tuple<T1, T2, T3, T4, T5>(a, b, c, d, e);
 		}
 
-		internal sealed class BindMakeTuple6<t, a2, a3, a4, a5, a6> : FSharpFunc<t, a2, a3, a4, a5, FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>>
+		internal sealed class BindMakeTuple6<T1, T2, T3, T4, T5, T6> : FSharpFunc<T1, T2, T3, T4, T5, FSharpFunc<T6, System.Tuple<T1, T2, T3, T4, T5, T6>>>
 		{
 			internal BindMakeTuple6()
 			{
 			}
-			public override FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>> Invoke(t a, a2 b, a3 c, a4 d, a5 e) => new BindMakeTuple6Rest<t, a2, a3, a4, a5, a6>(this, a, b, c, d, e);
+			public override FSharpFunc<T6, System.Tuple<T1, T2, T3, T4, T5, T6>> Invoke(T1 a, T2 b, T3 c, T4 d, T5 e) => new BindMakeTuple6Rest<T1, T2, T3, T4, T5, T6>(this, a, b, c, d, e);
 		}
 
-		internal sealed class BindMakeTuple6Rest<t, a2, a3, a4, a5, a6> : FSharpFunc<a6, System.Tuple<t, a2, a3, a4, a5, a6>>
+		internal sealed class BindMakeTuple6Rest<T1, T2, T3, T4, T5, T6> : FSharpFunc<T6, System.Tuple<T1, T2, T3, T4, T5, T6>>
 		{
-			public Result.BindMakeTuple6<t, a2, a3, a4, a5, a6> parent;
+			public Result.BindMakeTuple6<T1, T2, T3, T4, T5, T6> parent;
 
-			public t a;
+			public T1 a;
 
-			public a2 b;
+			public T2 b;
 
-			public a3 c;
+			public T3 c;
 
-			public a4 d;
+			public T4 d;
 
-			public a5 e;
+			public T5 e;
 
-			internal BindMakeTuple6Rest(Result.BindMakeTuple6<t, a2, a3, a4, a5, a6> f, t a, a2 b, a3 c, a4 d, a5 e)
+			internal BindMakeTuple6Rest(Result.BindMakeTuple6<T1, T2, T3, T4, T5, T6> f, T1 a, T2 b, T3 c, T4 d, T5 e)
 			{
 				this.parent = f;
 				this.a = a;
@@ -119,9 +119,9 @@ namespace Elvera.Batteries.Errors
 				this.d = d;
 				this.e = e;
 			}
-			public override System.Tuple<t, a2, a3, a4, a5, a6> Invoke(a6 f)
+			public override System.Tuple<T1, T2, T3, T4, T5, T6> Invoke(T6 f)
 			{
-				return new System.Tuple<t, a2, a3, a4, a5, a6>(this.a, this.b, this.c, this.d, this.e, f);
+				return new System.Tuple<T1, T2, T3, T4, T5, T6>(this.a, this.b, this.c, this.d, this.e, f);
 			}
 		}
 

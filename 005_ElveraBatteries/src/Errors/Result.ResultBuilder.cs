@@ -365,59 +365,59 @@ namespace Elvera.Batteries.Errors
         Result<a, e>.Ok ok = (Result<a, e>.Ok)(object)c;
         return f.Invoke(ok.item);
       }
-      public Result<a29, a27> Bind<a26, a27, a28, a29>(Tuple<Result<a26, a27>, Result<a28, a27>> c, FSharpFunc<Tuple<a26, a28>, Result<a29, a27>> f)
+      public Result<TResult, TError> Bind<T1, TError, T2, TResult>(Tuple<Result<T1, TError>, Result<T2, TError>> c, FSharpFunc<Tuple<T1, T2>, Result<TResult, TError>> f)
       {
-        Result<Tuple<a26, a28>, a27> zipped;
-        Result<a26, a27> first = c.Item1;
-        Result<a28, a27> second = c.Item2;
-        Result<FSharpFunc<a28, Tuple<a26, a28>>, a27> pairing;
-        FSharpFunc<a26, FSharpFunc<a28, Tuple<a26, a28>>> makePair = new Result.BindMakeTuple2<a26, a28>();
-        Result<a26, a27>.Error firstError;
-        Result<a26, a27>.Ok firstOk;
-        a26 firstValue;
-        Result<FSharpFunc<a28, Tuple<a26, a28>>, a27> pairingResult;
-        if ((object)first is Result<a26, a27>.Error)
+        Result<Tuple<T1, T2>, TError> zipped;
+        Result<T1, TError> first = c.Item1;
+        Result<T2, TError> second = c.Item2;
+        Result<FSharpFunc<T2, Tuple<T1, T2>>, TError> pairing;
+        FSharpFunc<T1, FSharpFunc<T2, Tuple<T1, T2>>> makePair = new Result.BindMakeTuple2<T1, T2>();
+        Result<T1, TError>.Error firstError;
+        Result<T1, TError>.Ok firstOk;
+        T1 firstValue;
+        Result<FSharpFunc<T2, Tuple<T1, T2>>, TError> pairingResult;
+        if ((object)first is Result<T1, TError>.Error)
         {
-          firstError = (Result<a26, a27>.Error)(object)first;
-          pairingResult = Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.NewError(firstError.item);
+          firstError = (Result<T1, TError>.Error)(object)first;
+          pairingResult = Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.NewError(firstError.item);
         }
         else
         {
-          firstOk = (Result<a26, a27>.Ok)(object)first;
+          firstOk = (Result<T1, TError>.Ok)(object)first;
           firstValue = firstOk.item;
-          pairingResult = Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.NewOk(makePair.Invoke(firstValue));
+          pairingResult = Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.NewOk(makePair.Invoke(firstValue));
         }
         pairing = pairingResult;
-        a27 error;
-        if ((object)pairing is Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Error)
+        TError error;
+        if ((object)pairing is Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Error)
         {
-          error = ((Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Error)(object)pairing).item;
-          zipped = Result<Tuple<a26, a28>, a27>.NewError(error);
+          error = ((Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Error)(object)pairing).item;
+          zipped = Result<Tuple<T1, T2>, TError>.NewError(error);
         }
         else
         {
-          Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Ok pairingOk = (Result<FSharpFunc<a28, Tuple<a26, a28>>, a27>.Ok)(object)pairing;
-          if ((object)second is Result<a28, a27>.Error)
+          Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Ok pairingOk = (Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Ok)(object)pairing;
+          if ((object)second is Result<T2, TError>.Error)
           {
-            error = ((Result<a28, a27>.Error)(object)second).item;
-            zipped = Result<Tuple<a26, a28>, a27>.NewError(error);
+            error = ((Result<T2, TError>.Error)(object)second).item;
+            zipped = Result<Tuple<T1, T2>, TError>.NewError(error);
           }
           else
           {
-            Result<a28, a27>.Ok secondOk = (Result<a28, a27>.Ok)(object)second;
-            a28 secondValue = secondOk.item;
-            FSharpFunc<a28, Tuple<a26, a28>> pairFunc = pairingOk.item;
-            zipped = Result<Tuple<a26, a28>, a27>.NewOk(pairFunc.Invoke(secondValue));
+            Result<T2, TError>.Ok secondOk = (Result<T2, TError>.Ok)(object)second;
+            T2 secondValue = secondOk.item;
+            FSharpFunc<T2, Tuple<T1, T2>> pairFunc = pairingOk.item;
+            zipped = Result<Tuple<T1, T2>, TError>.NewOk(pairFunc.Invoke(secondValue));
           }
         }
-        Result<Tuple<a26, a28>, a27> combined = zipped;
-        Result<Tuple<a26, a28>, a27>.Error combinedError;
-        if ((object)combined is Result<Tuple<a26, a28>, a27>.Error)
+        Result<Tuple<T1, T2>, TError> combined = zipped;
+        Result<Tuple<T1, T2>, TError>.Error combinedError;
+        if ((object)combined is Result<Tuple<T1, T2>, TError>.Error)
         {
-          combinedError = (Result<Tuple<a26, a28>, a27>.Error)(object)combined;
-          return Result<a29, a27>.NewError(combinedError.item);
+          combinedError = (Result<Tuple<T1, T2>, TError>.Error)(object)combined;
+          return Result<TResult, TError>.NewError(combinedError.item);
         }
-        Result<Tuple<a26, a28>, a27>.Ok combinedOk = (Result<Tuple<a26, a28>, a27>.Ok)(object)combined;
+        Result<Tuple<T1, T2>, TError>.Ok combinedOk = (Result<Tuple<T1, T2>, TError>.Ok)(object)combined;
         return f.Invoke(combinedOk.item);
       }
     }
