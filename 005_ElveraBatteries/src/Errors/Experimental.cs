@@ -6,7 +6,7 @@ namespace Elvera.Batteries.Errors
         [Microsoft.FSharp.Core.CompilationMappingAttribute(Microsoft.FSharp.Core.SourceConstructFlags.Value)]
         public static Result.ResultBuilderEx ResultEx
         {
-            get { return l.dh.ga; }
+            get { return ExperimentalValues.ResultEx; }
         }
     }
 }
