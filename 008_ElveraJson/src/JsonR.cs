@@ -21,49 +21,49 @@ namespace Elvera.Json {
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<JsonObject> jsonObj {
       get{
-                return c.dj.fu;
+                return JsonRValues.jsonObj;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<long> int64 {
       get{
-                return c.dj.fv;
+                return JsonRValues.int64;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<int> @int {
       get{
-                return c.dj.fw;
+                return JsonRValues.@int;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<double> @float {
       get{
-                return c.dj.fx;
+                return JsonRValues.@float;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<string> @string {
       get{
-                return c.dj.fy;
+                return JsonRValues.@string;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<bool> @bool {
       get{
-                return c.dj.fz;
+                return JsonRValues.@bool;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<Unit> ht {
       get{
-                return c.dj.ga;
+                return JsonRValues.unit;
       }
     }
 
@@ -102,56 +102,56 @@ namespace Elvera.Json {
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<Version> version {
       get{
-                return c.dj.gb;
+                return JsonRValues.version;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Version> versionFromList {
       get{
-                return c.dj.gc;
+                return JsonRValues.versionFromList;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<FSharpList<int>> intList {
       get{
-                return c.dj.gd;
+                return JsonRValues.intList;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<FSharpList<int>> versionComponents {
       get{
-                return c.dj.ge;
+                return JsonRValues.versionComponents;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Version> versionFromString {
       get{
-                return c.dj.gf;
+                return JsonRValues.versionFromString;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<string> versionString {
       get{
-                return c.dj.gg;
+                return JsonRValues.versionString;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Version> versionAlt {
       get{
-                return c.dj.gh;
+                return JsonRValues.versionAlt;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Version> versionEither {
       get{
-                return c.dj.gi;
+                return JsonRValues.versionEither;
       }
     }
 
@@ -206,63 +206,63 @@ namespace Elvera.Json {
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<DateTime> dateTime {
       get{
-                return c.dj.gj;
+                return JsonRValues.dateTime;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<DateTime> dateTimeParsed {
       get{
-                return c.dj.gk;
+                return JsonRValues.dateTimeParsed;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<FSharpOption<DateTime>> dateTimeOption {
       get{
-                return c.dj.gl;
+                return JsonRValues.dateTimeOption;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static FSharpFunc<string, FSharpOption<DateTime>> tryParseDateTime {
       get{
-                return c.dj.gm;
+                return JsonRValues.tryParseDateTime;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static FSharpFunc<JsonValue, Result<string, JsonError>> dateTimeString {
       get{
-                return c.dj.gn;
+                return JsonRValues.dateTimeString;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static FSharpFunc<FSharpOption<DateTime>, JsonReader<DateTime>> dateTimeOfOption {
       get{
-                return c.dj.go;
+                return JsonRValues.dateTimeOfOption;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<DateTime> dateTimeFailure {
       get{
-                return c.dj.gp;
+                return JsonRValues.dateTimeFailure;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonError dateTimeError {
       get{
-                return c.dj.gq;
+                return JsonRValues.dateTimeError;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<DateTime> dateTimeChecked {
       get{
-                return c.dj.gr;
+                return JsonRValues.dateTimeChecked;
       }
     }
 
@@ -274,63 +274,63 @@ namespace Elvera.Json {
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<Uri> uriAbsolute {
       get{
-                return c.dj.gs;
+                return JsonRValues.uriAbsolute;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Uri> uriParsed {
       get{
-                return c.dj.gt;
+                return JsonRValues.uriParsed;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<FSharpOption<Uri>> uriOption {
       get{
-                return c.dj.gu;
+                return JsonRValues.uriOption;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static FSharpFunc<string, FSharpOption<Uri>> tryParseUri {
       get{
-                return c.dj.gv;
+                return JsonRValues.tryParseUri;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static FSharpFunc<JsonValue, Result<string, JsonError>> uriString {
       get{
-                return c.dj.gw;
+                return JsonRValues.uriString;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static FSharpFunc<FSharpOption<Uri>, JsonReader<Uri>> uriOfOption {
       get{
-                return c.dj.gx;
+                return JsonRValues.uriOfOption;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Uri> uriFailure {
       get{
-                return c.dj.gy;
+                return JsonRValues.uriFailure;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonError uriError {
       get{
-                return c.dj.gz;
+                return JsonRValues.uriError;
       }
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
     internal static JsonReader<Uri> uriChecked {
       get{
-                return c.dj.ha;
+                return JsonRValues.uriChecked;
       }
     }
 
@@ -353,7 +353,7 @@ namespace Elvera.Json {
     [CompilationMapping(SourceConstructFlags.Value)]
     public static JsonReader<JsonValue> raw {
       get{
-                return c.dj.hb;
+                return JsonRValues.raw;
       }
     }
 
@@ -1580,35 +1580,35 @@ namespace Elvera.Json {
       [CompilationMapping(SourceConstructFlags.Value)]
       public static JsonReader<string> @string {
         get{
-                return c.dj.hc;
+                return JsonRValues.weakString;
         }
       }
 
       [CompilationMapping(SourceConstructFlags.Value)]
       public static JsonReader<long> int64 {
         get{
-                return c.dj.hd;
+                return JsonRValues.weakInt64;
         }
       }
 
       [CompilationMapping(SourceConstructFlags.Value)]
       public static JsonReader<double> @double {
         get{
-                return c.dj.he;
+                return JsonRValues.weakDouble;
         }
       }
 
       [CompilationMapping(SourceConstructFlags.Value)]
       public static JsonReader<int> @int {
         get{
-                return c.dj.hf;
+                return JsonRValues.weakInt;
         }
       }
 
       [CompilationMapping(SourceConstructFlags.Value)]
       internal static JsonReader<long> stringlyInt64 {
         get{
-                return c.dj.hg;
+                return JsonRValues.weakStringlyInt64;
         }
       }
 
@@ -1631,7 +1631,7 @@ namespace Elvera.Json {
       [CompilationMapping(SourceConstructFlags.Value)]
       public static JsonReader<bool> @bool {
         get{
-                return c.dj.hh;
+                return JsonRValues.weakBool;
         }
       }
 
