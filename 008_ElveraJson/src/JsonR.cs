@@ -61,7 +61,7 @@ namespace Elvera.Json {
     }
 
     [CompilationMapping(SourceConstructFlags.Value)]
-    public static JsonReader<Unit> ht {
+    public static JsonReader<Unit> unit {
       get{
                 return JsonRValues.unit;
       }
@@ -339,7 +339,7 @@ namespace Elvera.Json {
       return JsonReader<Uri>.NewJsonReader(new UriConstFunc(x));
     }
 
-    public static JsonReader<FSharpOption<a>> fl<a>(JsonReader<a> reader)
+    public static JsonReader<FSharpOption<a>> tryRead<a>(JsonReader<a> reader)
     {
       return JsonReader<FSharpOption<a>>.NewJsonReader(new TryFunc<a>(reader));
     }
@@ -415,7 +415,7 @@ namespace Elvera.Json {
     [CompilationArgumentCounts(new int[] { 1, 1 })]
     public static JsonReader<FSharpOption<a>> tryField<a>(string name, JsonReader<a> r)
     {
-      JsonReader<FSharpOption<FSharpOption<a>>> jsonReader = optOptionField<FSharpOption<a>>(name, fl<a>(r));
+      JsonReader<FSharpOption<FSharpOption<a>>> jsonReader = optOptionField<FSharpOption<a>>(name, tryRead<a>(r));
       FSharpFunc<JsonValue, Result<FSharpOption<FSharpOption<a>>, JsonError>> readFunc = jsonReader.item;
       return JsonReader<FSharpOption<a>>.NewJsonReader(new TryFieldFunc<a>(readFunc));
     }
