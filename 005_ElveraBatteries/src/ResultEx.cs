@@ -17,12 +17,11 @@ namespace Elvera.Batteries
       if (result is Result<TSuccess, TError>.Error) {
         Result<TSuccess, TError>.Error error = (Result<TSuccess, TError>.Error)result;
         TError failure = error.item;
-        object failureObject = (object)failure;
+        object failureObject = failure;
         var exceptionFailure = failureObject as Exception;
 
         if (exceptionFailure != null) {
-          var e = exceptionFailure;
-          throw e;
+          throw exceptionFailure;
         }
 
         var printFormat = new PrintfFormat<

@@ -14,12 +14,12 @@ namespace Elvera.Batteries.Errors
       {
         Result<a, c> result = f.Invoke(e);
         Result<a, c>.Error error;
-        if ((object)result is Result<a, c>.Error)
+        if (result is Result<a, c>.Error)
         {
-          error = (Result<a, c>.Error)(object)result;
+          error = (Result<a, c>.Error)result;
           return Result<b, c>.NewError(error.item);
         }
-        Result<a, c>.Ok ok = (Result<a, c>.Ok)(object)result;
+        Result<a, c>.Ok ok = (Result<a, c>.Ok)result;
         return g.Invoke(ok.item);
       }
     }
@@ -67,31 +67,31 @@ namespace Elvera.Batteries.Errors
         Result<a, e>.Ok headOk;
         a headValue;
         Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e> mapped;
-        if ((object)head is Result<a, e>.Error)
+        if (head is Result<a, e>.Error)
         {
-          headError = (Result<a, e>.Error)(object)head;
+          headError = (Result<a, e>.Error)head;
           mapped = Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.NewError(headError.item);
         }
         else
         {
-          headOk = (Result<a, e>.Ok)(object)head;
+          headOk = (Result<a, e>.Ok)head;
           headValue = headOk.item;
           mapped = Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.NewOk(cons.Invoke(headValue));
         }
         prepend = mapped;
         e error;
-        if ((object)prepend is Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Error)
+        if (prepend is Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Error)
         {
-          error = ((Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Error)(object)prepend).item;
+          error = ((Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Error)prepend).item;
           return Result<FSharpList<a>, e>.NewError(error);
         }
-        Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Ok prependOk = (Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Ok)(object)prepend;
-        if ((object)tail is Result<FSharpList<a>, e>.Error)
+        Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Ok prependOk = (Result<FSharpFunc<FSharpList<a>, FSharpList<a>>, e>.Ok)prepend;
+        if (tail is Result<FSharpList<a>, e>.Error)
         {
-          error = ((Result<FSharpList<a>, e>.Error)(object)tail).item;
+          error = ((Result<FSharpList<a>, e>.Error)tail).item;
           return Result<FSharpList<a>, e>.NewError(error);
         }
-        Result<FSharpList<a>, e>.Ok tailOk = (Result<FSharpList<a>, e>.Ok)(object)tail;
+        Result<FSharpList<a>, e>.Ok tailOk = (Result<FSharpList<a>, e>.Ok)tail;
         FSharpList<a> tailValue = tailOk.item;
         FSharpFunc<FSharpList<a>, FSharpList<a>> prependFunc = prependOk.item;
         return Result<FSharpList<a>, e>.NewOk(prependFunc.Invoke(tailValue));
@@ -124,31 +124,31 @@ namespace Elvera.Batteries.Errors
         Result<b, c>.Ok headOk;
         b headValue;
         Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c> mapped;
-        if ((object)head is Result<b, c>.Error)
+        if (head is Result<b, c>.Error)
         {
-          headError = (Result<b, c>.Error)(object)head;
+          headError = (Result<b, c>.Error)head;
           mapped = Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.NewError(headError.item);
         }
         else
         {
-          headOk = (Result<b, c>.Ok)(object)head;
+          headOk = (Result<b, c>.Ok)head;
           headValue = headOk.item;
           mapped = Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.NewOk(cons.Invoke(headValue));
         }
         prepend = mapped;
         c error;
-        if ((object)prepend is Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Error)
+        if (prepend is Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Error)
         {
-          error = ((Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Error)(object)prepend).item;
+          error = ((Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Error)prepend).item;
           return Result<FSharpList<b>, c>.NewError(error);
         }
-        Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Ok prependOk = (Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Ok)(object)prepend;
-        if ((object)tail is Result<FSharpList<b>, c>.Error)
+        Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Ok prependOk = (Result<FSharpFunc<FSharpList<b>, FSharpList<b>>, c>.Ok)prepend;
+        if (tail is Result<FSharpList<b>, c>.Error)
         {
-          error = ((Result<FSharpList<b>, c>.Error)(object)tail).item;
+          error = ((Result<FSharpList<b>, c>.Error)tail).item;
           return Result<FSharpList<b>, c>.NewError(error);
         }
-        Result<FSharpList<b>, c>.Ok tailOk = (Result<FSharpList<b>, c>.Ok)(object)tail;
+        Result<FSharpList<b>, c>.Ok tailOk = (Result<FSharpList<b>, c>.Ok)tail;
         FSharpList<b> tailValue = tailOk.item;
         FSharpFunc<FSharpList<b>, FSharpList<b>> prependFunc = prependOk.item;
         return Result<FSharpList<b>, c>.NewOk(prependFunc.Invoke(tailValue));
@@ -237,12 +237,7 @@ namespace Elvera.Batteries.Errors
       }
       public override Tuple<T0, T1, T2, T3, f, g> Invoke(g sixth)
       {
-        T0 a1 = first;
-        T1 a2 = second;
-        T2 a3 = third;
-        T3 a4 = fourth;
-        f a5 = fifth;
-        return new Tuple<T0, T1, T2, T3, f, g>(a1, a2, a3, a4, a5, sixth);
+        return new Tuple<T0, T1, T2, T3, f, g>(first, second, third, fourth, fifth, sixth);
       }
     }
     [Serializable]
@@ -280,12 +275,7 @@ namespace Elvera.Batteries.Errors
       }
       public override Tuple<T0, T1, T2, T3, f, g, h> Invoke(g sixth, h seventh)
       {
-        T0 a1 = first;
-        T1 a2 = second;
-        T2 a3 = third;
-        T3 a4 = fourth;
-        f a5 = fifth;
-        return new Tuple<T0, T1, T2, T3, f, g, h>(a1, a2, a3, a4, a5, sixth, seventh);
+        return new Tuple<T0, T1, T2, T3, f, g, h>(first, second, third, fourth, fifth, sixth, seventh);
       }
     }
     [Serializable]
@@ -323,12 +313,7 @@ namespace Elvera.Batteries.Errors
       }
       public override Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>> Invoke(g sixth, h seventh, i eighth)
       {
-        T0 a1 = first;
-        T1 a2 = second;
-        T2 a3 = third;
-        T3 a4 = fourth;
-        f a5 = fifth;
-        return new Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>>(a1, a2, a3, a4, a5, sixth, seventh, new Tuple<i>(eighth));
+        return new Tuple<T0, T1, T2, T3, f, g, h, Tuple<i>>(first, second, third, fourth, fifth, sixth, seventh, new Tuple<i>(eighth));
       }
     }
     [Serializable]
@@ -346,23 +331,23 @@ namespace Elvera.Batteries.Errors
       public Result<a, e> Combine<e, a>(Result<Unit, e> c, FSharpFunc<Unit, Result<a, e>> f)
       {
         Result<Unit, e>.Error error;
-        if ((object)c is Result<Unit, e>.Error)
+        if (c is Result<Unit, e>.Error)
         {
-          error = (Result<Unit, e>.Error)(object)c;
+          error = (Result<Unit, e>.Error)c;
           return Result<a, e>.NewError(error.item);
         }
-        Result<Unit, e>.Ok ok = (Result<Unit, e>.Ok)(object)c;
+        Result<Unit, e>.Ok ok = (Result<Unit, e>.Ok)c;
         return f.Invoke(ok.item);
       }
       public Result<b, e> Bind<a, e, b>(Result<a, e> c, FSharpFunc<a, Result<b, e>> f)
       {
         Result<a, e>.Error error;
-        if ((object)c is Result<a, e>.Error)
+        if (c is Result<a, e>.Error)
         {
-          error = (Result<a, e>.Error)(object)c;
+          error = (Result<a, e>.Error)c;
           return Result<b, e>.NewError(error.item);
         }
-        Result<a, e>.Ok ok = (Result<a, e>.Ok)(object)c;
+        Result<a, e>.Ok ok = (Result<a, e>.Ok)c;
         return f.Invoke(ok.item);
       }
       public Result<TResult, TError> Bind<T1, TError, T2, TResult>(Tuple<Result<T1, TError>, Result<T2, TError>> c, FSharpFunc<Tuple<T1, T2>, Result<TResult, TError>> f)
@@ -376,35 +361,35 @@ namespace Elvera.Batteries.Errors
         Result<T1, TError>.Ok firstOk;
         T1 firstValue;
         Result<FSharpFunc<T2, Tuple<T1, T2>>, TError> pairingResult;
-        if ((object)first is Result<T1, TError>.Error)
+        if (first is Result<T1, TError>.Error)
         {
-          firstError = (Result<T1, TError>.Error)(object)first;
+          firstError = (Result<T1, TError>.Error)first;
           pairingResult = Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.NewError(firstError.item);
         }
         else
         {
-          firstOk = (Result<T1, TError>.Ok)(object)first;
+          firstOk = (Result<T1, TError>.Ok)first;
           firstValue = firstOk.item;
           pairingResult = Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.NewOk(makePair.Invoke(firstValue));
         }
         pairing = pairingResult;
         TError error;
-        if ((object)pairing is Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Error)
+        if (pairing is Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Error)
         {
-          error = ((Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Error)(object)pairing).item;
+          error = ((Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Error)pairing).item;
           zipped = Result<Tuple<T1, T2>, TError>.NewError(error);
         }
         else
         {
-          Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Ok pairingOk = (Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Ok)(object)pairing;
-          if ((object)second is Result<T2, TError>.Error)
+          Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Ok pairingOk = (Result<FSharpFunc<T2, Tuple<T1, T2>>, TError>.Ok)pairing;
+          if (second is Result<T2, TError>.Error)
           {
-            error = ((Result<T2, TError>.Error)(object)second).item;
+            error = ((Result<T2, TError>.Error)second).item;
             zipped = Result<Tuple<T1, T2>, TError>.NewError(error);
           }
           else
           {
-            Result<T2, TError>.Ok secondOk = (Result<T2, TError>.Ok)(object)second;
+            Result<T2, TError>.Ok secondOk = (Result<T2, TError>.Ok)second;
             T2 secondValue = secondOk.item;
             FSharpFunc<T2, Tuple<T1, T2>> pairFunc = pairingOk.item;
             zipped = Result<Tuple<T1, T2>, TError>.NewOk(pairFunc.Invoke(secondValue));
@@ -412,12 +397,12 @@ namespace Elvera.Batteries.Errors
         }
         Result<Tuple<T1, T2>, TError> combined = zipped;
         Result<Tuple<T1, T2>, TError>.Error combinedError;
-        if ((object)combined is Result<Tuple<T1, T2>, TError>.Error)
+        if (combined is Result<Tuple<T1, T2>, TError>.Error)
         {
-          combinedError = (Result<Tuple<T1, T2>, TError>.Error)(object)combined;
+          combinedError = (Result<Tuple<T1, T2>, TError>.Error)combined;
           return Result<TResult, TError>.NewError(combinedError.item);
         }
-        Result<Tuple<T1, T2>, TError>.Ok combinedOk = (Result<Tuple<T1, T2>, TError>.Ok)(object)combined;
+        Result<Tuple<T1, T2>, TError>.Ok combinedOk = (Result<Tuple<T1, T2>, TError>.Ok)combined;
         return f.Invoke(combinedOk.item);
       }
     }

@@ -199,7 +199,7 @@ namespace Elvera.Batteries.Errors {
       IComparer comp) {
       Result<TSuccess, TError> x = (Result<TSuccess, TError>) obj;
       if (this != null) {
-        if ((Result<TSuccess, TError>) obj != null) {
+        if (x != null) {
           int num = this is Error ? 1 : 0;
           int num2 = x is Error ? 1 : 0;
           if (num == num2) {
@@ -222,7 +222,7 @@ namespace Elvera.Batteries.Errors {
         }
         return 1;
       }
-      if ((Result<TSuccess, TError>) obj != null) {
+      if (x != null) {
         return -1;
       }
       return 0;
