@@ -17,14 +17,14 @@ namespace Elvera.Http
     {
         public HttpWebRequest createHttpWebRequest(HttpReq httpReq, FSharpOption<TimeSpan> timeout)
         {
-            var req = WebRequest.CreateHttp(httpReq.fj);
-            req.Method = httpReq.fk;
-            if (httpReq.fl != null)
+            var req = WebRequest.CreateHttp(httpReq.Url);
+            req.Method = httpReq.Method;
+            if (httpReq.ContentType != null)
             {
-                req.ContentType = httpReq.fl;
+                req.ContentType = httpReq.ContentType;
             }
 
-            foreach (var header in httpReq.fm)
+            foreach (var header in httpReq.Headers)
             {
                 if (string.Equals(header.Item1, "User-Agent", StringComparison.OrdinalIgnoreCase))
                 {
@@ -39,9 +39,9 @@ namespace Elvera.Http
             req.Timeout = timeout == null
                 ? (int)AsyncHttpHelpers.DefaultTimeout.TotalMilliseconds
                 : new AsyncHttpHelpers.TimeoutToMilliseconds().Invoke(timeout.Value);
-            if (httpReq.fo != null)
+            if (httpReq.Cookies != null)
             {
-                new AsyncHttpHelpers.SetRequestCookies(httpReq, req).Invoke(httpReq.fo.Value);
+                new AsyncHttpHelpers.SetRequestCookies(httpReq, req).Invoke(httpReq.Cookies.Value);
             }
 
             return req;

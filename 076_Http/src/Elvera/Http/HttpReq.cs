@@ -15,49 +15,49 @@ namespace Elvera.Http
     public sealed class HttpReq
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly Uri _fj;
+        internal readonly Uri _url;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly string _fk;
+        internal readonly string _method;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly string _fl;
+        internal readonly string _contentType;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly IEnumerable<Tuple<string, string>> _fm;
+        internal readonly IEnumerable<Tuple<string, string>> _headers;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly CreateBodyType _fn;
+        internal readonly CreateBodyType _body;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal readonly FSharpOption<IEnumerable<Tuple<string, string>>> _fo;
+        internal readonly FSharpOption<IEnumerable<Tuple<string, string>>> _cookies;
 
-        public HttpReq(Uri fj, string fk, string fl, IEnumerable<Tuple<string, string>> fm, CreateBodyType fn, FSharpOption<IEnumerable<Tuple<string, string>>> fo)
+        public HttpReq(Uri url, string method, string contentType, IEnumerable<Tuple<string, string>> headers, CreateBodyType body, FSharpOption<IEnumerable<Tuple<string, string>>> cookies)
         {
-            _fj = fj;
-            _fk = fk;
-            _fl = fl;
-            _fm = fm;
-            _fn = fn;
-            _fo = fo;
+            _url = url;
+            _method = method;
+            _contentType = contentType;
+            _headers = headers;
+            _body = body;
+            _cookies = cookies;
         }
 
         /// <summary>The address, its query included.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 0)]
-        public Uri fj => _fj;
+        public Uri Url => _url;
 
         /// <summary>The method (GET, POST).</summary>
         [CompilationMapping(SourceConstructFlags.Field, 1)]
-        public string fk => _fk;
+        public string Method => _method;
 
         /// <summary>The body's content type, null without a body.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 2)]
-        public string fl => _fl;
+        public string ContentType => _contentType;
 
         [CompilationMapping(SourceConstructFlags.Field, 3)]
-        public IEnumerable<Tuple<string, string>> fm => _fm;
+        public IEnumerable<Tuple<string, string>> Headers => _headers;
 
         [CompilationMapping(SourceConstructFlags.Field, 4)]
-        public CreateBodyType fn => _fn;
+        public CreateBodyType Body => _body;
 
         /// <summary>The cookies to send.</summary>
         [CompilationMapping(SourceConstructFlags.Field, 5)]
-        public FSharpOption<IEnumerable<Tuple<string, string>>> fo => _fo;
+        public FSharpOption<IEnumerable<Tuple<string, string>>> Cookies => _cookies;
 
         /// <summary>The Elvera-Auth-Policy header of an enrollment token, when there is one.</summary>
         internal static FSharpList<Tuple<string, string>> CreateEnrollmentHeader(FSharpOption<string> elveraEnrollmentToken)

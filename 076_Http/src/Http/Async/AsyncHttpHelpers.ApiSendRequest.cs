@@ -38,7 +38,7 @@ namespace Http.Async
                 TRequest webRequest = FSharpFunc<HttpReq, TTimeout>.InvokeFast(createHttpWebRequest, req, timeout);
 
                 FSharpAsync<Unit> bodyWrite;
-                switch (req.fn)
+                switch (req.Body)
                 {
                     case CreateBodyType.CreateBodyArray bodyArray:
                     {

@@ -40,7 +40,7 @@ namespace Http.Async
             {
                 var name = tupledArg.Item1;
                 var value = tupledArg.Item2;
-                return new Cookie(name, value, "/", httpReq.fj.Host);
+                return new Cookie(name, value, "/", httpReq.Url.Host);
             }
 
             public HttpReq httpReq;

@@ -148,7 +148,7 @@ namespace Http.Async
                 TRequest webRequest = FSharpFunc<HttpReq, TTimeout>.InvokeFast(createHttpWebRequest, req, timeout);
                 FSharpAsync<Unit> writeBodyAsync;
 
-                var bodyType = req.fn;
+                var bodyType = req.Body;
                 var matchValue = bodyType;
                 if (matchValue is CreateBodyType.CreateBodyArray)
                 {

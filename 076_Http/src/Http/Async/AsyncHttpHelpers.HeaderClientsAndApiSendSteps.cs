@@ -42,7 +42,7 @@ namespace Http.Async
             public IHttpClient http;
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
-                return this.http.Send(new HttpReq(req.fj, req.fk, req.fl, SeqModule.Append<Tuple<string, string>>(req.fm, SeqModule.Singleton<Tuple<string, string>>(HttpReq.CreateXApplicationHeader(this.appVersion))), req.fn, req.fo), timeout);
+                return this.http.Send(new HttpReq(req.Url, req.Method, req.ContentType, SeqModule.Append<Tuple<string, string>>(req.Headers, SeqModule.Singleton<Tuple<string, string>>(HttpReq.CreateXApplicationHeader(this.appVersion))), req.Body, req.Cookies), timeout);
             }
 
         }
@@ -61,12 +61,12 @@ namespace Http.Async
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 IHttpClient client = this.http;
-                Uri uri = req.fj;
-                string verb = req.fk;
-                string body = req.fl;
-                IEnumerable<Tuple<string, string>> a = req.fm;
+                Uri uri = req.Url;
+                string verb = req.Method;
+                string body = req.ContentType;
+                IEnumerable<Tuple<string, string>> a = req.Headers;
                 IEnumerable<Tuple<string, string>> b = SeqModule.Append<Tuple<string, string>>(HttpReq.CreateWithHeaders<string>(this.clientType, this.userAgent, this.origin, this.appVersion), HttpReq.CreateEnrollmentHeader(this.enrollmentToken));
-                return client.Send(new HttpReq(uri, verb, body, SeqModule.Append<Tuple<string, string>>(a, (IEnumerable<Tuple<string, string>>)b), req.fn, req.fo), timeout);
+                return client.Send(new HttpReq(uri, verb, body, SeqModule.Append<Tuple<string, string>>(a, (IEnumerable<Tuple<string, string>>)b), req.Body, req.Cookies), timeout);
             }
 
         }

@@ -177,9 +177,9 @@ namespace Http.Async {
                              HttpReq.CreateXApplicationHeader(appVersion),
                              HttpReq.CreateOriginShortHeader(appVersion, origin, elveraEnrollmentToken)
                            );
-        var enrichedRequest = new HttpReq(req.fj, req.fk, req.fl,
-                                          SeqModule.Append<Tuple<string, string>>(req.fm, extraHeaders),
-                                          req.fn, req.fo);
+        var enrichedRequest = new HttpReq(req.Url, req.Method, req.ContentType,
+                                          SeqModule.Append<Tuple<string, string>>(req.Headers, extraHeaders),
+                                          req.Body, req.Cookies);
         return http.Send(enrichedRequest, timeout);
       }
     }

@@ -93,14 +93,14 @@ namespace Http.Async
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 var item = httpClient;
-                var uri = req.fj;
-                var method = req.fk;
-                var contentType = req.fl;
-                IEnumerable<Tuple<string, string>> headers = req.fm;
+                var uri = req.Url;
+                var method = req.Method;
+                var contentType = req.ContentType;
+                IEnumerable<Tuple<string, string>> headers = req.Headers;
                 var originHeaders = HttpReq.CreateOriginHeader(version, containerId, origin, elveraEnrollmentToken);
                 return item.Send(
                     new HttpReq(uri, method, contentType, SeqModule.Append<Tuple<string, string>>(headers, originHeaders),
-                        req.fn, req.fo), timeout);
+                        req.Body, req.Cookies), timeout);
             }
         }
 
@@ -120,14 +120,14 @@ namespace Http.Async
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 var item = httpClient;
-                var uri = req.fj;
-                var method = req.fk;
-                var contentType = req.fl;
-                IEnumerable<Tuple<string, string>> headers = req.fm;
+                var uri = req.Url;
+                var method = req.Method;
+                var contentType = req.ContentType;
+                IEnumerable<Tuple<string, string>> headers = req.Headers;
                 var originHeaders = HttpReq.CreateOriginShortHeader(version, origin, elveraEnrollmentToken);
                 return item.Send(
                     new HttpReq(uri, method, contentType, SeqModule.Append<Tuple<string, string>>(headers, originHeaders),
-                        req.fn, req.fo), timeout);
+                        req.Body, req.Cookies), timeout);
             }
         }
 
@@ -149,10 +149,10 @@ namespace Http.Async
             FSharpAsync<Result<HttpResp, Exception>> IHttpClient.Send(HttpReq req, FSharpOption<TimeSpan> timeout)
             {
                 return httpClient.Send(
-                    new HttpReq(req.fj, req.fk, req.fl,
-                        SeqModule.Append<Tuple<string, string>>(req.fm,
+                    new HttpReq(req.Url, req.Method, req.ContentType,
+                        SeqModule.Append<Tuple<string, string>>(req.Headers,
                             SeqModule.Singleton<Tuple<string, string>>(new Tuple<string, string>("X-CSRF-Token", token))),
-                        req.fn, req.fo), timeout);
+                        req.Body, req.Cookies), timeout);
             }
         }
 
