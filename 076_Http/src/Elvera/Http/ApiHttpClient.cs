@@ -41,16 +41,16 @@ namespace Elvera.Http
             }
         }
 
-        public FSharpAsync<Result<HttpResp, Exception>> send<a, b, c, d>(
-            FSharpFunc<HttpReq, FSharpFunc<a, b>> createHttpWebRequest,
-            FSharpFunc<b, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody,
-            FSharpFunc<b, FSharpFunc<FSharpFunc<c, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream,
-            FSharpFunc<b, FSharpAsync<d>> getResponse,
-            FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse,
+        public FSharpAsync<Result<HttpResp, Exception>> send<TTimeout, TRequest, TStream, TResponse>(
+            FSharpFunc<HttpReq, FSharpFunc<TTimeout, TRequest>> createHttpWebRequest,
+            FSharpFunc<TRequest, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody,
+            FSharpFunc<TRequest, FSharpFunc<FSharpFunc<TStream, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream,
+            FSharpFunc<TRequest, FSharpAsync<TResponse>> getResponse,
+            FSharpFunc<TResponse, FSharpAsync<HttpResp>> fromWebResponse,
             HttpReq req,
-            a timeout) where c : Stream
+            TTimeout timeout) where TStream : Stream
         {
-            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new AsyncHttpHelpers.SendRequestAsync<a, b, c, d>
+            return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(new AsyncHttpHelpers.SendRequestAsync<TTimeout, TRequest, TStream, TResponse>
             {
                 client = this,
                 createHttpWebRequest = createHttpWebRequest,

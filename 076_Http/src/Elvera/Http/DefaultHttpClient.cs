@@ -12,17 +12,17 @@ namespace Elvera.Http
     [Serializable]
     public class DefaultHttpClient : BaseHttpClient
     {
-        public FSharpAsync<Result<e, Exception>> send<a, b, c, d, e>(
-            FSharpFunc<HttpReq, FSharpFunc<a, b>> createHttpWebRequest,
-            FSharpFunc<b, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody,
-            FSharpFunc<b, FSharpFunc<FSharpFunc<c, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream,
-            FSharpFunc<b, FSharpAsync<d>> getResponse,
-            FSharpFunc<d, FSharpAsync<e>> fromWebResponse,
+        public FSharpAsync<Result<TResult, Exception>> send<TTimeout, TRequest, TStream, TResponse, TResult>(
+            FSharpFunc<HttpReq, FSharpFunc<TTimeout, TRequest>> createHttpWebRequest,
+            FSharpFunc<TRequest, FSharpFunc<byte[], FSharpAsync<Unit>>> writeBody,
+            FSharpFunc<TRequest, FSharpFunc<FSharpFunc<TStream, FSharpAsync<Unit>>, FSharpAsync<Unit>>> writeBodyStream,
+            FSharpFunc<TRequest, FSharpAsync<TResponse>> getResponse,
+            FSharpFunc<TResponse, FSharpAsync<TResult>> fromWebResponse,
             HttpReq req,
-            a timeout) where c : Stream
+            TTimeout timeout) where TStream : Stream
         {
             return ExtraTopLevelOperators.DefaultAsyncBuilder.Delay(
-                new AsyncHttpHelpers.DelayedSendWorkflow<e, a, b, c, d>(createHttpWebRequest, writeBody, writeBodyStream, getResponse, fromWebResponse, req, timeout));
+                new AsyncHttpHelpers.DelayedSendWorkflow<TResult, TTimeout, TRequest, TStream, TResponse>(createHttpWebRequest, writeBody, writeBodyStream, getResponse, fromWebResponse, req, timeout));
         }
 
         public override FSharpAsync<Result<HttpResp, Exception>> Send(HttpReq req, FSharpOption<TimeSpan> timeout)

@@ -87,7 +87,7 @@ namespace Elvera.Http
             return new Tuple<string, string>("X-Application", appVersion);
         }
 
-        public static FSharpList<Tuple<string, string>> CreateWithHeaders<a>(string clientType, string userAgent, string origin, a appVersion)
+        public static FSharpList<Tuple<string, string>> CreateWithHeaders<TVersion>(string clientType, string userAgent, string origin, TVersion appVersion)
         {
             return FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("X-Client-Type", clientType),
                 FSharpList<Tuple<string, string>>.Cons(new Tuple<string, string>("User-Agent", userAgent),

@@ -117,7 +117,7 @@ namespace Http.Async
         }
 
         [Serializable]
-        internal sealed class StreamBodyWriter<c> : FSharpFunc<c, FSharpAsync<Unit>> where c : Stream
+        internal sealed class StreamBodyWriter<TStream> : FSharpFunc<TStream, FSharpAsync<Unit>> where TStream : Stream
         {
             public FSharpFunc<Stream, FSharpAsync<Unit>> streamFn;
             [DebuggerNonUserCode]
@@ -126,7 +126,7 @@ namespace Http.Async
                 this.streamFn = streamFn;
             }
 
-            public override FSharpAsync<Unit> Invoke(c arg00)
+            public override FSharpAsync<Unit> Invoke(TStream arg00)
             {
                 return this.streamFn.Invoke(arg00);
             }
@@ -226,16 +226,16 @@ namespace Http.Async
         }
 
         [Serializable]
-        internal sealed class WebResponseToResult<d> : FSharpFunc<d, FSharpAsync<Result<HttpResp, Exception>>>
+        internal sealed class WebResponseToResult<TResponse> : FSharpFunc<TResponse, FSharpAsync<Result<HttpResp, Exception>>>
         {
-            public FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse;
+            public FSharpFunc<TResponse, FSharpAsync<HttpResp>> fromWebResponse;
             [DebuggerNonUserCode]
-            internal WebResponseToResult(FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse)
+            internal WebResponseToResult(FSharpFunc<TResponse, FSharpAsync<HttpResp>> fromWebResponse)
             {
                 this.fromWebResponse = fromWebResponse;
             }
 
-            public override FSharpAsync<Result<HttpResp, Exception>> Invoke(d _arg3)
+            public override FSharpAsync<Result<HttpResp, Exception>> Invoke(TResponse _arg3)
             {
                 FSharpAsync<HttpResp> fSharpAsync = this.fromWebResponse.Invoke(_arg3);
                 FSharpFunc<HttpResp, FSharpAsync<Result<HttpResp, Exception>>> binder = new OkResultWrapper();
@@ -245,33 +245,33 @@ namespace Http.Async
         }
 
         [Serializable]
-        internal sealed class WebResponseBind<d> : FSharpFunc<AsyncActivation<Result<HttpResp, Exception>>, AsyncReturn>
+        internal sealed class WebResponseBind<TResponse> : FSharpFunc<AsyncActivation<Result<HttpResp, Exception>>, AsyncReturn>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpAsync<d> computation;
+            public FSharpAsync<TResponse> computation;
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<d, FSharpAsync<Result<HttpResp, Exception>>> binder;
+            public FSharpFunc<TResponse, FSharpAsync<Result<HttpResp, Exception>>> binder;
             [DebuggerNonUserCode]
-            internal WebResponseBind(FSharpAsync<d> computation, FSharpFunc<d, FSharpAsync<Result<HttpResp, Exception>>> binder)
+            internal WebResponseBind(FSharpAsync<TResponse> computation, FSharpFunc<TResponse, FSharpAsync<Result<HttpResp, Exception>>> binder)
             {
                 this.computation = computation;
                 this.binder = binder;
             }
             public override AsyncReturn Invoke(AsyncActivation<Result<HttpResp, Exception>> ctxt)
             {
-                return AsyncPrimitives.Bind<Result<HttpResp, Exception>, d>(ctxt, this.computation, this.binder);
+                return AsyncPrimitives.Bind<Result<HttpResp, Exception>, TResponse>(ctxt, this.computation, this.binder);
             }
 
         }
 
         [Serializable]
-        internal sealed class GetResponseStep<b, d> : FSharpFunc<Unit, FSharpAsync<Result<HttpResp, Exception>>>
+        internal sealed class GetResponseStep<TRequest, TResponse> : FSharpFunc<Unit, FSharpAsync<Result<HttpResp, Exception>>>
         {
-            public FSharpFunc<b, FSharpAsync<d>> getResponse;
-            public FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse;
-            public b webHttpReq;
+            public FSharpFunc<TRequest, FSharpAsync<TResponse>> getResponse;
+            public FSharpFunc<TResponse, FSharpAsync<HttpResp>> fromWebResponse;
+            public TRequest webHttpReq;
             [DebuggerNonUserCode]
-            internal GetResponseStep(FSharpFunc<b, FSharpAsync<d>> getResponse, FSharpFunc<d, FSharpAsync<HttpResp>> fromWebResponse, b webHttpReq)
+            internal GetResponseStep(FSharpFunc<TRequest, FSharpAsync<TResponse>> getResponse, FSharpFunc<TResponse, FSharpAsync<HttpResp>> fromWebResponse, TRequest webHttpReq)
             {
                 this.getResponse = getResponse;
                 this.fromWebResponse = fromWebResponse;
@@ -279,9 +279,9 @@ namespace Http.Async
             }
             public override FSharpAsync<Result<HttpResp, Exception>> Invoke(Unit unitVar)
             {
-                FSharpAsync<d> fSharpAsync = this.getResponse.Invoke(this.webHttpReq);
-                FSharpFunc<d, FSharpAsync<Result<HttpResp, Exception>>> binder = new WebResponseToResult<d>(this.fromWebResponse);
-                return AsyncPrimitives.MakeAsync<Result<HttpResp, Exception>>(new WebResponseBind<d>(fSharpAsync, binder));
+                FSharpAsync<TResponse> fSharpAsync = this.getResponse.Invoke(this.webHttpReq);
+                FSharpFunc<TResponse, FSharpAsync<Result<HttpResp, Exception>>> binder = new WebResponseToResult<TResponse>(this.fromWebResponse);
+                return AsyncPrimitives.MakeAsync<Result<HttpResp, Exception>>(new WebResponseBind<TResponse>(fSharpAsync, binder));
             }
 
         }

@@ -37,10 +37,10 @@ namespace Http.Async
 
         internal static FSharpFunc<Stream, FSharpFunc<string, FSharpAsync<Unit>>> CreateStreamWriter(Encoding encoding) => new EncodedLineWriter(encoding);
 
-        internal static FSharpAsync<Result<e, Exception>> ErrorAsync<e>(Exception _arg5)
+        internal static FSharpAsync<Result<TResult, Exception>> ErrorAsync<TResult>(Exception _arg5)
         {
-            var result = Result<e, Exception>.NewError(_arg5);
-            return AsyncPrimitives.MakeAsync(new SuccessReturn<e>(result));
+            var result = Result<TResult, Exception>.NewError(_arg5);
+            return AsyncPrimitives.MakeAsync(new SuccessReturn<TResult>(result));
         }
 
         internal static FSharpAsync<Result<HttpResp, Exception>> ConvertWebException(ApiHttpClient @this, Exception _arg5)
@@ -174,48 +174,48 @@ namespace Http.Async
         }
 
         [Serializable]
-        internal sealed class ReturnValueContinuation<a> : FSharpFunc<AsyncActivation<a>, AsyncReturn>
+        internal sealed class ReturnValueContinuation<T> : FSharpFunc<AsyncActivation<T>, AsyncReturn>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public a value;
+            public T value;
 
             [DebuggerNonUserCode]
-            internal ReturnValueContinuation(a value)
+            internal ReturnValueContinuation(T value)
             {
                 this.value = value;
             }
 
-            public override AsyncReturn Invoke(AsyncActivation<a> ctxt)
+            public override AsyncReturn Invoke(AsyncActivation<T> ctxt)
             {
                 return ctxt.OnSuccess(value);
             }
         }
 
         [Serializable]
-        internal sealed class ResultUnwrapper<a, b> : FSharpFunc<Result<a, b>, FSharpAsync<a>>
+        internal sealed class ResultUnwrapper<T, TError> : FSharpFunc<Result<T, TError>, FSharpAsync<T>>
         {
             [DebuggerNonUserCode]
             internal ResultUnwrapper()
             {
             }
 
-            public override FSharpAsync<a> Invoke(Result<a, b> _arg1)
+            public override FSharpAsync<T> Invoke(Result<T, TError> _arg1)
             {
-                var tmp = AsyncHttpHelpers.Unwrap<a, b>(_arg1);
-                return AsyncPrimitives.MakeAsync(new ReturnValueContinuation<a>(tmp));
+                var tmp = AsyncHttpHelpers.Unwrap<T, TError>(_arg1);
+                return AsyncPrimitives.MakeAsync(new ReturnValueContinuation<T>(tmp));
             }
         }
 
         [Serializable]
-        internal sealed class AsyncBindStep<T0, b> : FSharpFunc<AsyncActivation<T0>, AsyncReturn>
+        internal sealed class AsyncBindStep<T0, TError> : FSharpFunc<AsyncActivation<T0>, AsyncReturn>
         {
-            public FSharpAsync<Result<T0, b>> Computation;
+            public FSharpAsync<Result<T0, TError>> Computation;
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<Result<T0, b>, FSharpAsync<T0>> binder;
+            public FSharpFunc<Result<T0, TError>, FSharpAsync<T0>> binder;
 
             [DebuggerNonUserCode]
-            internal AsyncBindStep(FSharpAsync<Result<T0, b>> computation, FSharpFunc<Result<T0, b>, FSharpAsync<T0>> binder)
+            internal AsyncBindStep(FSharpAsync<Result<T0, TError>> computation, FSharpFunc<Result<T0, TError>, FSharpAsync<T0>> binder)
             {
                 this.Computation = computation;
                 this.binder = binder;
@@ -228,20 +228,20 @@ namespace Http.Async
         }
 
         [Serializable]
-        internal sealed class DeferredAsyncBind<T0, b> : FSharpFunc<Unit, FSharpAsync<T0>>
+        internal sealed class DeferredAsyncBind<T0, TError> : FSharpFunc<Unit, FSharpAsync<T0>>
         {
-            public FSharpAsync<Result<T0, b>> Computation;
+            public FSharpAsync<Result<T0, TError>> Computation;
 
             [DebuggerNonUserCode]
-            internal DeferredAsyncBind(FSharpAsync<Result<T0, b>> computation)
+            internal DeferredAsyncBind(FSharpAsync<Result<T0, TError>> computation)
             {
                 this.Computation = computation;
             }
 
             public override FSharpAsync<T0> Invoke(Unit unitVar)
             {
-                FSharpFunc<Result<T0, b>, FSharpAsync<T0>> fSharpFunc = new AsyncHttpHelpers.ResultUnwrapper<T0, b>();
-                return AsyncPrimitives.MakeAsync(new AsyncBindStep<T0, b>(Computation, fSharpFunc));
+                FSharpFunc<Result<T0, TError>, FSharpAsync<T0>> fSharpFunc = new AsyncHttpHelpers.ResultUnwrapper<T0, TError>();
+                return AsyncPrimitives.MakeAsync(new AsyncBindStep<T0, TError>(Computation, fSharpFunc));
             }
         }
 
