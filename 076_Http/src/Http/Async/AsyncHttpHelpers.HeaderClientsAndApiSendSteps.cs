@@ -63,10 +63,10 @@ namespace Http.Async
                 IHttpClient client = this.http;
                 Uri uri = req.Url;
                 string verb = req.Method;
-                string body = req.ContentType;
-                IEnumerable<Tuple<string, string>> a = req.Headers;
-                IEnumerable<Tuple<string, string>> b = SeqModule.Append<Tuple<string, string>>(HttpReq.CreateWithHeaders<string>(this.clientType, this.userAgent, this.origin, this.appVersion), HttpReq.CreateEnrollmentHeader(this.enrollmentToken));
-                return client.Send(new HttpReq(uri, verb, body, SeqModule.Append<Tuple<string, string>>(a, (IEnumerable<Tuple<string, string>>)b), req.Body, req.Cookies), timeout);
+                string contentType = req.ContentType;
+                IEnumerable<Tuple<string, string>> headers = req.Headers;
+                IEnumerable<Tuple<string, string>> clientHeaders = SeqModule.Append<Tuple<string, string>>(HttpReq.CreateWithHeaders<string>(this.clientType, this.userAgent, this.origin, this.appVersion), HttpReq.CreateEnrollmentHeader(this.enrollmentToken));
+                return client.Send(new HttpReq(uri, verb, contentType, SeqModule.Append<Tuple<string, string>>(headers, clientHeaders), req.Body, req.Cookies), timeout);
             }
 
         }
