@@ -212,7 +212,7 @@ namespace Elvera.AddIn.UI.ViewModel
 
         private ReactiveCommand CreateGoToProfileButton(EditorRedirectParams redirectTo, IScheduler scheduler, IPlatformService platformService, IEndpointsApiClient endpointsApi)
         {
-            var backwardTransport = ReactiveCommand.CreateFromTask(
+            var goToProfileCommand = ReactiveCommand.CreateFromTask(
                 async () =>
                 {
                     var loggedInProfile = LoggedInProfile;
@@ -235,7 +235,7 @@ namespace Elvera.AddIn.UI.ViewModel
                     .StartWith(new[] {LoggedInProfile != null})
                     .ObserveOn(scheduler));
 
-            return backwardTransport;
+            return goToProfileCommand;
         }
     }
 }
