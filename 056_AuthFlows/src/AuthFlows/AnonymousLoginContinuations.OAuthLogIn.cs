@@ -45,16 +45,16 @@ namespace AuthFlows
         string str1 = @this.config.app;
         // A null AppName is sent as JSON null rather than dropped, so the "app" key is always
         // present. The same holds for the next four fields.
-        KeyValuePair<string, JsonValue> keyValuePair1 = new KeyValuePair<string, JsonValue>("app", !object.ReferenceEquals((object) str1, (object) null) ? JsonValue.NewString(str1) : JsonValue.Null);
-        KeyValuePair<string, JsonValue> keyValuePair2 = new KeyValuePair<string, JsonValue>("app_version", !object.ReferenceEquals((object) clientVersionString, (object) null) ? JsonValue.NewString(clientVersionString) : JsonValue.Null);
-        KeyValuePair<string, JsonValue> keyValuePair3 = new KeyValuePair<string, JsonValue>("code_verifier", !object.ReferenceEquals((object) creds.CodeVerifier, (object) null) ? JsonValue.NewString(creds.CodeVerifier) : JsonValue.Null);
-        KeyValuePair<string, JsonValue> keyValuePair4 = new KeyValuePair<string, JsonValue>("code", !object.ReferenceEquals((object) creds.Code, (object) null) ? JsonValue.NewString(creds.Code) : JsonValue.Null);
+        KeyValuePair<string, JsonValue> keyValuePair1 = new KeyValuePair<string, JsonValue>("app", !object.ReferenceEquals(str1, null) ? JsonValue.NewString(str1) : JsonValue.Null);
+        KeyValuePair<string, JsonValue> keyValuePair2 = new KeyValuePair<string, JsonValue>("app_version", !object.ReferenceEquals(clientVersionString, null) ? JsonValue.NewString(clientVersionString) : JsonValue.Null);
+        KeyValuePair<string, JsonValue> keyValuePair3 = new KeyValuePair<string, JsonValue>("code_verifier", !object.ReferenceEquals(creds.CodeVerifier, null) ? JsonValue.NewString(creds.CodeVerifier) : JsonValue.Null);
+        KeyValuePair<string, JsonValue> keyValuePair4 = new KeyValuePair<string, JsonValue>("code", !object.ReferenceEquals(creds.Code, null) ? JsonValue.NewString(creds.Code) : JsonValue.Null);
         string str2 = @this.config.clientId;
-        KeyValuePair<string, JsonValue> keyValuePair5 = new KeyValuePair<string, JsonValue>("client_id", !object.ReferenceEquals((object) str2, (object) null) ? JsonValue.NewString(str2) : JsonValue.Null);
+        KeyValuePair<string, JsonValue> keyValuePair5 = new KeyValuePair<string, JsonValue>("client_id", !object.ReferenceEquals(str2, null) ? JsonValue.NewString(str2) : JsonValue.Null);
         // The five fixed fields come first, then the entries from getContaierIdArgs(true) are
         // appended after them, so the container fields always follow client_id in the body.
-        FSharpList<KeyValuePair<string, JsonValue>> properties = Operators.op_Append<KeyValuePair<string, JsonValue>>(FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair1, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair2, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair3, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair4, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair5, FSharpList<KeyValuePair<string, JsonValue>>.Empty))))), ListModule.Map<Tuple<string, string>, KeyValuePair<string, JsonValue>>((FSharpFunc<Tuple<string, string>, KeyValuePair<string, JsonValue>>) new ArgPairToJsonEntry(), @this.getContaierIdArgs(true)));
-        string s = JsonValue.serialize(JsonValue.ofPairs((IEnumerable<KeyValuePair<string, JsonValue>>) properties));
+        FSharpList<KeyValuePair<string, JsonValue>> properties = Operators.op_Append<KeyValuePair<string, JsonValue>>(FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair1, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair2, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair3, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair4, FSharpList<KeyValuePair<string, JsonValue>>.Cons(keyValuePair5, FSharpList<KeyValuePair<string, JsonValue>>.Empty))))), ListModule.Map<Tuple<string, string>, KeyValuePair<string, JsonValue>>(new ArgPairToJsonEntry(), @this.getContaierIdArgs(true)));
+        string s = JsonValue.serialize(JsonValue.ofPairs(properties));
         (@this.log).Trace("Logging in via OAuth...");
         // The CSRF header carries auth.AidInternalHeader, and the anonymous session from
         // auth.toCookies() goes out as cookies. Building this value does not send anything; the
@@ -63,8 +63,8 @@ namespace AuthFlows
             IHttpClientEx.PostJson(
                 IHttpClientEx.WithCsrfHeader(@this.http, FSharpOption<string>.Some(auth.CsrfToken)),
                 new Uri(@this.config.codeExchangeLogInUrl),
-                (IEnumerable<Tuple<string, string>>) FSharpList<Tuple<string, string>>.Empty,
-                (IEnumerable<Tuple<string, string>>) auth.toCookies(), s);
+                FSharpList<Tuple<string, string>>.Empty,
+                auth.toCookies(), s);
         // The reply is handled by HandleLoginResponse with the same auth, once the POST completes.
         FSharpFunc<HttpResult, FSharpAsync<LoginResult>> func =
             new HandleLoginResponse(@this, auth);
@@ -85,7 +85,7 @@ namespace AuthFlows
         string key = tupledArg.Item1;
         string value = tupledArg.Item2;
         // A null value becomes JSON null, while the key is used as given.
-        JsonValue jsonValue = !object.ReferenceEquals((object) value, (object) null) ? JsonValue.NewString(value) : JsonValue.Null;
+        JsonValue jsonValue = !object.ReferenceEquals(value, null) ? JsonValue.NewString(value) : JsonValue.Null;
         return new KeyValuePair<string, JsonValue>(key, jsonValue);
       }
     }
