@@ -26,7 +26,7 @@ namespace Elvera.Auth.Interfaces
         [CompilationMapping(SourceConstructFlags.UnionCase, 0)]
         public static AuthStatusInternal<a> NewAuthLoggedIn(a item)
         {
-            return (AuthStatusInternal<a>) (new AuthStatusInternal<a>.AuthLoggedIn(item));
+            return new AuthStatusInternal<a>.AuthLoggedIn(item);
         }
 
         [DebuggerNonUserCode]
@@ -35,14 +35,14 @@ namespace Elvera.Auth.Interfaces
         {
             [DebuggerNonUserCode] get
             {
-                return (object) this is AuthStatusInternal<a>.AuthLoggedIn;
+                return this is AuthStatusInternal<a>.AuthLoggedIn;
             }
         }
 
         [CompilationMapping(SourceConstructFlags.UnionCase, 1)]
         public static AuthStatusInternal<a> NewAuthStatusError(Elvera.Auth.Interfaces.AuthStatusError item)
         {
-            return (AuthStatusInternal<a>) (new AuthStatusInternal<a>.AuthStatusError(item));
+            return new AuthStatusInternal<a>.AuthStatusError(item);
         }
 
         [DebuggerNonUserCode]
@@ -51,7 +51,7 @@ namespace Elvera.Auth.Interfaces
         {
             [DebuggerNonUserCode] get
             {
-                return (object) this is AuthStatusInternal<a>.AuthStatusError;
+                return this is AuthStatusInternal<a>.AuthStatusError;
             }
         }
 
@@ -66,7 +66,7 @@ namespace Elvera.Auth.Interfaces
             [DebuggerNonUserCode]
             get
             {
-                return !((object) this is AuthStatusInternal<a>.AuthStatusError) ? 0 : 1;
+                return !(this is AuthStatusInternal<a>.AuthStatusError) ? 0 : 1;
             }
         }
 
@@ -210,11 +210,11 @@ namespace Elvera.Auth.Interfaces
             {
                 if (obj != null)
                 {
-                    int thisTag = (object) this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
+                    int thisTag = this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     int objTag = (object) obj is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     if (thisTag == objTag)
                     {
-                        if ((object) this is AuthStatusInternal<a>.AuthLoggedIn)
+                        if (this is AuthStatusInternal<a>.AuthLoggedIn)
                         {
                             AuthStatusInternal<a>.AuthLoggedIn authLoggedIn = (AuthStatusInternal<a>.AuthLoggedIn) this;
                             AuthStatusInternal<a>.AuthLoggedIn otherLoggedIn = (AuthStatusInternal<a>.AuthLoggedIn) obj;
@@ -262,11 +262,11 @@ namespace Elvera.Auth.Interfaces
             {
                 if ((AuthStatusInternal<a>) obj != null)
                 {
-                    int thisTag = (object) this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
+                    int thisTag = this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     int objTag = (object) authStatusInternal is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     if (thisTag == objTag)
                     {
-                        if ((object) this is AuthStatusInternal<a>.AuthLoggedIn)
+                        if (this is AuthStatusInternal<a>.AuthLoggedIn)
                         {
                             AuthStatusInternal<a>.AuthLoggedIn authLoggedIn = (AuthStatusInternal<a>.AuthLoggedIn) this;
                             AuthStatusInternal<a>.AuthLoggedIn otherLoggedIn = (AuthStatusInternal<a>.AuthLoggedIn) authStatusInternal;
@@ -298,7 +298,7 @@ namespace Elvera.Auth.Interfaces
             if (this != null)
             {
                 int result = 0;
-                if ((object) this is AuthStatusInternal<a>.AuthLoggedIn)
+                if (this is AuthStatusInternal<a>.AuthLoggedIn)
                 {
                     AuthStatusInternal<a>.AuthLoggedIn authLoggedIn = (AuthStatusInternal<a>.AuthLoggedIn) this;
                     result = 0;
@@ -350,11 +350,11 @@ namespace Elvera.Auth.Interfaces
                 AuthStatusInternal<a> authStatusInternal = obj as AuthStatusInternal<a>;
                 if (authStatusInternal != null)
                 {
-                    int thisTag = (object)this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
+                    int thisTag = this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     int objTag = (object)authStatusInternal is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     if (thisTag == objTag)
                     {
-                        if ((object)this is AuthStatusInternal<a>.AuthLoggedIn)
+                        if (this is AuthStatusInternal<a>.AuthLoggedIn)
                         {
                             AuthStatusInternal<a>.AuthLoggedIn authLoggedIn1 = (AuthStatusInternal<a>.AuthLoggedIn)this;
                             AuthStatusInternal<a>.AuthLoggedIn authLoggedIn2 = (AuthStatusInternal<a>.AuthLoggedIn)authStatusInternal;
@@ -381,7 +381,7 @@ namespace Elvera.Auth.Interfaces
         /// </summary>
         public bool ShouldLogout()
         {
-            if ((object) this is AuthStatusInternal<a>.AuthLoggedIn)
+            if (this is AuthStatusInternal<a>.AuthLoggedIn)
                 return false;
             switch ((((AuthStatusInternal<a>.AuthStatusError) this).item).Tag)
             {
@@ -400,7 +400,7 @@ namespace Elvera.Auth.Interfaces
         /// </summary>
         public a AsAuthLoggedInUnsafe()
         {
-            if ((object) this is AuthStatusInternal<a>.AuthStatusError)
+            if (this is AuthStatusInternal<a>.AuthStatusError)
                 throw new Exception("AuthStatusInternal is AuthStatusError");
             return ((AuthStatusInternal<a>.AuthLoggedIn) this).item;
         }
@@ -411,7 +411,7 @@ namespace Elvera.Auth.Interfaces
         /// </summary>
         public Elvera.Auth.Interfaces.AuthStatusError AsAuthStatusErrorUnsafe()
         {
-            if ((object) this is AuthStatusInternal<a>.AuthLoggedIn)
+            if (this is AuthStatusInternal<a>.AuthLoggedIn)
                 throw new Exception("AuthStatusInternal is AuthLoggedIn");
             return ((AuthStatusInternal<a>.AuthStatusError) this).item;
         }
@@ -427,11 +427,11 @@ namespace Elvera.Auth.Interfaces
             {
                 if (obj != null)
                 {
-                    int thisTag = (object) this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
+                    int thisTag = this is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     int objTag = (object) obj is AuthStatusInternal<a>.AuthStatusError ? 1 : 0;
                     if (thisTag == objTag)
                     {
-                        if ((object) this is AuthStatusInternal<a>.AuthLoggedIn)
+                        if (this is AuthStatusInternal<a>.AuthLoggedIn)
                         {
                             AuthStatusInternal<a>.AuthLoggedIn authLoggedIn1 = (AuthStatusInternal<a>.AuthLoggedIn) this;
                             AuthStatusInternal<a>.AuthLoggedIn authLoggedIn2 = (AuthStatusInternal<a>.AuthLoggedIn) obj;
