@@ -385,9 +385,9 @@ namespace Elvera.Auth.Interfaces
                 return false;
             switch ((((AuthStatusInternal<a>.AuthStatusError) this).item).Tag)
             {
-                case 4:
-                case 5:
-                case 6:
+                case Elvera.Auth.Interfaces.AuthStatusError.Tags.AuthProxyAuthenticationRequired:
+                case Elvera.Auth.Interfaces.AuthStatusError.Tags.AuthTooManyAttempts:
+                case Elvera.Auth.Interfaces.AuthStatusError.Tags.AuthOtherError:
                     return false;
                 default:
                     return true;
