@@ -15,7 +15,7 @@ namespace AuthFlows {
           errorCase = (global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Error)userResult;
           err = errorCase.Item;
           authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewFailure(err);
-          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep1(authResult));
+          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthFailure(authResult));
         }
         else {
           global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Ok okCase = (global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Ok)userResult;
@@ -26,14 +26,14 @@ namespace AuthFlows {
             statusErrorCase = (global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthStatusError)authStatus;
             status = statusErrorCase.item;
             authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewSuccess(global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>.NewAuthStatusError(status));
-            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep2(authResult));
+            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthStatusError(authResult));
           }
           else {
             global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthLoggedIn loggedInCase = (global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthLoggedIn)authStatus;
             global::Elvera.Auth.Data.AuthUserData userData = loggedInCase.item.Item2;
             global::Elvera.Auth.Interfaces.AuthDetails auth = loggedInCase.item.Item1;
             authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewSuccess(global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>.NewAuthLoggedIn(new global::Elvera.Auth.Interfaces.AuthDetailsEx(auth, userData)));
-            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep3(authResult));
+            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthLoggedIn(authResult));
           }
         }
       }
@@ -76,13 +76,13 @@ namespace AuthFlows {
         return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.BindAuthResult(computation, binder));
       }
     }
-    /// <summary>Defines the <see cref="ReturnAuthResultStep1" />.</summary>
+    /// <summary>Defines the <see cref="ReturnAuthFailure" />.</summary>
     [global::System.Serializable]
-    internal sealed class ReturnAuthResultStep1 : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>, global::Microsoft.FSharp.Control.AsyncReturn> {
+    internal sealed class ReturnAuthFailure : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>, global::Microsoft.FSharp.Control.AsyncReturn> {
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value;
       [global::System.Diagnostics.DebuggerNonUserCode]
-      internal ReturnAuthResultStep1(global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value) {
+      internal ReturnAuthFailure(global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value) {
         this.value = value;
       }
       /// <summary>The Invoke.</summary>
@@ -92,13 +92,13 @@ namespace AuthFlows {
         return ctxt.OnSuccess(this.value);
       }
     }
-    /// <summary>Defines the <see cref="ReturnAuthResultStep2" />.</summary>
+    /// <summary>Defines the <see cref="ReturnAuthStatusError" />.</summary>
     [global::System.Serializable]
-    internal sealed class ReturnAuthResultStep2 : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>, global::Microsoft.FSharp.Control.AsyncReturn> {
+    internal sealed class ReturnAuthStatusError : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>, global::Microsoft.FSharp.Control.AsyncReturn> {
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value;
       [global::System.Diagnostics.DebuggerNonUserCode]
-      internal ReturnAuthResultStep2(global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value) {
+      internal ReturnAuthStatusError(global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value) {
         this.value = value;
       }
       /// <summary>The Invoke.</summary>
@@ -108,13 +108,13 @@ namespace AuthFlows {
         return ctxt.OnSuccess(this.value);
       }
     }
-    /// <summary>Defines the <see cref="ReturnAuthResultStep3" />.</summary>
+    /// <summary>Defines the <see cref="ReturnAuthLoggedIn" />.</summary>
     [global::System.Serializable]
-    internal sealed class ReturnAuthResultStep3 : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>, global::Microsoft.FSharp.Control.AsyncReturn> {
+    internal sealed class ReturnAuthLoggedIn : global::Microsoft.FSharp.Core.FSharpFunc<global::Microsoft.FSharp.Control.AsyncActivation<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>, global::Microsoft.FSharp.Control.AsyncReturn> {
       [global::System.Diagnostics.DebuggerBrowsable(global::System.Diagnostics.DebuggerBrowsableState.Never)]
       public global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value;
       [global::System.Diagnostics.DebuggerNonUserCode]
-      internal ReturnAuthResultStep3(global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value) {
+      internal ReturnAuthLoggedIn(global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>> value) {
         this.value = value;
       }
       /// <summary>The Invoke.</summary>
@@ -141,7 +141,7 @@ namespace AuthFlows {
           errorCase = (global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Error)userResult;
           err = errorCase.Item;
           authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewFailure(err);
-          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep1(authResult));
+          return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthFailure(authResult));
         }
         else {
           global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Ok okCase = (global::Elvera.Batteries.Errors.Result<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>, global::System.Exception>.Ok)userResult;
@@ -152,14 +152,14 @@ namespace AuthFlows {
             statusErrorCase = (global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthStatusError)authStatus;
             status = statusErrorCase.item;
             authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewSuccess(global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>.NewAuthStatusError(status));
-            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep2(authResult));
+            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthStatusError(authResult));
           }
           else {
             global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthLoggedIn loggedInCase = (global::Elvera.Auth.Interfaces.AuthStatusInternal<global::System.Tuple<global::Elvera.Auth.Interfaces.AuthDetails, global::Elvera.Auth.Data.AuthUserData>>.AuthLoggedIn)authStatus;
             global::Elvera.Auth.Data.AuthUserData userData = loggedInCase.item.Item2;
             global::Elvera.Auth.Interfaces.AuthDetails auth = loggedInCase.item.Item1;
             authResult = global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>.NewSuccess(global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>.NewAuthLoggedIn(new global::Elvera.Auth.Interfaces.AuthDetailsEx(auth, userData)));
-            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthResultStep3(authResult));
+            return global::Microsoft.FSharp.Control.AsyncPrimitives.MakeAsync<global::Elvera.Auth.Interfaces.AuthResult<global::Elvera.Auth.Interfaces.AuthStatusInternal<global::Elvera.Auth.Interfaces.AuthDetailsEx>>>(new global::AuthFlows.AnonymousLoginContinuations.ReturnAuthLoggedIn(authResult));
           }
         }
       }
