@@ -130,13 +130,13 @@ namespace AuthFlows
             }
         }
 
-        internal sealed partial class UserDataResponseHandler2 : FSharpFunc<HttpResult, FSharpAsync<UserDataResult>>
+        internal sealed partial class UserDataHttpResultHandler : FSharpFunc<HttpResult, FSharpAsync<UserDataResult>>
         {
             public AuthApi.AuthClient client;
 
             public AuthDetails auth;
 
-            internal UserDataResponseHandler2(AuthApi.AuthClient client, AuthDetails auth)
+            internal UserDataHttpResultHandler(AuthApi.AuthClient client, AuthDetails auth)
             {
                 this.client = client;
                 this.auth = auth;
@@ -192,7 +192,7 @@ namespace AuthFlows
                     new Uri(this.client.config.getUserUrl),
                     AuthDetails.converToCookies(auth.authToken, auth.csrfToken, auth.tdiToken),
                     args);
-                FSharpFunc<HttpResult, FSharpAsync<UserDataResult>> binder = new UserDataResponseHandler2(this.client, auth);
+                FSharpFunc<HttpResult, FSharpAsync<UserDataResult>> binder = new UserDataHttpResultHandler(this.client, auth);
                 return AsyncPrimitives.MakeAsync<UserDataResult>(new BindResponse(computation, binder));
             }
         }
