@@ -134,7 +134,6 @@ namespace Elvera.Gos.Sdk
                 // unexpected.
                 if (_messageContextsWaitingForResponse.TryRemove(response.Id, out var context))
                 {
-                    _messageContextsWaitingForResponse.TryRemove(response.Id, out _);
                     context.CompletionHandler(response.Payload);
                 }
                 else

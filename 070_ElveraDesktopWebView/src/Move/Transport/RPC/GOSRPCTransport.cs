@@ -92,11 +92,10 @@ namespace Elvera.Desktop.WebView.Move.Transport.RPC
             else if (rpcMessage is GOSResponse response)
             {
                 // Handle `response` message
+                // The id is removed before the handler runs, so a later duplicate reply or the
+                // timeout sweep finds nothing to complete.
                 if (_messageContextsWaitingForResponse.TryRemove(response.Id, out var context))
                 {
-                    // The id is removed before the handler runs, so a later duplicate reply or the
-                    // timeout sweep finds nothing to complete.
-                    _messageContextsWaitingForResponse.TryRemove(response.Id, out _);
                     context.CompletionHandler(response.Payload);
                     return;
                 }
