@@ -39,16 +39,16 @@ namespace Elvera.Api.SpellcheckingApi
                     new PairSumAccumulator(),
                     new Tuple<int, int>(0, 0),
                     SeqModule.Map<CapiTextTransformAction, Tuple<int, int>>(new ActionLengthsMapper(), actions)));
-            IEnumerable<CapiTextTransformAction> taken = SeqModule.Map<Tuple<CapiTextTransformAction, Tuple<int, int>>, CapiTextTransformAction>(
+            FSharpList<CapiTextTransformAction> taken = SeqModule.ToList<CapiTextTransformAction>(SeqModule.Map<Tuple<CapiTextTransformAction, Tuple<int, int>>, CapiTextTransformAction>(
                 new ActionSelector(),
-                SeqModule.TakeWhile<Tuple<CapiTextTransformAction, Tuple<int, int>>>(new TakeWithinLimitPredicate(messageLengthLimit), actionsWithOffsets));
+                SeqModule.TakeWhile<Tuple<CapiTextTransformAction, Tuple<int, int>>>(new TakeWithinLimitPredicate(messageLengthLimit), actionsWithOffsets)));
             int takenDeleteLength = taken.Sum(a => transformActionDeleteLength(a));
             IEnumerable<CapiTextTransformAction> rest = SeqModule.Map<Tuple<CapiTextTransformAction, Tuple<int, int>>, CapiTextTransformAction>(
                 new ActionShifter(),
                 SeqModule.SkipWhile<Tuple<CapiTextTransformAction, Tuple<int, int>>>(new SkipWithinLimitPredicate(messageLengthLimit), actionsWithOffsets)
                     .Select(t => new Tuple<CapiTextTransformAction, Tuple<int, int>>(t.Item1, new Tuple<int, int>(t.Item2.Item1, takenDeleteLength))));
             return new Tuple<FSharpList<CapiTextTransformAction>, FSharpList<CapiTextTransformAction>>(
-                SeqModule.ToList<CapiTextTransformAction>(taken),
+                taken,
                 SeqModule.ToList<CapiTextTransformAction>(rest));
         }
 
