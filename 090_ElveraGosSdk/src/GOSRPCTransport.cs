@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Text.Json;
 using System.Timers;
 
 namespace Elvera.Gos.Sdk
@@ -108,7 +109,15 @@ namespace Elvera.Gos.Sdk
 
         public void OnMessageTransportDidReceiveMessage(IGOSSecureMessageTransport transport, string message)
         {
-            var messageParsed = GOSRPCMessage.Parse(message);
+            GOSRPCMessage? messageParsed = null;
+            try
+            {
+                messageParsed = GOSRPCMessage.Parse(message);
+            }
+            catch (Exception exception) when (exception is JsonException || exception is InvalidOperationException)
+            {
+                // Text that is no JSON object is left to the malformed-message branch below.
+            }
             
 
             if (messageParsed is GOSRequest request)

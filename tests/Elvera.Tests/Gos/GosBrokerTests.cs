@@ -48,6 +48,19 @@ namespace Elvera.Tests.Gos
             Assert.Equal("failure", (string)JsonNode.Parse(runtime.Bridge.NextPosted())!["data"]!["status"]!);
         }
 
+        [Fact]
+        public void Message_that_is_no_json_object_is_dropped_and_the_next_request_is_answered()
+        {
+            using var runtime = new GosTestRuntime();
+            RegisterHost(runtime);
+
+            // What WebView2 hands on when the page posts a plain string.
+            runtime.Bridge.FromApplet("\"hello\"");
+            runtime.Bridge.FromApplet("{\"id\":\"4\",\"type\":\"request\",\"action\":\"host.lifecycle.fly\",\"data\":{}}");
+
+            Assert.Equal("4", (string)JsonNode.Parse(runtime.Bridge.NextPosted())!["id"]!);
+        }
+
         [Theory]
         [InlineData("host.nowhere.open", "Unknown action host.nowhere.open")]
         [InlineData("host.lifecycle.fly", "Unknown message: host.lifecycle.fly")]

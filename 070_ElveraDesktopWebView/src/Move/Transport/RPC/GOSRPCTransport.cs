@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Text.Json;
 using System.Timers;
 using Elvera.Gos.Sdk;
 using Elvera.Desktop.WebView.Move.Abstractions;
@@ -65,7 +66,15 @@ namespace Elvera.Desktop.WebView.Move.Transport.RPC
 
         public void OnMessageTransportDidReceiveMessage(IGOSSecureMessageTransport transport, string message)
         {
-            var rpcMessage = GOSRPCMessage.Parse(message);
+            GOSRPCMessage? rpcMessage = null;
+            try
+            {
+                rpcMessage = GOSRPCMessage.Parse(message);
+            }
+            catch (Exception exception) when (exception is JsonException || exception is InvalidOperationException)
+            {
+                // Text that is no JSON object is left to the malformed-message branch below.
+            }
 
             // For an incoming request, subscribers receive a handler that sends their result back
             // as a response with the same id and action.
