@@ -49,8 +49,7 @@ namespace Elvera.Gos.Sdk
             AppletURL = appletURL;
             SecurityManager = new GOSWebViewSecurityManager(environment, appletIdentifier, appletURL);
             WebView = webViewFactory.MakeWebView();
-            // The transport is built before MessagingBridge is assigned, so it receives that
-            // property's current value.
+            MessagingBridge = WebView.AddMessagingBridge("gos");
             MessageTransport = new GOSWebViewMessageTransport(environment, MessagingBridge, SecurityManager);
             RPCTransport = new GOSRPCTransport(environment, MessageTransport);
             // A child broker: targets unknown here fall back to the shared broker passed in.
