@@ -158,9 +158,9 @@ namespace Elvera.UI.Classic.TouchTypist
 
         public static string ReplaceWhitespaceWithName(this string input)
         {
-            // Because any whitespace-only input returns here unchanged, a string made only of
-            // spaces is returned as-is rather than as "space space".
-            if (string.IsNullOrWhiteSpace(input))
+            // Null and empty input is returned unchanged; a string made only of spaces is named,
+            // as "space space".
+            if (string.IsNullOrEmpty(input))
             {
                 return input;
             }
