@@ -76,11 +76,12 @@ namespace AlertJson {
       if (digits.IsEmpty && value == 0) {
         return FSharpList<char>.Cons('0', FSharpList<char>.Empty);
       }
+      var negative = value < 0;
       while (value != 0) {
-        digits = FSharpList<char>.Cons(alphabet[value % alphabet.Length], digits);
+        digits = FSharpList<char>.Cons(alphabet[System.Math.Abs(value % alphabet.Length)], digits);
         value = value / alphabet.Length;
       }
-      return digits;
+      return negative ? FSharpList<char>.Cons('-', digits) : digits;
     }
 
     internal static string ToBase36String(int x) {

@@ -100,5 +100,11 @@ namespace Elvera.Tests.Json
             Assert.Contains("UnexpectedValue", e.Message);
             Assert.Contains("\"string\"", e.Message);
         }
+
+        [Fact]
+        public void Base36TextOfANegativeNumberCarriesItsSign()
+        {
+            Assert.Equal("-z", global::AlertJson.JsonReaderFactories.ToBase36String(-35));
+        }
     }
 }
