@@ -28,9 +28,9 @@ public partial class WebOnboardingWindow
         DataContext = viewModel;
         InitializeComponent();
         // Injection runs unawaited, so its failures are reported through WebView2Error and are not
-        // thrown here.
-        WebViewContainerControl.InitializeWebView(webViewInjector).DontAwait();
+        // thrown here; the handler is attached first, as a failure can be raised before the first await.
         WebViewContainerControl.WebView2Error += OnWebViewContainerWebView2Error;
+        WebViewContainerControl.InitializeWebView(webViewInjector).DontAwait();
     }
     
     /// <summary>
