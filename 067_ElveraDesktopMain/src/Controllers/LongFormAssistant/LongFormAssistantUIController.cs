@@ -458,8 +458,8 @@ internal partial class LongFormAssistantUIController
                                  OnPlagiarismClicked();
                                  break;
                          }
+                         activeCheckingContext.SessionContextChanged -= OnSessionContextChanged;
                      });
-                    activeCheckingContext.SessionContextChanged -= OnSessionContextChanged;
                 }
             );
         }
