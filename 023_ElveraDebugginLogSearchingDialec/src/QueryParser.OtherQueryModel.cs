@@ -40,8 +40,8 @@ namespace Elvera.Debuggin.LogSearchingDialect
                 }
             }));
             // attempt lets a failed quoted-string parse rewind so the slash form can be tried;
-            // both forms produce a Fuzzy condition.
-            pSearch = Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":search"), CharParsers.spaces<Unit>()), Primitives.op_BarGreaterGreater(Primitives.op_LessBarGreater(Primitives.attempt(Primitives.op_BarGreaterGreater(stringBetweenQuotes, FuncConvert.FromFunc<string, Query.SearchType>(s => Query.SearchType.NewValue(s)))), Primitives.op_BarGreaterGreater(regexBetweenSlashes, FuncConvert.FromFunc<Regex, Query.SearchType>(r => Query.SearchType.NewRegex(r)))), FuncConvert.FromFunc<Query.SearchType, Query.Condition>(st => Query.Condition.NewFuzzy(st))));
+            // both forms produce a Search condition.
+            pSearch = Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":search"), CharParsers.spaces<Unit>()), Primitives.op_BarGreaterGreater(Primitives.op_LessBarGreater(Primitives.attempt(Primitives.op_BarGreaterGreater(stringBetweenQuotes, FuncConvert.FromFunc<string, Query.SearchType>(s => Query.SearchType.NewValue(s)))), Primitives.op_BarGreaterGreater(regexBetweenSlashes, FuncConvert.FromFunc<Regex, Query.SearchType>(r => Query.SearchType.NewRegex(r)))), FuncConvert.FromFunc<Query.SearchType, Query.Condition>(st => Query.Condition.NewSearch(st))));
             pFuzzy = Primitives.op_BarGreaterGreater(Primitives.op_GreaterGreaterDot(Primitives.op_GreaterGreaterDot(CharParsers.pstring<Unit>(":fuzzy"), CharParsers.spaces<Unit>()), stringBetweenQuotes), FuncConvert.FromFunc<string, Query.Condition>(s => Query.Condition.NewFuzzy(Query.SearchType.NewValue(s))));
             var conditionParser = Primitives.createParserForwardedToRef<Query.Condition, Unit>();
             pConditionRef = conditionParser.Item2;
