@@ -2,7 +2,7 @@ using System.Text.Json.Serialization;
 
 namespace Elvera.CheetahClient.Protocol
 {
-    public class MessageCheetahGenerate : Message
+    public class MessageCheetahGenerate : Message, ProtocolMessage
     {
         /// <summary>
         /// Get-only and fixed, so every serialized request carries this action tag whatever the

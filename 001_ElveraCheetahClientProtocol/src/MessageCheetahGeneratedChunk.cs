@@ -2,7 +2,7 @@ using System.Text.Json.Serialization;
 
 namespace Elvera.CheetahClient.Protocol
 {
-    public class MessageCheetahGeneratedChunk : Message
+    public class MessageCheetahGeneratedChunk : Message, ProtocolMessage
     {
         [JsonPropertyName("action")]
         public string Action_ { get { return "cheetah:generatedChunk"; } }

@@ -44,7 +44,7 @@ namespace Elvera.CheetahClient.Protocol
         public object Delta { get; set; }
     }
 
-    public class MessageCheetahGeneratedResult : Message
+    public class MessageCheetahGeneratedResult : Message, ProtocolMessage
     {
         [JsonPropertyName("action")]
         public string Action_ { get { return "cheetah:generatedResult"; } }

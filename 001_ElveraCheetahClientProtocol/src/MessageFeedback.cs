@@ -5,7 +5,7 @@ namespace Elvera.CheetahClient.Protocol
     using System.Text.Json.Serialization;
     using ActionArgDef = Elvera.DisposableCheetah.Protocol.ActionArgDef;
 
-    public class MessageFeedback : Message
+    public class MessageFeedback : Message, ProtocolMessage
     {
         [JsonPropertyName("action")]
         public String Action_

@@ -2,7 +2,7 @@ using System.Text.Json.Serialization;
 
 namespace Elvera.CheetahClient.Protocol {
 
-    public class MessageGetUsage : Message {
+    public class MessageGetUsage : Message, ProtocolMessage {
 
         /// <summary>
         /// Read-only and fixed, so it is always written with this value and is not set when

@@ -2,7 +2,7 @@ using System.Text.Json.Serialization;
 
 namespace Elvera.CheetahClient.Protocol {
 
-    public class MessageUsageInfo : Message {
+    public class MessageUsageInfo : Message, ProtocolMessage {
 
         /// <summary>
         /// Fixed action name, always written; it is never taken from incoming JSON.

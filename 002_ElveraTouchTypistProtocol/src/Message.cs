@@ -17,9 +17,9 @@ namespace Elvera.TouchTypist.Protocol
         {
         }
 
-        // id
+        // id: each message lists ProtocolMessage again with its own settable Id, which this reads.
         [JsonPropertyName("id")]
-        public int Id { get; }
+        public int Id => ((ProtocolMessage)this).Id;
     }
 
     /// <summary>

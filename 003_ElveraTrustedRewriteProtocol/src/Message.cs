@@ -11,8 +11,9 @@ namespace Elvera.TrustedRewrite.Protocol
     public abstract class Message : ProtocolMessage
     {
 
+        // Each message lists ProtocolMessage again with its own settable Id, which this reads.
         [JsonPropertyName("id")]
-        public int Id { get; }
+        public int Id => ((ProtocolMessage)this).Id;
 
         [JsonPropertyName("debugInfo")]
         public Elvera.TrustedRewrite.Protocol.Json DebugInfoOptional { get; }

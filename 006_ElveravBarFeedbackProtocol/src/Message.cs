@@ -7,8 +7,9 @@ namespace Elvera.vBarFeedback.Protocol;
 [JsonConverter(typeof(MessageJsonConverter))]
 public abstract class Message : ProtocolMessage
 {
+    // Each message lists ProtocolMessage again with its own settable Id, which this reads.
     [JsonPropertyName("id")]
-    public int Id { get; }
+    public int Id => ((ProtocolMessage)this).Id;
 }
 
 /// <summary>

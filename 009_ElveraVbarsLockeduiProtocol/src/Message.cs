@@ -9,6 +9,7 @@ namespace Elvera.VbarsLockedui.Protocol;
 [JsonConverter(typeof(MessageJsonConverter))]
 public abstract class Message : ProtocolMessage
 {
+    // Each message lists ProtocolMessage again with its own settable Id, which this reads.
     [JsonPropertyName("id")]
-    public int Id { get; }
+    public int Id => ((ProtocolMessage)this).Id;
 }

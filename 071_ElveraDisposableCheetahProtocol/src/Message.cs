@@ -14,8 +14,9 @@ public abstract class Message : ProtocolMessage
     /// Gets the message ID.
     /// Identifies a single request sent from the client and its result or a single unsolicited result sent from the server.
     /// </summary>
+    // Each message lists ProtocolMessage again with its own settable Id, which this reads.
     [JsonPropertyName("id")]
-    public int Id { get; }
+    public int Id => ((ProtocolMessage)this).Id;
 
     /// <summary>
     /// Gets the correlation ID.

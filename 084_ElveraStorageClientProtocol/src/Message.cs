@@ -10,9 +10,9 @@ namespace Elvera.StorageClient.Protocol
     {
         /// <summary>
         /// Each concrete message hides this with its own settable Id, which is what gets
-        /// serialized.
+        /// serialized; it lists ProtocolMessage again, so this reads that Id.
         /// </summary>
         [JsonPropertyName("id")]
-        public int Id { get; }
+        public int Id => ((ProtocolMessage)this).Id;
     }
 }

@@ -10,8 +10,9 @@ namespace Elvera.TextActions.Protocol {
     /// </summary>
     [JsonConverter(typeof(MessageJsonConverter))]
     public abstract class Message : ProtocolMessage {
+        // Each message lists ProtocolMessage again with its own settable Id, which this reads.
         [JsonPropertyName("id")]
-        public int Id {get;}
+        public int Id => ((ProtocolMessage)this).Id;
         [JsonPropertyName("correlationId")]
         public string CorrelationId {get;}
         [JsonPropertyName("metadata")]

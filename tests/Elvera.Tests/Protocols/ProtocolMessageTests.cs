@@ -34,6 +34,7 @@ namespace Elvera.Tests.Protocols
             var feedback = Assert.IsType<CC.MessageFeedback>(RoundTrip<CC.Message>(
                 new CC.MessageFeedback { Id = 6, ActionId = CC.MessageFeedbackActionId.ReportDislike }));
             Assert.Equal(CC.MessageFeedbackActionId.ReportDislike, feedback.ActionId);
+            Assert.Equal((5, 6), (((CC.Message)result).Id, ((CC.Message)feedback).Id));
             UnknownActionThrows<CC.Message>("cheetah");
         }
 
@@ -42,6 +43,7 @@ namespace Elvera.Tests.Protocols
         {
             var trigger = Assert.IsType<TT.MessageTrigger>(RoundTrip<TT.Message>(new TT.MessageTrigger { Id = 2, Mode = TT.Mode.RewriteCheetah }));
             Assert.Equal((2, TT.Mode.RewriteCheetah), (trigger.Id, trigger.Mode));
+            Assert.Equal(2, ((TT.Message)trigger).Id);
             Assert.Equal(3, Assert.IsType<TT.MessageResult>(RoundTrip<TT.Message>(new TT.MessageResult { Id = 3, Text = "t" })).Id);
             UnknownActionThrows<TT.Message>("touch_typist");
         }
@@ -50,6 +52,7 @@ namespace Elvera.Tests.Protocols
         public void TrustedRewrite()
         {
             Assert.Equal(7, Assert.IsType<TR.MessageForget>(RoundTrip<TR.Message>(new TR.MessageForget { Id = 1, TrustedRangeId = 7 })).TrustedRangeId);
+            Assert.Equal(1, RoundTrip<TR.Message>(new TR.MessageForget { Id = 1, TrustedRangeId = 7 }).Id);
             Assert.Equal(8, Assert.IsType<TR.MessagePrimed>(RoundTrip<TR.Message>(new TR.MessagePrimed { Id = 2, TrustedRangeId = 8 })).TrustedRangeId);
             UnknownActionThrows<TR.Message>("trusted_rewrite");
         }
@@ -60,6 +63,7 @@ namespace Elvera.Tests.Protocols
             var request = Assert.IsType<VF.MessageVBarFeedbackRequest>(RoundTrip<VF.Message>(
                 new VF.MessageVBarFeedbackRequest { Id = 1, VBarId = "v", Result = VF.RewriteLoadResultKind.FailedBadRequest }));
             Assert.Equal(("v", VF.RewriteLoadResultKind.FailedBadRequest), (request.VBarId, request.Result.Value));
+            Assert.Equal(1, ((VF.Message)request).Id);
             Assert.Equal("e", Assert.IsType<VF.MessageVBarFeedbackResponse>(RoundTrip<VF.Message>(
                 new VF.MessageVBarFeedbackResponse { Id = 2, ErrorMessage = "e" })).ErrorMessage);
             UnknownActionThrows<VF.Message>("vbar_feedback");
@@ -70,6 +74,7 @@ namespace Elvera.Tests.Protocols
         {
             Assert.Equal(3, Assert.IsType<LU.MessageUpdateFreeUnlocks>(RoundTrip<LU.Message>(new LU.MessageUpdateFreeUnlocks { Id = 1, FreeUnlocks = 3 })).FreeUnlocks);
             Assert.Equal(2, Assert.IsType<LU.MessageFreeLookEvent>(RoundTrip<LU.Message>(new LU.MessageFreeLookEvent { Id = 2 })).Id);
+            Assert.Equal(1, RoundTrip(new LU.Root { Value = new LU.MessageUpdateFreeUnlocks { Id = 1 } }).Value.Id);
             UnknownActionThrows<LU.Message>("vbars_lockedui");
         }
 
@@ -79,6 +84,7 @@ namespace Elvera.Tests.Protocols
             var get = Assert.IsType<DC.MessageGetActions>(RoundTrip<DC.Message>(
                 new DC.MessageGetActions { Id = 1, CorrelationId = "c", GenerationMode = DC.GenerationMode.Rewrite }));
             Assert.Equal(("c", DC.GenerationMode.Rewrite), (get.CorrelationId, get.GenerationMode));
+            Assert.Equal(1, ((DC.Message)get).Id);
             Assert.Equal("bad", Assert.IsType<DC.MessageResultFailure>(RoundTrip<DC.Message>(new DC.MessageResultFailure { Id = 2, Error = "bad" })).Error);
             UnknownActionThrows<DC.Message>("disposable_cheetah");
         }
@@ -88,6 +94,7 @@ namespace Elvera.Tests.Protocols
         {
             var get = Assert.IsType<SC.MessageGet>(RoundTrip<SC.Message>(new SC.MessageGet { Id = 1, OrderBy = SC.OrderBy.ExpirationTime }));
             Assert.Equal(SC.OrderBy.ExpirationTime, get.OrderBy);
+            Assert.Equal(1, ((SC.Message)get).Id);
             var entries = Assert.IsType<SC.MessageEntries>(RoundTrip<SC.Message>(
                 new SC.MessageEntries { Id = 2, Data = new[] { new SC.Entry { Key = "k", Data = "d" } } }));
             Assert.Equal("d", entries.Data[0].Data);
@@ -103,6 +110,7 @@ namespace Elvera.Tests.Protocols
             Assert.Contains("\"vbar_card\"", JsonSerializer.Serialize(rewrite));
             var invoke = Assert.IsType<TA.MessageInvokeRewrite>(RoundTrip(rewrite));
             Assert.Equal(TA.EntrypointG2Name.VbarCard, Assert.IsType<TA.EntrypointG2>(invoke.Entrypoint).Name);
+            Assert.Equal(1, ((TA.Message)invoke).Id);
             TA.Message result = new TA.MessageRewriteResult { Id = 2, Kind = TA.ResultKind.Partial, Rewrite = "r" };
             Assert.Contains("\"partial\"", JsonSerializer.Serialize(result));
             Assert.Equal(TA.ResultKind.Partial, Assert.IsType<TA.MessageRewriteResult>(RoundTrip(result)).Kind);
