@@ -13,8 +13,8 @@ public abstract class Message : ProtocolMessage
     /// <summary>
     /// Gets the message ID.
     /// Identifies a single request sent from the client and its result or a single unsolicited result sent from the server.
+    /// Each message lists ProtocolMessage again with its own settable Id, which this reads.
     /// </summary>
-    // Each message lists ProtocolMessage again with its own settable Id, which this reads.
     [JsonPropertyName("id")]
     public int Id => ((ProtocolMessage)this).Id;
 

@@ -51,8 +51,8 @@ namespace Elvera.Tests.Protocols
         [Fact]
         public void TrustedRewrite()
         {
-            Assert.Equal(7, Assert.IsType<TR.MessageForget>(RoundTrip<TR.Message>(new TR.MessageForget { Id = 1, TrustedRangeId = 7 })).TrustedRangeId);
-            Assert.Equal(1, RoundTrip<TR.Message>(new TR.MessageForget { Id = 1, TrustedRangeId = 7 }).Id);
+            var forget = Assert.IsType<TR.MessageForget>(RoundTrip<TR.Message>(new TR.MessageForget { Id = 1, TrustedRangeId = 7 }));
+            Assert.Equal((7, 1), (forget.TrustedRangeId, ((TR.Message)forget).Id));
             Assert.Equal(8, Assert.IsType<TR.MessagePrimed>(RoundTrip<TR.Message>(new TR.MessagePrimed { Id = 2, TrustedRangeId = 8 })).TrustedRangeId);
             UnknownActionThrows<TR.Message>("trusted_rewrite");
         }
