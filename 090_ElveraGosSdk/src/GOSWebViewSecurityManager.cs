@@ -129,14 +129,14 @@ namespace Elvera.Gos.Sdk
             if (!_trustedUris.Any(trusted => requestedNavigationUri.StartsWith(trusted)) && !SupportedContentFilterDomains().Contains(requestedNavigationDomain))
             {
                 return new GOSWebViewNavigationAttempt(
-                    allowed: false,
-                    requestedOrigin: requestedNavigationDomain,
-                    requestedUri: requestedNavigationUri,
-                    expectedTrustedUri: _trustedNavigationUrl,
-                    isContentFiltering: false,
-                    reason: GOSWebViewErrorReason.NavigationBlocked,
-                    title: requestedNavigationDomain + ": redirect blocked",
-                    message:
+                    canNavigate: false,
+                    requestedLeftPart: requestedNavigationDomain,
+                    requestedNavigationUri: requestedNavigationUri,
+                    trustedNavigationUri: _trustedNavigationUrl,
+                    wasThirdPartyDomain: false,
+                    errorReason: GOSWebViewErrorReason.NavigationBlocked,
+                    userVisibleDetails: requestedNavigationDomain + ": redirect blocked",
+                    debugDetails:
                         $"Unexpected WebView navigation to {requestedNavigationDomain}, expected {_trustedNavigationUrl}. Navigation cancelled.");
             }
 
@@ -144,14 +144,14 @@ namespace Elvera.Gos.Sdk
                                      && SupportedContentFilterDomains().Contains(requestedNavigationDomain);
 
             return new GOSWebViewNavigationAttempt(
-                allowed: true,
-                requestedOrigin: requestedNavigationDomain,
-                requestedUri: requestedNavigationUri,
-                expectedTrustedUri: _trustedNavigationUrl,
-                isContentFiltering: isContentFiltering,
-                reason: GOSWebViewErrorReason.None,
-                title: "",
-                message: "");
+                canNavigate: true,
+                requestedLeftPart: requestedNavigationDomain,
+                requestedNavigationUri: requestedNavigationUri,
+                trustedNavigationUri: _trustedNavigationUrl,
+                wasThirdPartyDomain: isContentFiltering,
+                errorReason: GOSWebViewErrorReason.None,
+                userVisibleDetails: "",
+                debugDetails: "");
         }
     }
 }
