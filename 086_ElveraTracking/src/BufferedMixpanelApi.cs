@@ -54,8 +54,7 @@ namespace Elvera.Tracking
             // We can flush queue either by reaching buffer time span, or by explicit Flush request.
             var flush = Observable.Merge(
                 Observable.Interval(bufferTimeSpan, commonScheduler), // flush by buffer time span
-                flushSubject, // flush by explicit request
-                commonScheduler);
+                flushSubject); // flush by explicit request
             // Each flush tick closes the current buffer, so one batch holds everything queued
             // since the previous tick; batchLimit is stored but never bounds the batch size here.
             processingSubscription = 

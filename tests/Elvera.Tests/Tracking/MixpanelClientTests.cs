@@ -26,11 +26,11 @@ namespace Elvera.Tests.Tracking
             server.Dispose();
         }
 
-        private MixpanelClient Client(string token)
+        private MixpanelClient Client(string token, TimeSpan? bufferTime = null)
         {
             return new MixpanelClient(token, "user-1",
-                new BufferedMixpanelApi(new Uri(server.BaseUrl, "mixpanel/track/"), 50, new DefaultHttpClient(), TaskPoolScheduler.Default),
-                new BufferedMixpanelApi(new Uri(server.BaseUrl, "mixpanel/engage/"), 50, new DefaultHttpClient(), TaskPoolScheduler.Default));
+                new BufferedMixpanelApi(new Uri(server.BaseUrl, "mixpanel/track/"), 50, new DefaultHttpClient(), TaskPoolScheduler.Default, bufferTime),
+                new BufferedMixpanelApi(new Uri(server.BaseUrl, "mixpanel/engage/"), 50, new DefaultHttpClient(), TaskPoolScheduler.Default, bufferTime));
         }
 
         private List<JObject> Records(string path)
@@ -86,6 +86,17 @@ namespace Elvera.Tests.Tracking
 
                 var now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 Assert.InRange((long)Records("/mixpanel/engage/").Single()["$time"], now - 60, now);
+            }
+        }
+
+        [Fact]
+        public async Task AFlushRightAfterTheStartIsNotLost()
+        {
+            // With an hour's buffer time only the explicit flush can close the batch.
+            using (var client = Client("token-1", TimeSpan.FromHours(1)))
+            {
+                var flushed = client.Flush();
+                Assert.Same(flushed, await Task.WhenAny(flushed, Task.Delay(TimeSpan.FromSeconds(30))));
             }
         }
 
